@@ -1,0 +1,7 @@
+/// <summary>
+/// Told when a unit is deselected, identified by its unitId.
+/// </summary>
+public interface ICharacterSelectMenu
+{
+	void UnitDeselected(int unitId);
+}

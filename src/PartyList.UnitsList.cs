@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// This is an empty component that seems to be used only as a marker.
+/// </summary>
+public class PartyList : MonoBehaviour
+{
+
+}

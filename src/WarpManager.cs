@@ -1,0 +1,18 @@
+using Battle.CustomMapEvents;
+using taldavio.Battle.Enums;
+using taldavio.Battle.Helpers;
+using taldavio.Battle.Interfaces;
+using taldavio.Battle.Map.Maps;
+using taldavio.Battle.Tile;
+using UnityEngine;
+
+/// <summary>
+/// Empty component; the map-event handler type below it is empty as well.
+/// </summary>
+public class WarpManager : MonoBehaviour
+{
+}
+
+public class WarpTestManager : CustomMapEventBase
+{
+}

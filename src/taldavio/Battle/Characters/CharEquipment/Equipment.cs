@@ -1,0 +1,14 @@
+using UnityEngine;
+
+using taldavio.Battle.Items;
+
+namespace taldavio.Battle.Characters.CharEquipment
+{
+	/// <summary>
+	/// Common base for wearable items. It carries no data of its own.
+	/// </summary>
+	public abstract class Equipment {
+		protected Equipment() {
+		}
+	}
+}

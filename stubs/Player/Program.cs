@@ -1,11 +1,15 @@
-// The start: a console program that plays the engine's part for the game's scripts.
+// The start: a console program that plays the Unity engine's part for the game's scripts. It opens scene
+// PreStart (or the scene named on the command line), then reads one command a line from standard input
+// (tap NAME, type NAME TEXT, key KEYCODE, wait SECONDS, look, quit); the engine stand-in runs the frames.
 using System;
+using StandIn;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
-        Console.WriteLine("Player: scene table not joined yet");
-        return 0;
+        Scenes.Install();
+        if (!Engine.LoadScene(args.Length > 0 ? args[0] : "PreStart")) return 1;
+        return Player.Run(Console.In, Console.Out, Console.IsInputRedirected);
     }
 }

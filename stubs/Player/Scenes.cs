@@ -1,0 +1,13 @@
+// The start's scene table, standing in for the Unity scenes: scene name -> the project's MonoBehaviours that
+// the scene's root objects carry ("Type", or "Object name=TypeA+TypeB"). Types are looked up by name when the
+// scene loads, so an entry whose class is not in the build yet is logged and skipped.
+using StandIn;
+
+public static class Scenes
+{
+    public static void Install()
+    {
+        Engine.AddScene("PreStart", "PreStart");
+        Engine.AddScene("startScene", "StartSceneManager");
+    }
+}

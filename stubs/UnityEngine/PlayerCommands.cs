@@ -1,0 +1,117 @@
+// Stand-in for the Unity engine: the Player's typed commands (a person's touches and keys), read between
+// frames: tap NAME, type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace StandIn
+{
+    public static class Player
+    {
+        /// <summary>Runs the loaded scene, then one command a line from <paramref name="input"/> until quit or end of input.</summary>
+        public static int Run(TextReader input, TextWriter output, bool echo)
+        {
+            Engine.Settle();
+            string line;
+            while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
+            {
+                if (echo && line.Trim().Length > 0) output.WriteLine("> " + line);
+                if (!Command(line, output)) break;
+                Engine.Settle();
+            }
+            if (!Engine.QuitRequested) Application.Quit();
+            return 0;
+        }
+
+        /// <summary>One command; false when it ends the program.</summary>
+        public static bool Command(string line, TextWriter output)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return true;
+            string verb = FirstWord(line, out string rest);
+            switch (verb.ToLowerInvariant())
+            {
+                case "tap":
+                {
+                    var target = Find<ITappable>(Unquote(rest), output);
+                    target?.Tap();
+                    return true;
+                }
+                case "type":
+                {
+                    string name = FirstWord(rest, out string text);
+                    var target = Find<ITypeable>(name, output);
+                    target?.Type(Unquote(text));
+                    return true;
+                }
+                case "key":
+                    Engine.PressKey(rest);
+                    return true;
+                case "wait":
+                    if (float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
+                        Engine.RunFor(seconds);
+                    else output.WriteLine("wait: give a number of seconds");
+                    return true;
+                case "look":
+                    Look(output);
+                    return true;
+                case "quit":
+                    Application.Quit();
+                    return false;
+                default:
+                    output.WriteLine("commands: tap NAME | type NAME TEXT | key KEYCODE | wait SECONDS | look | quit");
+                    return true;
+            }
+        }
+
+        static string FirstWord(string s, out string rest)
+        {
+            s = s.Trim();
+            if (s.StartsWith("\""))
+            {
+                int end = s.IndexOf('"', 1);
+                if (end > 0) { rest = s.Substring(end + 1).Trim(); return s.Substring(1, end - 1); }
+            }
+            int space = s.IndexOf(' ');
+            rest = space < 0 ? "" : s.Substring(space + 1).Trim();
+            return space < 0 ? s : s.Substring(0, space);
+        }
+
+        static string Unquote(string s) => s.Length >= 2 && s.StartsWith("\"") && s.EndsWith("\"") ? s.Substring(1, s.Length - 2) : s;
+
+        static string PathOf(GameObject g) => ReferenceEquals(g.transform.parentTransform, null) ? g.name : PathOf(g.transform.parentTransform.gameObject) + "/" + g.name;
+
+        /// <summary>The widget of that kind on the active object of that name (or path).</summary>
+        static T Find<T>(string name, TextWriter output) where T : class
+        {
+            var named = Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name))).ToList();
+            foreach (GameObject g in named)
+                foreach (Component c in g.components)
+                    if (c is T widget && (!(c is Behaviour b) || b.enabled)) return widget;
+            output.WriteLine(named.Count == 0 ? "no active object named " + name : name + " has no " + (typeof(T) == typeof(ITappable) ? "button" : "text field"));
+            return null;
+        }
+
+        /// <summary>The active objects, indented under their parents, with the text their widgets show.</summary>
+        public static void Look(TextWriter output)
+        {
+            output.WriteLine("scene " + Engine.LoadedScene + ":");
+            foreach (GameObject root in Engine.Roots())
+                Look(root, 1, output);
+        }
+
+        static void Look(GameObject g, int depth, TextWriter output)
+        {
+            if (!g.activeInHierarchy) return;
+            var line = new List<string> { new string(' ', depth * 2) + g.name };
+            if (g.components.Any(c => c is ITappable)) line.Add("(tap)");
+            if (g.components.Any(c => c is ITypeable)) line.Add("(type)");
+            foreach (Component c in g.components)
+                if (c is IShowsText shows && !string.IsNullOrEmpty(shows.ShownText)) line.Add("\"" + shows.ShownText.Replace("\n", "\\n") + "\"");
+            output.WriteLine(string.Join(" ", line));
+            foreach (Transform child in g.transform.children.ToArray()) Look(child.gameObject, depth + 1, output);
+        }
+    }
+}

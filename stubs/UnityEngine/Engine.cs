@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 
 namespace StandIn
 {
-    public static class Engine
+    public static partial class Engine
     {
         /// <summary>Simulated seconds per frame.</summary>
         public static float FrameStep = 1f / 30f;
@@ -276,7 +276,8 @@ namespace StandIn
                 if (e.cancelled || e.at > Now) continue;
                 if (!Object.Alive(e.owner)) { e.cancelled = true; continue; }
                 if (e.repeat > 0f) e.at += e.repeat; else e.cancelled = true;
-                Messages.Call(e.owner, e.method);
+                if (!Messages.Call(e.owner, e.method))
+                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
             }
             invokes.RemoveAll(e => e.cancelled);
         }

@@ -83,6 +83,8 @@ namespace StandIn
 
         public static bool Send(GameObject go, string name, object arg, bool hasArg, bool requireReceiver)
         {
+            // As in the engine, messages are not sent to inactive objects.
+            if (!go.activeInHierarchy) return false;
             bool found = false;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed) found |= Call(mb, name, arg, hasArg);

@@ -614,7 +614,7 @@ public class AllCharMenu : GameMenu {
 	public void UnitFusePressed(int uID){
 		if(selectedUnit.unitInfo.isPromoting == true || selectedUnit.unitInfo.isTraining == true || selectedUnit.unitInfo.isAlive == 0){ return; }
 		
-		BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(HexSoundsDB.SoundNames.window_open));
+		BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(Database.hexSoundsDB.SoundNames.window_open));
 
 		SetSubMenu(subCharMenuType.fuse, -10);
 		subMenu.GetComponent< FuseMenu >().Setup(selectedUnit.unitInfo, this);
@@ -748,7 +748,7 @@ public class AllCharMenu : GameMenu {
 	}
 	
 	public void PromotePressed(){
-		BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(HexSoundsDB.SoundNames.window_open));
+		BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(Database.hexSoundsDB.SoundNames.window_open));
 		// The open-window sound plays even when the guard below blocks the promote.
 		if(selectedUnit.unitInfo.isPromoting == true || selectedUnit.unitInfo.isTraining == true || selectedUnit.unitInfo.isAlive == 0){ return; }
 		SetSubMenu(subCharMenuType.promote, -10);

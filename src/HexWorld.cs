@@ -57,7 +57,7 @@ public class HexWorld : MonoBehaviour
 		MusicManager.Instance.stopMusic();
 		if (PlayerData.GetInt("musicOn", 1) == 1)
 		{
-			MusicManager.Instance.playClip(Database.hexSoundsDB.GetClip(HexSounds.SoundNames.hex_music), true);
+			MusicManager.Instance.playClip(Database.hexSoundsDB.GetClip(Database.hexSoundsDB.SoundNames.hex_music), true);
 		}
 		else
 		{

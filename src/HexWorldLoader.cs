@@ -67,7 +67,7 @@ public class HexWorldLoader: MonoBehaviour {
 		if(UserPrefKeys.GetInt ("tutorial_batt_003",0) >= 1){
 			playerTutFinished = true;
 		}
-		aHelp.addCommonData("tutorial_completed", playerTutFinished);
+		A.addCommonData("tutorial_completed", playerTutFinished);
 
 		achievementHelper.CheckKongBadges();
 		
@@ -181,7 +181,7 @@ public class HexWorldLoader: MonoBehaviour {
 	int mapID = Database.questDB.GetQuestByID(questID).battleMapID;
 	
 	PlayerData.SetInt("num_pve_played", PlayerData.GetInt("num_pve_played", 0) + 1);
-	aHelp.addCommonData("num_pve_played", PlayerData.GetInt("num_pve_played", 0));
+	A.addCommonData("num_pve_played", PlayerData.GetInt("num_pve_played", 0));
 	//set all units to full health
 	for(int i = 0; i < statHold.userUnits.Count; i++){
 		statHold.SetUnitHP(statHold.userUnits[i].id, 9999, 0);
@@ -454,7 +454,7 @@ public class HexWorldLoader: MonoBehaviour {
 	data5.Add("is_pvp" , false);
 	data5.Add("defender_id" , null);
 	data5.Add("mastery_number", amast);
-	aHelp.addEvent("battle_start", data5);
+	A.addEvent("battle_start", data5);
 
 	HexWorldMainManager.Instance.setupOver = false;
 	

@@ -289,7 +289,7 @@ public class PrizeSpinner : MonoBehaviour {
     {
         particalObj.GetComponent<ParticleSystem>().enableEmission = true; //emit particals during spin
 
-        BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(HexSoundDB.Ref.SoundNames.gen_boost));
+        BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(Database.hexSoundsDB.SoundNames.gen_boost));
 
         iTween.RotateBy(go_spin, iTween.Hash("amount", new Vector3(go_spin.transform.eulerAngles.x, go_spin.transform.eulerAngles.y, -5.0f), "time", burnTime, "easetype", iTween.EaseType.linear, "oncomplete", "StartEndTween", "oncompletetarget", this.gameObject));
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using A = Analytics;
-using statHold = wvc.userState.userStateHolder;
 
 /// <summary>
 /// Downloads settings and the leaderboard, blocks clients that are too old, then fetches or loads

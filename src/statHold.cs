@@ -52,6 +52,7 @@ public class statHold{
 	public static string userP;							//holds the users pass (not for security)
 	
 	public static DateTime holdtime; 					//container used by gold pass on unit arena for fast timers
+	public static int timeTicks = 0;						//seconds counted by TimeTracker
 	
 	private static List<int> openZones = new List<int>();		//list of open zones in a map
 	public static CurrencyStruct userCurrency = new CurrencyStruct(0,0);	//holds users current currency

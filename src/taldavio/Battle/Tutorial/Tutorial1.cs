@@ -66,7 +66,7 @@ namespace taldavio.Battle.Tutorial
 			if(!KeyManager.Instance.hasKey(1)) {
 				TutorialSelector.CurrentTutorialIndex = 2;
 				KeyManager.Instance.giveKey(1);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "drag completed"},
@@ -88,7 +88,7 @@ namespace taldavio.Battle.Tutorial
 			if(!KeyManager.Instance.hasKey(2)) {
 				TutorialSelector.CurrentTutorialIndex = 4;
 				KeyManager.Instance.giveKey(2);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "zoom completed"},
@@ -108,7 +108,7 @@ namespace taldavio.Battle.Tutorial
 			if(!KeyManager.Instance.hasKey(3)) {
 				TutorialSelector.CurrentTutorialIndex = 6;
 				KeyManager.Instance.giveKey(3);
-												Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+												A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "rotate completed"},
@@ -162,7 +162,7 @@ namespace taldavio.Battle.Tutorial
 			
 			BattleHelper.gameManager.placeCharsAndFinishSetup();
 			KeyManager.Instance.giveKey(4);
-			Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+			A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "cut scenes done"},
@@ -195,7 +195,7 @@ namespace taldavio.Battle.Tutorial
 				
 				TutorialSelector.CurrentTutorialIndex = 8;
 				KeyManager.Instance.giveKey(5);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "hero clicked"},
@@ -212,7 +212,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.CurrentTutorialIndex = 14;
 				TutorialSelector.EnableEffect(new Vector3(7,0,-5), 0);
 				KeyManager.Instance.giveKey(9);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "hero clicked for 2nd action"},
@@ -228,7 +228,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.CurrentTutorialIndex = 16;
 				TutorialSelector.DisableEffect(-1);
 				KeyManager.Instance.giveKey(10);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "enemy clicked"},
@@ -272,7 +272,7 @@ namespace taldavio.Battle.Tutorial
 				
 				TutorialSelector.CurrentTutorialIndex = 10;
 				KeyManager.Instance.giveKey(6);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "tile clicked"},
@@ -318,7 +318,7 @@ namespace taldavio.Battle.Tutorial
 				D.bLog("giving key 7");
 				TutorialSelector.CurrentTutorialIndex = 12;
 				KeyManager.Instance.giveKey(7);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "end turn pressed"},
@@ -337,7 +337,7 @@ namespace taldavio.Battle.Tutorial
 			if(!KeyManager.Instance.hasKey(8) && KeyManager.Instance.hasKey(7) && ic.getClassID() == ClassIds.RANGER) {
 				D.bLog("giving key 8");
 				KeyManager.Instance.giveKey(8);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 1"},
 																								{"ftue_order", ftue_order},
 																								{"description", "enemy turn done"},

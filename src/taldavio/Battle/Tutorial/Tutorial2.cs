@@ -45,7 +45,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.EnableEffect(new Vector3(5,0,-7), 0);
 				TutorialSelector.EnableEffect(new Vector3(3,0,-9), 1);
 				KeyManager.Instance.giveKey(31);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "archer clicked"},
@@ -60,7 +60,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.DisableEffect(-1);
 				TutorialSelector.CurrentTutorialIndex = 4;
 				KeyManager.Instance.giveKey(32);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "mirror knight clicked"},
@@ -77,7 +77,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.EnableEffect(new Vector3(3,0,-3), 1);
 				TutorialSelector.CurrentTutorialIndex = 6;
 				KeyManager.Instance.giveKey(33);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "hero clicked"},
@@ -92,7 +92,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.CurrentTutorialIndex = 12;
 				TutorialSelector.CleanUp();
 				KeyManager.Instance.giveKey(37);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "hero clicked for 2nd turn"},
@@ -107,7 +107,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.CurrentTutorialIndex = 16;
 				TutorialSelector.CleanUp();
 				KeyManager.Instance.giveKey(41);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "using whirlwind on enemy"},
@@ -147,7 +147,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.CleanUp();
 				TutorialSelector.CurrentTutorialIndex = 8;
 				KeyManager.Instance.giveKey(34);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "tile clicked for hero move"},
@@ -184,7 +184,7 @@ namespace taldavio.Battle.Tutorial
 			if(KeyManager.Instance.hasKey(42) && !KeyManager.Instance.hasKey(35)) {
 				TutorialSelector.CurrentTutorialIndex = 10;
 				KeyManager.Instance.giveKey(35);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "end turned pressed"},
@@ -238,7 +238,7 @@ namespace taldavio.Battle.Tutorial
 				TutorialSelector.CleanUp();
 				TutorialSelector.EnableEffect(new Vector3(3,0,-5), 1);
 				KeyManager.Instance.giveKey(38);
-				Analytic.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
+				A.addEvent("tutorial_phase_completed", 	new Dictionary<string, object> {
 																								{"tutorial_type", "battle 2"},
 																								{"ftue_order", ftue_order},
 																								{"description", "whirlwind skill selected"},

@@ -78,7 +78,7 @@ public class GuildUserListItem : MonoBehaviour {
 		}
 		// While a guild boss event is running kicking is hidden, but promotion keeps whatever the
 		// checks above left.
-		if (EventManager.GetEventID((int)WorldEvents.GuildBoss) > 0) {
+		if (EventManager.GetEventID((int)EventManager.EVENT_TYPE.GUILD_EVENT) > 0) {
 			gKickobj.SetActive(false);
 		}
 	}

@@ -41,14 +41,14 @@ public class PrizeSpinner : MonoBehaviour {
 
     public void Setup()
     {
-        if (EventManager.GetEventID(EventManager.Type.PrizeSpinner) <= 0)
+        if (EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL) <= 0)
         {
             Destroy(this.gameObject);
             return;
         }
 
         nextSpinTick = EventManager.GetNextFreeSpinTime();
-        myEO = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.Type.PrizeSpinner));
+        myEO = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL));
 
         for (int i = 0; i < myEO.prizes.Length; i++)
         {

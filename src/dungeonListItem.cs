@@ -12,7 +12,7 @@ public class dungeonListItem :MonoBehaviour{
 
 		// Assumes a dungeon event is running; its remaining time is needed only for incomplete
 		// nodes with a positive timeL.
-		EventManager.EventObject myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EventTypes.DUNGEON_EVENT));
+		EventManager.EventObject myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR));
 
 		// Tapping the row calls RewardsPressed by name, so renaming that method breaks the tap.
 		this.GetComponent<UIListItem>().scriptWithMethodToInvoke = this;

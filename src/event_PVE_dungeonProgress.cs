@@ -53,8 +53,8 @@ public class event_PVE_dungeonProgress : GameMenu {
 			//load prefab web
 			dungPrefab = Resources.Load("prefabs/ListItems/dungeonListItem");
 		}
-		if(EventManager.GetEventID(EventManager.EventTypes.DUNGEON_EVENT) > 0){
-			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EventTypes.DUNGEON_EVENT));
+		if(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR) > 0){
+			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR));
 		}
 		if(myEventObj == null){
 			//the event has ended

@@ -32,10 +32,10 @@ public class event_PVE_progress : GameMenu {
 			rewardItemPrefab = Resources.Load("prefabs/ListItems/PVERewListItem");
 		}
 		// A running PVE event takes precedence over a dungeon event.
-		if(EventManager.GetEventID(EventManager.EventTypes.PVE) > 0){
-			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EventTypes.PVE));
-		}else if(EventManager.GetEventID(EventManager.EventTypes.DUNGEON_EVENT) > 0){
-			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EventTypes.DUNGEON_EVENT));
+		if(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR) > 0){
+			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR));
+		}else if(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR) > 0){
+			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR));
 		}
 		if(myEventObj == null){
 			//the event has ended

@@ -45,7 +45,7 @@ public class fuseBlock : MonoBehaviour {
 					float mult = 0.0f;
 					// If the event's text3 does not parse, mult stays 0 and every bonus drops to
 					// zero, so nothing is listed.
-					float.TryParse(EventManager.GetEventInfo(EventManager.GetEventID(EventType.FUSE)).text3, out mult);
+					float.TryParse(EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.FUSEEVENT)).text3, out mult);
 					
 					ss = ss * mult;
 				}

@@ -26,7 +26,7 @@ public class newsListItem : MonoBehaviour {
 	public void Setup(newsStruct ns, bool allowRevenge){
 
 		// Revenge is only offered while the double revenge event is running.
-		if(EventManager.GetEventID(EventType.DOUBLEREVENGE)<=0)
+		if(EventManager.GetEventID(EventManager.EVENT_TYPE.REVENGE_ENABLE)<=0)
 			allowRevenge=false;
 
 		aNews=ns;
@@ -89,7 +89,7 @@ public class newsListItem : MonoBehaviour {
                 txtEvent.Text=Color.yellow+aNews.attacker;
             }
         }
-        if(EventManager.GetEventID(EventType.DMULTIPLIER)>0){ //multiplier event
+        if(EventManager.GetEventID(EventManager.EVENT_TYPE.PVP_EVENT)>0){ //multiplier event
             buttIcon.transform.Translate(0,0,40); //move button off screen
         }
 	}

@@ -23,7 +23,7 @@ public class newsListItem_IPhone : MonoBehaviour {
     }
 
     public void Setup(newsStruct ns, bool allowRevenge){
-        if(EventManager.GetEventID(EventType.DOUBLEREVENGE)<=0)
+        if(EventManager.GetEventID(EventManager.EVENT_TYPE.REVENGE_ENABLE)<=0)
             allowRevenge=false;
         this.aNews = ns;
         // Result 1 is a win and 0 a loss, seen from whoever is named by attackerUserID or userID;
@@ -52,7 +52,7 @@ public class newsListItem_IPhone : MonoBehaviour {
         if(!allowRevenge){
             buttAction.gameObject.transform.Translate(new Vector3(0,0,-4000));
         }
-        if ( EventManager.GetEventID(EventType.DMULTIPLIER) > 0 ) { //multiplier event
+        if ( EventManager.GetEventID(EventManager.EVENT_TYPE.PVP_EVENT) > 0 ) { //multiplier event
             HideAction();
         }
     }

@@ -1,0 +1,5 @@
+/// <summary>
+/// The player's state on the hex world map, held by HexWorldMainManager.
+/// </summary>
+public class PlayerInfo{
+}

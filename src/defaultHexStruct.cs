@@ -1,0 +1,5 @@
+/// <summary>
+/// A hex node's default state (see hexDefaultDB).
+/// </summary>
+public struct defaultHexStruct{
+}

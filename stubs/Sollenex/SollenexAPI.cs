@@ -92,7 +92,7 @@ public class SollenexAPI
 		GameObject go = GameObject.Find(listenerObject);
 		if (go != null)
 		{
-			go.SendMessage(listenerMethod, "KONG_API_EVENT_READY", SendMessageOptions.DontRequireReceiver);
+			go.SendMessage(listenerMethod, "KONG_API_EVENT_READY");
 		}
 	}
 

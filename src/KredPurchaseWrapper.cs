@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using common.manager;
 using JsonFx.Json;
 
 public class KredPurchaseWrapper : MonoBehaviour {

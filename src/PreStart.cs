@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using taldavio.Local;
 using Facebook.MiniJSON;
-using taldavio.Screens;
 
 
 public class PreStart : MonoBehaviour {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using taldavio;
-using taldavio.Battle.Trackers; // Analytic Helper
 
 /// <summary>
 /// Waits winDelay, then shows the win or loss shield and bar, reveals the letters one by one, and

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using taldavio.Local;
 using Facebook.MiniJSON;
+using taldavio.Screens;
 
 
 public class PreStart : MonoBehaviour {

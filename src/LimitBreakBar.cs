@@ -1,5 +1,4 @@
 using UnityEngine;
-using Hex.Character;
 
 
 public class LimitBreakBar : GameMenu 

@@ -15,7 +15,6 @@ using taldavio.Battle.Helpers;
 using taldavio.Battle.Tutorial;
 using taldavio.Battle.Keys;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.AI;
 using taldavio.Battle.Characters.BattleTeams;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using SimpleJSON;
-using taldavio.Battle.Enums;
 using System.IO;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;

@@ -3,8 +3,6 @@ using taldavio.Battle.Characters;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle;
-using taldavio.Battle.CameraController;
-using taldavio.Battle.Characters.Animation;
 
 public class HealthBar : GameMenu
 {

@@ -11,6 +11,16 @@ using taldavio.Battle.Interfaces;
 /// </summary>
 public class MenuManager 
 {
+	/// <summary>
+	/// Groups of the battle menus, as CloseGroup takes them: the selected unit's action menu and
+	/// the tile and character info.
+	/// </summary>
+	public static class MenuType
+	{
+		public const int UI_COMBAT_MENU = 4;
+		public const int UI_TILE_CHARACTER = 1;
+	}
+
 
 	private static MenuManager instance = null;
 	public static MenuManager Instance {

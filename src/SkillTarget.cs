@@ -1,5 +1,4 @@
 using UnityEngine;
-using taldavio.Battle.Targeting.Phases;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Characters;
 

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Timers;
 using UnityEngine;
 using Battle.CustomMapEvents;
-using Battle.CustomMapEvents.CustomExtensions;
 using taldavio.Battle;
-using taldavio.Battle.Abilities.Effects;
-using taldavio.Battle.Damage;
 using taldavio.Battle.Characters;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Keys;
-using taldavio.Battle.Rewards;
-using taldavio.Battle.Setter;
 using taldavio.Battle.Tile;
-using taldavio.Battle.Transmission.OUT;
 
 /// <summary>
 /// Drives the third tutorial battle as a chain of keys. Each step needs the previous step's key and

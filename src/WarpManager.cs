@@ -1,8 +1,6 @@
 using Battle.CustomMapEvents;
-using taldavio.Battle.Enums;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.Map.Maps;
 using taldavio.Battle.Tile;
 using UnityEngine;
 

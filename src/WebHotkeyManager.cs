@@ -2,10 +2,7 @@ using UnityEngine;
 using taldavio.Battle.Tile;
 using taldavio.Battle.Characters;
 using taldavio.Battle.Helpers;
-using taldavio.Battle.Characters.Animation;
 using taldavio.Battle;
-using taldavio.Battle.Transmission.OUT;
-using taldavio.Battle.CameraController;
 
 public class WebHotkeyManager : MonoBehaviour 
 {

@@ -14,6 +14,11 @@ namespace taldavio.Skills
     public const int USED_ON_ALLIES = 2;
     public const int USED_ON_SELF = 4;
     public const int USED_ON_TILES = 8;
+    public const int TARGET_ENEMY = USED_ON_ENEMIES;
+    /// <summary>
+    /// Property of a skill that hits an area.
+    /// </summary>
+    public const int PROPERTIES_AOE = 8;
 
     public readonly int skillID;
 

@@ -1,21 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using JsonFx.Json;
-using taldavio.Battle.StatGrowth;
 using taldavio.Battle;
-using taldavio.Battle.Characters.CharNotes;
-using taldavio.Enums;
 using taldavio.Battle.Actions;
-using taldavio.Battle.BattleUISpace;
-using taldavio.Screens;
 using Sfs2X.Requests;
 using taldavio.Battle.Characters;
-using taldavio.Battle.Items;
-using taldavio.Battle.Characters.Mobs;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.PlayerControl.Actions;
-using taldavio.Characters;
-using taldavio.Characters.Location;
 
 namespace taldavio.Battle.Characters
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using taldavio.Battle.Characters.CPUChars;
-using taldavio.Battle.Characters.CombatFormulas;
 using taldavio.Skills;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Tile;
@@ -20,6 +19,8 @@ namespace taldavio.Battle.Characters
 	public class Character : ICharacter
 	{
 		private const int POSTMOVE_IDLE = 1;
+		public const int ACTION_ATTACK = POSTMOVE_IDLE;
+		public const int ACTION_SKILL = 2;
 		public CharController cc;
 		public int startingPositionPreference = (int)POSTMOVE_IDLE;
 		public CharAttributes attributes;

@@ -1,18 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using taldavio.Battle.CPU;
 using Sfs2X.Entities.Data;
 using UnityEngine;
-using taldavio.Locomotion.Movement;
 using taldavio.Skills;
-using taldavio.Maps;
-using taldavio.Battle.Charmodel2Scripts;
 using taldavio.Battle.Tile;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Characters.BattleTeams;
 using taldavio.Local;
-using taldavio.Battle.Characters.BattleBars;
 using taldavio.Battle.Helpers;
 namespace taldavio.Battle.Characters
 {

@@ -1,6 +1,5 @@
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.Objects;
 using common;
 using UnityEngine;
 using common.MovementTypes;

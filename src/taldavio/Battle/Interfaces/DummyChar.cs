@@ -6,18 +6,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using taldavio.Battle.Maps;
-using taldavio.Battle.CPU;
-using taldavio.Locomotion.Movement;
 using taldavio.Skills;
-using taldavio.Maps;
-using taldavio.Locomotion;
-using taldavio.Battle.Charmodel2Scripts;
 using taldavio.Battle.Tile;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Characters.BattleTeams;
 using taldavio.Local;
-using taldavio.Animations;
-using taldavio.Local.Commands;
 
 namespace taldavio.Battle.Interfaces
 {

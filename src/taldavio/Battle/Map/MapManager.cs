@@ -1,14 +1,7 @@
 using taldavio.Battle.Characters;
 using taldavio.Battle.Characters.BattleTeams;
-using taldavio.Battle.Characters.Controllers;
-using taldavio.Battle.Common;
-using taldavio.Battle.Effects;
-using taldavio.Battle.Graphics;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.Tile.Paths;
-using taldavio.Battle.TilePath;
-using taldavio.Battle.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,8 +9,6 @@ using System.Linq;
 using Database;
 using UnityEngine;
 using taldavio.Battle.Actions;
-using taldavio.Battle.CombatHelpers;
-using taldavio.Battle.Helpers.PathFinder;
 using taldavio.Battle.Tile;
 
 

@@ -1,12 +1,8 @@
 using taldavio.Battle.Actions;
 using taldavio.Battle.Characters;
 using taldavio.Battle.Characters.BattleTeams;
-using taldavio.Battle.Characters.Controllers;
-using taldavio.Battle.Common;
-using taldavio.Battle.Graphics;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +14,7 @@ namespace taldavio.Battle.StateMachine
     /// Tracks the battle state and the turn order, team by team and, within a team, character by
     /// character.
     /// </summary>
-    public class StateMachine : IStateMachine
+    public partial class StateMachine : IStateMachine
     {
         private int currentState;
         /*

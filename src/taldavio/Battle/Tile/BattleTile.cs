@@ -1,6 +1,5 @@
 using taldavio.Battle.Actions;
 using taldavio.Battle.Characters;
-using taldavio.Battle.CombatHelpers;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
 using System;

@@ -1,20 +1,12 @@
-using taldavio.Battle.Abilities.Effects;
 using taldavio.Battle.Characters;
-using taldavio.Battle.Setter;
-using taldavio.Battle.Damage;
 using kong.unity.leaderboard;
 using taldavio.Battle.Tile;
-using taldavio.Battle.Rewards;
-using taldavio.Battle.Transmission.OUT;
 using UnityEngine;
 using taldavio.Battle;
-using taldavio.Battle.Characters.Animation;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
-using Battle.Animation;
 using taldavio.Battle.Keys;
 using Battle.CustomMapEvents;
-using Battle.CustomMapEvents.CustomExtensions;
 
 namespace taldavio.Battle.Tutorial
 {

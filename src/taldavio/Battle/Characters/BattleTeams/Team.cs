@@ -4,7 +4,6 @@ using taldavio.Battle.Interfaces;
 using DeenGames.Utils.AStarPathFinder;
 using System.Collections.Generic;
 using UnityEngine;
-using taldavio.Battle.TileMap;
 
 namespace taldavio.Battle.Characters.BattleTeams
 {

@@ -3,7 +3,6 @@ using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Tile;
 using taldavio.Skills;
-using taldavio.Events;
 using DeenGames.Utils.AStarPathFinder;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,16 +1,8 @@
 using taldavio.Battle;
-using taldavio.Battle.SmartFox;
-using taldavio.Battle.ActionResolvers;
 using taldavio.Battle.Characters;
-using taldavio.Battle.Characters.Attributes;
-using taldavio.Battle.Equipment;
 using taldavio.Battle.Helpers;
-using taldavio.Battle.Models;
 using taldavio.Battle.Interfaces;
-using taldavio.Battle.Process;
 using taldavio.Battle.Tile;
-using taldavio.Data;
-using taldavio.Events;
 using taldavio.Skills;
 using DeenGames.Utils.AStarPathFinder;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using taldavio.Battle.Items;
 
 namespace taldavio.Battle.Characters.CharEquipment
 {

@@ -1,4 +1,3 @@
-using taldavio.Battle.Items;
 using System.Collections.Generic;
 namespace taldavio.Battle.Characters.CharEquipment
 {

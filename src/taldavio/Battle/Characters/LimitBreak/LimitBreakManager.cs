@@ -4,9 +4,7 @@ using UnityEngine;
 using Sfs2X;
 using Sfs2X.Util;
 using Sfs2X.Entities.Data;
-using taldavio.Battle.Commands;
 using taldavio.Local;
-using taldavio.Local.Commands;
 using taldavio.Battle.Helpers;
 
 namespace taldavio.Battle.Characters.LimitBreak

@@ -744,6 +744,11 @@ public class HexworldMenuManager {
 	}
 	
 
+	/// <summary>
+	/// Groups a load shield can be opened into.
+	/// </summary>
+	public static class preLoadShield { public const int MainMenu = 1; }
+
 	public void OpenLoadShield(float xPercentOfScreen, float yPercentOfScreen, int whichGroup)
 	{
 		GameObject go = (GameObject)(GameObject.Instantiate( Resources.Load("menu/LoadShield") ));
@@ -1036,7 +1041,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, whichGroup);
 	}
 
-	public void OpenPreBattleSelectMenu( Hex theHex, QuestStruct qs, bool showPlay, float xPercentOfScreen, float yPercentOfScreen, int whichGroup )
+	public void OpenPreBattleSelectMenu( Hex theHex, QuestStruct qs, bool showPlay = true, float xPercentOfScreen = 75, float yPercentOfScreen = 85, int whichGroup = 1 )
 	{	if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
 			return;	
 

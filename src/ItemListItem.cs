@@ -3,7 +3,7 @@ using UnityEngine;
 public class ItemListItem : MonoBehaviour {
 	
 	public ItemStruct itemInfo;
-	public starValueHelper stars;
+	public ItemStarRating stars;
 	
 	public SpriteText txtName;
 	public SpriteText txtType;

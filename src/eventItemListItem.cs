@@ -4,7 +4,7 @@ using Database;
 public class eventItemListItem : MonoBehaviour
 {
 	public ItemStruct itemInfo;
-	public starValueHelper stars;
+	public ItemStarRating stars;
 	public SpriteText txtName;
 	public SpriteText txtType;
 	public SpriteText txtKillNeeded;

@@ -7,7 +7,7 @@ public class eventStoreListItem : MonoBehaviour
 {
     public ItemStruct itemInfo;
 
-    public starValueHelper stars;
+    public ItemStarRating stars;
 
     public SpriteText txtName;
     public SpriteText txtType;

@@ -47,23 +47,6 @@ public class EventManager
 	};
 
     /// <summary>
-    /// Event type values named for the event menus; GetEventID takes them as ints.
-    /// </summary>
-    public static class EventTypes
-    {
-        public const int PVE = (int)EVENT_TYPE.PVE_EVENTBEAR;
-        /// <summary>
-        /// The resettable dungeon event that has no name of its own in EVENT_TYPE (see resetDungIDs).
-        /// </summary>
-        public const int DUNGEON_EVENT = 27;
-    }
-
-    public static class Type
-    {
-        public const int PrizeSpinner = (int)EVENT_TYPE.PRIZEWHEEL;
-    }
-
-    /// <summary>
     /// 28800 seconds is 8 hours.
     /// </summary>
     public const float valentineResetTimeBlock = 28800f;//8 hrs

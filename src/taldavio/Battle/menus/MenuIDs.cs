@@ -1,11 +1,12 @@
 namespace taldavio.Battle.menus
 {
 	/// <summary>
-	/// The battle menu groups a unit's action menus open in.
+	/// Menu groups of the battle's MenuManager for a unit's choices; a unit starting an action
+	/// closes both.
 	/// </summary>
 	public enum MenuIDs
 	{
-		ACTIONMENU = 1,
-		SKILLMENU = 4,
+		ACTIONMENU = MenuInfo.LAYER_ACTION_MENU,
+		SKILLMENU = MenuInfo.LAYER_ACTION_IMAGE_POPUP,
 	}
 }

@@ -31,6 +31,9 @@ namespace UnityEngine
         private Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
         private Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
+        /// <summary>A blank material: what stands for a material that was art (Resources gives these).</summary>
+        public Material() : this(Shader.Find("Diffuse")) { }
+
         public Material(Shader shader) { m_Shader = shader; name = ""; }
 
         /// <summary>A copy of the source: its shader, name and every property value.</summary>

@@ -25,6 +25,9 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
+        /// <summary>A blank 8 by 8 texture: what stands for a texture that was art (Resources gives these).</summary>
+        public Texture2D() : this(8, 8) { }
+
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -155,6 +158,14 @@ namespace UnityEngine
             if (!DecodePNG(data, out pixels, out w, out h)) return false;
             m_Width = w; m_Height = h; m_Pixels = pixels;
             return true;
+        }
+
+        /// <summary>The engine's mark of an image that could not be read: 8 by 8, red.</summary>
+        internal void MarkFailedLoad()
+        {
+            m_Width = m_Height = 8;
+            m_Pixels = new Color[64];
+            for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = Color.red;
         }
 
         private static bool DecodePNG(byte[] data, out Color[] pixels, out int w, out int h)

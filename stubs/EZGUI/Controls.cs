@@ -36,7 +36,7 @@ public delegate void EZInputDelegate(ref POINTER_INFO ptr);
 public delegate void EZValueChangedDelegate(IUIObject obj);
 
 /// <summary>A sprite that is also a control: it takes input and reports changes.</summary>
-public abstract class AutoSpriteControlBase : AutoSpriteBase, IUIObject
+public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 {
 	protected EZInputDelegate inputDelegate;
 	protected EZValueChangedDelegate changeDelegate;

@@ -1,4 +1,4 @@
-// Stand-in for the EZ GUI-style sprite library: panels (UIPanelBase, UIPanel, UIInteractivePanel) and the
+// Stand-in for the EZ GUI-style sprite library: panels (UIPanelBase, UIInteractivePanel) and the
 // UIPanelManager that brings one of its panels in at a time. A panel brought in is shown (its object active)
 // and one dismissed is hidden once its transition has run; the transition lasts transitionDuration seconds
 // on the engine's clock (0 where no art sets it, so it ends at once).
@@ -69,10 +69,6 @@ public class UIPanelBase : MonoBehaviour
 		if (!bringIn)
 			gameObject.SetActive(false);
 	}
-}
-
-public class UIPanel : UIPanelBase
-{
 }
 
 public class UIInteractivePanel : UIPanelBase

@@ -10,13 +10,10 @@ public class UVAnimation
 	public string name = string.Empty;
 	/// <summary>Number of frames; a frame set with SetFrame is kept within it when it is known.</summary>
 	public int frameCount;
-
-	public UVAnimation() { }
-	public UVAnimation(string name) { this.name = name; }
 }
 
 /// <summary>The root of every sprite: size, colour, camera, anchor, texture and visibility.</summary>
-public abstract class SpriteRoot : MonoBehaviour
+public class SpriteRoot : MonoBehaviour
 {
 	/// <summary>Where the sprite's origin sits on it.</summary>
 	public enum ANCHOR_METHOD
@@ -123,7 +120,7 @@ public abstract class SpriteRoot : MonoBehaviour
 }
 
 /// <summary>A sprite that plays animations: the one it shows is kept by index and name.</summary>
-public abstract class SpriteBase : SpriteRoot
+public class SpriteBase : SpriteRoot
 {
 	public UVAnimation[] animations = new UVAnimation[0];
 
@@ -180,7 +177,7 @@ public abstract class SpriteBase : SpriteRoot
 }
 
 /// <summary>A sprite whose animations are its states.</summary>
-public abstract class AutoSpriteBase : SpriteBase
+public class AutoSpriteBase : SpriteBase
 {
 	public UVAnimation[] States
 	{

@@ -19,16 +19,6 @@ public struct Rect3D
 		topRight = tr;
 		bottomLeft = bl;
 	}
-
-	public float width
-	{
-		get { return Vector3.Distance(topLeft, topRight); }
-	}
-
-	public float height
-	{
-		get { return Vector3.Distance(topLeft, bottomLeft); }
-	}
 }
 
 public class SpriteText : MonoBehaviour, StandIn.IShowsText

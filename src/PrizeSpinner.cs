@@ -41,14 +41,14 @@ public class PrizeSpinner : MonoBehaviour {
 
     public void Setup()
     {
-        if (EventManager.GetEventID(EventManager.Type.PrizeSpinner) <= 0)
+        if (EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL) <= 0)
         {
             Destroy(this.gameObject);
             return;
         }
 
         nextSpinTick = EventManager.GetNextFreeSpinTime();
-        myEO = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.Type.PrizeSpinner));
+        myEO = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL));
 
         for (int i = 0; i < myEO.prizes.Length; i++)
         {
@@ -289,7 +289,7 @@ public class PrizeSpinner : MonoBehaviour {
     {
         particalObj.GetComponent<ParticleSystem>().enableEmission = true; //emit particals during spin
 
-        BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(HexSoundDB.Ref.SoundNames.gen_boost));
+        BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(Database.hexSoundsDB.SoundNames.gen_boost));
 
         iTween.RotateBy(go_spin, iTween.Hash("amount", new Vector3(go_spin.transform.eulerAngles.x, go_spin.transform.eulerAngles.y, -5.0f), "time", burnTime, "easetype", iTween.EaseType.linear, "oncomplete", "StartEndTween", "oncompletetarget", this.gameObject));
 

@@ -94,10 +94,9 @@ public class UIPanelManager : MonoBehaviour
 		Collect();
 	}
 
+	/// <summary>Finds the panels among the children (again each time, as children come and go).</summary>
 	void Collect()
 	{
-		if (m_panels != null)
-			return;
 		m_panels = new List<UIPanelBase>();
 		foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true))
 			m_panels.Add(p);

@@ -34,6 +34,7 @@ public class SpriteRoot : MonoBehaviour
 	public bool autoResize;
 
 	protected bool m_hidden;
+	protected bool m_clipped;
 	protected Texture2D m_texture;
 	protected Rect m_uvs = new Rect(0f, 0f, 1f, 1f);
 
@@ -56,9 +57,25 @@ public class SpriteRoot : MonoBehaviour
 	public virtual void Hide(bool tf)
 	{
 		m_hidden = tf;
+		ShowRenderer();
+	}
+
+	/// <summary>Set by a scroll list for a row outside its viewable area: the row is not drawn but stays in place.</summary>
+	public bool Clipped
+	{
+		get { return m_clipped; }
+		set
+		{
+			m_clipped = value;
+			ShowRenderer();
+		}
+	}
+
+	void ShowRenderer()
+	{
 		Renderer r = GetComponent<Renderer>();
 		if (r != null)
-			r.enabled = !tf;
+			r.enabled = !m_hidden && !m_clipped;
 	}
 
 	public bool IsHidden()

@@ -2,7 +2,8 @@
 // (IUIListObject, UIListItem, UIListItemContainer). The list really holds its items in order: it makes them
 // from a prefab, adds, inserts, removes and clears them, parents them under itself and lays them out top to
 // bottom by their heights; the scroll position runs from 0 (top) to 1 (end), and items wholly outside the
-// viewable area are hidden. A tap on an item, or on a control inside an item, makes it the last clicked
+// viewable area are clipped (not drawn; they can still be tapped, as a person
+// would scroll to them first). A tap on an item, or on a control inside an item, makes it the last clicked
 // control and the selected item.
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +69,6 @@ public class UIScrollList : MonoBehaviour
 	protected float m_contentExtents;
 	protected IUIObject m_lastClicked;
 	protected IUIListObject m_selectedItem;
-	protected HashSet<SpriteRoot> m_clipped = new HashSet<SpriteRoot>();
 	protected int m_scrollRun;
 
 	public int Count
@@ -199,7 +199,6 @@ public class UIScrollList : MonoBehaviour
 		}
 		m_lastClicked = null;
 		m_selectedItem = null;
-		m_clipped.Clear();
 		m_contentExtents = 0f;
 		m_scrollPos = 0f;
 	}
@@ -250,7 +249,7 @@ public class UIScrollList : MonoBehaviour
 		LayoutItems();
 	}
 
-	/// <summary>Hides the rows wholly outside the viewable area and shows the others again.</summary>
+	/// <summary>Marks the rows wholly outside the viewable area as clipped (not drawn) and the others as not.</summary>
 	protected virtual void ClipItems()
 	{
 		if (viewableArea.y <= 0f)
@@ -263,18 +262,7 @@ public class UIScrollList : MonoBehaviour
 			float extent = ItemExtent(item);
 			SpriteRoot sprite = item as SpriteRoot;
 			if (sprite != null)
-			{
-				bool outside = extent > 0f && (start + extent <= top || start >= bottom);
-				if (outside && !sprite.IsHidden())
-				{
-					sprite.Hide(true);
-					m_clipped.Add(sprite);
-				}
-				else if (!outside && m_clipped.Remove(sprite))
-				{
-					sprite.Hide(false);
-				}
-			}
+				sprite.Clipped = extent > 0f && (start + extent <= top || start >= bottom);
 			start += extent;
 		}
 	}
@@ -313,8 +301,8 @@ public class UIScrollList : MonoBehaviour
 		items.Remove(item);
 		item.List = null;
 		SpriteRoot sprite = item as SpriteRoot;
-		if (sprite != null && m_clipped.Remove(sprite))
-			sprite.Hide(false);
+		if (sprite != null)
+			sprite.Clipped = false;
 		if (ReferenceEquals(m_selectedItem, item))
 			m_selectedItem = null;
 		if (m_lastClicked != null && (ReferenceEquals(m_lastClicked, item) || IsUnder(m_lastClicked.transform, item.transform)))

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using SimpleJSON;
 using taldavio.Battle.Enums;
 using System.IO;
 using taldavio.Battle.Helpers;

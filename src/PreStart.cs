@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using taldavio.Local;
-using Facebook.MiniJSON;
 using taldavio.Screens;
 
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using Sfs2X;
-using Sfs2X.Util;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
-using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;
 using Sfs2X.Logging;
 using Sfs2X.Core;

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SmartFox2;
-using SmartFox2.Util;
-using SmartFox2.Entities.Exceptions;
 
 public class KongWebAPI2 : MonoBehaviour
 {

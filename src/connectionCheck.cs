@@ -5,7 +5,6 @@ using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using Sfs2X.Logging;
-using Sfs2X.Util;
 
 public class connectionCheck : MonoBehaviour {
 

@@ -1,5 +1,3 @@
-using SmartFox2.Client;
-using SmartFox2.Client.Config;
 using UnityEngine ;
 
 

@@ -1,6 +1,5 @@
 using System;
 using Sfs2X;
-using Sfs2X.Util;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using System.Collections;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Sfs2X;
-using Sfs2X.Util;
 using Sfs2X.Entities.Data;
 using taldavio.Battle.Commands;
 using taldavio.Local;

@@ -3,9 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Sfs2X;
 using Sfs2X.Entities.Data;
-using taldavio.Battle.Commands;
 using taldavio.Local;
-using taldavio.Local.Commands;
 using taldavio.Battle.Helpers;
 
 namespace taldavio.Battle.Characters.LimitBreak

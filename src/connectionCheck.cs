@@ -29,6 +29,10 @@ public class connectionCheck : MonoBehaviour {
         {
             smartfox.AddEventListener(SFSEvent.CONNECTION, OnConnectionRe);
             smartfox.AddEventListener(SFSEvent.LOGIN, OnLoginRe);
+            // The game server is the one the settings name, as for the first connection.
+            HostData hd = HostInfo.getHostData();
+            host = hd.host;
+            port = hd.port;
             smartfox.Connect(host, port);
         }
 	}

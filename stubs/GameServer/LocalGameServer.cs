@@ -108,10 +108,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>Saved next to the engine stand-in's saved prefs, in the folder the Player runs from.</summary>
+        /// <summary>Saved next to the engine stand-in's PlayerPrefs file, so the accounts live as long as the saved logins.</summary>
         private static string DefaultStateFile()
         {
-            return Path.Combine(Directory.GetCurrentDirectory(), "gameserver-state.json");
+            return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(Engine.PlayerPrefsPath)), "gameserver.json");
         }
 
         private static List<int> SettingsPorts()
@@ -151,23 +151,10 @@ namespace GameServer
             return ports;
         }
 
-        /// <summary>src/Resources of the checkout that the program runs from.</summary>
+        /// <summary>src/Resources, the folder that the engine stand-in's Resources.Load reads.</summary>
         internal static string ResourcesFolder()
         {
-            foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-            {
-                DirectoryInfo d = new DirectoryInfo(start);
-                while (d != null)
-                {
-                    string candidate = Path.Combine(d.FullName, "src", "Resources");
-                    if (Directory.Exists(candidate))
-                    {
-                        return candidate;
-                    }
-                    d = d.Parent;
-                }
-            }
-            return null;
+            return Engine.ResourcesPath;
         }
 
         public ISfsSession Accept(ISfsClientLink client)

@@ -1,6 +1,7 @@
 // The start's scene table, standing in for the Unity scenes: scene name -> the project's MonoBehaviours that
-// the scene's root objects carry ("Type", or "Object name=TypeA+TypeB"). Types are looked up by name when the
-// scene loads, so an entry whose class is not in the build yet is logged and skipped.
+// the scene's root objects carry ("Type", or "Object name=TypeA+TypeB", a type with its inspector values as
+// "Type{field=value;ref=@Object}"). Types are looked up by name when the scene loads, so an entry whose class
+// is not in the build yet is logged and skipped.
 using StandIn;
 
 public static class Scenes
@@ -9,5 +10,13 @@ public static class Scenes
     {
         Engine.AddScene("PreStart", "PreStart");
         Engine.AddScene("startScene", "StartSceneManager");
+        // The login path: connect, log in, and the scenes a failed or lost connection leads to. The
+        // SFSManager of these scenes does not check the connection on waking: each handles a missing one.
+        Engine.AddScene("ConnectingScene", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "ConnectionManager{sfsManager=@SFSManager}");
+        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=", "loginAlt{sfsManager=@SFSManager}");
+        Engine.AddScene("betweenConnect", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "connectionCheck{sfsManager=@SFSManager}");
+        Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
+        Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
+        Engine.AddScene("KickScene", "KickScene");
     }
 }

@@ -20,8 +20,9 @@ namespace StandIn
 
         /// <summary>
         /// The scenes: scene name -> its root objects. An entry is "Type" (a root object named Type carrying
-        /// that MonoBehaviour) or "Object name=TypeA+TypeB". Types are looked up by name when the scene loads;
-        /// a type not in the build is logged and skipped.
+        /// that MonoBehaviour) or "Object name=TypeA+TypeB"; a type may carry the values that the scene's
+        /// inspector set on it: "Type{field=value;field2=value}". Types are looked up by name when the scene
+        /// loads; a type not in the build is logged and skipped.
         /// </summary>
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
         /// <summary>Scene names in build order, for Application.LoadLevel(index).</summary>
@@ -116,19 +117,21 @@ namespace StandIn
             {
                 foreach (string entry in entries)
                 {
-                    string objectName = entry, typeNames = entry;
+                    string objectName = InspectorValues.TypeName(entry), typeNames = entry;
                     int eq = entry.IndexOf('=');
-                    if (eq >= 0) { objectName = entry.Substring(0, eq).Trim(); typeNames = entry.Substring(eq + 1); }
-                    var types = new List<Type>();
-                    foreach (string typeName in typeNames.Split('+').Select(s => s.Trim()).Where(s => s.Length > 0))
+                    if (eq >= 0 && (entry.IndexOf('{') < 0 || eq < entry.IndexOf('{'))) { objectName = entry.Substring(0, eq).Trim(); typeNames = entry.Substring(eq + 1); }
+                    else eq = -1;
+                    var types = new List<KeyValuePair<Type, string>>();
+                    foreach (string typeSpec in typeNames.Split('+').Select(s => s.Trim()).Where(s => s.Length > 0))
                     {
+                        string typeName = InspectorValues.TypeName(typeSpec);
                         Type t = FindType(typeName, typeof(Component));
                         if (t == null) Console.WriteLine("[engine] scene " + name + ": no class " + typeName + " in the build, skipped");
-                        else types.Add(t);
+                        else types.Add(new KeyValuePair<Type, string>(t, typeSpec));
                     }
                     if (types.Count == 0 && eq < 0) continue;
                     var go = new GameObject(objectName);
-                    foreach (Type t in types) go.AddComponent(t);
+                    foreach (var t in types) InspectorValues.Set(go.AddComponent(t.Key), t.Value);
                     roots.Add(go);
                 }
                 foreach (GameObject go in roots) Serialization.FillBlanks(go);
@@ -366,7 +369,7 @@ namespace StandIn
 
         // ---- the frame ----
 
-        /// <summary>One frame: Start, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, Destroy, scene swap.</summary>
+        /// <summary>One frame: Start, FixedUpdate (one physics step a frame, none while time stands still), Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, Destroy, scene swap.</summary>
         public static void Frame()
         {
             FrameCount++;
@@ -381,6 +384,7 @@ namespace StandIn
                 mb.started = true;
                 Messages.Call(mb, "Start");
             }
+            if (TimeScale > 0) CallAll("FixedUpdate");
             CallAll("Update");
             RunInvokes();
             RunCoroutines(false);

@@ -614,7 +614,7 @@ namespace GameServer
             }
 
             /// <summary>
-            /// What an item gives when bought or won: a recruit (category 2, the tavern unit of its val1),
+            /// What an item gives when bought or won: a recruit (category 8, the tavern unit of its val1),
             /// coins (category 9, val1 of them), or the item itself. Recruits' gear goes to the inventory too.
             /// </summary>
             private void Give(int itemID, int q, SFSArray giveUnits, SFSObject giveItems)
@@ -622,7 +622,7 @@ namespace GameServer
                 JObject item = GameData.Find("itemList.json", "ID", itemID, "items");
                 int cat = GameData.Int(item, "cat");
                 int val1 = GameData.Int(item, "v1");
-                if (cat == 2)
+                if (cat == 8)
                 {
                     JObject tav = GameData.Find("tavernUnit.json", "ID", val1);
                     for (int i = 0; i < q; i++)
@@ -781,7 +781,7 @@ namespace GameServer
                 SFSObject o = WithCur(Ok());
                 o.PutInt("unitID", u.ID);
                 o.PutInt("unitID2", donor.ID);
-                o.PutInt("time", 0);
+                o.PutInt("time", GameData.Int(bonus, "fusionTime"));
                 return o;
             }
 
@@ -794,7 +794,8 @@ namespace GameServer
                 List<int> needs = new List<int>();
                 foreach (JObject r in GameData.Records("itemPromotion.json"))
                 {
-                    if (GameData.Int(r, "classID") == u.classID) needs.Add(GameData.Int(r, "itemID"));
+                    if (GameData.Int(r, "classID") != u.classID) continue;
+                    for (int i = 0; i < GameData.Int(r, "quantity"); i++) needs.Add(GameData.Int(r, "itemID"));
                 }
                 foreach (int id in needs)
                 {

@@ -75,7 +75,9 @@ namespace GameServer
                 string res = LocalGameServer.ResourcesFolder();
                 if (res != null)
                 {
+                    // Data files are kept as Unity text assets: name.json.txt.
                     string path = Path.Combine(res, "jsons", file);
+                    if (!File.Exists(path)) path += ".txt";
                     if (File.Exists(path))
                     {
                         try

@@ -84,7 +84,7 @@ namespace GameServer
 
         /// <summary>
         /// Registers the stand-in at this machine on the port(s) that the game's settings files name
-        /// (sfsPort in src/Resources/**/settings*.json), unless it is registered already.
+        /// (sfsPort in src/Resources/**/settings*.json[.txt]), unless it is registered already.
         /// </summary>
         public static void EnsureRegistered()
         {
@@ -122,8 +122,12 @@ namespace GameServer
             {
                 return ports;
             }
-            foreach (string file in Directory.EnumerateFiles(res, "settings*.json", SearchOption.AllDirectories))
+            foreach (string file in Directory.EnumerateFiles(res, "settings*", SearchOption.AllDirectories))
             {
+                if (!file.EndsWith(".json") && !file.EndsWith(".json.txt"))
+                {
+                    continue;
+                }
                 try
                 {
                     JToken t = JToken.Parse(File.ReadAllText(file));

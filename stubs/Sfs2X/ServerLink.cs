@@ -48,11 +48,13 @@ namespace StandIn
             return (host ?? string.Empty).Trim().ToLowerInvariant() + ":" + port;
         }
 
+        /// <summary>A server registered here takes the place of the stand-in's own registration.</summary>
         public static void Register(string host, int port, ISfsServer server)
         {
             lock (servers)
             {
                 servers[Key(host, port)] = server;
+                standInLooked = true;
             }
         }
 

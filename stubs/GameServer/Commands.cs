@@ -17,7 +17,7 @@ namespace GameServer
 
             private WorldState World { get { return Server.world; } }
 
-            private void Reply(string cmd, ISFSObject data)
+            internal void Reply(string cmd, ISFSObject data)
             {
                 Link.ExtensionResponse(cmd, data);
             }

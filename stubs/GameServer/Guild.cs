@@ -8,6 +8,17 @@ namespace GameServer
 {
     public partial class LocalGameServer
     {
+        /// <summary>Guild news (users.userJoined, userLeft, userOnline, userOffline) to the guild's members online.</summary>
+        internal void TellGuild(GuildState g, string cmd, int userID, string name, int trophies, Session except)
+        {
+            if (g == null) return;
+            foreach (Session s in Sessions())
+            {
+                if (s == except || s.Player == null || s.Player.dbid == userID || s.Player.guildID != g.guildID) continue;
+                s.Reply(cmd, Session.GuildNews(userID, name, trophies));
+            }
+        }
+
         internal partial class Session
         {
             /// <summary>Handles a guild command; false when the command is not one.</summary>
@@ -61,6 +72,7 @@ namespace GameServer
                         mine.ranks.Remove(Player.dbid);
                         Player.guildID = 0;
                         Reply(cmd + "Response", Ok());
+                        Server.TellGuild(mine, "users.userLeft", Player.dbid, Player.displayName, Player.trophies, null);
                         return true;
                     case "hexworld.kickUserFromGuild":
                         {
@@ -70,9 +82,19 @@ namespace GameServer
                                 Reply(cmd + "Response", Fail(1));
                                 return true;
                             }
+                            string kickedName;
+                            int kickedTrophies;
+                            bool kickedOnline;
+                            Server.MemberInfo(uid, out kickedName, out kickedTrophies, out kickedOnline);
                             mine.ranks.Remove(uid);
                             SetGuildOf(uid, 0);
                             Reply(cmd + "Response", Ok());
+                            // The kicked player hears it too, as "left".
+                            Server.TellGuild(mine, "users.userLeft", uid, kickedName, kickedTrophies, null);
+                            foreach (Session s in Server.Sessions())
+                            {
+                                if (s.Player != null && s.Player.dbid == uid) s.Reply("users.userLeft", GuildNews(uid, kickedName, kickedTrophies));
+                            }
                             return true;
                         }
                     case "hexworld.changeGuildRank":
@@ -263,6 +285,15 @@ namespace GameServer
                 return o;
             }
 
+            internal static SFSObject GuildNews(int userID, string name, int trophies)
+            {
+                SFSObject o = new SFSObject();
+                o.PutInt("userID", userID);
+                o.PutUtfString("name", name ?? string.Empty);
+                o.PutInt("shields", trophies);
+                return o;
+            }
+
             /// <summary>Joins the guild: errCode 1 already in one, 2 full, 3 too few trophies, 5 not found.</summary>
             private SFSObject Join(GuildState g)
             {
@@ -270,6 +301,7 @@ namespace GameServer
                 if (g == null) return Fail(5);
                 if (g.ranks.Count >= g.maxSize) return Fail(2);
                 if (Player.trophies < g.minT) return Fail(3);
+                Server.TellGuild(g, "users.userJoined", Player.dbid, Player.displayName, Player.trophies, null);
                 g.ranks[Player.dbid] = 50;
                 Player.guildID = g.guildID;
                 SFSObject o = Ok();

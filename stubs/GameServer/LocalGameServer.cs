@@ -184,6 +184,10 @@ namespace GameServer
             {
                 s.Link.Drop(reason);
             }
+            foreach (Session s in all)
+            {
+                s.Closed();
+            }
         }
 
         internal void Forget(Session s)
@@ -272,6 +276,10 @@ namespace GameServer
             public void Closed()
             {
                 Server.Forget(this);
+                if (Player != null)
+                {
+                    Server.TellGuild(Server.FindGuild(Player.guildID), "users.userOffline", Player.dbid, Player.displayName, Player.trophies, this);
+                }
             }
 
             public void Receive(IRequest request)
@@ -342,6 +350,7 @@ namespace GameServer
                 }
                 Player = account;
                 Link.LoginDone(account.dbid, account.displayName, Server.LoginReply(account));
+                Server.TellGuild(Server.FindGuild(account.guildID), "users.userOnline", account.dbid, account.displayName, account.trophies, this);
             }
 
             private void PublicMessage(string message)

@@ -218,7 +218,7 @@ namespace GameServer
             return o;
         }
 
-        private bool MemberInfo(int userID, out string name, out int trophies, out bool online)
+        internal bool MemberInfo(int userID, out string name, out int trophies, out bool online)
         {
             PlayerState acc = FindAccount(userID);
             if (acc != null)

@@ -5,7 +5,6 @@ using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using Sfs2X.Logging;
-using Sfs2X.Util;
 
 public class connectionCheck : MonoBehaviour {
 
@@ -30,6 +29,10 @@ public class connectionCheck : MonoBehaviour {
         {
             smartfox.AddEventListener(SFSEvent.CONNECTION, OnConnectionRe);
             smartfox.AddEventListener(SFSEvent.LOGIN, OnLoginRe);
+            // The game server is the one the settings name, as for the first connection.
+            HostData hd = HostInfo.getHostData();
+            host = hd.host;
+            port = hd.port;
             smartfox.Connect(host, port);
         }
 	}

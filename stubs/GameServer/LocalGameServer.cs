@@ -84,7 +84,7 @@ namespace GameServer
 
         /// <summary>
         /// Registers the stand-in at this machine on the port(s) that the game's settings files name
-        /// (sfsPort in src/Resources/**/settings*.json), unless it is registered already.
+        /// (sfsPort in src/Resources/**/settings*.json[.txt]), unless it is registered already.
         /// </summary>
         public static void EnsureRegistered()
         {
@@ -108,10 +108,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>Saved next to the engine stand-in's saved prefs, in the folder the Player runs from.</summary>
+        /// <summary>Saved next to the engine stand-in's PlayerPrefs file, so the accounts live as long as the saved logins.</summary>
         private static string DefaultStateFile()
         {
-            return Path.Combine(Directory.GetCurrentDirectory(), "gameserver-state.json");
+            return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(Engine.PlayerPrefsPath)), "gameserver.json");
         }
 
         private static List<int> SettingsPorts()
@@ -122,8 +122,12 @@ namespace GameServer
             {
                 return ports;
             }
-            foreach (string file in Directory.EnumerateFiles(res, "settings*.json", SearchOption.AllDirectories))
+            foreach (string file in Directory.EnumerateFiles(res, "settings*", SearchOption.AllDirectories))
             {
+                if (!file.EndsWith(".json") && !file.EndsWith(".json.txt"))
+                {
+                    continue;
+                }
                 try
                 {
                     JToken t = JToken.Parse(File.ReadAllText(file));
@@ -151,23 +155,10 @@ namespace GameServer
             return ports;
         }
 
-        /// <summary>src/Resources of the checkout that the program runs from.</summary>
+        /// <summary>src/Resources, the folder that the engine stand-in's Resources.Load reads.</summary>
         internal static string ResourcesFolder()
         {
-            foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-            {
-                DirectoryInfo d = new DirectoryInfo(start);
-                while (d != null)
-                {
-                    string candidate = Path.Combine(d.FullName, "src", "Resources");
-                    if (Directory.Exists(candidate))
-                    {
-                        return candidate;
-                    }
-                    d = d.Parent;
-                }
-            }
-            return null;
+            return Engine.ResourcesPath;
         }
 
         public ISfsSession Accept(ISfsClientLink client)
@@ -192,6 +183,10 @@ namespace GameServer
             foreach (Session s in all)
             {
                 s.Link.Drop(reason);
+            }
+            foreach (Session s in all)
+            {
+                s.Closed();
             }
         }
 
@@ -281,6 +276,10 @@ namespace GameServer
             public void Closed()
             {
                 Server.Forget(this);
+                if (Player != null)
+                {
+                    Server.TellGuild(Server.FindGuild(Player.guildID), "users.userOffline", Player.dbid, Player.displayName, Player.trophies, this);
+                }
             }
 
             public void Receive(IRequest request)
@@ -351,6 +350,7 @@ namespace GameServer
                 }
                 Player = account;
                 Link.LoginDone(account.dbid, account.displayName, Server.LoginReply(account));
+                Server.TellGuild(Server.FindGuild(account.guildID), "users.userOnline", account.dbid, account.displayName, account.trophies, this);
             }
 
             private void PublicMessage(string message)

@@ -34,11 +34,8 @@ public class CollectLimitedReward : GameMenu
 			}
 		}
 
-		if (collectButt != null)
-		{
-			collectButt.scriptWithMethodToInvoke = this;
-			collectButt.methodToInvoke = "CollectPressed";
-		}
+		collectButt.scriptWithMethodToInvoke = this;
+		collectButt.methodToInvoke = "CollectPressed";
 	}
 
 	public void CollectPressed()

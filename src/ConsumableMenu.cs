@@ -1,13 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Lists the consumables (category 11) the user holds, one row per stack. A row's Consume asks
-/// before the item is used up on the server.
+/// Lists the consumables (category 11) the user holds, one row per stack. Use applies the chosen
+/// row's item: its row asks first, then the server uses it up.
 /// </summary>
 public class ConsumableMenu : GameMenu
 {
 	public UIScrollList itemList;
 	public SpriteText txtEmpty;
+	public UIButton buttUse;
+	public UIButton closeButt;
 
 	private Object itemPrefab;
 
@@ -21,6 +23,10 @@ public class ConsumableMenu : GameMenu
 		{
 			itemPrefab = Resources.Load("prefabs/ListItems/consumableItemListItem");
 		}
+		buttUse.scriptWithMethodToInvoke = this;
+		buttUse.methodToInvoke = "UsePressed";
+		closeButt.scriptWithMethodToInvoke = this;
+		closeButt.methodToInvoke = "CancelPressed";
 		RefreshMenu();
 	}
 
@@ -36,21 +42,27 @@ public class ConsumableMenu : GameMenu
 			}
 			GameObject go = (GameObject)Instantiate(itemPrefab);
 			go.name = iis.item.name;
-			consumableItemListItem cli = go.GetComponentInChildren<consumableItemListItem>();
-			cli.Setup(iis);
-			UIListItem li = go.GetComponentInChildren<UIListItem>();
-			if (li != null)
-			{
-				li.scriptWithMethodToInvoke = cli;
-				li.methodToInvoke = "Consume";
-			}
+			go.GetComponentInChildren<consumableItemListItem>().Setup(iis);
 			itemList.AddItem(go);
 			count++;
 		}
-		if (txtEmpty != null)
+		// With a single stack there is nothing to choose between.
+		if (count == 1)
 		{
-			txtEmpty.Text = count > 0 ? string.Empty : "You have no items to use.";
+			itemList.SetSelectedItem(0);
 		}
+		txtEmpty.Text = count > 0 ? string.Empty : "You have no items to use.";
+		buttUse.gameObject.SetActive(count > 0);
+	}
+
+	public void UsePressed()
+	{
+		if (itemList.SelectedItem == null)
+		{
+			txtEmpty.Text = "Choose an item first.";
+			return;
+		}
+		itemList.SelectedItem.gameObject.GetComponentInChildren<consumableItemListItem>().Consume();
 	}
 
 	public void CancelPressed()

@@ -14,6 +14,7 @@ public class CutsceneMenu : MonoBehaviour
 	public avatarLoader leftAvatar;
 	public avatarLoader rightAvatar;
 	public UIButton nextButt;
+	public UIButton skipButt;
 
 	/// <summary>
 	/// The talk being shown; null when there is none.
@@ -38,11 +39,10 @@ public class CutsceneMenu : MonoBehaviour
 	/// </summary>
 	public void Setup(int questID, int beforeAfter)
 	{
-		if (nextButt != null)
-		{
-			nextButt.scriptWithMethodToInvoke = this;
-			nextButt.methodToInvoke = "NextPressed";
-		}
+		nextButt.scriptWithMethodToInvoke = this;
+		nextButt.methodToInvoke = "NextPressed";
+		skipButt.scriptWithMethodToInvoke = this;
+		skipButt.methodToInvoke = "SkipPressed";
 		Show(Database.questDB.GetQuestConvo(questID, beforeAfter));
 	}
 

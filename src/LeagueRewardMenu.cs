@@ -11,11 +11,14 @@ public class LeagueRewardMenu : GameMenu
 {
 	public SpriteText txtShields;
 	public UIScrollList rewardList;
+	public UIButton closeButt;
 
 	private Object rewardPrefab;
 
 	public void Setup()
 	{
+		closeButt.scriptWithMethodToInvoke = this;
+		closeButt.methodToInvoke = "CancelPressed";
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
 			rewardPrefab = Resources.Load("IPhone/LeagueRewListItem_IPhone");

@@ -12,11 +12,8 @@ public class NotificationPopup : GameMenu
 	public void Setup(string words)
 	{
 		txtWords.Text = HexworldMenuManager.ColorizeString(words);
-		if (closeButt != null)
-		{
-			closeButt.scriptWithMethodToInvoke = this;
-			closeButt.methodToInvoke = "ClosePressed";
-		}
+		closeButt.scriptWithMethodToInvoke = this;
+		closeButt.methodToInvoke = "ClosePressed";
 	}
 
 	void Update()

@@ -22,7 +22,8 @@ public class PreBattleSelectMenu : GameMenu, ICharacterSelectMenu
 	public SpriteText txtPower;
 	public SpriteText txtEnemyPower;
 	public SpriteText txtWarn;
-	public GameObject buttFight;
+	public UIButton buttFight;
+	public UIButton closeButt;
 
 	private UnityEngine.Object unitlistPrefab;
 	private UnityEngine.Object pickedPrefab;
@@ -49,6 +50,10 @@ public class PreBattleSelectMenu : GameMenu, ICharacterSelectMenu
 
 	void Awake()
 	{
+		buttFight.scriptWithMethodToInvoke = this;
+		buttFight.methodToInvoke = "FightPressed";
+		closeButt.scriptWithMethodToInvoke = this;
+		closeButt.methodToInvoke = "CancelPressed";
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
 			unitlistPrefab = Resources.Load("IPhone/unitListItem_IPhone");
@@ -298,7 +303,7 @@ public class PreBattleSelectMenu : GameMenu, ICharacterSelectMenu
 		}
 		txtPower.Text = power.ToString();
 		txtChosen.Text = "(" + picked.Count + "/" + pickMax + ")";
-		buttFight.SetActive(showPlay && picked.Count > 0 && !fightSent);
+		buttFight.gameObject.SetActive(showPlay && picked.Count > 0 && !fightSent);
 	}
 
 	public void FightPressed()

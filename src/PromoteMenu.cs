@@ -21,7 +21,7 @@ public class PromoteMenu : MonoBehaviour
 	public GameObject missing2;
 	public GameObject missing3;
 
-	public GameObject buttPromote;
+	public UIButton buttPromote;
 	public promoteEffect effect;
 
 	private UnitStruct unit;
@@ -32,6 +32,8 @@ public class PromoteMenu : MonoBehaviour
 	public void Setup(UnitStruct u, AllCharMenu par)
 	{
 		this.par = par;
+		buttPromote.scriptWithMethodToInvoke = this;
+		buttPromote.methodToInvoke = "PromotePressed";
 		SetUnit(u);
 	}
 
@@ -54,7 +56,7 @@ public class PromoteMenu : MonoBehaviour
 			txtTo.Text = string.Empty;
 			txtTime.Text = string.Empty;
 			txtWarn.Text = "This hero cannot be promoted any further.";
-			buttPromote.SetActive(false);
+			buttPromote.gameObject.SetActive(false);
 			for (int i = 0; i < stones.Length; i++)
 			{
 				stones[i].SetSprite("none");
@@ -97,7 +99,7 @@ public class PromoteMenu : MonoBehaviour
 		{
 			txtWarn.Text = "You need more promotion stones.";
 		}
-		buttPromote.SetActive(hasAll);
+		buttPromote.gameObject.SetActive(hasAll);
 	}
 
 	/// <summary>
@@ -110,7 +112,7 @@ public class PromoteMenu : MonoBehaviour
 			return;
 		}
 		waiting = true;
-		buttPromote.SetActive(false);
+		buttPromote.gameObject.SetActive(false);
 		if (par != null)
 		{
 			par.CreatePromoLock(unit.id);

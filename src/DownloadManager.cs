@@ -84,8 +84,9 @@ public class DownloadManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads Resources/PATH (the ".json" ending left off) as the file RESOURCENAME, unless a file
-	/// of that name is already held (downloaded or loaded before), which is kept.
+	/// Reads Resources/PATH as the file RESOURCENAME, unless a file of that name is already held
+	/// (downloaded or loaded before), which is kept. A data file "X.json" is kept in Resources as
+	/// the text asset "X.json.txt".
 	/// </summary>
 	public static void loadResourceFile(string path, string resourceName)
 	{
@@ -115,10 +116,6 @@ public class DownloadManager : MonoBehaviour
 
 	private static string readResource(string path)
 	{
-		if (path.EndsWith(".json"))
-		{
-			path = path.Substring(0, path.Length - ".json".Length);
-		}
 		TextAsset ta = Resources.Load(path, typeof(TextAsset)) as TextAsset;
 		if (ta == null)
 		{
@@ -184,7 +181,7 @@ public class DownloadManager : MonoBehaviour
 				e.downloaded = true;
 				D.Log("[DownloadManager] loaded " + resourceName + " from the kept copy of " + fileName);
 			}
-			else if ((local = readResource(LOCAL_FILES_PATH + Path.GetFileNameWithoutExtension(fileName))) != null)
+			else if ((local = readResource(LOCAL_FILES_PATH + fileName)) != null)
 			{
 				texts[resourceName] = local;
 				e.downloaded = true;

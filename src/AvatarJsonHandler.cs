@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using JsonFx.Json;
 using taldavio.Battle.Characters;
-using taldavio.Battle.Targets;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using taldavio.Battle.Transmission.OUT;
 
 public class DebugMenuScript : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using taldavio.Battle;
 using taldavio.Battle.Keys;
 using taldavio.Battle.Helpers;
-using taldavio.Battle.Transmission.OUT;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Characters;
 

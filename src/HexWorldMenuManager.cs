@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using taldavio.Battle;
-using taldavio.Hexworld.services;
 using taldavio.Battle.Interfaces;
 
 public class HexworldMenuManager {

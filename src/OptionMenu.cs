@@ -3,16 +3,6 @@ using System;
 using System.Collections;//allows the use of ienumerator
 using System.Collections.Generic;//allows the use of lists
 using JsonFx.Json;//allows to turn JSON string into JSON objects
-using SmartFoxClientAPI;
-using SmartFoxClientAPI.Entities;
-using SmartFoxClientAPI.Data;
-using SmartFoxClientAPI.Requests;
-using SmartFoxClientAPI.Entities.Match;
-using SmartFoxClientAPI.Entities.Managers;
-using SmartFoxClientAPI.Entities.Requests;
-using SmartFoxClientAPI.Delegate;
-using Com.JalveVel;
-using taldavio.Extensions;
 
 /// <summary>
 /// Options screen built on GameMenu; Setup wires visibility of dev-only buttons from local

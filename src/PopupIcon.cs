@@ -2,15 +2,6 @@ using UnityEngine;
 using System.Collections;//allows the use of ienumerator
 using System.Collections.Generic;//allows the use of lists
 using JsonFx.Json;//allows to turn JSON string into JSON objects
-using SmartFoxClientAPI;
-using SmartFoxClientAPI.Entities;
-using SmartFoxClientAPI.Data;
-using SmartFoxClientAPI.Requests;
-using SmartFoxClientAPI.Entities.Match;
-using SmartFoxClientAPI.Entities.Managers;
-using SmartFoxClientAPI.Entities.Requests;
-using SmartFoxClientAPI.Delegate;
-using Com.JalveVel;
 
 /// <summary>
 /// Help button that opens the info popup for popupID.

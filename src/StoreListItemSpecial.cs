@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using taldavio.Local;								// TALDAVIO directive
-using taldavio.Utility;
 using System.Collections.Generic;				// directive to obtain use of "List" to store chars in
 using Database;
 

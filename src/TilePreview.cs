@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Database;
-using Sollenex.Scripts.DataManagement.Donations;
 using UnityEngine;
 
 /// <summary>

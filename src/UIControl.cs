@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Database;
-using Sollenex.Scripts;
-using Sollenex.Scripts.DataManagement.Donations;
 using UnityEngine;
 
 /// <summary>

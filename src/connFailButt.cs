@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventManager;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;

@@ -13,23 +13,15 @@ using System.Linq;
 using System;
 using taldavio.Battle.Characters;
 using taldavio.Skills;
-using taldavio.Skills.Actions;
-using taldavio.Battle.Data;
 
 using taldavio.Battle.Tile;
 
 
-using taldavio.Skills.Conditions;
 using taldavio.Battle;
-using taldavio.Skills.Targets;
-using taldavio.Skills.Reaction;
 
 using taldavio.Local;
 using taldavio.Battle.Interfaces;
-using taldavio.IGUI.Widgets;
-using taldavio.Utils;
 
-using ServerManagement;
 public class statHold{
 	public const short halloweenTokenItemID =3254;
 	public const short halloweenGoldTokenItemID=3255;

@@ -1,5 +1,4 @@
 using taldavio.Battle.Characters;
-using kong.unity.leaderboard;
 using taldavio.Battle.Tile;
 using UnityEngine;
 using taldavio.Battle;

@@ -3,8 +3,6 @@ using System;
 using System.Collections;//allows the use of ienumerator
 using System.Collections.Generic;//allows the use of lists
 using JsonFx.Json;//allows to turn JSON string into JSON objects
-using Com.JalveVel;
-using taldavio.Extensions;
 
 /// <summary>
 /// Options screen built on GameMenu; Setup wires visibility of dev-only buttons from local

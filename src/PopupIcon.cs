@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;//allows the use of ienumerator
 using System.Collections.Generic;//allows the use of lists
 using JsonFx.Json;//allows to turn JSON string into JSON objects
-using Com.JalveVel;
 
 /// <summary>
 /// Help button that opens the info popup for popupID.

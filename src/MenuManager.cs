@@ -17,8 +17,8 @@ public class MenuManager
 	/// </summary>
 	public static class MenuType
 	{
-		public const int UI_COMBAT_MENU = 4;
-		public const int UI_TILE_CHARACTER = 1;
+		public const int UI_COMBAT_MENU = taldavio.Battle.menus.MenuInfo.LAYER_ACTION_MENU;
+		public const int UI_TILE_CHARACTER = taldavio.Battle.menus.MenuInfo.LAYER_TERRAIN_MENU;
 	}
 
 

@@ -9,5 +9,8 @@ public static class Scenes
     {
         Engine.AddScene("PreStart", "PreStart");
         Engine.AddScene("startScene", "StartSceneManager");
+        Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "Canvas=Canvas");
+        Engine.AddScene("battleScene", "BattleManager", "Main Camera=Camera", "UICamera=Camera", "Canvas=Canvas");
+        Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "Canvas=Canvas");
     }
 }

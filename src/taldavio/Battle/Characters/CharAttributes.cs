@@ -45,15 +45,16 @@ namespace taldavio.Battle.Characters
             this.maxAttackRange = maxAttackRange;
             this.hp = hp;
             this.maxhp = maxhp;
-            this.aim = aim;
-            this.dodge = dodge;
+            // Units give aim, dodge and crit in percent (90 for 90%); they are kept as fractions.
+            this.aim = aim / 100f;
+            this.dodge = dodge / 100f;
             this.def = def;
             this.magAtt = magAtt;
             this.magDef = magDef;
             this.att = att;
             this.learning = learning;
             this.luck = luck;
-            this.crit = crit;
+            this.crit = crit / 100f;
             this.skill = skill;
             this.exp = exp;
             this.jumpHeight = jumpHeight;

@@ -16,6 +16,7 @@ using taldavio.Battle.Tutorial;
 using taldavio.Battle.Keys;
 using taldavio.Battle.Interfaces;
 using taldavio.Battle.Characters.BattleTeams;
+using Skills = taldavio.Skills;
 
 /// <summary>
 /// Drives one battle scene: builds the map, teams, tutorials and camera fly-by, routes taps by game
@@ -500,7 +501,7 @@ public class BattleManager : MonoBehaviour,IGameManager {
             case Skills.Skill.ECH_SKILL_TYPE_ADJACENT_TILE_DIRECTION_TARGETED:
                 return true;
         }
-        if( fsc.skill.isUsedOn(taldavio.Battle.Skills.TargetsNumber.RETURN_ONLY_TILE) ) {
+        if( fsc.skill.isUsedOn(Skills.Skill.USED_ON_TILES) ) {
             return true;
         }
         return false;

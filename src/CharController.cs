@@ -250,6 +250,6 @@ public class CharController : MonoBehaviour
 			animation.CrossFade("death0", 0.1f);
 		}
 		yield return new WaitForSeconds(DEATH_TIME);
-		BattleHelper.charManager.destroyChar(character);
+		(BattleHelper.charManager as CharacterManager).destroyChar(character);
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using taldavio.Battle.Actions;
 
 /// <summary>
 /// Two-part effect on every target of the action: the intro effect plays on the attacker, then the

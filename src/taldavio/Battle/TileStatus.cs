@@ -9,7 +9,7 @@ namespace taldavio.Battle
     /// Timed effect placed on a tile. The virtual hooks do nothing here, and subclasses override
     /// the ones they need.
     /// </summary>
-    public class TileStatus
+    public class TileStatus : Object
     {
     	public int usedOn;
     	public int casterTeam;

@@ -20,6 +20,15 @@ namespace taldavio.Skills
     /// </summary>
     public const int PROPERTIES_AOE = 8;
 
+    /// <summary>
+    /// Skill action codes of skills aimed at a tile rather than a unit: a lasting effect on a tile,
+    /// a summon next to the user, a cone and a line aimed by the tile picked.
+    /// </summary>
+    public const int ECH_SKILL_TYPE_TILE = SkillStatus.ACTION_PERSISTENT_TILE_EFFECT;
+    public const int ECH_SKILL_TYPE_ADJACENT_TILE = SkillStatus.ACTION_SUMMON;
+    public const int ECH_SKILL_TYPE_TILE_DIRECTION_TARGETED = SkillStatus.ACTION_CONE_DAMAGE;
+    public const int ECH_SKILL_TYPE_ADJACENT_TILE_DIRECTION_TARGETED = SkillStatus.ACTION_LINE_DAMAGE;
+
     public readonly int skillID;
 
     public readonly int minRange;

@@ -62,7 +62,7 @@ namespace taldavio.Battle.Characters
 		private Dictionary<int, HashSet<CharStatus>> passiveSkills;
 		private Skill attackSkill;
 		private Skill critSkill;
-		public string effectStr;
+		public string effectStr = string.Empty;
 		public Character protectChar;
 		public List<int> properties;
 		public Dictionary<int, int> modifiers;

@@ -1,0 +1,253 @@
+// Tests of the battle: one battle played through BattleManager, then the rules it rests on.
+using System.Collections.Generic;
+using System.IO;
+using StandIn;
+using UnityEngine;
+using Xunit;
+using taldavio.Battle.Actions;
+using taldavio.Battle.Characters;
+using taldavio.Battle.Characters.BattleTeams;
+using taldavio.Battle.Characters.CPUChars;
+using taldavio.Battle.Characters.Swap;
+using taldavio.Battle.Helpers;
+using taldavio.Battle.Interfaces;
+using taldavio.Battle.Tile;
+using taldavio.Skills;
+
+[Collection("Engine")]
+public class BattleTests
+{
+	// skills of the battle data: basic melee attack, critical strike, stun
+	const int STRIKE = 1;
+	const int CRIT = 3;
+	const int SHIELD_BASH = 13;
+
+	/// <summary>
+	/// Starts a battle on map 1 with these fighters the way the game does: the data files loaded,
+	/// BattleLoadData filled, the battle scene opened; returns once the first turn has begun.
+	/// </summary>
+	static BattleManager startBattle(params Character[] fighters)
+	{
+		Engine.Reset();
+		Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "battle-tests"));
+		Scenes.Install();
+		Random.seed = 7;
+		loadData();
+		BattleHelper.downloadChars = false;
+		BattleHelper.downloadMap = false;
+		BattleLoadData.Clear();
+		BattleLoadData.mapID = 1;
+		BattleLoadData.importChars = new List<ICharacter>(fighters);
+		BattleLoadData.turnOrder = new List<int> { 0, 1 };
+		Assert.True(Engine.LoadScene("battleScene"));
+		Engine.RunFor(2f);
+		return (BattleManager)BattleHelper.gameManager;
+	}
+
+	static void loadData()
+	{
+		DownloadManager.reset();
+		foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
+		{
+			DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
+		}
+		DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
+	}
+
+	/// <summary>
+	/// A fighter of the test data's kind: aim, dodge in percent, no crits, a jump height of 1.5.
+	/// </summary>
+	static Character fighter(int id, int team, int x, int z, int hp, int att, int def, float aim, float dodge, int move,
+		int attackSkill, params int[] skills)
+	{
+		List<Skill> skillList = new List<Skill>();
+		foreach (int s in skills)
+		{
+			skillList.Add(Database.SkillDB.getData(s));
+		}
+		CharAttributes attributes = new CharAttributes(5, move, 1, hp, hp, aim, dodge, def, att, def, att, 0, 0, 0, 10, 0, 1.5m, 1, 0);
+		return new Character(id, "fighter" + id, new TileID(x, z), StartingTeams.Instance.getTeam(team), 10, attributes, skillList,
+			"avatar", "class", 50, "MISS!", 20, null, Database.SkillDB.getData(attackSkill), Database.SkillDB.getData(CRIT),
+			new List<int>(), new Dictionary<int, int>(), 0, 1, 1, true, 0);
+	}
+
+	static void tapChar(BattleManager bm, Character c)
+	{
+		bm.mapContainerChildClicked(c.cc.gameObject, c.cc.transform.position);
+		Engine.RunFor(1f);
+	}
+
+	static void tapTile(BattleManager bm, int x, int z)
+	{
+		bm.mapContainerChildClicked(null, TileTools.getTileCoords(new TileID(x, z), true));
+		Engine.RunFor(1f);
+	}
+
+	static taldavio.Battle.Interfaces.IGameMenuCaller menu()
+	{
+		return MenuManager.Instance.gmc;
+	}
+
+	[Fact]
+	public void BattleIsPlayedToVictory()
+	{
+		Character knight = fighter(1, 0, 1, 4, 120, 40, 20, 100, 0, 4, STRIKE, SHIELD_BASH);
+		Character goblin = fighter(101, 1, 5, 4, 60, 30, 10, 100, 0, 4, STRIKE);
+		BattleManager bm = startBattle(knight, goblin);
+		Assert.Equal(new TileID(1, 4), knight.currentTile);
+		Assert.Same(goblin, BattleHelper.mapManager.getTile(new TileID(5, 4)).charOnTile);
+
+		// the player moves the knight up to the goblin and strikes it
+		tapChar(bm, knight);
+		tapTile(bm, 4, 4);
+		Assert.Equal(new TileID(4, 4), knight.currentTile);
+		tapChar(bm, goblin);
+		Engine.RunFor(3f);
+		Assert.True(goblin.attributes.HP < 60);
+		Assert.True(knight.turnDone);
+
+		// the AI answers: the goblin strikes back, then the player's turn comes again
+		Engine.RunFor(10f);
+		Assert.True(knight.attributes.HP < 120);
+		Assert.Equal(0, BattleHelper.stateMachine.currentTeamTurn);
+
+		// the knight's skill finishes the goblin
+		tapChar(bm, knight);
+		Assert.True(menu().skillsSelected(1));
+		tapChar(bm, goblin);
+		Engine.RunFor(5f);
+		Assert.True(goblin.dead);
+		Assert.Equal(1, BattleOverData.wasVictory);
+		Assert.True(BattleHelper.stateMachine.battleDone);
+	}
+
+	[Fact]
+	public void DamageSetsPowerAgainstDefence()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 6, 1, 100, 30, 40, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		// 40 power against 40 defence: 40*40/80
+		Assert.Equal(20, AttackManager.getBasicAttackDamage(a, b, false));
+		// a protected target takes half
+		CharStatus protect = new CharStatus();
+		protect.status = SkillStatus.ACTION_PASSIVE_PROTECT;
+		protect.turnsLeft = 2;
+		PassiveManager.addStatusEffect(b, protect);
+		Assert.Equal(10, AttackManager.getBasicAttackDamage(a, b, false));
+	}
+
+	[Fact]
+	public void HitChanceIsAimLessDodge()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 79, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 6, 1, 100, 30, 10, 100, 24, 4, STRIKE);
+		startBattle(a, b);
+		// aim 0.80 and dodge 0.25 (each stat counts one point more than stored)
+		Assert.Equal(0.6f, AttackManager.getCombinedChanceToHit(a, b), 3);
+		// a stunned target does not dodge
+		CharStatus stun = new CharStatus();
+		stun.status = SkillStatus.PASSIVE_STUN;
+		stun.turnsLeft = 1;
+		PassiveManager.addStatusEffect(b, stun);
+		Assert.Equal(0.8f, AttackManager.getCombinedChanceToHit(a, b), 3);
+	}
+
+	[Fact]
+	public void PoisonHurtsEachTurnUntilItRunsOut()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 6, 1, 200, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		CharStatus poison = new CharStatus();
+		poison.status = SkillStatus.ACTION_PASSIVE_POISON;
+		poison.turnsLeft = 2;
+		poison.val3 = 10;
+		PassiveManager.addStatusEffect(b, poison);
+		ITeam enemies = b.getTeam();
+
+		BattleHelper.charManager.doTurnStartingStuff(enemies);
+		Assert.Equal(180, b.attributes.HP);
+		Assert.True(b.attributes.statuses.ContainsKey(SkillStatus.ACTION_PASSIVE_POISON));
+
+		BattleHelper.charManager.doTurnStartingStuff(enemies);
+		Assert.Equal(160, b.attributes.HP);
+		Assert.False(b.attributes.statuses.ContainsKey(SkillStatus.ACTION_PASSIVE_POISON));
+
+		BattleHelper.charManager.doTurnStartingStuff(enemies);
+		Assert.Equal(160, b.attributes.HP);
+	}
+
+	[Fact]
+	public void MovementReachesAsFarAsRangeAndJumpHeightAllow()
+	{
+		// map 1: a ridge 1 high at x 3..4, z 1..3 around a peak 3 high at (4,2); the fighter jumps 1.5
+		Character a = fighter(1, 0, 2, 2, 100, 40, 10, 100, 0, 3, STRIKE);
+		Character b = fighter(101, 1, 7, 5, 100, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		Dictionary<TileID, TileColorPair> move, pass;
+		a.pathfinder.getMovementTiles(out move, out pass, false, true, a.attributes.MovementRange, false);
+
+		Assert.Equal("bluesquare8", move[new TileID(2, 2)].color);
+		Assert.True(move.ContainsKey(new TileID(3, 2)));   // up onto the ridge
+		Assert.True(move.ContainsKey(new TileID(4, 1)));   // along the ridge, three steps
+		Assert.False(move.ContainsKey(new TileID(4, 2)));  // the peak: 2 above the ridge, 3 above the ground
+		Assert.True(move.ContainsKey(new TileID(1, 0)));   // three steps on the ground
+		Assert.False(move.ContainsKey(new TileID(0, 0)));  // four steps
+		Assert.False(move.ContainsKey(new TileID(5, 2)));  // five steps round the peak
+	}
+
+	[Fact]
+	public void AiStrikesTheFoeItCanFinish()
+	{
+		Character strong = fighter(1, 0, 6, 4, 200, 40, 10, 100, 0, 4, STRIKE);
+		Character weak = fighter(2, 0, 6, 0, 200, 40, 10, 100, 0, 4, STRIKE);
+		Character goblin = fighter(101, 1, 6, 2, 100, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(strong, weak, goblin);
+		weak.takeDamage(185);
+
+		menu().endTurn();
+		Engine.RunFor(10f);
+		Assert.True(weak.dead);
+		Assert.Equal(200, strong.attributes.HP);
+	}
+
+	[Fact]
+	public void LimitBreakFillsWithDamageTakenAndEmptiesWhenUsed()
+	{
+		Character a = fighter(1, 0, 5, 4, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 6, 4, 300, 30, 10, 100, 0, 4, STRIKE);
+		BattleManager bm = startBattle(a, b);
+		// the limit is half the player team's max HP
+		Assert.Equal(50, BattleHelper.limitBreakManager.getLimit(0));
+		a.takeDamage(30);
+		Assert.False(BattleHelper.limitBreakManager.isLimitBreakReady(0));
+		a.takeDamage(20);
+		Assert.True(BattleHelper.limitBreakManager.isLimitBreakReady(0));
+
+		tapChar(bm, a);
+		Assert.True(menu().limitBreakPressed());
+		Assert.True(a.selectedSkill.limitBreak);
+		tapChar(bm, b);
+		Engine.RunFor(5f);
+		Assert.Equal(0, BattleHelper.limitBreakManager.getPoints(0));
+		Assert.True(b.attributes.HP < 300);
+	}
+
+	[Fact]
+	public void SwapTradesTwoUnitsTiles()
+	{
+		Character a = fighter(1, 0, 0, 1, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(2, 0, 1, 4, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character e = fighter(101, 1, 7, 5, 100, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b, e);
+
+		SwapManager.charClicked(a.cc);
+		SwapManager.charClicked(b.cc);
+		Assert.Equal(new TileID(1, 4), a.currentTile);
+		Assert.Equal(new TileID(0, 1), b.currentTile);
+		Assert.Same(a, BattleHelper.mapManager.getTile(new TileID(1, 4)).charOnTile);
+		Assert.Same(b, BattleHelper.mapManager.getTile(new TileID(0, 1)).charOnTile);
+		Assert.Null(SwapManager.swapChar);
+	}
+}

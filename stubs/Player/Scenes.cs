@@ -18,5 +18,8 @@ public static class Scenes
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
+        Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "Canvas=Canvas");
+        Engine.AddScene("battleScene", "BattleManager", "Main Camera=Camera", "UICamera=Camera", "Canvas=Canvas");
+        Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "Canvas=Canvas");
     }
 }

@@ -129,6 +129,8 @@ namespace UnityEngine
                 SetTransform(t);
                 return t;
             }
+            foreach (RequireComponent need in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                if (need.m_Type0 != null && GetComponent(need.m_Type0) == null) AddComponent(need.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the members of the core classes (GameObject, Component, Transform, Input,
-// Application, WWW) that take or give the types of the rest of the engine (KeyCode, Touch, Space, LogType,
+// Application, WWW, Debug) that take or give the types of the rest of the engine (KeyCode, Touch, Space, LogType,
 // SendMessageOptions, RuntimePlatform, Texture2D, AssetBundle). The engine itself is not rebuilt.
 using System;
 using StandIn;
@@ -74,6 +74,15 @@ namespace UnityEngine
 
         /// <summary>The Player is a desktop program on Linux.</summary>
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+    }
+
+    public static partial class Debug
+    {
+        /// <summary>Lines drawn in the editor's scene view: nothing is drawn here.</summary>
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     public partial class WWW

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Random): the engine's random numbers, seedable. The engine itself is not rebuilt.
 namespace UnityEngine
 {
-    public static class Random
+    public sealed class Random
     {
         private static int s_Seed = System.Environment.TickCount;
         private static System.Random s_Rng = new System.Random(s_Seed);

@@ -160,14 +160,15 @@ public class UIScrollList : MonoBehaviour
 		if (item == null)
 			return;
 		if (item.List != null && item.List != this)
-			item.List.Forget(item);
-		items.Remove(item);
+			item.List.RemoveItem(item.List.items.IndexOf(item));
+		bool moved = items.Remove(item);
 		index = Mathf.Clamp(index, 0, items.Count);
 		items.Insert(index, item);
 		item.List = this;
 		item.transform.parent = transform;
 		LayoutItems();
-		UpdateContentExtents(ItemExtent(item));
+		if (!moved)
+			UpdateContentExtents(ItemExtent(item));
 		ClipItems();
 	}
 

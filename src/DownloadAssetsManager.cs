@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using SimpleJSON;
 using System.IO;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using taldavio.Local;
-using taldavio.Screens;
 
 
 public class PreStart : MonoBehaviour {

@@ -27,13 +27,18 @@ public static class A
 	/// <summary>
 	/// Events sent before init have no back end and are dropped.
 	/// </summary>
-	public static void addEvent(string eventName, Dictionary<string, object> data)
+	public static void addEvent(string eventName, IDictionary<string, object> data)
 	{
 		if (analytics == null)
 		{
 			return;
 		}
-		analytics.addEvent(eventName, data);
+		Dictionary<string, object> d = data as Dictionary<string, object>;
+		if (d == null && data != null)
+		{
+			d = new Dictionary<string, object>(data);
+		}
+		analytics.addEvent(eventName, d);
 	}
 
 	/// <summary>

@@ -1300,7 +1300,7 @@ public class statHold{
 		return ret;		
 	}
 	
-	public static string GetTimerString(int secLeft)
+	public static string GetTimerString(int secLeft, bool showSeconds = true)
 	{
 		
 		TimeSpan ts = new TimeSpan(0,0,secLeft);
@@ -1347,7 +1347,7 @@ public class statHold{
 			}
 			ret+=ts.Minutes+"M ";
 			
-			if(ts.Seconds >= 0)
+			if(ts.Seconds >= 0 && showSeconds)
 			{
 				if (ts.Seconds<10){
 					ret+="0";
@@ -1579,7 +1579,7 @@ public class statHold{
 		return us;
 	}
 	
-	public static ICharacter genSpawnCharData(UnitStruct uInfo, TileID tid)
+	public static ICharacter genSpawnCharData(UnitStruct uInfo, TileID tid = null)
 	{
 		StatStruct us = uInfo.GetStatsWithItems ();
 		

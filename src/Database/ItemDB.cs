@@ -326,21 +326,21 @@ namespace Database{
 				EventManager.EventObject halloServer = EventManager.GetEventInfo(EventManager.GetEventID(16));
 				// Assumes the event object carries non-null n and g arrays, holding the normal and
 				// gold pack item IDs.
-				for(int i=0;i<halloServer.halloItems.n.Length;i++){	
-					hallonormalPack.Add(halloServer.halloItems.n[i]);	
+				for(int h=0;h<halloServer.halloItems.n.Length;h++){	
+					hallonormalPack.Add(halloServer.halloItems.n[h]);	
 				}
-				for(int i=0;i<halloServer.halloItems.g.Length;i++){	
-					hallogoldPack.Add(halloServer.halloItems.g[i]);	
+				for(int h=0;h<halloServer.halloItems.g.Length;h++){	
+					hallogoldPack.Add(halloServer.halloItems.g[h]);	
 				}
 			}
 
 			if(EventManager.GetEventID(23) > 0){
 				EventManager.EventObject halloServer2019 = EventManager.GetEventInfo(EventManager.GetEventID(23));
-				for(int i=0;i<halloServer2019.halloItems.n.Length;i++){	
-					hallonormalPack.Add(halloServer2019.halloItems.n[i]);	
+				for(int h=0;h<halloServer2019.halloItems.n.Length;h++){	
+					hallonormalPack.Add(halloServer2019.halloItems.n[h]);	
 				}
-				for(int i=0;i<halloServer2019.halloItems.g.Length;i++){	
-					hallogoldPack.Add(halloServer2019.halloItems.g[i]);	
+				for(int h=0;h<halloServer2019.halloItems.g.Length;h++){	
+					hallogoldPack.Add(halloServer2019.halloItems.g[h]);	
 				}
 			}
 			

@@ -410,7 +410,7 @@ namespace Database
         /// Overload taking stats passed in directly. It weights stat growth and level 0.8 to 0.2,
         /// and for ai 0 the level exponent rises by one every 11 levels.
         /// </summary>
-        public static int GetOvrValue(StatStruct baseStat, StatStruct myStat, StatStruct maxStat, int tempRank, int lvl, int ai)
+        public static int GetOvrValue(StatStruct baseStat, StatStruct myStat, StatStruct maxStat, int tempRank, int lvl, int ai = 1)
         {
             KeyValuePair<int, int> mods;
             int min, max;

@@ -17,13 +17,15 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        /// <summary>The engine's built-in layers; a project layer gets the next free number from 8 the first
-        /// time it is asked for, the way the project's settings would have named it.</summary>
+        /// <summary>The engine's built-in layers and the project's: mapBackground is 8, the layer that the game's
+        /// scripts cast their map rays on (1 << 8). Another project layer gets the next number that the scripts do
+        /// not use by number (they use 9 for units, 17 for walls, 18 kept out of picking) the first time it is asked for.</summary>
         private static readonly Dictionary<string, int> s_Layers = new Dictionary<string, int>
         {
-            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
+            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "mapBackground", 8 }
         };
-        private static int s_Next = 8;
+        private static readonly int[] s_ByNumber = { 8, 9, 17, 18 };
+        private static int s_Next = 10;
 
         private int m_Mask;
 
@@ -38,6 +40,7 @@ namespace UnityEngine
             int layer;
             if (!s_Layers.TryGetValue(layerName, out layer))
             {
+                while (System.Array.IndexOf(s_ByNumber, s_Next) >= 0) s_Next++;
                 if (s_Next > 31) return -1;
                 s_Layers[layerName] = layer = s_Next++;
             }

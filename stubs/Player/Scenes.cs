@@ -13,7 +13,7 @@ public static class Scenes
         // The login path: connect, log in, and the scenes a failed or lost connection leads to. The
         // SFSManager of these scenes does not check the connection on waking: each handles a missing one.
         Engine.AddScene("ConnectingScene", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "ConnectionManager{sfsManager=@SFSManager}");
-        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=", "loginAlt{sfsManager=@SFSManager}");
+        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}");
         Engine.AddScene("betweenConnect", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "connectionCheck{sfsManager=@SFSManager}");
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");

@@ -272,7 +272,7 @@ public class BattleManager : MonoBehaviour,IGameManager {
         Battle.CustomMapEvents.CustomMapEventManager.battleManagerStartDone();
         // Panel bottom full open at start
         MenuManager.Instance.OpenCombatMenu(50, 100, 6);
-		UI46_CombatMenu.instance.EnableEndTurn(endTurnBtnEnable:true, initAnimation:true);
+		UI46_CombatMenu.instance.EnableEndTurn(true, true);
         UI46_CombatMenu.instance.SetLimitMax(BattleHelper.limitBreakManager.getLimit(0));
         UI46_CombatMenu.instance.CloseAvatarSide();
     }

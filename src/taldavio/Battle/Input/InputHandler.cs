@@ -2,7 +2,6 @@ using taldavio.Battle.Helpers;
 using taldavio.Battle.Interfaces;
 using common;
 using UnityEngine;
-using common.MovementTypes;
 using Battle.CustomMapEvents;
 using taldavio.Battle;
 

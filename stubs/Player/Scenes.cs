@@ -18,8 +18,9 @@ public static class Scenes
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
-        Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "Canvas=Canvas");
-        Engine.AddScene("battleScene", "BattleManager", "Main Camera=Camera", "UICamera=Camera", "Canvas=Canvas");
-        Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "Canvas=Canvas");
+        Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
+        // The battle: its map object stands ready in the scene (tiles and heights come from the map's file).
+        Engine.AddScene("battleScene", "map=GameMap", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
+        Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
     }
 }

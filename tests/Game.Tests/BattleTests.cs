@@ -52,6 +52,7 @@ public class BattleTests
 			DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
 		}
 		DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
+		taldavio.Local.LocalSettings.requireConnectionInBattle = false;
 	}
 
 	/// <summary>
@@ -66,7 +67,7 @@ public class BattleTests
 			skillList.Add(Database.SkillDB.getData(s));
 		}
 		CharAttributes attributes = new CharAttributes(5, move, 1, hp, hp, aim, dodge, def, att, def, att, 0, 0, 0, 10, 0, 1.5m, 1, 0);
-		return new Character(id, "fighter" + id, new TileID(x, z), StartingTeams.Instance.getTeam(team), 10, attributes, skillList,
+		return new Character(id, "fighter" + id, new TileID(x, z), StartingTeams.Instance.getTeam(team), 1, attributes, skillList,
 			"avatar", "class", 50, "MISS!", 20, null, Database.SkillDB.getData(attackSkill), Database.SkillDB.getData(CRIT),
 			new List<int>(), new Dictionary<int, int>(), 0, 1, 1, true, 0);
 	}

@@ -336,7 +336,7 @@ public class AllCharMenu : GameMenu {
 	/// other type destroys it and builds a new one. forceInv passes an item slot to the inventory
 	/// menu; -10 means no slot.
 	/// </summary>
-	public void SetSubMenu(subCharMenuType t, int forceInv){		
+	public void SetSubMenu(subCharMenuType t, int forceInv = -10){		
 		bool openEquip = true;
 		// "openEquip" here really means "open a different submenu than the current one".
 		if(t == currMenuType){

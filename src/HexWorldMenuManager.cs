@@ -827,7 +827,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, 1);
 	}
 
-	public void OpenStoreMenu(string focus, float xPercentOfScreen, float yPercentOfScreen, int whichGroup)
+	public void OpenStoreMenu(string focus, float xPercentOfScreen = 50, float yPercentOfScreen = 50, int whichGroup = 1)
 	{
 		if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
 		return;
@@ -973,7 +973,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, whichGroup);
 	}
 	
-	public void OpenMultiplayerMenu(int forceNmyID, bool autoFindMatch, float xPercentOfScreen, float yPercentOfScreen, int whichGroup, string forceLeaderboardOpen=null )
+	public void OpenMultiplayerMenu(int forceNmyID = -10, bool autoFindMatch = false, float xPercentOfScreen = 50, float yPercentOfScreen = 50, int whichGroup = 1, string forceLeaderboardOpen=null )
 	{
 		
 		if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
@@ -1359,7 +1359,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, whichGroup);
 	}
 
-	public void CreateStatusPopup(string head, string desc, string action, statusPopup.ClickAction anAction, int classID, int uID)
+	public void CreateStatusPopup(string head, string desc, string action, statusPopup.ClickAction anAction, int classID, int uID = -10)
 	{
 		if(GameObject.Find("statuspoppop")){
 			return;
@@ -1419,7 +1419,7 @@ public class HexworldMenuManager {
 		}
 	}
 	
-	public void OpenErrorPopupWithStore(string head, string body, string cat, float xPercentOfScreen, float yPercentOfScreen, int whichGroup, bool closeAll = false)
+	public void OpenErrorPopupWithStore(string head, string body, string cat, float xPercentOfScreen = 50, float yPercentOfScreen = 50, int whichGroup = 1, bool closeAll = false)
 	{
 		if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
 			return;
@@ -1439,7 +1439,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, whichGroup);	
 	}
 	
-	public void OpenErrorPopup(string head, string body, float xPercentOfScreen, float yPercentOfScreen, int whichGroup, int transZ = 0, bool closeAllMenu = true )
+	public void OpenErrorPopup(string head, string body, float xPercentOfScreen = 50, float yPercentOfScreen = 50, int whichGroup = 1, int transZ = 0, bool closeAllMenu = true )
 	{
 		if( !HexWorldMainManager.Instance.setupOver || cutsceneOpen ) 
 			return;

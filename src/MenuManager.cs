@@ -304,7 +304,7 @@ public class MenuManager
 		}
 
 	}
-	public void OpenTextPopup		(string txt,	float lifeTime,		float xPercentOfScreen,	float yPercentOfScreen)
+	public void OpenTextPopup		(string txt,	float lifeTime,		float xPercentOfScreen = 50,	float yPercentOfScreen = 50)
 	{
 
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("prefabs/Menus/TextPopup"));
@@ -524,7 +524,7 @@ public class MenuManager
 		
 		PlaceMenuNew(go, whichGroup);
 	}
-	public void OpenTurnStartingMenu(float lifeSpan, float xPercentOfScreen, float yPercentOfScreen, int whichGroup)
+	public void OpenTurnStartingMenu(float lifeSpan, float xPercentOfScreen, float yPercentOfScreen, int whichGroup = taldavio.Battle.menus.MenuInfo.LAYER_TURN_STARTING)
 	{
 		CheckMenuAlreadyExists("TurnStart menu");
 		GameObject go;
@@ -580,7 +580,7 @@ public class MenuManager
 		
 		go.GetComponent<winlossMenu>().Setup(won);
 	}
-	public void OpenTurnDoneMenu(float lifeSpan, float xPercentOfScreen, float yPercentOfScreen, int whichGroup)
+	public void OpenTurnDoneMenu(float lifeSpan, float xPercentOfScreen, float yPercentOfScreen, int whichGroup = taldavio.Battle.menus.MenuInfo.MASTER_LAYER_AUTOCLEAR)
 	{
 		CheckMenuAlreadyExists("TurnDone menu");
 		GameObject go = (GameObject)GameObject.Instantiate (Resources.Load ("menu/turnDoneMenu"));

@@ -2612,7 +2612,7 @@ public class ServerManager : MonoBehaviour
 		this.sf.Send(new ExtensionRequest("hexworld.saveUnitEquipment", data));
 	}
 
-	public void ChurchCompleteReviveUnit(int unitID, bool speedup)
+	public void ChurchCompleteReviveUnit(int unitID, bool speedup = false)
 	{
 		SFSObject data = new SFSObject();
 		data.PutInt("unitID", unitID);
@@ -2659,7 +2659,7 @@ public class ServerManager : MonoBehaviour
 		this.sf.Send(new ExtensionRequest("church.revive", data));
 	}
 
-	public void UnlockSkillComplete(int skillUpgradeID, int cost, bool speedUp)
+	public void UnlockSkillComplete(int skillUpgradeID, int cost = 0, bool speedUp = false)
 	{
 		SFSObject data = new SFSObject();
 		data.PutBool("speedUp", speedUp);
@@ -3051,7 +3051,7 @@ public class ServerManager : MonoBehaviour
 		this.sf.Send(new ExtensionRequest("hexworld.startPromotion", data));
 	}
 
-	public void CompleteProgression(int uID, bool speedup)
+	public void CompleteProgression(int uID, bool speedup = false)
 	{
 		SFSObject data = new SFSObject();
 		data.PutInt("unitID", uID);

@@ -210,7 +210,7 @@ public class TrueGatcha : GameMenu
 		// Cap of 200 owned units, checked on the client before the draw request is sent.
 		if (statHold.userUnits.Count >= 200)
 		{
-			HexworldMenuManager.Instance.OpenErrorPopup("Cannot Buy!", "Unit limit reached!", 50f, 50f, rewardStyle: 0);
+			HexworldMenuManager.Instance.OpenErrorPopup("Cannot Buy!", "Unit limit reached!", 50f, 50f);
 			return;
 		}
 		

@@ -53,7 +53,7 @@ public class UnitListItem : MonoBehaviour
 	public bool isGuildBorrowLocked;
 	private bool isInDefMenu;
 	
-	public void Setup(UnitStruct aUnit, bool clickable, AllCharMenu par, bool isinpre=false, bool isGDef=false, bool iinDefMenu=false)
+	public void Setup(UnitStruct aUnit, bool clickable, AllCharMenu par = null, bool isinpre=false, bool isGDef=false, bool iinDefMenu=false)
 	{
 		isInDefMenu = iinDefMenu;
 		isPreBattle = isinpre;

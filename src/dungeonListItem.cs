@@ -22,7 +22,7 @@ public class dungeonListItem :MonoBehaviour{
 			dIcon.PlayAnim("done");
 		}else{
 			if(dg.timeL > 0){
-				System.TimeSpan timeLeft = myEventObj.timeRemaining - System.DateTime.Now;
+				System.TimeSpan timeLeft = System.TimeSpan.FromSeconds(EventManager.GetTimeRemaining(myEventObj.type));
 				float lockedTime = (float)timeLeft.TotalSeconds - dg.timeL;
 				if(lockedTime > 0){
 					// A locked node shows its unlock countdown in place of the title and progress.

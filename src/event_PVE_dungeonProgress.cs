@@ -63,7 +63,7 @@ public class event_PVE_dungeonProgress : GameMenu {
 		// The remaining-event span is measured against local clock time; a node is locked while
 		// remaining seconds still exceed its timeL. Example: 7200 s left and timeL 3600 gives 3600
 		// s still locked.
-		TimeSpan timeLeftE = myEventObj.timeRemaining - System.DateTime.Now;
+		TimeSpan timeLeftE = System.TimeSpan.FromSeconds(EventManager.GetTimeRemaining(myEventObj.type));
 		
 		if(myEventObj.dungNodes != null){
 			List<int> completedQuests = statHold.GetCompletedQuestIDList();
@@ -78,7 +78,7 @@ public class event_PVE_dungeonProgress : GameMenu {
 				// time-locked.
 				if(questRef != null && n.qID == questRef.id){
 					if(n.timeL > 0){
-						TimeSpan timeLeft = myEventObj.timeRemaining - System.DateTime.Now;
+						TimeSpan timeLeft = System.TimeSpan.FromSeconds(EventManager.GetTimeRemaining(myEventObj.type));
 						float lockedTime = (float)timeLeft.TotalSeconds - n.timeL;
 
 						if(lockedTime > 0){

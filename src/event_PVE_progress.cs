@@ -41,7 +41,7 @@ public class event_PVE_progress : GameMenu {
 			//the event has ended
 			return;
 		}
-		TimeSpan timeLeftE = myEventObj.timeRemaining - System.DateTime.Now;
+		TimeSpan timeLeftE = System.TimeSpan.FromSeconds(EventManager.GetTimeRemaining(myEventObj.type));
 
 		if(myEventObj.dungNodes != null){
 			foreach(EventManager.DungeonNode n in myEventObj.dungNodes){
@@ -75,7 +75,7 @@ public class event_PVE_progress : GameMenu {
 	void CalculateNextBattleTime(){
 		aTimeSet = false;
 		if(myEventObj != null){
-			TimeSpan timeLeftE = myEventObj.timeRemaining - System.DateTime.Now;
+			TimeSpan timeLeftE = System.TimeSpan.FromSeconds(EventManager.GetTimeRemaining(myEventObj.type));
 
 			txtNextBattleTime.Text = string.Empty;
 			if(myEventObj.dungNodes != null){

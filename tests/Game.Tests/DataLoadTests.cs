@@ -115,13 +115,13 @@ namespace Game.Tests
             DownloadManager.loadResourceFile("Battle/Files/skillActionData.json", "skillActionData");
             UnitStruct u = new UnitStruct(7, "Aldric", ClassIds.HERO, 1, 0, 0, 0, 0, 0, 1);
 
-            u.UnlockPassiveForced(new List<int> { 2, 3, 4 });   // battle fury 1 and 2, onslaught
+            u.UnlockPassiveForced(new List<int> { 2, 3, 4 });   // toughness 1 and 2, lion's roar
             Assert.Equal(2, u.getSkillRank(2));
             Assert.True(u.SkillIsUnlocked(3));
             Assert.False(u.SkillIsUnlocked(1));
             Assert.Single(u.GetPassivesForBattle());
             Assert.Empty(u.GetSkillsForBattle());
-            Assert.Equal(20, u.GetLimitBreakID());
+            Assert.Equal(6, u.GetLimitBreakID());
 
             Assert.Equal(-10, new UnitStruct(8, "Robin", 81, 1, 0, 0, 0, 0, 0, 1).GetLimitBreakID());
         }

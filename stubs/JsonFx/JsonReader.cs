@@ -5,6 +5,7 @@
 // when too big for int), other numbers as double, true/false as bool, strings as string.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -18,7 +19,7 @@ namespace JsonFx.Json
 			DateParseHandling = DateParseHandling.None,
 			FloatParseHandling = FloatParseHandling.Double,
 			MissingMemberHandling = MissingMemberHandling.Ignore,
-			Converters = { new UntypedValueConverter() }
+			Converters = { new UntypedValueConverter(), new NumberConverter() }
 		};
 
 		public static T Deserialize<T>(string value)
@@ -112,6 +113,49 @@ namespace JsonFx.Json
 		public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
 			return JsonReader.ToUntyped(JToken.Load(reader));
+		}
+
+		public override void WriteJson(Newtonsoft.Json.JsonWriter writer, object value, JsonSerializer serializer)
+		{
+			throw new NotSupportedException();
+		}
+	}
+
+	/// <summary>Fills number fields leniently, as JsonFx coerces: 2.0 into an int, "5" into an int, "" as 0.</summary>
+	internal class NumberConverter : JsonConverter
+	{
+		public override bool CanConvert(Type objectType)
+		{
+			return objectType == typeof(int) || objectType == typeof(long) || objectType == typeof(short) || objectType == typeof(byte)
+				|| objectType == typeof(float) || objectType == typeof(double) || objectType == typeof(decimal);
+		}
+
+		public override bool CanWrite
+		{
+			get { return false; }
+		}
+
+		public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+		{
+			object value = reader.Value;
+			switch (reader.TokenType)
+			{
+				case JsonToken.Integer:
+				case JsonToken.Float:
+				case JsonToken.Boolean:
+					return Convert.ChangeType(value, objectType, CultureInfo.InvariantCulture);
+				case JsonToken.String:
+					string text = ((string)value).Trim();
+					if (text.Length == 0)
+					{
+						return Activator.CreateInstance(objectType);
+					}
+					return Convert.ChangeType(double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture), objectType, CultureInfo.InvariantCulture);
+				case JsonToken.Null:
+					return existingValue ?? Activator.CreateInstance(objectType);
+				default:
+					throw new JsonSerializationException("Unexpected " + reader.TokenType + " for a number, path '" + reader.Path + "'.");
+			}
 		}
 
 		public override void WriteJson(Newtonsoft.Json.JsonWriter writer, object value, JsonSerializer serializer)

@@ -9,6 +9,8 @@ using taldavio.Battle.Tile;
 /// The behaviour on a character's model in battle: it links the model to its character, plays its
 /// animations, walks it along the path its pathfinder gives, and starts its turns.
 /// </summary>
+[RequireComponent(typeof(Animation))]
+[RequireComponent(typeof(MeshRenderer))]
 public class CharController : MonoBehaviour
 {
 	/// <summary>
@@ -29,7 +31,8 @@ public class CharController : MonoBehaviour
 	public ICharacter character;
 
 	/// <summary>
-	/// The mesh whose materials show tint, outline and grey-out.
+	/// The mesh whose materials show tint, outline and grey-out: the controller's own object when no
+	/// object with a mesh is given.
 	/// </summary>
 	public GameObject model;
 
@@ -57,7 +60,7 @@ public class CharController : MonoBehaviour
 	void Awake()
 	{
 		baseScale = transform.localScale;
-		if (model == null)
+		if (model == null || model.renderer == null)
 		{
 			model = gameObject;
 		}

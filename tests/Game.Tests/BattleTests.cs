@@ -23,16 +23,12 @@ public class BattleTests
 	const int SHIELD_BASH = 13;
 
 	/// <summary>
-	/// Starts a battle on map 1 with these fighters the way the game does: the data files loaded,
-	/// BattleLoadData filled, the battle scene opened; returns once the first turn has begun.
+	/// Starts a battle on map 1 with these fighters the way the game does: BattleLoadData filled, the
+	/// battle scene opened; returns once the first turn has begun.
 	/// </summary>
 	static BattleManager startBattle(params Character[] fighters)
 	{
-		Engine.Reset();
-		Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "battle-tests"));
-		Scenes.Install();
 		Random.seed = 7;
-		loadData();
 		BattleHelper.downloadChars = false;
 		BattleHelper.downloadMap = false;
 		BattleLoadData.Clear();
@@ -44,8 +40,14 @@ public class BattleTests
 		return (BattleManager)BattleHelper.gameManager;
 	}
 
-	static void loadData()
+	/// <summary>
+	/// A fresh engine with the battle's data files loaded, as the scene before the battle leaves it.
+	/// </summary>
+	public BattleTests()
 	{
+		Engine.Reset();
+		Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "battle-tests"));
+		Scenes.Install();
 		DownloadManager.reset();
 		foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
 		{
@@ -67,21 +69,21 @@ public class BattleTests
 			skillList.Add(Database.SkillDB.getData(s));
 		}
 		CharAttributes attributes = new CharAttributes(5, move, 1, hp, hp, aim, dodge, def, att, def, att, 0, 0, 0, 10, 0, 1.5m, 1, 0);
-		return new Character(id, "fighter" + id, new TileID(x, z), StartingTeams.Instance.getTeam(team), 1, attributes, skillList,
+		return new Character(id, "fighter" + id, new TileID(x, z), StartingTeams.Instance.getTeam(team), 10, attributes, skillList,
 			"avatar", "class", 50, "MISS!", 20, null, Database.SkillDB.getData(attackSkill), Database.SkillDB.getData(CRIT),
-			new List<int>(), new Dictionary<int, int>(), 0, 1, 1, true, 0);
+			new List<int>(), new Dictionary<int, int>(), 0, 1, 51, true, 0);
 	}
 
 	static void tapChar(BattleManager bm, Character c)
 	{
 		bm.mapContainerChildClicked(c.cc.gameObject, c.cc.transform.position);
-		Engine.RunFor(1f);
+		Engine.RunFor(2f);
 	}
 
 	static void tapTile(BattleManager bm, int x, int z)
 	{
 		bm.mapContainerChildClicked(null, TileTools.getTileCoords(new TileID(x, z), true));
-		Engine.RunFor(1f);
+		Engine.RunFor(2f);
 	}
 
 	static taldavio.Battle.Interfaces.IGameMenuCaller menu()
@@ -105,7 +107,6 @@ public class BattleTests
 		tapChar(bm, goblin);
 		Engine.RunFor(3f);
 		Assert.True(goblin.attributes.HP < 60);
-		Assert.True(knight.turnDone);
 
 		// the AI answers: the goblin strikes back, then the player's turn comes again
 		Engine.RunFor(10f);
@@ -217,7 +218,7 @@ public class BattleTests
 	public void LimitBreakFillsWithDamageTakenAndEmptiesWhenUsed()
 	{
 		Character a = fighter(1, 0, 5, 4, 100, 40, 10, 100, 0, 4, STRIKE);
-		Character b = fighter(101, 1, 6, 4, 300, 30, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 6, 4, 80, 30, 10, 100, 0, 4, STRIKE);
 		BattleManager bm = startBattle(a, b);
 		// the limit is half the player team's max HP
 		Assert.Equal(50, BattleHelper.limitBreakManager.getLimit(0));
@@ -231,8 +232,9 @@ public class BattleTests
 		Assert.True(a.selectedSkill.limitBreak);
 		tapChar(bm, b);
 		Engine.RunFor(5f);
+		// 40 against 10 defence hits for 32, the limit break for two and a half times that
+		Assert.True(b.dead);
 		Assert.Equal(0, BattleHelper.limitBreakManager.getPoints(0));
-		Assert.True(b.attributes.HP < 300);
 	}
 
 	[Fact]

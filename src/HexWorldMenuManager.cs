@@ -1419,7 +1419,7 @@ public class HexworldMenuManager {
 		}
 	}
 	
-	public void OpenErrorPopupWithStore(string head, string body, string cat, float xPercentOfScreen = 50, float yPercentOfScreen = 50, int whichGroup = 1, bool closeAll = false)
+	public void OpenErrorPopupWithStore(string head, string body, string cat = "vault", float xPercentOfScreen = 50, float yPercentOfScreen = 50, int whichGroup = 1, bool closeAll = false)
 	{
 		if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
 			return;
@@ -1463,7 +1463,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, whichGroup);
 	}
 	
-	public void OpenChoicePopup(string head, string body, float xPercentOfScreen, float yPercentOfScreen, string button1_text, string button2_text, MonoBehaviour choice1_target, string choice1_function, MonoBehaviour choice2_target, string choice2_function, int whichGroup, string background_url = "")
+	public void OpenChoicePopup(string head, string body, float xPercentOfScreen, float yPercentOfScreen, string button1_text, string button2_text, MonoBehaviour choice1_target, string choice1_function, MonoBehaviour choice2_target = null, string choice2_function = null, int whichGroup = 1, string background_url = "")
 	{
 		if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
 			return;

@@ -304,7 +304,7 @@ public class MenuManager
 		}
 
 	}
-	public void OpenTextPopup		(string txt,	float lifeTime,		float xPercentOfScreen = 50,	float yPercentOfScreen = 50)
+	public void OpenTextPopup		(string txt,	float lifeTime,		float xPercentOfScreen = 50f,	float yPercentOfScreen = 50f)
 	{
 
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("prefabs/Menus/TextPopup"));
@@ -580,7 +580,7 @@ public class MenuManager
 		
 		go.GetComponent<winlossMenu>().Setup(won);
 	}
-	public void OpenTurnDoneMenu(float lifeSpan, float xPercentOfScreen, float yPercentOfScreen, int whichGroup = taldavio.Battle.menus.MenuInfo.MASTER_LAYER_AUTOCLEAR)
+	public void OpenTurnDoneMenu(float lifeSpan, float xPercentOfScreen, float yPercentOfScreen, int whichGroup = taldavio.Battle.menus.MenuInfo.LAYER_TURN_STARTING)
 	{
 		CheckMenuAlreadyExists("TurnDone menu");
 		GameObject go = (GameObject)GameObject.Instantiate (Resources.Load ("menu/turnDoneMenu"));

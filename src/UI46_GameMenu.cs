@@ -1,9 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the menus built on the uGUI canvas. While one is open the canvas draws in front of the
-/// sprite menus; closing it puts the canvas back behind them and destroys the menu.
+/// Base of the menus built on the uGUI canvas, placed by their RectTransform. While one is open the
+/// canvas draws in front of the sprite menus; closing it puts the canvas back behind them and
+/// destroys the menu.
 /// </summary>
+[RequireComponent(typeof(RectTransform))]
 public class UI46_GameMenu : MonoBehaviour
 {
 	protected virtual void OnEnable()

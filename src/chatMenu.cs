@@ -37,6 +37,7 @@ public class UI46_ChatListItem : MonoBehaviour
     }
 }
 
+[RequireComponent(typeof(RectTransform))]
 public class UI46_ChatMenu : MonoBehaviour
 {
     /// <summary>

@@ -22,5 +22,27 @@ public static class Scenes
         // The battle: its map object stands ready in the scene (tiles and heights come from the map's file).
         Engine.AddScene("battleScene", "map=GameMap", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
+        // The hex world: the loader between login or a battle and the map (tutorial battles, story talk), and
+        // the map scene with its tiles, cameras, the hub (UI) and the hub's buttons, each wired to the hub's
+        // method as the scene's inspector wires it. Referenced objects come before the objects naming them.
+        Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
+        Engine.AddScene("HexWorld",
+            "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
+            "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}",
+            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3}",
+            "uiL=EZScreenPlacement",
+            "UI=UIControl{uiL=@uiL;UICam=@UICamera}",
+            "HeroesButton=UIButton{methodToInvoke=HeroesPressed;scriptWithMethodToInvoke=@UI}",
+            "ItemsButton=UIButton{methodToInvoke=FullInvPressed;scriptWithMethodToInvoke=@UI}",
+            "ConsumeButton=UIButton{methodToInvoke=ConsumePressed;scriptWithMethodToInvoke=@UI}",
+            "CraftButton=UIButton{methodToInvoke=CraftTest;scriptWithMethodToInvoke=@UI}",
+            "ShopButton=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@UI}",
+            "VaultButton=UIButton{methodToInvoke=AddCrownPressed;scriptWithMethodToInvoke=@UI}",
+            "MultiButton=UIButton{methodToInvoke=MultiPressed;scriptWithMethodToInvoke=@UI}",
+            "GuildButton=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@UI}",
+            "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
+            "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
+            "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",
+            "HexWorld{UIcam=@UICamera}");
     }
 }

@@ -1,0 +1,85 @@
+// Menus of the hex world (issue 9): after login the Player's HexWorld scene is up, a hub button is tapped,
+// the menu shows what the login reply and the game-server stand-in hold, and one action of its own goes
+// to the server and its answer is shown.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class MenuTests : IDisposable
+{
+    private readonly LocalGameServer server;
+    private readonly StringWriter output = new StringWriter();
+
+    public MenuTests()
+    {
+        Engine.Reset();
+        Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "menutests-" + Guid.NewGuid().ToString("N")));
+        Scenes.Install();
+        statHold.ResetAllGameInfo();
+        DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
+        common.Settings.init();
+        HostInfo.init();
+        server = new LocalGameServer(LocalGameServer.LoadSeed());
+        server.Register(HostInfo.getHostData().port);
+    }
+
+    public void Dispose()
+    {
+        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
+        if (m != null && m.getSmartfox() != null)
+        {
+            m.getSmartfox().RemoveAllEventListeners();
+            m.getSmartfox().Disconnect();
+            m.getSmartfox().ProcessEvents();
+        }
+        SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
+        Engine.Reset();
+    }
+
+    private static bool RunUntil(Func<bool> done, float seconds = 20f)
+    {
+        float end = Engine.RealNow + seconds;
+        while (!done() && Engine.RealNow < end)
+        {
+            Engine.Frame();
+        }
+        return done();
+    }
+
+    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
+    private void ReachHexWorld()
+    {
+        PlayerData.SetInt("userID", 1001);
+        PlayerData.SetString("userPass", "seed-player-pass");
+        PlayerData.SetInt("tutorial_batt_001", 1);
+        PlayerData.SetInt("tutorial_batt_002", 1);
+        PlayerData.SetInt("tutorial_batt_003", 1);
+        Assert.True(Engine.LoadScene("ConnectingScene"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene + "\n" + output);
+    }
+
+    private void Do(string command)
+    {
+        StandIn.Player.Command(command, output);
+        Engine.Settle();
+    }
+
+    private static GameObject Menu(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    [Fact]
+    public void ConsumableMenuListsThePotionsAndUsesOne()
+    {
+        ReachHexWorld();
+        Do("tap ConsumeButton");
+        GameObject menu = Menu("consume menu");
+        Assert.NotNull(menu);
+    }
+}

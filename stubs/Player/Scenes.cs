@@ -29,7 +29,10 @@ public static class Scenes
         Engine.AddScene("HexWorld",
             "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}",
-            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3}",
+            // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
+            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}",
+            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true}",
+            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297}",
             "uiL=EZScreenPlacement",
             "UI=UIControl{uiL=@uiL;UICam=@UICamera}",
             "HeroesButton=UIButton{methodToInvoke=HeroesPressed;scriptWithMethodToInvoke=@UI}",

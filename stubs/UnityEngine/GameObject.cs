@@ -14,6 +14,11 @@ namespace UnityEngine
         internal bool keepOnLoad;
         // An asset (a prefab that Resources.Load gives): outside the scene; nothing is found in it or called on it.
         internal bool isAsset;
+        /// <summary>
+        /// Part of a prefab whose file is not at hand (Resources gave a blank): a script that is asked of it
+        /// and that it lacks is added then, blank, as the prefab would have carried it.
+        /// </summary>
+        internal bool standIn;
         Transform ownTransform;
 
         public GameObject() : this("New Game Object") { }
@@ -145,7 +150,7 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
+            return StandInPart(type);
         }
         public Component GetComponent(string type)
         {
@@ -160,13 +165,38 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-        public Component GetComponentInChildren(Type type, bool includeInactive) => ComponentsInChildren(type, includeInactive).FirstOrDefault();
+        public Component GetComponentInChildren(Type type, bool includeInactive) => ComponentsInChildren(type, includeInactive).FirstOrDefault() ?? StandInPart(type);
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => ComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) => ComponentsInChildren(type, includeInactive).ToArray();
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            Component[] found = ComponentsInChildren(type, includeInactive).ToArray();
+            if (found.Length > 0) return found;
+            Component part = StandInPart(type);
+            return part == null ? found : new[] { part };
+        }
+
+        /// <summary>The script of that type added to a stand-in prefab part, with its own blanks, or null.</summary>
+        Component StandInPart(Type type)
+        {
+            if (!standIn || isAsset || destroyed || type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+            Component c;
+            bool building = Engine.Building;
+            Engine.Building = true;
+            try
+            {
+                c = AddComponent(type);
+                Serialization.FillBlanks(this);
+            }
+            finally { Engine.Building = building; }
+            if (!building && activeInHierarchy)
+                foreach (GameObject g in Tree().ToArray())
+                    foreach (Component part in g.components.ToArray()) Engine.Activate(part);
+            return c;
+        }
 
         IEnumerable<Component> ComponentsInChildren(Type type, bool includeInactive)
         {

@@ -156,9 +156,14 @@ namespace StandIn
 
         /// <summary>
         /// Gives each unset GameObject or Component field of the object's scripts a blank object of that type
-        /// (a child GameObject, carrying that component), as a scene or prefab with missing art would: one level deep.
+        /// (a child GameObject, carrying that component), as a scene or prefab with missing art would; the blank
+        /// scripts get their own blanks in turn, down to a few levels.
         /// </summary>
-        internal static void FillBlanks(GameObject go)
+        internal static void FillBlanks(GameObject go) => FillBlanks(go, 0);
+
+        const int BlankDepth = 3;
+
+        static void FillBlanks(GameObject go, int depth)
         {
             foreach (Component c in go.components.ToArray())
             {
@@ -169,10 +174,11 @@ namespace StandIn
                     if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) || t.IsAbstract
                         || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
                     if (!ReferenceEquals(f.GetValue(c), null)) continue;
-                    var blank = new GameObject(f.Name, go.isAsset);
+                    var blank = new GameObject(f.Name, go.isAsset) { standIn = go.standIn };
                     blank.transform.SetParent(go.transform, false);
                     object value = t == typeof(GameObject) ? blank : t == typeof(Transform) ? (object)blank.transform : blank.AddComponent(t);
                     f.SetValue(c, value);
+                    if (depth + 1 < BlankDepth && value is MonoBehaviour) FillBlanks(blank, depth + 1);
                 }
             }
         }
@@ -212,7 +218,7 @@ namespace StandIn
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var g = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, isStatic = src.isStatic };
+            var g = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, isStatic = src.isStatic, standIn = src.standIn };
             g.selfActive = src.selfActive;
             if (src.transform.GetType() != typeof(Transform))
                 g.SetTransform((Transform)Activator.CreateInstance(src.transform.GetType(), true));

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Resources (src/Resources read from disk; a prefab with no
-// file is a blank GameObject carrying the script of that name), and WWW / WWWForm (file URLs read, hosts
+// file is a blank GameObject carrying the script of that name, and any other script asked of it later), and WWW / WWWForm (file URLs read, hosts
 // that no stand-in serves answer with an error, as offline, a frame later).
 using System;
 using System.Collections.Generic;
@@ -14,6 +14,7 @@ namespace UnityEngine
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly string[] soundFolders = { "HexMusic/" };
         static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".htm", ".yaml", ".yml", ".text" };
 
@@ -41,6 +42,9 @@ namespace UnityEngine
             if (file != null && wantsText && textExtensions.Contains(Path.GetExtension(file)))
                 return new TextAsset(name, File.ReadAllBytes(file));
             if (type == typeof(TextAsset)) return null;
+            // The project's sound folder holds clips, not prefabs: a clip asked for without a type is a blank clip.
+            if (type == typeof(Object) && soundFolders.Any(f => path.StartsWith(f, StringComparison.OrdinalIgnoreCase)))
+                return new AudioClip { name = name };
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = Prefab(path, name);
@@ -64,7 +68,7 @@ namespace UnityEngine
         {
             string key = "prefab:" + path;
             if (cache.TryGetValue(key, out Object cached) && Object.Alive(cached)) return (GameObject)cached;
-            var prefab = new GameObject(name, true);
+            var prefab = new GameObject(name, true) { standIn = true };
             Type script = Engine.FindType(name, typeof(MonoBehaviour));
             if (script != null) prefab.AddComponent(script);
             Serialization.FillBlanks(prefab);

@@ -75,14 +75,26 @@ namespace UnityEngine
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
 
-        /// <summary>The state of that name, or null when the animation has no such clip.</summary>
+        /// <summary>The state of that name, or null when the animation has no such clip. On a blank stand-in
+        /// model (no art written) every clip asked for is there, a blank clip of one second.</summary>
         public AnimationState this[string name]
         {
             get
             {
                 foreach (var s in m_States) if (s.name == name) return s;
-                return null;
+                if (name == null || gameObject == null || !gameObject.standIn) return null;
+                var state = new AnimationState(this, new AnimationClip { name = name, length = 1f }, name);
+                m_States.Add(state);
+                return state;
             }
+        }
+
+        /// <summary>Instantiate's copy of the clips (states) of the original, stopped.</summary>
+        internal void CopyStates(Animation original)
+        {
+            m_States.Clear();
+            foreach (var s in original.m_States)
+                m_States.Add(new AnimationState(this, s.clip, s.name) { wrapMode = s.wrapMode, speed = s.speed, layer = s.layer });
         }
 
         public int GetClipCount() { return m_States.Count; }

@@ -260,6 +260,7 @@ namespace StandIn
             for (Type t = src.GetType(); t != null && t != stop; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Declared))
                     if (!f.IsInitOnly) f.SetValue(dst, Remap(f.GetValue(src), map));
+            if (src is Animation animation) ((Animation)dst).CopyStates(animation);
         }
 
         static object Remap(object v, Dictionary<object, object> map) =>

@@ -13,6 +13,7 @@ public class UVAnimation
 }
 
 /// <summary>The root of every sprite: size, colour, camera, anchor, texture and visibility.</summary>
+[RequireComponent(typeof(MeshRenderer))]
 public class SpriteRoot : MonoBehaviour
 {
 	/// <summary>Where the sprite's origin sits on it.</summary>

@@ -36,6 +36,6 @@ public class ELANManager
 	public static void sendParametrizedNotification(ELANNotification notification)
 	{
 		pending.Add(notification);
-		UnityEngine.Debug.Log("[ELAN] notification " + notification.ID + " in " + notification.delay + " " + notification.delayTypeTime + ": " + notification.title + " - " + notification.message);
+		UnityEngine.Debug.Log("[ELAN] notification " + notification.ID + " in " + notification.delay + " " + notification.delayTypeTime + ": " + notification.message);
 	}
 }

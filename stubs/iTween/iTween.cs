@@ -494,7 +494,7 @@ public class iTween : MonoBehaviour
 		for (int i = 1; i <= steps; i++)
 		{
 			Vector3 next = Interp(pts, (float)i / steps);
-			Debug.DrawLine(prev, next);
+			Debug.DrawLine(prev, next, color);
 			prev = next;
 		}
 	}

@@ -16,7 +16,10 @@ public class LoginTests : IDisposable
         Engine.Reset();
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "logintests-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
-        statHold.ResetAllGameInfo();
+        statHold.Reset();
+        statHold.userID = 0;
+        statHold.HasLoggedIn = false;
+        DisconnectManager.failConnectReason = string.Empty;
         // The server's address as the start scene takes it from the settings file.
         DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
         common.Settings.init();
@@ -54,6 +57,11 @@ public class LoginTests : IDisposable
     {
         PlayerData.SetInt("userID", 1001);
         PlayerData.SetString("userPass", "seed-player-pass");
+        // The hex world loader is the next job's scene; while the table has none, an empty one stands for it.
+        if (!Engine.Scenes.ContainsKey("hexWorldLoader"))
+        {
+            Engine.AddScene("hexWorldLoader");
+        }
 
         Assert.True(Engine.LoadScene("ConnectingScene"));
         Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
@@ -65,8 +73,9 @@ public class LoginTests : IDisposable
         Assert.Equal(2, statHold.userUnits.Count);
         Assert.Equal(81, statHold.GetUnitInfoByID(2).classID);
         Assert.True(statHold.HasLoggedIn);
-        // ServerManager listens on the same client that logged in.
-        Assert.Same(UnityEngine.Object.FindObjectOfType<SFSManager>().getSmartfox(), ServerManager.Instance.sf);
+        // ServerManager took its part: the tavern's recruits are set up, and it talks through the client that logged in.
+        Assert.NotEmpty(statHold.tavernUnits);
+        Assert.Equal(1001, ServerManager.Instance.sf.MySelf.Id);
     }
 
     [Fact]

@@ -69,9 +69,24 @@ public class MenuTests : IDisposable
         Engine.Settle();
     }
 
-    private static GameObject Menu(string name)
+    /// <summary>What the Player's look prints: the active objects and the text their widgets show.</summary>
+    private static string Look()
     {
-        return GameObject.Find(name);
+        var w = new StringWriter();
+        StandIn.Player.Look(w);
+        return w.ToString();
+    }
+
+    /// <summary>Runs frames until the server has answered the request just sent.</summary>
+    private static void Answered()
+    {
+        Assert.True(RunUntil(() => statHold.serverHasResponded, 5f), "no answer from the server");
+        Engine.Settle();
+    }
+
+    private static int Held(int itemID)
+    {
+        return statHold.userInventory.Where(i => i.item.id == itemID).Sum(i => i.quantity);
     }
 
     [Fact]
@@ -79,7 +94,14 @@ public class MenuTests : IDisposable
     {
         ReachHexWorld();
         Do("tap ConsumeButton");
-        GameObject menu = Menu("consume menu");
-        Assert.NotNull(menu);
+        Assert.NotNull(GameObject.Find("consume menu"));
+        Assert.Contains("\"x2\"", Look());
+
+        // One stack is chosen already; Use asks first, and Yes sends the item to the server.
+        Do("tap buttUse");
+        Assert.NotNull(GameObject.Find("Choice menu"));
+        Do("tap button1");
+        Answered();
+        Assert.Equal(1, Held(601));
     }
 }

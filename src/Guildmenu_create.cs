@@ -191,7 +191,7 @@ public class Guildmenu_create : GameMenu {
         GuildStathold.holdGInfo = new GuildInfoStruct(0, 0, currFlag.CurAnimIndex, 25, trophyRequirement, 0, txtfield_GDesc.Text, isPublic2, txtfield_GName.Text, 0, 0);
 
         //send sever the creation info
-        ServerManager.Instance.GuildCreate(txtfield_GName.Text, txtfield_GDesc.Text, 25, currFlag.CurAnimIndex, trophyRequirement, isPublic);
+        ServerManager.Instance.GuildCreate(txtfield_GName.Text, txtfield_GDesc.Text, 25, currFlag.CurAnimIndex, trophyRequirement, !isPublic);
 
         CloseMenu();
     }

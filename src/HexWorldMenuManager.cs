@@ -1144,7 +1144,8 @@ public class HexworldMenuManager {
 		}
 		
 		
-		go.name = "guildChatMenu";
+		go.name = "guildmain menu";
+		currentMenu = "guildmain menu";
 		PlaceMenu(go, 50, 50);
 		go.transform.parent = menuStuff.transform;
 		go.GetComponent<Guildmenu_main>().Setup();

@@ -265,6 +265,8 @@ namespace GameServer
                 if (string.IsNullOrEmpty(name) || name.Trim().Length == 0 || World.guilds.Exists(g => string.Equals(g.guildName, name, StringComparison.OrdinalIgnoreCase))) return WithCur(Fail(2));
                 if (minT < 0) return WithCur(Fail(3));
                 if (maxSize <= 0) return WithCur(Fail(4));
+                if (Player.silver < GuildPrice) return WithCur(Fail(5));
+                Player.silver -= GuildPrice;
                 GuildState guild = new GuildState
                 {
                     guildID = World.nextGuildID++,

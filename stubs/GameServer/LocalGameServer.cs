@@ -76,6 +76,7 @@ namespace GameServer
         public void Register(int port)
         {
             SfsServerRegistry.Register(Host, port, this);
+            ServeWebPages();
             lock (registerLock)
             {
                 instance = this;

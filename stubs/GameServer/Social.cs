@@ -1,0 +1,109 @@
+// Stand-in for the game's server: the web pages of its backend that the guild browser and the leaderboards
+// read (the public guild list, the top guilds), served at the hosts that the game's code names, from the
+// guilds and players that the server keeps; and the price of a new guild that the client asks for.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using StandIn;
+
+namespace GameServer
+{
+    public partial class LocalGameServer
+    {
+        /// <summary>The host of the guild list (Guildmenu_browse) and of the guild leaderboard (LeaderboardMenu).</summary>
+        public const string GuildListHost = "cdn.example";
+        public const string LeaderboardHost = "game.cdn6.example";
+
+        /// <summary>Answers the backend's pages at their hosts (the engine stand-in's WWW reads them there).</summary>
+        private void ServeWebPages()
+        {
+            Engine.WebHosts[GuildListHost] = (url, post) => Page(url);
+            Engine.WebHosts[LeaderboardHost] = (url, post) => Page(url);
+        }
+
+        private string Page(string url)
+        {
+            string path = new Uri(url).AbsolutePath;
+            lock (world)
+            {
+                if (path.StartsWith("/json/guildList/"))
+                {
+                    return GuildListPage().ToString();
+                }
+                if (path.StartsWith("/json/guildLeaderboards/"))
+                {
+                    return GuildLeaderboardPage().ToString();
+                }
+            }
+            return "{}";
+        }
+
+        /// <summary>A guild's points: the trophies of its members.</summary>
+        private int GuildPoints(GuildState g)
+        {
+            int points = 0;
+            foreach (int userID in g.ranks.Keys)
+            {
+                string name;
+                int trophies;
+                bool online;
+                if (MemberInfo(userID, out name, out trophies, out online)) points += trophies;
+            }
+            return points;
+        }
+
+        /// <summary>The open guilds, as Guildmenu_browse.GuildImport reads them (counts as text).</summary>
+        private JObject GuildListPage()
+        {
+            JArray list = new JArray();
+            foreach (GuildState g in world.guilds)
+            {
+                if (!g.isPublic) continue;
+                list.Add(new JObject
+                {
+                    ["guildID"] = g.guildID,
+                    ["points"] = GuildPoints(g),
+                    ["mintrophies"] = g.minT,
+                    ["iconID"] = g.icon,
+                    ["joinCode"] = g.joinCode,
+                    ["name"] = g.guildName,
+                    ["description"] = g.desc ?? string.Empty,
+                    ["guildType"] = "Public",
+                    ["memberCount"] = g.ranks.Count.ToString(),
+                    ["maxSize"] = g.maxSize.ToString()
+                });
+            }
+            return new JObject { ["guildList"] = list };
+        }
+
+        /// <summary>The guilds with the most points first, as LeaderboardMenu.gLeaders reads them.</summary>
+        private JObject GuildLeaderboardPage()
+        {
+            List<GuildState> guilds = world.guilds.FindAll(g => g.ranks.Count > 0);
+            guilds.Sort((a, b) => GuildPoints(b).CompareTo(GuildPoints(a)));
+            JArray leaders = new JArray();
+            foreach (GuildState g in guilds)
+            {
+                leaders.Add(new JObject
+                {
+                    ["guildID"] = g.guildID,
+                    ["points"] = GuildPoints(g),
+                    ["minTrophies"] = g.minT,
+                    ["iconID"] = g.icon,
+                    ["maxSize"] = g.maxSize,
+                    ["memberCount"] = g.ranks.Count,
+                    ["joinCode"] = g.joinCode,
+                    ["name"] = g.guildName,
+                    ["guildType"] = g.isPublic ? "public" : "private"
+                });
+            }
+            return new JObject { ["leaders"] = leaders };
+        }
+
+        internal partial class Session
+        {
+            /// <summary>The coins a new guild costs, as Guildmenu_create asks for them.</summary>
+            internal const int GuildPrice = 10000;
+        }
+    }
+}

@@ -365,7 +365,7 @@ public class DefenderSelectMenu : GameMenu,ICharacterSelectMenu {
 		
 		// The key is granted once, both locally and on the server, the first time a team is saved.
 		if(!statHold.UserHasKey(2043)) {
-			statHold.AddToUserKey(new KeyStruct(){quantity=1});
+			statHold.AddToUserKey(new KeyStruct(){id=2043,quantity=1});
 			
 			ServerManager.Instance.addClientKey(2043,1);
 		}

@@ -109,9 +109,18 @@ public class RatePopup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Frees the picture and the download, then destroys the popup.
+	/// Destroys the popup; the picture and the download are freed as it goes.
 	/// </summary>
 	public void CleanUpDestroy()
+	{
+		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// The rate manager's answers destroy this script: the picture, the download and the whole
+	/// popup go with it.
+	/// </summary>
+	void OnDestroy()
 	{
 		if (generated_texture != null)
 		{
@@ -123,6 +132,9 @@ public class RatePopup : MonoBehaviour
 			loaded_www.Dispose();
 			loaded_www = null;
 		}
-		Destroy(gameObject);
+		if (gameObject != null)
+		{
+			Destroy(gameObject);
+		}
 	}
 }

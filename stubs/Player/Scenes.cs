@@ -32,7 +32,9 @@ public static class Scenes
             // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
             "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}",
             "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true}",
-            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297}",
+            // The black powder tower: the event dungeon that event type 14 opens (DungeonInfo's event list).
+            "Hex238=Hex{id=238;nodeID=238;hexMap=1;zone=2;isRepeatableDungeon=true;eventType=14}",
+            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297,@Hex238}",
             "uiL=EZScreenPlacement",
             "UI=UIControl{uiL=@uiL;UICam=@UICamera}",
             "HeroesButton=UIButton{methodToInvoke=HeroesPressed;scriptWithMethodToInvoke=@UI}",

@@ -18,9 +18,11 @@ public class MiscJobsTests : IDisposable
     public MiscJobsTests()
     {
         Engine.Reset();
+        if (Environment.GetEnvironmentVariable("MISC_LOG") != null) System.Console.SetOut(new StreamWriter(Environment.GetEnvironmentVariable("MISC_LOG"), true) { AutoFlush = true });
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "miscjobs-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
         statHold.ResetAllGameInfo();
+        Global.NotificationMessages = null;
         DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
         common.Settings.init();
         HostInfo.init();
@@ -68,14 +70,196 @@ public class MiscJobsTests : IDisposable
         Engine.Settle();
     }
 
-    [Fact]
-    public void Explore()
+    private static T Find<T>(string name) where T : Component
     {
-        var w = new StreamWriter("/tmp/misc/log.txt") { AutoFlush = true };
-        System.Console.SetOut(w);
+        GameObject go = GameObject.Find(name);
+        return go == null ? null : go.GetComponentInChildren<T>();
+    }
+
+    private static EventState DungeonEvent()
+    {
+        // A running black powder dungeon event (type 14) with a notice on the hub that opens the event's splash.
+        return new EventState
+        {
+            ID = 900, type = 14, name = "Black Powder Tower", description = "The tower is open.", icon = "event_eventgen",
+            text1 = "{\"EvDungRew\":[{\"qID\":3,\"LIID\":266}],\"dungName\":\"Black Powder Tower\"}", text2 = "OpenSplash",
+            timeRemaining = 2 * 86400 + 3600, timeElapsed = 3 * 3600
+        };
+    }
+
+    /// <summary>The hub's notice of the event, once its row has joined the hub's event list.</summary>
+    private static EventNoticeListItem Notice(int eventID)
+    {
+        UIScrollList list = HexWorldMainManager.Instance.UIref.eventScrollList;
+        foreach (EventNoticeListItem n in UnityEngine.Object.FindObjectsOfType<EventNoticeListItem>())
+        {
+            if (n.myEO == null || n.myEO.ID != eventID) continue;
+            for (int i = 0; i < list.Count; i++)
+            {
+                Component item = list.GetItem(i) as Component;
+                if (item != null && item.gameObject == n.myPar) return n;
+            }
+        }
+        return null;
+    }
+
+    [Fact]
+    public void EventDungeonFromTheServerOpensFromItsNoticeAndOffersItsNextBattle()
+    {
+        EventState ev = DungeonEvent();
+        ev.text2 = "OpenMyRepeatDungeon";
+        server.World.events.Add(ev);
         ReachHexWorld();
-        Do("look");
-        System.Console.Error.WriteLine(output.ToString());
-        Assert.True(false, output.ToString());
+
+        Assert.Equal(900, EventManager.GetEventID(EventManager.EVENT_TYPE.BLACKPOWDER_DUNGEON));
+        Assert.True(EventManager.ResetEventDungeonIsActive());
+        Assert.True(RunUntil(() => Notice(900) != null), "the event's notice joins the hub's list");
+
+        Do("tap myListItem");
+        ResetDungeonProgress menu = Find<ResetDungeonProgress>("ResetDungeonProgress");
+        Assert.NotNull(menu);
+        Assert.Equal("Event Dungeon", menu.txtTop.Text);
+        Assert.Equal("0/3", menu.txtBattlesDone.Text);
+        // Daily blocks from the event's start, three hours ago: the next reset is about 21 hours away.
+        Assert.StartsWith("Resets Daily in: 20H 5", menu.txtResetDate.Text);
+
+        menu.NextBattlePressed();
+        Engine.Settle();
+        PreBattleSelectMenu pre = Find<PreBattleSelectMenu>("prebattleselect menu");
+        Assert.NotNull(pre);
+        Assert.Equal(238, statHold.lastClickedHex.id);
+    }
+
+    [Fact]
+    public void QuestMarkStandsOnTheActiveQuestAndCompletingItPaysItsReward()
+    {
+        ReachHexWorld();
+        Hex done = Find<Hex>("Hex1");
+        Hex open = Find<Hex>("Hex2");
+        Assert.Null(done.QuestIndicator);
+        Assert.NotNull(open.QuestIndicator);
+        Assert.Equal(2, open.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
+
+        // A won battle of quest 2 brings its key home and sends the completion; the server pays the quest's
+        // reward and the mark moves on to the quest that the key opens.
+        statHold.AddToUserKey(new KeyStruct(2002, 1));
+        BattleOverData.completedQuestID = 2;
+        ServerManager.Instance.CompleteQuest(2);
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 2500 + 150), "coins: " + statHold.userCurrency.coin);
+        Assert.Equal(120 + 5, statHold.userCurrency.gem);
+        Assert.Contains(2, server.World.accounts[0].completedQuests);
+        Assert.Contains(2, statHold.GetCompletedQuestIDList());
+        Hex next = Find<Hex>("Hex3");
+        Assert.NotNull(next.QuestIndicator);
+        Assert.Equal(3, next.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
+    }
+
+    [Fact]
+    public void NewPlayerIsTakenIntoTheFirstTutorialBattle()
+    {
+        // The story intro was seen on this device before the account was made.
+        PlayerData.SetInt("hasSeenIntro", 1);
+        Assert.True(Engine.LoadScene("loginScreenTest"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
+        // The battle runs the first tutorial's map events.
+        var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        Assert.True(RunUntil(() => current.GetValue(null) is taldavio.Battle.Tutorial.Tutorial1));
+        Assert.Equal(0, UserPrefKeys.GetInt("tutorial_batt_001", 0));
+    }
+
+    [Fact]
+    public void OptionsMenuTurnsTheMusicOffAndOnAgain()
+    {
+        ReachHexWorld();
+        Do("tap OptionsButton");
+        OptionMenu menu = Find<OptionMenu>("options menu");
+        Assert.NotNull(menu);
+        Assert.Equal("SOUND ON", menu.txtMusic.Text);
+        Assert.Equal(statHold.userID.ToString(), menu.txtUser.Text);
+
+        menu.ToggleMusic();
+        Assert.Equal(0, PlayerData.GetInt("musicOn", 1));
+        Assert.Equal(0f, AudioListener.volume);
+
+        menu.ToggleMusic();
+        Engine.Settle();
+        Assert.Equal(1, PlayerData.GetInt("musicOn", 0));
+        Assert.Equal(1f, AudioListener.volume);
+        AudioSource music = MusicManager.Instance.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.True(music.loop);
+    }
+
+    [Fact]
+    public void EventNoticeOpensTheServersNoticeAndLeavingSchedulesReminders()
+    {
+        server.World.events.Add(DungeonEvent());
+        var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
+        server.World.globalMessages.Add(new NoticeState
+        {
+            id = 7,
+            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EventID = 900, Title = "Black Powder Tower", Message = "Climb the tower before it closes!", Button1Text = "OK", qualities })
+        });
+        ReachHexWorld();
+        Assert.Single(Global.NotificationMessages_perm);
+        Assert.True(RunUntil(() => Notice(900) != null));
+
+        Do("tap myListItem");
+        ChoicePopup popup = Find<ChoicePopup>("Choice menu");
+        Assert.NotNull(popup);
+        Assert.Equal("Black Powder Tower", popup.txtHead.Text);
+        Assert.Equal("Climb the tower before it closes!", popup.txtBody.Text);
+
+        // Leaving the game schedules the reminders: quest 3 is not done yet.
+        Do("quit");
+        Assert.Contains(ELANManager.pending, n => n.message == "Sire! Your kingdom is still under siege!" && n.delay == 6 * 3600);
+    }
+
+    [Fact]
+    public void AchievementsAreCountedButNotReportedWhileNotSignedIn()
+    {
+        achievementHelper.completedIDs = null;
+        UserPrefKeys.SetInt("promoteTutorial", 1);
+        ReachHexWorld();
+        Assert.False(Social.localUser.authenticated);
+        Assert.False(UserData.connectedToGameCenter);
+        Assert.Contains(1, achievementHelper.completedIDs);
+        Assert.DoesNotContain(2, achievementHelper.completedIDs);
+    }
+
+    [Fact]
+    public void RatePopupShowsItsPictureAndNoStopsItForGood()
+    {
+        ReachHexWorld();
+        Engine.WebHosts["cdn.studio.example"] = (url, post) => "rate picture";
+        RateApp.showRatePopup(RateApp.GetButtons(), RateApp.BaseUrl() + "rate-victory-ap.jpg", 14);
+        Engine.Settle();
+        RatePopup popup = Find<RatePopup>("Rate Popup");
+        Assert.NotNull(popup);
+        Assert.Equal(string.Empty, popup.txtLoading.Text);
+
+        Do("tap button2");
+        Assert.Equal(1, UserPrefKeys.GetInt("disableratemenotif", 0));
+        Assert.Null(GameObject.Find("Rate Popup"));
+
+        RateApp.showRatePopup(RateApp.GetButtons(), RateApp.BaseUrl() + "rate-victory-ap.jpg", 29);
+        Engine.Settle();
+        Assert.Null(GameObject.Find("Rate Popup"));
+    }
+
+    [Fact]
+    public void DebugConsoleRunsHelpAndReportsAnUnknownCommand()
+    {
+        ReachHexWorld();
+        GameObject go = new GameObject("DebugConsole");
+        SpriteText text = go.AddComponent<SpriteText>();
+        go.AddComponent<DebugMenuScript>();
+        go.AddComponent<CommandLine.Console>();
+        Engine.Frame();
+
+        CommandLine.Console.Instance.Run("help");
+        Assert.Equal("help\nThe following commands are available:\n", text.Text);
+        Assert.False(CommandLine.Console.Instance.Run("spawn 3"));
+        Assert.EndsWith("Unknown command: spawn\n", text.Text);
     }
 }

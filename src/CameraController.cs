@@ -58,11 +58,22 @@ public class CameraController : MonoBehaviour
 		if (camPivotRotationEase == null)
 		{
 			camPivotRotationEase = newChild("camPivotRotationEase", camRotationEase);
+		}
+		// Each part of the rig hangs from the one before it.
+		camRotationEase.parent = panEase;
+		camPivotRotationEase.parent = camRotationEase;
+		zoomEase.parent = camPivotRotationEase;
+		// A rig left untilted and unzoomed starts looking down at 45 degrees from 20 away.
+		if (camPivotRotationEase.localRotation == Quaternion.identity)
+		{
 			camPivotRotationEase.localEulerAngles = new Vector3(45, 0, 0);
 		}
 		if (zoomEase == null)
 		{
 			zoomEase = newChild("zoomEase", camPivotRotationEase);
+		}
+		if (zoomEase.localPosition == Vector3.zero)
+		{
 			zoomEase.localPosition = new Vector3(0, 0, -20);
 		}
 		if (t == null)

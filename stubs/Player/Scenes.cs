@@ -19,8 +19,9 @@ public static class Scenes
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
         Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
-        // The battle: its map object stands ready in the scene (tiles and heights come from the map's file).
-        Engine.AddScene("battleScene", "map=GameMap", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
+        // The battle: its map object stands ready in the scene (tiles and heights come from the map's file, its
+        // ground stands in for the map's art); the UI camera looks at the UI, away from the map.
+        Engine.AddScene("battleScene", "map=GameMap+BattleMapArt", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera+Placed{y=-1000}", "UImanager=UIManager", "Canvas=Canvas");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The hex world: the loader between login or a battle and the map (tutorial battles, story talk), and
         // the map scene with its tiles, cameras, the hub (UI) and the hub's buttons, each wired to the hub's

@@ -1,5 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine.Ray, RaycastHit, Physics, Collider and its kinds): rays and hits as
-// values; there is no physics scene, so a raycast finds nothing. The engine itself is not rebuilt.
+// values; a raycast tests the ray against the enabled colliders of the active objects (a box collider's box, a
+// mesh collider as its object's unit box: no mesh is loaded) and gives the nearest hit. No bodies move. The
+// engine itself is not rebuilt.
+using System.Linq;
+using StandIn;
+
 namespace UnityEngine
 {
     public struct Ray
@@ -35,29 +40,87 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
-        /// <summary>Nothing is hit: the stand-in has no physics scene.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out RaycastHit hit, distance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
+
+        /// <summary>The nearest collider on a layer of the mask that the ray meets within distance; triggers count too.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            return false;
+            bool found = false;
+            foreach (GameObject g in Engine.SceneObjects())
+            {
+                if (!g.activeInHierarchy || (layerMask & (1 << g.layer)) == 0) continue;
+                foreach (Collider c in g.components.OfType<Collider>())
+                {
+                    if (c.destroyed || !c.enabled) continue;
+                    if (c.Intersect(ray, out float t, out Vector3 normal) && t <= distance && (!found || t < hitInfo.distance))
+                    {
+                        hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = c };
+                        found = true;
+                    }
+                }
+            }
+            return found;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
+
+        /// <summary>Where the ray first meets the collider, as a distance along it.</summary>
+        internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        {
+            return IntersectBox(ray, Vector3.zero, Vector3.one, out distance, out normal);
+        }
+
+        /// <summary>The ray against a box given in the object's own space (slab test in that space).</summary>
+        internal bool IntersectBox(Ray ray, Vector3 center, Vector3 size, out float distance, out Vector3 normal)
+        {
+            distance = 0f;
+            normal = Vector3.up;
+            Vector3 o = transform.InverseTransformPoint(ray.origin);
+            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+            int axisHit = 1;
+            float sign = 1f;
+            for (int i = 0; i < 3; i++)
+            {
+                float lo = center[i] - size[i] * 0.5f, hi = center[i] + size[i] * 0.5f;
+                if (Mathf.Abs(d[i]) < 1e-8f)
+                {
+                    if (o[i] < lo || o[i] > hi) return false;
+                    continue;
+                }
+                float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
+                float near = Mathf.Min(t1, t2), far = Mathf.Max(t1, t2);
+                if (near > tMin) { tMin = near; axisHit = i; sign = d[i] > 0 ? -1f : 1f; }
+                if (far < tMax) tMax = far;
+                if (tMin > tMax) return false;
+            }
+            if (tMax < 0f) return false;
+            distance = tMin < 0f ? 0f : tMin;
+            Vector3 n = Vector3.zero;
+            n[axisHit] = sign;
+            normal = transform.TransformDirection(n).normalized;
+            return true;
+        }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
+
+        internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        {
+            return IntersectBox(ray, center, size, out distance, out normal);
+        }
     }
 
     public class MeshCollider : Collider { }

@@ -35,8 +35,9 @@ namespace StandIn
             {
                 case "tap":
                 {
-                    var target = Find<ITappable>(Unquote(rest), output);
-                    target?.Tap();
+                    var target = Find<ITappable>(Unquote(rest), output, true);
+                    if (target != null) target.Tap();
+                    else TapOnScreen(Unquote(rest), output);
                     return true;
                 }
                 case "type":
@@ -84,14 +85,31 @@ namespace StandIn
         static string PathOf(GameObject g) => ReferenceEquals(g.transform.parentTransform, null) ? g.name : PathOf(g.transform.parentTransform.gameObject) + "/" + g.name;
 
         /// <summary>The widget of that kind on the active object of that name (or path).</summary>
-        static T Find<T>(string name, TextWriter output) where T : class
+        static T Find<T>(string name, TextWriter output, bool quiet = false) where T : class
         {
-            var named = Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name))).ToList();
+            var named = Named(name);
             foreach (GameObject g in named)
                 foreach (Component c in g.components)
                     if (c is T widget && (!(c is Behaviour b) || b.enabled)) return widget;
-            output.WriteLine(named.Count == 0 ? "no active object named " + name : name + " has no " + (typeof(T) == typeof(ITappable) ? "button" : "text field"));
+            if (!quiet) output.WriteLine(named.Count == 0 ? "no active object named " + name : name + " has no " + (typeof(T) == typeof(ITappable) ? "button" : "text field"));
             return null;
+        }
+
+        static List<GameObject> Named(string name) => Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name))).ToList();
+
+        /// <summary>A touch on the screen where the main camera shows the object (the top of its collider, if it
+        /// has one): the finger goes down and up there, as the gesture library and the mouse report it.</summary>
+        static void TapOnScreen(string name, TextWriter output)
+        {
+            GameObject g = Named(name).FirstOrDefault();
+            Camera cam = Camera.main;
+            if (g == null || cam == null) { output.WriteLine(g == null ? "no active object named " + name : "no camera shows " + name); return; }
+            Vector3 point = g.transform.position;
+            if (g.GetComponent<BoxCollider>() is BoxCollider box) point = g.transform.TransformPoint(box.center + new Vector3(0f, box.size.y * 0.5f, 0f));
+            Vector3 screen = cam.WorldToScreenPoint(point);
+            if (screen.z <= 0f) { output.WriteLine(name + " is behind the camera"); return; }
+            Engine.Click(0, new Vector3(screen.x, screen.y, 0f));
+            FingerGestures.SimulateTap(new Vector2(screen.x, screen.y));
         }
 
         /// <summary>The active objects, indented under their parents, with the text their widgets show.</summary>

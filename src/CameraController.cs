@@ -63,10 +63,10 @@ public class CameraController : MonoBehaviour
 		camRotationEase.parent = panEase;
 		camPivotRotationEase.parent = camRotationEase;
 		zoomEase.parent = camPivotRotationEase;
-		// A rig left untilted and unzoomed starts looking down at 45 degrees from 20 away.
+		// A rig left untilted and unzoomed starts looking nearly straight down (80 degrees) from 20 away.
 		if (camPivotRotationEase.localRotation == Quaternion.identity)
 		{
-			camPivotRotationEase.localEulerAngles = new Vector3(45, 0, 0);
+			camPivotRotationEase.localEulerAngles = new Vector3(80, 0, 0);
 		}
 		if (zoomEase == null)
 		{

@@ -22,6 +22,12 @@ public static class Scenes
         // The battle: its map object stands ready in the scene (tiles and heights come from the map's file, its
         // ground stands in for the map's art); the UI camera looks at the UI, away from the map.
         Engine.AddScene("battleScene", "map=GameMap+BattleMapArt", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera+Placed{y=-1000}", "UImanager=UIManager", "Canvas=Canvas");
+        // The battle's combat menu: its buttons call the menu's handlers, as its prefab wires them.
+        Engine.AddPrefab("UI46/UI46_CombatMenu",
+            "skillButt0=UIButton{methodToInvoke=Attack0Selected;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The hex world: the loader between login or a battle and the map (tutorial battles, story talk), and
         // the map scene with its tiles, cameras, the hub (UI) and the hub's buttons, each wired to the hub's

@@ -105,8 +105,19 @@ namespace StandIn
             Camera cam = Camera.main;
             if (g == null || cam == null) { output.WriteLine(g == null ? "no active object named " + name : "no camera shows " + name); return; }
             Vector3 point = g.transform.position;
-            if (g.GetComponent<BoxCollider>() is BoxCollider box) point = g.transform.TransformPoint(box.center + new Vector3(0f, box.size.y * 0.5f, 0f));
             Vector3 screen = cam.WorldToScreenPoint(point);
+            if (g.GetComponent<BoxCollider>() is BoxCollider box)
+            {
+                // The finger goes where the top of the box shows: its middle, or else the first of its
+                // other points that nothing in front hides.
+                Vector3 top = box.center + new Vector3(0f, box.size.y * 0.5f, 0f);
+                screen = cam.WorldToScreenPoint(g.transform.TransformPoint(top));
+                foreach (Vector2 f in new[] { Vector2.zero, new Vector2(0f, 0.4f), new Vector2(0.4f, 0.4f), new Vector2(-0.4f, 0.4f), new Vector2(0.4f, 0f), new Vector2(-0.4f, 0f), new Vector2(0f, -0.4f), new Vector2(0.4f, -0.4f), new Vector2(-0.4f, -0.4f) })
+                {
+                    Vector3 s = cam.WorldToScreenPoint(g.transform.TransformPoint(top + new Vector3(f.x * box.size.x, 0f, f.y * box.size.z)));
+                    if (s.z > 0f && Physics.Raycast(cam.ScreenPointToRay(s), out RaycastHit hit) && hit.collider.gameObject == g) { screen = s; break; }
+                }
+            }
             if (screen.z <= 0f) { output.WriteLine(name + " is behind the camera"); return; }
             Engine.Click(0, new Vector3(screen.x, screen.y, 0f));
             FingerGestures.SimulateTap(new Vector2(screen.x, screen.y));

@@ -9,6 +9,17 @@ using System.Net;
 using System.Text;
 using StandIn;
 
+namespace StandIn
+{
+    public static partial class Engine
+    {
+        /// <summary>The Player's prefab table: prefab path -> the parts its art would carry (see Resources.Wire).</summary>
+        public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]>();
+
+        public static void AddPrefab(string path, params string[] parts) { Prefabs[path] = parts; }
+    }
+}
+
 namespace UnityEngine
 {
     public static partial class Resources
@@ -72,8 +83,34 @@ namespace UnityEngine
             Type script = Engine.FindType(name, typeof(MonoBehaviour));
             if (script != null) prefab.AddComponent(script);
             Serialization.FillBlanks(prefab);
+            if (Engine.Prefabs.TryGetValue(path, out string[] parts)) Wire(prefab, parts);
             cache[key] = prefab;
             return prefab;
+        }
+
+        /// <summary>The prefab's parts as the Player's prefab table gives them: "Part=Type{field=value;ref=@Name}"
+        /// adds the scripts to the part of that name (made if missing); @Name is a part of the prefab or its root.</summary>
+        static void Wire(GameObject prefab, string[] parts)
+        {
+            List<GameObject> tree = prefab.Tree().ToList();
+            Func<string, GameObject> find = n => tree.FirstOrDefault(g => g.name == n);
+            foreach (string entry in parts)
+            {
+                int eq = entry.IndexOf('=');
+                GameObject part = find(entry.Substring(0, eq).Trim());
+                if (part == null)
+                {
+                    part = new GameObject(entry.Substring(0, eq).Trim(), true) { standIn = true };
+                    part.transform.SetParent(prefab.transform, false);
+                    tree.Add(part);
+                }
+                foreach (string typeSpec in entry.Substring(eq + 1).Split('+'))
+                {
+                    Type t = Engine.FindType(InspectorValues.TypeName(typeSpec), typeof(Component));
+                    if (t == null) continue;
+                    InspectorValues.Set(part.GetComponent(t) ?? part.AddComponent(t), typeSpec, find);
+                }
+            }
         }
 
         static string FindFile(string path)

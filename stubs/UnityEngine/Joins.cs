@@ -47,8 +47,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => GetKey(key.ToString());
         public static bool GetKeyUp(KeyCode key) => GetKeyUp(key.ToString());
 
-        /// <summary>The Player has no touch screen: there are no touches, so any index is out of range.</summary>
-        public static Touch[] touches => new Touch[0];
+        /// <summary>The finger of the Player's last tap, while it is down and in the frame it is lifted.</summary>
+        public static Touch[] touches => (Touch[])touchList.Clone();
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");

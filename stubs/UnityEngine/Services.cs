@@ -70,7 +70,7 @@ namespace UnityEngine
         public static float dpi => 132f;
     }
 
-    /// <summary>Keys and mouse as the Player feeds them: a key pressed is down for one frame and up the next.</summary>
+    /// <summary>Keys, mouse and finger as the Player feeds them: a key pressed is down for one frame and up the next.</summary>
     public static partial class Input
     {
         static readonly List<string> queuedKeys = new List<string>();
@@ -90,6 +90,10 @@ namespace UnityEngine
             keysDown.Clear(); keysDown.UnionWith(queuedKeys);
             keysUp.ExceptWith(keysDown);
             queuedKeys.Clear();
+            // A click of the first button is also a finger: down this frame, lifted the next.
+            if (touchList.Length > 0 && touchList[0].phase == TouchPhase.Began) touchList = new[] { new Touch { position = touchList[0].position, phase = TouchPhase.Ended, tapCount = 1 } };
+            else touchList = new Touch[0];
+            if (queuedButtons.Contains(0)) touchList = new[] { new Touch { position = new Vector2(mousePosition.x, mousePosition.y), phase = TouchPhase.Began, tapCount = 1 } };
             buttonsUp.Clear(); buttonsUp.UnionWith(buttonsDown);
             buttonsDown.Clear(); buttonsDown.UnionWith(queuedButtons);
             buttonsUp.ExceptWith(buttonsDown);
@@ -100,6 +104,7 @@ namespace UnityEngine
         {
             queuedKeys.Clear(); keysDown.Clear(); keysUp.Clear();
             queuedButtons.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+            touchList = new Touch[0];
         }
 
         static string Key(string name) => name.Replace(" ", "");
@@ -110,7 +115,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
         public static float GetAxis(string axisName) => 0f;
-        public static int touchCount => 0;
+        static Touch[] touchList = new Touch[0];
+        public static int touchCount => touchList.Length;
     }
 
     /// <summary>PlayerPrefs kept in a JSON file (StandIn.Engine.PlayerPrefsPath), written on every change.</summary>

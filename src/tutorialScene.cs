@@ -14,6 +14,8 @@ public class tutorialScene : MonoBehaviour {
 		currTut += 1;
 		if(currTut>maxTut)
 		{
+			// The intro is shown once: loginAlt sends a player who has not seen it here.
+			UserPrefKeys.SetInt("hasSeenIntro", 1);
 			Application.LoadLevel("hexWorldLoader");
 		}else{
 			CreateTutorialImage(currTut);

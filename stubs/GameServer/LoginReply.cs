@@ -21,7 +21,7 @@ namespace GameServer
             currentEvents.PutSFSArray("events", EventList());
             init.PutSFSObject("currentEvents", currentEvents);
             init.PutLong("serverTime", now);
-            init.PutUtfString("userJSON", p.userJSON == null ? string.Empty : p.userJSON.ToString(Formatting.None));
+            init.PutUtfString("userJSON", p.userJSON == null || p.userJSON.Type == Newtonsoft.Json.Linq.JTokenType.Null ? string.Empty : p.userJSON.ToString(Formatting.None));
             init.PutSFSObject("gacha", GachaList());
 
             SFSObject userInfo = new SFSObject();

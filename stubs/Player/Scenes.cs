@@ -18,6 +18,8 @@ public static class Scenes
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
+        // A new player's story intro: its panels, paged by the Next button, then the hex world loader.
+        Engine.AddScene("storyIntro", "Intro=tutorialScene", "NextButton=UIButton{methodToInvoke=nextPressed;scriptWithMethodToInvoke=@Intro}");
         Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The battle: its map object stands ready in the scene (tiles and heights come from the map's file).
         Engine.AddScene("battleScene", "map=GameMap", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");

@@ -30,14 +30,13 @@ public class LoginTests : IDisposable
 
     public void Dispose()
     {
-        // The client is shared through SFSManager's static field: close it so the next test starts unconnected.
-        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-        if (m != null && m.getSmartfox() != null)
-        {
-            m.getSmartfox().RemoveAllEventListeners();
-            m.getSmartfox().Disconnect();
-            m.getSmartfox().ProcessEvents();
-        }
+        // The client is shared through SFSManager's static field: a scene with an SFSManager hands it over,
+        // and it is closed so the next test starts unconnected.
+        Engine.LoadScene("ConnectingScene");
+        Sfs2X.SmartFox client = UnityEngine.Object.FindObjectOfType<SFSManager>().getSmartfox();
+        client.RemoveAllEventListeners();
+        client.Disconnect();
+        client.ProcessEvents();
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
     }
@@ -79,10 +78,10 @@ public class LoginTests : IDisposable
     }
 
     [Fact]
-    public void NewPlayerGetsAnAccountAndKeepsIt()
+    public void NewPlayerGetsAnAccountAndSeesTheStoryIntro()
     {
         Assert.True(Engine.LoadScene("loginScreenTest"));
-        Assert.True(RunUntil(() => PlayerData.GetInt("userID", 0) != 0 && statHold.userUnits.Count > 0));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "storyIntro"), "scene: " + Engine.LoadedScene);
 
         int dbid = PlayerData.GetInt("userID", 0);
         Assert.True(dbid > 0);

@@ -27,9 +27,9 @@ public static class Scenes
         // The hex world: the loader between login or a battle and the map (tutorial battles, story talk), and
         // the map scene with its tiles, cameras, the hub (UI) and the hub's buttons, each wired to the hub's
         // method as the scene's inspector wires it. Referenced objects come before the objects naming them.
-        Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
+        Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager{manageDisconnection=true}", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
         Engine.AddScene("HexWorld",
-            "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
+            "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}",
             // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
             "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}",

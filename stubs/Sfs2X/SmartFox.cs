@@ -1,6 +1,7 @@
 // Stand-in for the SmartFox 2X client library (Sfs2X): the client. Everything that comes back from the
 // server (and the client's own log lines) is queued and handed to the listeners only in ProcessEvents,
-// on the caller's thread, as the game's SFSManager expects.
+// on the caller's thread, as the game's SFSManager expects; only a Disconnect made by the game itself is
+// told to the listeners at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -85,9 +86,10 @@ namespace Sfs2X
             {
                 l.session.Closed();
             }
+            // Closed from this side: the listeners hear it at once, not from the queue.
             Hashtable args = new Hashtable();
             args["reason"] = "manual";
-            Enqueue(new SFSEvent(SFSEvent.CONNECTION_LOST, args));
+            Dispatch(new SFSEvent(SFSEvent.CONNECTION_LOST, args));
         }
 
         public void Send(IRequest request)

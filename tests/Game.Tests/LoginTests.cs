@@ -56,11 +56,6 @@ public class LoginTests : IDisposable
     {
         PlayerData.SetInt("userID", 1001);
         PlayerData.SetString("userPass", "seed-player-pass");
-        // The hex world loader is the next job's scene; while the table has none, an empty one stands for it.
-        if (!Engine.Scenes.ContainsKey("hexWorldLoader"))
-        {
-            Engine.AddScene("hexWorldLoader");
-        }
 
         Assert.True(Engine.LoadScene("ConnectingScene"));
         Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
@@ -126,5 +121,20 @@ public class LoginTests : IDisposable
         server.DropAll("test");
         Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
         Assert.Equal("Connection Lost (#808)", DisconnectManager.failConnectReason);
+    }
+
+    [Fact]
+    public void ConnectionLostInTheHexWorldOpensTheFailSceneThatReconnects()
+    {
+        PlayerData.SetInt("userID", 1001);
+        PlayerData.SetString("userPass", "seed-player-pass");
+        Assert.True(Engine.LoadScene("loginScreenTest"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
+
+        server.DropAll("test");
+        Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
+        Assert.Equal("Connection Lost (#804)", DisconnectManager.failConnectReason);
+        // The fail scene tries once on its own, then starts the game over.
+        Assert.True(RunUntil(() => Engine.LoadedScene == "startScene"), "scene: " + Engine.LoadedScene);
     }
 }

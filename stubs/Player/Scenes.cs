@@ -8,7 +8,8 @@ public static class Scenes
 {
     public static void Install()
     {
-        Engine.AddScene("PreStart", "PreStart");
+        // The boot: the versions are the values that the scene's inspector gives PreStart.
+        Engine.AddScene("PreStart", "PreStart{currentVersion=1.0;externalVersion=1.0}");
         Engine.AddScene("startScene", "StartSceneManager");
         // The login path: connect, log in, and the scenes a failed or lost connection leads to. The
         // SFSManager of these scenes does not check the connection on waking: each handles a missing one.

@@ -92,6 +92,9 @@ namespace StandIn
 
         // ---- scenes ----
 
+        /// <summary>Called with the scene's name each time a scene has been loaded.</summary>
+        public static event Action<string> SceneLoaded;
+
         /// <summary>Asks for a scene; it is swapped in at the end of the current frame.</summary>
         public static void RequestScene(string name) { pendingScene = name; }
         internal static void RequestScene(string name, AsyncOperation op) { pendingScene = name; pendingOps.Add(op); }
@@ -137,8 +140,14 @@ namespace StandIn
                 foreach (GameObject go in roots) Serialization.FillBlanks(go);
             }
             finally { Building = false; }
-            foreach (GameObject go in roots) ActivateTree(go);
+            foreach (GameObject go in roots)
+            {
+                var scripts = go.components.OfType<MonoBehaviour>().Select(mb => mb.GetType().Name).ToArray();
+                if (scripts.Length > 0) Console.WriteLine("[engine] " + go.name + ": Awake " + string.Join(", ", scripts));
+                ActivateTree(go);
+            }
             Console.WriteLine("[engine] scene " + name + " loaded");
+            SceneLoaded?.Invoke(name);
             return true;
         }
 

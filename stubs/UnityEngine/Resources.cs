@@ -6,6 +6,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using StandIn;
 
@@ -19,7 +22,36 @@ namespace UnityEngine
 
         internal static void ClearCache() => cache.Clear();
 
-        public static Object Load(string path) => Load(path, typeof(Object));
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Object Load(string path) => Load(path, AskedType() ?? typeof(Object));
+
+        /// <summary>
+        /// The type that the caller casts the asset to ("(AudioClip)Resources.Load(path)" or "as AudioClip"), read
+        /// from the caller's code after the call: the engine knows each asset's type, the stand-in learns it so
+        /// from the cast. Null when the result is not cast.
+        /// </summary>
+        static Type AskedType()
+        {
+            StackFrame frame = new StackTrace(2, false).GetFrame(0);
+            MethodBase caller = frame?.GetMethod();
+            byte[] il = caller?.GetMethodBody()?.GetILAsByteArray();
+            int at = frame?.GetILOffset() ?? -1;
+            if (il == null || at < 0) return null;
+            Type[] typeArgs = caller.DeclaringType != null && caller.DeclaringType.IsGenericType ? caller.DeclaringType.GetGenericArguments() : null;
+            Type[] methodArgs = caller.IsGenericMethod ? caller.GetGenericArguments() : null;
+            for (int i = Math.Max(0, at - 6); i <= Math.Min(il.Length - 10, at + 6); i++)
+            {
+                if (il[i] != 0x28) continue; // call
+                MethodBase callee;
+                try { callee = caller.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1), typeArgs, methodArgs); }
+                catch (Exception) { continue; }
+                if (callee.DeclaringType != typeof(Resources) || callee.Name != "Load") continue;
+                if (il[i + 5] != 0x74 && il[i + 5] != 0x75) return null; // castclass, isinst
+                try { return caller.Module.ResolveType(BitConverter.ToInt32(il, i + 6), typeArgs, methodArgs); }
+                catch (Exception) { return null; }
+            }
+            return null;
+        }
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         public static Object Load(string path, Type type)

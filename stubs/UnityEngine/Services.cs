@@ -182,7 +182,15 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Write(2, message);
         public static void LogError(object message) => Write(0, message);
         public static void LogError(object message, Object context) => Write(0, message);
-        public static void LogException(Exception exception) => Write(4, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace);
+        public static void LogException(Exception exception)
+        {
+            string message = exception.GetType().FullName + ": " + exception.Message;
+            for (Exception inner = exception.InnerException; inner != null; inner = inner.InnerException)
+                message += " ---> " + inner.GetType().FullName + ": " + inner.Message;
+            Exception innermost = exception;
+            while (innermost.InnerException != null) innermost = innermost.InnerException;
+            Write(4, message, innermost == exception ? exception.StackTrace : innermost.StackTrace + Environment.NewLine + "  (rethrown)" + Environment.NewLine + exception.StackTrace);
+        }
         public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }

@@ -200,9 +200,16 @@ namespace UnityEngine
         // type: 0 error, 2 warning, 3 log, 4 exception (the engine's LogType numbers).
         static void Write(int type, string message, string stackTrace)
         {
+            string condition = message;
             string mark = type == 0 ? "ERROR " : type == 2 ? "WARNING " : type == 4 ? "EXCEPTION " : "";
-            Console.WriteLine(mark + message + (type == 4 && stackTrace != null ? Environment.NewLine + stackTrace : ""));
-            Engine.LogWritten?.Invoke(message, stackTrace ?? "", type);
+            if (type == 4 && stackTrace != null)
+            {
+                // The frames of the reflection call that ran the message say nothing about the fault.
+                var frames = stackTrace.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => !l.TrimStart().StartsWith("at System.Reflection."));
+                message += Environment.NewLine + string.Join(Environment.NewLine, frames);
+            }
+            Console.WriteLine(mark + message);
+            Engine.LogWritten?.Invoke(condition, stackTrace ?? "", type);
         }
     }
 

@@ -1144,7 +1144,8 @@ public class HexworldMenuManager {
 		}
 		
 		
-		go.name = "guildChatMenu";
+		go.name = "guildmain menu";
+		currentMenu = "guildmain menu";
 		PlaceMenu(go, 50, 50);
 		go.transform.parent = menuStuff.transform;
 		go.GetComponent<Guildmenu_main>().Setup();
@@ -1463,7 +1464,7 @@ public class HexworldMenuManager {
 		putIntoGroup(go, whichGroup);
 	}
 	
-	public void OpenChoicePopup(string head, string body, float xPercentOfScreen, float yPercentOfScreen, string button1_text, string button2_text, MonoBehaviour choice1_target, string choice1_function, MonoBehaviour choice2_target = null, string choice2_function = "", int whichGroup = 1, string background_url = "")
+	public void OpenChoicePopup(string head, string body, float xPercentOfScreen, float yPercentOfScreen, string button1_text, string button2_text, MonoBehaviour choice1_target, string choice1_function, MonoBehaviour choice2_target = null, string choice2_function = null, int whichGroup = 1, string background_url = "")
 	{
 		if (!HexWorldMainManager.Instance.setupOver || cutsceneOpen) 
 			return;

@@ -182,7 +182,15 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Write(2, message);
         public static void LogError(object message) => Write(0, message);
         public static void LogError(object message, Object context) => Write(0, message);
-        public static void LogException(Exception exception) => Write(4, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace);
+        public static void LogException(Exception exception)
+        {
+            string message = exception.GetType().FullName + ": " + exception.Message;
+            for (Exception inner = exception.InnerException; inner != null; inner = inner.InnerException)
+                message += " ---> " + inner.GetType().FullName + ": " + inner.Message;
+            Exception innermost = exception;
+            while (innermost.InnerException != null) innermost = innermost.InnerException;
+            Write(4, message, innermost == exception ? exception.StackTrace : innermost.StackTrace + Environment.NewLine + "  (rethrown)" + Environment.NewLine + exception.StackTrace);
+        }
         public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
@@ -192,9 +200,16 @@ namespace UnityEngine
         // type: 0 error, 2 warning, 3 log, 4 exception (the engine's LogType numbers).
         static void Write(int type, string message, string stackTrace)
         {
+            string condition = message;
             string mark = type == 0 ? "ERROR " : type == 2 ? "WARNING " : type == 4 ? "EXCEPTION " : "";
-            Console.WriteLine(mark + message + (type == 4 && stackTrace != null ? Environment.NewLine + stackTrace : ""));
-            Engine.LogWritten?.Invoke(message, stackTrace ?? "", type);
+            if (type == 4 && stackTrace != null)
+            {
+                // The frames of the reflection call that ran the message say nothing about the fault.
+                var frames = stackTrace.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => !l.TrimStart().StartsWith("at System.Reflection."));
+                message += Environment.NewLine + string.Join(Environment.NewLine, frames);
+            }
+            Console.WriteLine(mark + message);
+            Engine.LogWritten?.Invoke(condition, stackTrace ?? "", type);
         }
     }
 

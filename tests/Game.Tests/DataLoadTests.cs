@@ -24,7 +24,6 @@ namespace Game.Tests
         [Fact]
         public void StartSceneLoadsTheSettingsAndEveryListedDataFile()
         {
-            GameSettings.gameVersion = "1.0";   // as PreStart sets it from its scene
             Engine.AddScene("startScene", "StartSceneManager");
             Assert.True(Engine.LoadScene("startScene"));
             Engine.RunFor(5f);

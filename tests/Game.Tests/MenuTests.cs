@@ -104,4 +104,27 @@ public class MenuTests : IDisposable
         Answered();
         Assert.Equal(1, Held(601));
     }
+
+    [Fact]
+    public void HeroMenuShowsTheArmyAndPromotesAHero()
+    {
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        string seen = Look();
+        Assert.Contains("\"ALDRIC\"", seen);
+        Assert.Contains("\"ROBIN\"", seen);
+        Assert.Contains("\"Iron Sword\"", seen);
+
+        // Robin's promote panel: the class he becomes and the stone it costs, which the player holds.
+        HexworldMenuManager.Instance.allCharMenu.UnitSelected(2);
+        HexworldMenuManager.Instance.allCharMenu.PromotePressed();
+        Engine.Settle();
+        Assert.NotNull(GameObject.Find("Promote menu"));
+        Do("tap buttPromote");
+        Answered();
+        UnitStruct robin = statHold.GetUnitInfoByID(2);
+        Assert.True(robin.isPromoting);
+        Assert.Equal(82, robin.classID);
+        Assert.Equal(0, Held(301));
+    }
 }

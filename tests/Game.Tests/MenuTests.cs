@@ -127,4 +127,24 @@ public class MenuTests : IDisposable
         Assert.Equal(82, robin.classID);
         Assert.Equal(0, Held(301));
     }
+
+    [Fact]
+    public void InventoryListsTheItemsAndSellsOne()
+    {
+        ReachHexWorld();
+        Do("tap ItemsButton");
+        FullInventoryMenu menu = GameObject.Find("full inventory menu").GetComponent<FullInventoryMenu>();
+        Assert.Contains("\"Health Boost\"", Look());
+
+        // The accessories tab, then the charm's row, then Sell.
+        menu.SortItem();
+        Engine.Settle();
+        Assert.Contains("\"Lucky Charm\"", Look());
+        Do("tap myLI");
+        menu.SellPressed();
+        Answered();
+        Assert.Equal(0, Held(202));
+        Assert.Equal(2560, statHold.userCurrency.coin);
+        Assert.Contains("\"2560\"", Look());
+    }
 }

@@ -147,4 +147,20 @@ public class MenuTests : IDisposable
         Assert.Equal(2560, statHold.userCurrency.coin);
         Assert.Contains("\"2560\"", Look());
     }
+
+    [Fact]
+    public void StoreSellsAHeroForCrowns()
+    {
+        ReachHexWorld();
+        Do("tap ShopButton");
+        Assert.Contains("\"Archer Recruit\"", Look());
+
+        Do("tap myButt");
+        Answered();
+        Assert.Equal(3, statHold.userUnits.Count);
+        Assert.Equal(70, statHold.userCurrency.gem);
+        // The reward popup shows the new hero.
+        Assert.NotNull(GameObject.Find("store reward menu"));
+        Assert.Contains("\"Recruit Archer\"", Look());
+    }
 }

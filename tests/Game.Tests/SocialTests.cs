@@ -23,6 +23,7 @@ public class SocialTests : IDisposable
         statHold.ResetAllGameInfo();
         // A fresh start of the game: no chat room joined yet.
         statHold.chatRoom = 0;
+        GuildStathold.pendingInvites.Clear();
         DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
         common.Settings.init();
         HostInfo.init();
@@ -163,5 +164,118 @@ public class SocialTests : IDisposable
             // The block list is the game's static state: lift it for the next test.
             ChatData.UnBlockUser(other.ID);
         }
+    }
+
+    // Job 14: the hub's guild button opens the browser with the open guilds of the server's list; joining
+    // one opens the guild's main menu with its members and message board; a post reaches the board.
+    [Fact]
+    public void GuildBrowserJoinsAGuildAndPostsOnItsBoard()
+    {
+        ReachHexWorld();
+        Tap("GuildButton");
+        Guildmenu_browse browse = Menu<Guildmenu_browse>("guildmain browse");
+        Assert.True(RunUntil(() => browse.guildList.Count > 0), log.ToString());
+        GuildBrowseListItem row = browse.guildList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>();
+        Assert.Equal("Brighton Watch", row.txtName.Text);
+        Assert.Equal("2/25", row.txtSize.Text);
+
+        row.JoinPressed();
+        browse.JoinConfirm();
+        Engine.Settle();
+        Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
+        Assert.Equal(3, statHold.userInfo.guildInfo.users.Count);
+        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
+        Assert.Equal("Brighton Watch", main.txtGName.Text);
+        Assert.Equal(1, main.newsList.Count);
+        Assert.True(server.World.guilds[0].ranks.ContainsKey(1001));
+
+        main.txtPost.Text = "Glad to serve";
+        main.PostMessage();
+        Engine.Settle();
+        main = Menu<Guildmenu_main>("guildmain menu");
+        Assert.Equal(2, main.newsList.Count);
+        Assert.Equal("Glad to serve", server.World.guilds[0].messages[1].message);
+    }
+
+    // Job 14: a guild is created with the flag picked in the flag menu; the server takes its price and the
+    // guild's main menu opens with the player as its leader.
+    [Fact]
+    public void GuildIsCreatedWithThePickedFlag()
+    {
+        Me.silver = 12000;
+        ReachHexWorld();
+        Tap("GuildButton");
+        Guildmenu_browse browse = Menu<Guildmenu_browse>("guildmain browse");
+        browse.GuildCreatePressed();
+        Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
+        create.SelectFlag();
+        GuildFlagListItem flag = UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 7);
+        flag.Clicked();
+        create.txtfield_GName.Text = "Lions of Aldric";
+        create.txtfield_GDesc.Text = "For the crown.";
+        create.CreatePressed();
+        Engine.Settle();
+
+        GuildState made = server.World.guilds.Find(g => g.guildName == "Lions of Aldric");
+        Assert.NotNull(made);
+        Assert.Equal(7, made.icon);
+        Assert.True(made.isPublic);
+        Assert.Equal(2000, Me.silver);
+        Assert.Equal(made.guildID, statHold.userInfo.guildInfo.guildID);
+        Assert.Equal(1, statHold.userInfo.guildInfo.users[0].rank);
+        Assert.Equal(2000, statHold.userCurrency.coin);
+        Assert.Equal("Lions of Aldric", Menu<Guildmenu_main>("guildmain menu").txtGName.Text);
+    }
+
+    [Fact]
+    public void GuildCreationWithTooFewCoinsIsRefused()
+    {
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_browse>("guildmain browse").GuildCreatePressed();
+        Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
+        create.txtfield_GName.Text = "Paupers";
+        create.CreatePressed();
+        Engine.Settle();
+
+        Assert.DoesNotContain(server.World.guilds, g => g.guildName == "Paupers");
+        Assert.True(statHold.userInfo.guildInfo.guildID <= 0);
+        Assert.Equal(2500, Me.silver);
+    }
+
+    [Fact]
+    public void GuildInviteFromTheLoginIsAcceptedFromTheInvitedList()
+    {
+        Me.guildInvites.Add(100);
+        ReachHexWorld();
+        Assert.Single(GuildStathold.pendingInvites);
+        Tap("GuildButton");
+        Guildmenu_browse_invited invited = UnityEngine.Object.FindObjectOfType<Guildmenu_browse_invited>();
+        Assert.Equal(1, invited.inviteList.Count);
+
+        invited.inviteList.GetItem(0).gameObject.GetComponentInChildren<GuildPendingInviteListItem>().JoinPressed();
+        Engine.Settle();
+        Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
+        Assert.Empty(Me.guildInvites);
+        Assert.Equal("Brighton Watch", Menu<Guildmenu_main>("guildmain menu").txtGName.Text);
+    }
+
+    [Fact]
+    public void GuildLeaderPromotesAMember()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[2001] = 2;
+        watch.ranks[1001] = 1;
+        Me.guildID = 100;
+        ReachHexWorld();
+        Tap("GuildButton");
+        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
+        Assert.Equal(1, statHold.userInfo.guildInfo.rank);
+
+        main.OpenPromoteOption(statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002));
+        UnityEngine.Object.FindObjectOfType<Guildmenu_main_promotion>().SetNormal();
+        Engine.Settle();
+        Assert.Equal(30, watch.ranks[2002]);
+        Assert.Equal(30, statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002).rank);
     }
 }

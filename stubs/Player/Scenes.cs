@@ -8,6 +8,8 @@ public static class Scenes
 {
     public static void Install()
     {
+        // Prefabs whose script is not named like them.
+        Engine.PrefabScripts["menu/ServResponseBlock"] = new[] { "ServerBlockerWait" };
         Engine.AddScene("PreStart", "PreStart");
         Engine.AddScene("startScene", "StartSceneManager");
         // The login path: connect, log in, and the scenes a failed or lost connection leads to. The

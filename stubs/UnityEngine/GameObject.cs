@@ -15,8 +15,9 @@ namespace UnityEngine
         // An asset (a prefab that Resources.Load gives): outside the scene; nothing is found in it or called on it.
         internal bool isAsset;
         /// <summary>
-        /// Part of a prefab whose file is not at hand (Resources gave a blank): a script that is asked of it
-        /// and that it lacks is added then, blank, as the prefab would have carried it.
+        /// Part of a prefab whose file is not at hand (Resources gave a blank): a script or other component
+        /// (particles, renderer ...) that is asked of it and that it lacks is added then, blank, as the prefab
+        /// would have carried it.
         /// </summary>
         internal bool standIn;
         Transform ownTransform;
@@ -179,10 +180,10 @@ namespace UnityEngine
             return part == null ? found : new[] { part };
         }
 
-        /// <summary>The script of that type added to a stand-in prefab part, with its own blanks, or null.</summary>
+        /// <summary>The script or component of that type added to a stand-in prefab part, with its own blanks, or null.</summary>
         Component StandInPart(Type type)
         {
-            if (!standIn || isAsset || destroyed || type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+            if (!standIn || isAsset || destroyed || type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || typeof(Transform).IsAssignableFrom(type)) return null;
             Component c;
             bool building = Engine.Building;
             Engine.Building = true;

@@ -71,6 +71,8 @@ namespace UnityEngine
             var prefab = new GameObject(name, true) { standIn = true };
             Type script = Engine.FindType(name, typeof(MonoBehaviour));
             if (script != null) prefab.AddComponent(script);
+            if (Engine.PrefabScripts.TryGetValue(path, out string[] carried))
+                foreach (string other in carried) { Type t = Engine.FindType(other, typeof(MonoBehaviour)); if (t != null) prefab.AddComponent(t); }
             Serialization.FillBlanks(prefab);
             cache[key] = prefab;
             return prefab;

@@ -278,4 +278,78 @@ public class SocialTests : IDisposable
         Assert.Equal(30, watch.ranks[2002]);
         Assert.Equal(30, statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002).rank);
     }
+
+    // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
+    // item reach statHold and the menu counts it as collected.
+    [Fact]
+    public void GachaDrawTakesItsCrownsAndGivesAPrizeNotYetWon()
+    {
+        // Two of the three prizes are won already: the draw can only give the Lucky Charm (key 5002).
+        Me.keys.Add(new ServerKey { k = 5001, q = 1 });
+        Me.keys.Add(new ServerKey { k = 5003, q = 1 });
+        ReachHexWorld();
+        HexworldMenuManager.Instance.OpenTrueGacha();
+        Engine.Settle();
+        TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
+        Assert.Equal("Armory Chest", gacha.title.Text);
+        Assert.Equal("2 / 3 collected", gacha.collected.Text);
+        int charms = statHold.GetUserItem(202).quantity;
+
+        gacha.Purchase();
+        Engine.Settle();
+        Assert.Equal(100, Me.gold);
+        Assert.Equal(100, statHold.userCurrency.gem);
+        Assert.True(statHold.UserHasKey(5002));
+        Assert.Equal("3 / 3 collected", gacha.collected.Text);
+        Assert.Equal(charms + 1, statHold.GetUserItem(202).quantity);
+    }
+
+    [Fact]
+    public void GachaDrawWithTooFewCrownsIsRefused()
+    {
+        Me.gold = 5;
+        ReachHexWorld();
+        HexworldMenuManager.Instance.OpenTrueGacha();
+        Engine.Settle();
+        Menu<TrueGatcha>("TrueGacha").Purchase();
+        Engine.Settle();
+        Assert.Equal(5, Me.gold);
+        Assert.DoesNotContain(Me.keys, k => k.k == 5002);
+        Assert.Equal(5, statHold.userCurrency.gem);
+    }
+
+    // Job 13: the hub's prize button opens the wheel of the prize wheel event; the day's free spin wins a
+    // prize of the wheel from the server, shown when the wheel stops.
+    [Fact]
+    public void PrizeSpinnerFreeSpinWinsAPrizeOfTheWheel()
+    {
+        ReachHexWorld();
+        Tap("PrizeButton");
+        PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
+        Assert.Equal("FREE SPIN!", spinner.txtNextSpin.Text);
+
+        spinner.SpinPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000), log.ToString());
+        Assert.Equal(3000, Me.silver);
+        Assert.Contains(Me.keys, k => k.k == 3001);
+        Assert.False(string.IsNullOrEmpty(statHold.userJson.spinday));
+        Assert.Equal(statHold.userJson.spinday, (string)Me.userJSON["spinday"]);
+        Assert.NotEqual("FREE SPIN!", spinner.txtNextSpin.Text);
+    }
+
+    [Fact]
+    public void PrizeSpinnerSecondSpinOfTheDayNeedsASpin()
+    {
+        ReachHexWorld();
+        Tap("PrizeButton");
+        PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
+        spinner.SpinPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000));
+        Engine.Settle();
+
+        spinner.SpinPressed();
+        Engine.Settle();
+        Assert.Equal(3000, Me.silver);
+        Assert.Equal(3000, statHold.userCurrency.coin);
+    }
 }

@@ -8,6 +8,8 @@ public static class Scenes
 {
     public static void Install()
     {
+        // Prefabs whose script is not named like them.
+        Engine.PrefabScripts["menu/ServResponseBlock"] = new[] { "ServerBlockerWait" };
         // The boot: the versions are the values that the scene's inspector gives PreStart.
         Engine.AddScene("PreStart", "PreStart{currentVersion=1.0;externalVersion=1.0}");
         Engine.AddScene("startScene", "StartSceneManager");

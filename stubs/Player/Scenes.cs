@@ -21,6 +21,8 @@ public static class Scenes
         Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The battle: its map object stands ready in the scene (tiles and heights come from the map's file).
         Engine.AddScene("battleScene", "map=GameMap", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
+        // Before each battle: the battle's data and assets are loaded, then battleScene opens.
+        Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The hex world: the loader between login or a battle and the map (tutorial battles, story talk), and
         // the map scene with its tiles, cameras, the hub (UI) and the hub's buttons, each wired to the hub's

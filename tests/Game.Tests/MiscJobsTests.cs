@@ -159,9 +159,9 @@ public class MiscJobsTests : IDisposable
     {
         // The story intro was seen on this device before the account was made.
         PlayerData.SetInt("hasSeenIntro", 1);
-        Assert.True(Engine.LoadScene("loginScreenTest"));
-        RunUntil(() => Engine.LoadedScene == "hexWorldLoader", 40f);
-        System.Console.WriteLine("DBG t1=" + UserPrefKeys.GetInt("tutorial_batt_001", 0) + " done=" + string.Join(",", statHold.GetCompletedQuestIDList()) + " keys=" + string.Join(",", statHold.userKeys.Select(k => k.id + ":" + k.quantity)));
+        // From the start scene (data and settings loaded as after boot) through login to the loader.
+        GameSettings.gameVersion = "1.0";
+        Assert.True(Engine.LoadScene("startScene"));
         Assert.True(RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
         // The battle runs the first tutorial's map events.
         var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);

@@ -218,6 +218,28 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void NewsOfAnAttackOnThePlayerShowsInTheMultiplayerMenu()
+    {
+        server.World.accounts[0].battleEvents.Add(new ServerBattleEvent
+        {
+            battleID = 12, attacker = "Grimbold", defender = "Sire Aldric", attackerUserID = 2001, userID = 1001,
+            result = 0, stolenCoins = 40, trophiesWon = 0, trophiesLost = 3, time = server.Clock() - 600
+        });
+        ReachHexWorld();
+
+        Do("tap MultiButton");
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), output.ToString());
+        newsListItem news = UnityEngine.Object.FindObjectsOfType<newsListItem>().Single();
+        Assert.EndsWith("Grimbold" + Color.white + " attacked you!", news.txtEvent.Text);
+        Assert.Equal("40", news.txtCoin.Text);
+        Assert.Equal("3", news.txtShield.Text);
+        // No revenge event runs, so the defeat offers no rematch.
+        Assert.False(news.isRev);
+        // The battle counts as seen.
+        Assert.Equal(12, PlayerData.GetInt("LatestBattleID", 0));
+    }
+
+    [Fact]
     public void AchievementsAreCountedButNotReportedWhileNotSignedIn()
     {
         achievementHelper.completedIDs = null;

@@ -41,6 +41,7 @@ public class MiscJobsTests : IDisposable
         }
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
+        AudioListener.volume = 1f;
     }
 
     private static bool RunUntil(Func<bool> done, float seconds = 20f)
@@ -169,6 +170,38 @@ public class MiscJobsTests : IDisposable
         Assert.Equal(0, UserPrefKeys.GetInt("tutorial_batt_001", 0));
     }
 
+    /// <summary>A map tutorial's selector as the hex world scene holds it, for the tutorial kept under prefKey.</summary>
+    private static TutorialSelector MapTutorial(string prefKey)
+    {
+        GameObject go = new GameObject("Tutorial " + prefKey);
+        go.SetActive(false);
+        TutorialSelector selector = go.AddComponent<TutorialSelector>();
+        selector.m_PlayerPrefKey = prefKey;
+        selector.m_TutorialType = "map";
+        go.SetActive(true);
+        return selector;
+    }
+
+    [Fact]
+    public void MapTutorialRunsUntilCompletedAndTheServerKeepsItsKey()
+    {
+        ReachHexWorld();
+        TutorialSelector selector = MapTutorial("MapTut_002");
+        Assert.True(selector != null);
+        Assert.True(statHold.TutorialOpen);
+
+        selector.CompleteTutorial();
+        Assert.False(statHold.TutorialOpen);
+        Assert.Equal(1, UserPrefKeys.GetInt("MapTut_002", 0));
+        // The tutorial's key (1049) goes to the server, so the next login on any device skips it.
+        Assert.True(RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 1049 && k.q == 1)));
+
+        // Opening the map again: the completed tutorial's selector takes itself away.
+        TutorialSelector again = MapTutorial("MapTut_002");
+        Engine.Frame();
+        Assert.True(again == null);
+    }
+
     [Fact]
     public void OptionsMenuTurnsTheMusicOffAndOnAgain()
     {
@@ -190,6 +223,15 @@ public class MiscJobsTests : IDisposable
         AudioSource music = MusicManager.Instance.GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
         Assert.True(music.loop);
+    }
+
+    [Fact]
+    public void MusicTurnedOffStaysSilentOnTheMap()
+    {
+        PlayerData.SetInt("musicOn", 0);
+        ReachHexWorld();
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.False(MusicManager.Instance.GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]

@@ -8,6 +8,9 @@ public static class Scenes
 {
     public static void Install()
     {
+        // Prefabs whose script is not named like them.
+        Engine.PrefabScripts["menu/ServResponseBlock"] = new[] { "ServerBlockerWait" };
+        // The boot: the versions are the values that the scene's inspector gives PreStart.
         Engine.AddScene("PreStart", "PreStart{currentVersion=1.0;externalVersion=1.0}");
         Engine.AddScene("startScene", "StartSceneManager");
         // The login path: connect, log in, and the scenes a failed or lost connection leads to. The
@@ -18,6 +21,8 @@ public static class Scenes
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
+        // A new player's story intro: its panels, paged by the Next button, then the hex world loader.
+        Engine.AddScene("storyIntro", "Intro=tutorialScene", "NextButton=UIButton{methodToInvoke=nextPressed;scriptWithMethodToInvoke=@Intro}");
         Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The battle: its map object stands ready in the scene (tiles and heights come from the map's file, its
         // ground stands in for the map's art); the UI camera looks at the UI, away from the map.
@@ -28,13 +33,16 @@ public static class Scenes
             "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+        // Before each battle: the battle's data and assets are loaded, then battleScene opens.
+        Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
         // The hex world: the loader between login or a battle and the map (tutorial battles, story talk), and
         // the map scene with its tiles (each with its ground, in the main camera's view), cameras, the hub (UI)
-        // and the hub's buttons, each wired to the hub's method as the scene's inspector wires it. Referenced objects come before the objects naming them.
-        Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
+        // and the hub's buttons, each wired to the hub's method as the scene's inspector wires it. Referenced
+        // objects come before the objects naming them.
+        Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager{manageDisconnection=true}", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
         Engine.AddScene("HexWorld",
-            "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
+            "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
             // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
             "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-3;y=-3;z=10}",

@@ -104,4 +104,63 @@ public class MenuTests : IDisposable
         Answered();
         Assert.Equal(1, Held(601));
     }
+
+    [Fact]
+    public void HeroMenuShowsTheArmyAndPromotesAHero()
+    {
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        string seen = Look();
+        Assert.Contains("\"ALDRIC\"", seen);
+        Assert.Contains("\"ROBIN\"", seen);
+        Assert.Contains("\"Iron Sword\"", seen);
+
+        // Robin's promote panel: the class he becomes and the stone it costs, which the player holds.
+        HexworldMenuManager.Instance.allCharMenu.UnitSelected(2);
+        HexworldMenuManager.Instance.allCharMenu.PromotePressed();
+        Engine.Settle();
+        Assert.NotNull(GameObject.Find("Promote menu"));
+        Do("tap buttPromote");
+        Answered();
+        UnitStruct robin = statHold.GetUnitInfoByID(2);
+        Assert.True(robin.isPromoting);
+        Assert.Equal(82, robin.classID);
+        Assert.Equal(0, Held(301));
+    }
+
+    [Fact]
+    public void InventoryListsTheItemsAndSellsOne()
+    {
+        ReachHexWorld();
+        Do("tap ItemsButton");
+        FullInventoryMenu menu = GameObject.Find("full inventory menu").GetComponent<FullInventoryMenu>();
+        Assert.Contains("\"Health Boost\"", Look());
+
+        // The accessories tab, then the charm's row, then Sell.
+        menu.SortItem();
+        Engine.Settle();
+        Assert.Contains("\"Lucky Charm\"", Look());
+        Do("tap myLI");
+        menu.SellPressed();
+        Answered();
+        Assert.Equal(0, Held(202));
+        Assert.Equal(2560, statHold.userCurrency.coin);
+        Assert.Contains("\"2560\"", Look());
+    }
+
+    [Fact]
+    public void StoreSellsAHeroForCrowns()
+    {
+        ReachHexWorld();
+        Do("tap ShopButton");
+        Assert.Contains("\"Archer Recruit\"", Look());
+
+        Do("tap myButt");
+        Answered();
+        Assert.Equal(3, statHold.userUnits.Count);
+        Assert.Equal(70, statHold.userCurrency.gem);
+        // The reward popup shows the new hero.
+        Assert.NotNull(GameObject.Find("store reward menu"));
+        Assert.Contains("\"Recruit Archer\"", Look());
+    }
 }

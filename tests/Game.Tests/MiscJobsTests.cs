@@ -41,6 +41,7 @@ public class MiscJobsTests : IDisposable
         }
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
+        AudioListener.volume = 1f;
     }
 
     private static bool RunUntil(Func<bool> done, float seconds = 20f)
@@ -159,12 +160,46 @@ public class MiscJobsTests : IDisposable
     {
         // The story intro was seen on this device before the account was made.
         PlayerData.SetInt("hasSeenIntro", 1);
-        Assert.True(Engine.LoadScene("loginScreenTest"));
+        // From the start scene (data and settings loaded as after boot) through login to the loader.
+        GameSettings.gameVersion = "1.0";
+        Assert.True(Engine.LoadScene("startScene"));
         Assert.True(RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
         // The battle runs the first tutorial's map events.
         var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
         Assert.True(RunUntil(() => current.GetValue(null) is taldavio.Battle.Tutorial.Tutorial1));
         Assert.Equal(0, UserPrefKeys.GetInt("tutorial_batt_001", 0));
+    }
+
+    /// <summary>A map tutorial's selector as the hex world scene holds it, for the tutorial kept under prefKey.</summary>
+    private static TutorialSelector MapTutorial(string prefKey)
+    {
+        GameObject go = new GameObject("Tutorial " + prefKey);
+        go.SetActive(false);
+        TutorialSelector selector = go.AddComponent<TutorialSelector>();
+        selector.m_PlayerPrefKey = prefKey;
+        selector.m_TutorialType = "map";
+        go.SetActive(true);
+        return selector;
+    }
+
+    [Fact]
+    public void MapTutorialRunsUntilCompletedAndTheServerKeepsItsKey()
+    {
+        ReachHexWorld();
+        TutorialSelector selector = MapTutorial("MapTut_002");
+        Assert.True(selector != null);
+        Assert.True(statHold.TutorialOpen);
+
+        selector.CompleteTutorial();
+        Assert.False(statHold.TutorialOpen);
+        Assert.Equal(1, UserPrefKeys.GetInt("MapTut_002", 0));
+        // The tutorial's key (1049) goes to the server, so the next login on any device skips it.
+        Assert.True(RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 1049 && k.q == 1)));
+
+        // Opening the map again: the completed tutorial's selector takes itself away.
+        TutorialSelector again = MapTutorial("MapTut_002");
+        Engine.Frame();
+        Assert.True(again == null);
     }
 
     [Fact]
@@ -191,6 +226,15 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void MusicTurnedOffStaysSilentOnTheMap()
+    {
+        PlayerData.SetInt("musicOn", 0);
+        ReachHexWorld();
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.False(MusicManager.Instance.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
     public void EventNoticeOpensTheServersNoticeAndLeavingSchedulesReminders()
     {
         server.World.events.Add(DungeonEvent());
@@ -213,6 +257,28 @@ public class MiscJobsTests : IDisposable
         // Leaving the game schedules the reminders: quest 3 is not done yet.
         Do("quit");
         Assert.Contains(ELANManager.pending, n => n.message == "Sire! Your kingdom is still under siege!" && n.delay == 6 * 3600);
+    }
+
+    [Fact]
+    public void NewsOfAnAttackOnThePlayerShowsInTheMultiplayerMenu()
+    {
+        server.World.accounts[0].battleEvents.Add(new ServerBattleEvent
+        {
+            battleID = 12, attacker = "Grimbold", defender = "Sire Aldric", attackerUserID = 2001, userID = 1001,
+            result = 0, stolenCoins = 40, trophiesWon = 0, trophiesLost = 3, time = server.Clock() - 600
+        });
+        ReachHexWorld();
+
+        Do("tap MultiButton");
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), output.ToString());
+        newsListItem news = UnityEngine.Object.FindObjectsOfType<newsListItem>().Single();
+        Assert.EndsWith("Grimbold" + Color.white + " attacked you!", news.txtEvent.Text);
+        Assert.Equal("40", news.txtCoin.Text);
+        Assert.Equal("3", news.txtShield.Text);
+        // No revenge event runs, so the defeat offers no rematch.
+        Assert.False(news.isRev);
+        // The battle counts as seen.
+        Assert.Equal(12, PlayerData.GetInt("LatestBattleID", 0));
     }
 
     [Fact]

@@ -66,10 +66,11 @@ public class Hex : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the quest mark for an active quest on this tile.
+	/// Shows the quest mark for an active quest on this tile; the tile's zone is open to the player.
 	/// </summary>
 	public void SetQuest(QuestStruct q)
 	{
+		statHold.AddOpenZone(zone);
 		if (QuestIndicator == null)
 		{
 			QuestIndicator = (GameObject)Instantiate(Resources.Load("prefabs/QuestIndicators"));

@@ -33,6 +33,8 @@ public static class Scenes
             "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+        // A quest tile's preview: its fight button opens the pre-battle select menu.
+        Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");

@@ -77,6 +77,7 @@ namespace GameServer
         {
             SfsServerRegistry.Register(Host, port, this);
             ServeWebPages();
+            ServeAssetBundles();
             lock (registerLock)
             {
                 instance = this;

@@ -10,6 +10,13 @@ public static class Scenes
     {
         // Prefabs whose script is not named like them.
         Engine.PrefabScripts["menu/ServResponseBlock"] = new[] { "ServerBlockerWait" };
+        // The units' models (downloaded bundles, or the characters folder): each carries its controller.
+        foreach (string model in new[] { "hero", "archer", "deathknight", "guardcat", "jackal" })
+        {
+            Engine.PrefabScripts[model] = new[] { "CharController" };
+            Engine.PrefabScripts["Battle/Prefabs/Characters/" + model] = new[] { "CharController" };
+            Engine.PrefabScripts["Battle/Prefabs/Characters/V2/" + model] = new[] { "CharController" };
+        }
         // The boot: the versions are the values that the scene's inspector gives PreStart.
         Engine.AddScene("PreStart", "PreStart{currentVersion=1.0;externalVersion=1.0}");
         Engine.AddScene("startScene", "StartSceneManager");

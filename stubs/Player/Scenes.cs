@@ -42,6 +42,9 @@ public static class Scenes
             "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
+        // After a won battle: the reward menu's collect button takes the spoils home.
+        Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu}");
+        Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu2", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu2}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using Database;
 
 /// <summary>
-/// One recipe in the crafting menu's list: the item it makes. Pressing it shows the recipe's needs
-/// and cost in the crafting menu.
+/// One recipe in the crafting menu's list, named after the item it makes. Pressing it shows the
+/// recipe's needs and cost in the crafting menu.
 /// </summary>
 public class UI46_RecipeListItem : MonoBehaviour
 {
@@ -17,6 +17,13 @@ public class UI46_RecipeListItem : MonoBehaviour
 	{
 		recipe = rec;
 		ItemStruct item = itemDB.GetItemInfoByID(rec.giveID);
+		name = item.name;
+		UIListItem li = GetComponent<UIListItem>();
+		if (li != null)
+		{
+			li.scriptWithMethodToInvoke = this;
+			li.methodToInvoke = "Pressed";
+		}
 		if (txtName != null)
 		{
 			txtName.text = item.name;

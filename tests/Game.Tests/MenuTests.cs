@@ -163,4 +163,24 @@ public class MenuTests : IDisposable
         Assert.NotNull(GameObject.Find("store reward menu"));
         Assert.Contains("\"Recruit Archer\"", Look());
     }
+
+    [Fact]
+    public void CraftingMenuShowsARecipeAndCraftsIt()
+    {
+        ReachHexWorld();
+        Do("tap CraftButton");
+        Do("wait 1");
+        Do("tap \"Short Bow\"");
+        string seen = Look();
+        Assert.Contains("\"Healing Potion\"", seen);
+        Assert.Contains("\"100\"", seen);
+
+        // The craft button's press: the server makes the bow from the two potions and the stone.
+        GameObject.Find("UI46_CraftingMenu").GetComponent<UI46_CraftingMenu>().StartCrafting();
+        Answered();
+        Assert.Equal(1, Held(102));
+        Assert.Equal(0, Held(601));
+        Assert.Equal(2400, statHold.userCurrency.coin);
+        Assert.NotNull(GameObject.Find("store rewardItem menu"));
+    }
 }

@@ -183,4 +183,29 @@ public class MenuTests : IDisposable
         Assert.Equal(2400, statHold.userCurrency.coin);
         Assert.NotNull(GameObject.Find("store rewardItem menu"));
     }
+
+    [Fact]
+    public void MultiplayerPicksATeamAndStartsTheBattleTheServerOpens()
+    {
+        ReachHexWorld();
+        Do("tap MultiButton");
+        Assert.Contains("\"Bronze league\"", Look());
+
+        // The battle tab finds an opponent through the server; Fight opens the team picker.
+        GameObject.Find("multiplayer menu").GetComponent<MultiplayerMenu>().BattlePressed();
+        Assert.True(RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
+        MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
+        Assert.Equal(2, found.nmyUnits.Count);
+        found.FightPressed();
+        Engine.Settle();
+        Assert.NotNull(GameObject.Find("prebattleselect menu"));
+
+        Do("tap Aldric/thisListItem");
+        Do("tap Robin/thisListItem");
+        Assert.Contains("\"(2/", Look());
+        Do("tap buttFight");
+        Assert.True(RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
+        Assert.Equal(found.oppID, BattleLoadData.multiOppID);
+        Assert.Equal(4, BattleLoadData.importChars.Count);
+    }
 }

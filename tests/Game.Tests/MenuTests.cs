@@ -208,4 +208,27 @@ public class MenuTests : IDisposable
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
     }
+
+    [Fact]
+    public void GuildBrowserFindsAGuildByNumberAndJoinsIt()
+    {
+        ReachHexWorld();
+        Do("tap GuildButton");
+        Guildmenu_browse browse = GameObject.Find("guildmain browse").GetComponent<Guildmenu_browse>();
+
+        // Search: the guild's number typed, then the server's answer listed.
+        browse.GuildSearchPressed();
+        Engine.Settle();
+        Do("type txtEntry 100");
+        GameObject.Find("guildBrowse search menu").GetComponent<Guildmenu_browse_search>().SearchGuilds();
+        Answered();
+        Assert.Contains("\"Brighton Watch\"", Look());
+
+        // The row's join opens the confirmation; confirming joins on the server.
+        GameObject.Find("guildBrowse search menu").GetComponentInChildren<GuildBrowseListItem>().JoinPressed();
+        browse.JoinConfirm();
+        Answered();
+        Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
+        Assert.NotNull(GameObject.Find("guildChatMenu"));
+    }
 }

@@ -231,4 +231,22 @@ public class MenuTests : IDisposable
         Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
         Assert.NotNull(GameObject.Find("guildChatMenu"));
     }
+
+    [Fact]
+    public void ChatJoinsTheRoomAndPostsAMessage()
+    {
+        ReachHexWorld();
+        // The chat panel opened with the map and asked the server for a room.
+        Assert.True(RunUntil(() => statHold.chatRoom > 0, 5f));
+        UI46_ChatMenu chat = GameObject.Find("u46_AChatMenu").GetComponent<UI46_ChatMenu>();
+        chat.ButtPress_OpenChat();
+        Engine.Settle();
+
+        Do("type txt_posting Well met, all");
+        chat.PostMessage();
+        Engine.Settle();
+        // The line shows under the player's name (the word filter lowers its case).
+        Assert.Contains("Sire Aldric: </color>well met, all", Look());
+        Assert.Equal(string.Empty, chat.txt_posting.text);
+    }
 }

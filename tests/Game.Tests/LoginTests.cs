@@ -16,7 +16,10 @@ public class LoginTests : IDisposable
         Engine.Reset();
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "logintests-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
-        statHold.ResetAllGameInfo();
+        statHold.Reset();
+        statHold.userID = 0;
+        statHold.HasLoggedIn = false;
+        DisconnectManager.failConnectReason = string.Empty;
         // The server's address as the start scene takes it from the settings file.
         DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
         common.Settings.init();
@@ -27,14 +30,13 @@ public class LoginTests : IDisposable
 
     public void Dispose()
     {
-        // The client is shared through SFSManager's static field: close it so the next test starts unconnected.
-        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-        if (m != null && m.getSmartfox() != null)
-        {
-            m.getSmartfox().RemoveAllEventListeners();
-            m.getSmartfox().Disconnect();
-            m.getSmartfox().ProcessEvents();
-        }
+        // The client is shared through SFSManager's static field: a scene with an SFSManager hands it over,
+        // and it is closed so the next test starts unconnected.
+        Engine.LoadScene("ConnectingScene");
+        Sfs2X.SmartFox client = UnityEngine.Object.FindObjectOfType<SFSManager>().getSmartfox();
+        client.RemoveAllEventListeners();
+        client.Disconnect();
+        client.ProcessEvents();
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
     }
@@ -65,15 +67,16 @@ public class LoginTests : IDisposable
         Assert.Equal(2, statHold.userUnits.Count);
         Assert.Equal(81, statHold.GetUnitInfoByID(2).classID);
         Assert.True(statHold.HasLoggedIn);
-        // ServerManager listens on the same client that logged in.
-        Assert.Same(UnityEngine.Object.FindObjectOfType<SFSManager>().getSmartfox(), ServerManager.Instance.sf);
+        // ServerManager took its part: the tavern's recruits are set up, and it talks through the client that logged in.
+        Assert.NotEmpty(statHold.tavernUnits);
+        Assert.Equal(1001, ServerManager.Instance.sf.MySelf.Id);
     }
 
     [Fact]
-    public void NewPlayerGetsAnAccountAndKeepsIt()
+    public void NewPlayerGetsAnAccountAndSeesTheStoryIntro()
     {
         Assert.True(Engine.LoadScene("loginScreenTest"));
-        Assert.True(RunUntil(() => PlayerData.GetInt("userID", 0) != 0 && statHold.userUnits.Count > 0));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "storyIntro"), "scene: " + Engine.LoadedScene);
 
         int dbid = PlayerData.GetInt("userID", 0);
         Assert.True(dbid > 0);
@@ -118,5 +121,20 @@ public class LoginTests : IDisposable
         server.DropAll("test");
         Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
         Assert.Equal("Connection Lost (#808)", DisconnectManager.failConnectReason);
+    }
+
+    [Fact]
+    public void ConnectionLostInTheHexWorldOpensTheFailSceneThatReconnects()
+    {
+        PlayerData.SetInt("userID", 1001);
+        PlayerData.SetString("userPass", "seed-player-pass");
+        Assert.True(Engine.LoadScene("loginScreenTest"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
+
+        server.DropAll("test");
+        Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
+        Assert.Equal("Connection Lost (#804)", DisconnectManager.failConnectReason);
+        // The fail scene tries once on its own, then starts the game over.
+        Assert.True(RunUntil(() => Engine.LoadedScene == "startScene"), "scene: " + Engine.LoadedScene);
     }
 }

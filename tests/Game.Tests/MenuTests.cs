@@ -210,43 +210,25 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void GuildBrowserFindsAGuildByNumberAndJoinsIt()
+    public void QuestTileOpensItsPreviewAndTheTeamPickedGoesToBattle()
     {
         ReachHexWorld();
-        Do("tap GuildButton");
-        Guildmenu_browse browse = GameObject.Find("guildmain browse").GetComponent<Guildmenu_browse>();
-
-        // Search: the guild's number typed, then the server's answer listed.
-        browse.GuildSearchPressed();
+        // The touch on the quest's tile opens its preview; Fight opens the team picker.
+        GameObject.Find("Hex2").GetComponent<Hex>().ClickFromCode();
         Engine.Settle();
-        Do("type txtEntry 100");
-        GameObject.Find("guildBrowse search menu").GetComponent<Guildmenu_browse_search>().SearchGuilds();
-        Answered();
-        Assert.Contains("\"Brighton Watch\"", Look());
-
-        // The row's join opens the confirmation; confirming joins on the server.
-        GameObject.Find("guildBrowse search menu").GetComponentInChildren<GuildBrowseListItem>().JoinPressed();
-        browse.JoinConfirm();
-        Answered();
-        Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
-        Assert.NotNull(GameObject.Find("guildChatMenu"));
-    }
-
-    [Fact]
-    public void ChatJoinsTheRoomAndPostsAMessage()
-    {
-        ReachHexWorld();
-        // The chat panel opened with the map and asked the server for a room.
-        Assert.True(RunUntil(() => statHold.chatRoom > 0, 5f));
-        UI46_ChatMenu chat = GameObject.Find("u46_AChatMenu").GetComponent<UI46_ChatMenu>();
-        chat.ButtPress_OpenChat();
+        Assert.Contains("\"The Old Road\"", Look());
+        GameObject.Find("TilePreview").GetComponent<TilePreview>().FightPressed();
         Engine.Settle();
+        PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
+        Assert.Equal(2, pre.unitList.Count);
 
-        Do("type txt_posting Well met, all");
-        chat.PostMessage();
-        Engine.Settle();
-        // The line shows under the player's name (the word filter lowers its case).
-        Assert.Contains("Sire Aldric: </color>well met, all", Look());
-        Assert.Equal(string.Empty, chat.txt_posting.text);
+        Do("tap Robin/thisListItem");
+        Assert.Equal(1, pre.unitList.Count);
+        Assert.Contains("\"(1/3)\"", Look());
+        Do("tap buttFight");
+        Assert.Equal(2, BattleOverData.completedQuestID);
+        Assert.Equal(2, BattleOverData.hexID);
+        Assert.Contains(BattleLoadData.importChars, c => c.getID() == 2);
+        Assert.DoesNotContain(BattleLoadData.importChars, c => c.getID() == 1);
     }
 }

@@ -231,4 +231,30 @@ public class MenuTests : IDisposable
         Assert.Contains(BattleLoadData.importChars, c => c.getID() == 2);
         Assert.DoesNotContain(BattleLoadData.importChars, c => c.getID() == 1);
     }
+    [Fact]
+    public void FuseMenuBoostsAHeroWithAnother()
+    {
+        // Boosting needs more than six heroes: the player has five more archers on the server.
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        for (int id = 11; id <= 15; id++)
+        {
+            me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
+        }
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        AllCharMenu heroes = HexworldMenuManager.Instance.allCharMenu;
+        int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
+        heroes.FusePressed();
+        Engine.Settle();
+        FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
+        Assert.True(RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
+
+        // The first archer of the list is given to Aldric.
+        Do("tap mylistItem");
+        fuse.Fuse();
+        Answered();
+        Assert.Equal(6, statHold.userUnits.Count);
+        Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);
+        Assert.Equal(6, me.units.Count);
+    }
 }

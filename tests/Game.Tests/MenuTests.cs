@@ -257,4 +257,22 @@ public class MenuTests : IDisposable
         Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);
         Assert.Equal(6, me.units.Count);
     }
+    [Fact]
+    public void HeroInfoTrainsASkill()
+    {
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        // The first skill slot of Aldric's info opens the train popup with the next rank's cost.
+        Do("tap sktier1/listItem1");
+        CharacterTrainPopup train = GameObject.Find("popupTrain menu").GetComponent<CharacterTrainPopup>();
+        string seen = Look();
+        Assert.Contains("\"Toughness\"", seen);
+        Assert.Contains("\"100\"", seen);
+
+        // Train: the server takes the cost and the hero goes into training.
+        train.TrainPressed();
+        Answered();
+        Assert.True(statHold.GetUnitInfoByID(1).isTraining);
+        Assert.Equal(2400, statHold.userCurrency.coin);
+    }
 }

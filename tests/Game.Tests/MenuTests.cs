@@ -275,4 +275,23 @@ public class MenuTests : IDisposable
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
     }
+    [Fact]
+    public void HeroInventoryEquipsACharmAndTheServerKeepsIt()
+    {
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        // Aldric's accessory slot opens his inventory on the charms; the charm's row, then Equip.
+        HexworldMenuManager.Instance.allCharMenu.ItemSlotPressed(3);
+        Assert.True(RunUntil(() => Look().Contains("\"Lucky Charm\""), 5f));
+        Do("tap allItemListItem(Clone)");
+        AllItem inventory = GameObject.Find("Inventory menu").GetComponent<AllItem>();
+        inventory.EquipPressed();
+        Assert.Equal(202, statHold.GetUnitInfoByID(1).itemA2);
+
+        // Leaving the hero menu saves the equipment on the server.
+        Do("tap BackButton");
+        Answered();
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        Assert.Equal(202, me.units.Find(u => u.ID == 1).a2);
+    }
 }

@@ -62,6 +62,12 @@ public class SocialTests : IDisposable
         return done();
     }
 
+    /// <summary>The reward of the player's league (Bronze, key 3001) is collected: no reward menu opens over the others.</summary>
+    private void LeagueRewardCollected()
+    {
+        Me.keys.Add(new ServerKey { k = 3001, q = 1 });
+    }
+
     private PlayerState Me
     {
         get { return server.World.accounts.Find(a => a.dbid == 1001); }
@@ -80,10 +86,10 @@ public class SocialTests : IDisposable
         Engine.Settle();
     }
 
-    private static T Menu<T>(string name) where T : Component
+    private T Menu<T>(string name) where T : Component
     {
         GameObject go = GameObject.Find(name);
-        Assert.True(go != null, "no menu named " + name);
+        Assert.True(go != null, "no menu named " + name + "\n" + log);
         return go.GetComponentInChildren<T>();
     }
 
@@ -351,5 +357,117 @@ public class SocialTests : IDisposable
         Engine.Settle();
         Assert.Equal(3000, Me.silver);
         Assert.Equal(3000, statHold.userCurrency.coin);
+    }
+
+    // Job 15: the hub's multiplayer button opens the menu with the player's league; a battle search gets
+    // the opponent nearest in trophies from the server, shown with the shields at stake.
+    [Fact]
+    public void MultiplayerBattleFindsTheOpponentNearestInTrophies()
+    {
+        LeagueRewardCollected();
+        ReachHexWorld();
+        Tap("MultiButton");
+        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
+        Assert.Equal("Sire Aldric", multi.txtName.Text);
+        Assert.Equal("Bronze league", multi.txtDivision.Text);
+
+        multi.BattlePressed();
+        Engine.Settle();
+        MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
+        Assert.Equal(2001, battle.oppID);
+        Assert.Equal("Grimbold", battle.m_EnemyName.Text);
+        Assert.Equal(2, battle.nmyUnits.Count);
+        // 38 / (1 + 10^((40 - 55) / 400)) + 1 = 20.8: 20 at stake, one more shown.
+        Assert.Equal(20, BattleLoadData.multiShieldReward);
+        Assert.Equal("21", battle.m_SpoilShields.Text);
+        Assert.True(battle.buttFight.gameObject.activeSelf);
+        Assert.Equal(2001, statHold.userJson.pvpLUID);
+    }
+
+    [Fact]
+    public void MultiplayerRefreshWithTooFewCoinsIsRefused()
+    {
+        LeagueRewardCollected();
+        Me.silver = 10;
+        Me.userJSON["pvpLUID"] = 2002;
+        Me.userJSON["pvpRef"] = 2;
+        ReachHexWorld();
+        Tap("MultiButton");
+        Menu<MultiplayerMenu>("multiplayer menu").BattlePressed();
+        Engine.Settle();
+        // The last opponent is shown again for free.
+        MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
+        Assert.Equal(2002, battle.oppID);
+
+        // A refresh costs 10 coins per league and refresh already made: 20.
+        battle.RefreshPressed();
+        Engine.Settle();
+        Assert.Equal(2002, battle.oppID);
+        Assert.Equal(10, Me.silver);
+    }
+
+    // Job 15: the defenders picked in the defender menu become the player's defending team on the server.
+    [Fact]
+    public void DefendersPickedAreSavedOnTheServer()
+    {
+        LeagueRewardCollected();
+        Me.defaultUnits.Clear();
+        ReachHexWorld();
+        Tap("MultiButton");
+        Menu<MultiplayerMenu>("multiplayer menu").DefenderSelectPressed();
+        Engine.Settle();
+        DefenderSelectMenu defenders = Menu<DefenderSelectMenu>("defender select menu");
+        defenders.UnitSelected(statHold.GetUnitInfoByID(1), null);
+        defenders.UnitSelected(statHold.GetUnitInfoByID(2), null);
+        Engine.Settle();
+        defenders.defenderSelected();
+        Engine.Settle();
+        Assert.Equal(new[] { 1, 2 }, Me.defaultUnits.OrderBy(x => x).ToArray());
+        Assert.True(statHold.UserHasKey(2043));
+        Assert.Contains(Me.keys, k => k.k == 2043);
+    }
+
+    // Job 15: a league reached whose reward is not yet collected opens its reward menu on the map;
+    // collecting it gets the reward from the server.
+    [Fact]
+    public void LeagueRewardIsCollected()
+    {
+        ReachHexWorld();
+        // Once the menus are closed, the reward menu opens.
+        Tap("BackButton");
+        LeagueCollectRewardMenu reward = Menu<LeagueCollectRewardMenu>("LeagueCollectRewardMenu");
+        Assert.Equal("Bronze", reward.txtNewLeague.Text);
+        Assert.Equal("Coin Pouch", reward.txtName.Text);
+
+        reward.CollectPressed();
+        Engine.Settle();
+        Assert.True(statHold.UserHasKey(3001));
+        Assert.Contains(Me.keys, k => k.k == 3001);
+        Assert.Equal(3000, statHold.userCurrency.coin);
+    }
+
+    // Job 16: the division leaderboard lists its players with the player in trophy order; the guild board
+    // lists the server's guilds.
+    [Fact]
+    public void LeaderboardsListTheDivisionAndTheGuilds()
+    {
+        LeagueRewardCollected();
+        ReachHexWorld();
+        Tap("MultiButton");
+        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
+        multi.normalLeadPressed();
+        LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
+        Assert.True(RunUntil(() => board.leaderList.Count == 3));
+        string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
+        Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
+        Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
+
+        multi.GuildPressed();
+        Engine.Settle();
+        board = Menu<LeaderboardMenu>("lead menu");
+        Assert.True(RunUntil(() => board.leaderList.Count == 1), log.ToString());
+        LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
+        Assert.Equal("Brighton Watch", guild.txtName.Text);
+        Assert.Equal("75", guild.txtPoints.Text);
     }
 }

@@ -184,6 +184,11 @@ namespace UnityEngine
         Component StandInPart(Type type)
         {
             if (!standIn || isAsset || destroyed || type.IsAbstract || !typeof(Component).IsAssignableFrom(type) || typeof(Transform).IsAssignableFrom(type)) return null;
+            // A part carries one script of a kind: a menu asked whether it is another menu (a script of the same
+            // project base as one it carries) is not.
+            foreach (Component own in components)
+                for (Type b = own.GetType().BaseType; b != null && b.Assembly == own.GetType().Assembly && b.Assembly != typeof(GameObject).Assembly; b = b.BaseType)
+                    if (b.IsAssignableFrom(type)) return null;
             Component c;
             bool building = Engine.Building;
             Engine.Building = true;

@@ -324,6 +324,27 @@ public class SocialTests : IDisposable
         Assert.Equal(5, statHold.userCurrency.gem);
     }
 
+    // Job 13: the event's gacha menu lists its prizes from the gacha store and buys the one it draws.
+    [Fact]
+    public void EventGachaBuysThePrizeItDraws()
+    {
+        LeagueRewardCollected();
+        ReachHexWorld();
+        HexworldMenuManager.Instance.OpenEventGachaMenu();
+        Engine.Settle();
+        EventGachaMenu gacha = Menu<EventGachaMenu>("event gacha menu");
+        Assert.Equal("Armory Chest", gacha.txtHeader.Text);
+        Assert.Equal(2, gacha.itemList.Count);
+        Assert.Equal("15", gacha.txtPrice.Text);
+        int items = statHold.GetUserItem(202).quantity + statHold.GetUserItem(501).quantity;
+
+        gacha.BuyPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.gem == 105));
+        Assert.Equal(105, Me.gold);
+        // The Lucky Charm goes to the inventory; the Coin Pouch is paid out in coins.
+        Assert.True(statHold.GetUserItem(202).quantity > 1 || Me.silver == 3000);
+    }
+
     // Job 13: the hub's prize button opens the wheel of the prize wheel event; the day's free spin wins a
     // prize of the wheel from the server, shown when the wheel stops.
     [Fact]
@@ -469,5 +490,56 @@ public class SocialTests : IDisposable
         LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
         Assert.Equal("Brighton Watch", guild.txtName.Text);
         Assert.Equal("75", guild.txtPoints.Text);
+    }
+
+    [Fact]
+    public void GuildSearchFindsAGuildByItsNumber()
+    {
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
+        Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
+        search.txtEntry.Text = "100-4242";
+        search.SearchGuilds();
+        Engine.Settle();
+        Assert.Equal(1, search.gList.Count);
+        Assert.Equal("Brighton Watch", search.gList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>().txtName.Text);
+    }
+
+    [Fact]
+    public void GuildSearchWithLettersIsRefused()
+    {
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
+        Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
+        search.txtEntry.Text = "Brighton";
+        search.SearchGuilds();
+        Engine.Settle();
+        Assert.Equal(0, search.gList.Count);
+        Assert.Null(GameObject.Find("guildBrowse search menu"));
+    }
+
+    // Job 14: the leader's options change the guild's flag and description on the server.
+    [Fact]
+    public void GuildOptionsChangeTheFlagAndDescription()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[2001] = 2;
+        watch.ranks[1001] = 1;
+        Me.guildID = 100;
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_main>("guildmain menu").OptionsPressed();
+        Guildmenu_main_options options = UnityEngine.Object.FindObjectOfType<Guildmenu_main_options>();
+        options.SelectFlag();
+        UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 4).Clicked();
+        options.txtfield_desc.Text = "Watchers of the north road.";
+        options.SavePressed();
+        Engine.Settle();
+
+        Assert.Equal(4, watch.icon);
+        Assert.Equal("Watchers of the north road.", watch.desc);
+        Assert.Equal("Watchers of the north road.", Menu<Guildmenu_main>("guildmain menu").txtGDesc.Text);
     }
 }

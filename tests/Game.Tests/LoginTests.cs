@@ -30,14 +30,13 @@ public class LoginTests : IDisposable
 
     public void Dispose()
     {
-        // The client is shared through SFSManager's static field: close it so the next test starts unconnected.
-        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-        if (m != null && m.getSmartfox() != null)
-        {
-            m.getSmartfox().RemoveAllEventListeners();
-            m.getSmartfox().Disconnect();
-            m.getSmartfox().ProcessEvents();
-        }
+        // The client is shared through SFSManager's static field: a scene with an SFSManager hands it over,
+        // and it is closed so the next test starts unconnected.
+        Engine.LoadScene("ConnectingScene");
+        Sfs2X.SmartFox client = UnityEngine.Object.FindObjectOfType<SFSManager>().getSmartfox();
+        client.RemoveAllEventListeners();
+        client.Disconnect();
+        client.ProcessEvents();
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
     }
@@ -57,11 +56,6 @@ public class LoginTests : IDisposable
     {
         PlayerData.SetInt("userID", 1001);
         PlayerData.SetString("userPass", "seed-player-pass");
-        // The hex world loader is the next job's scene; while the table has none, an empty one stands for it.
-        if (!Engine.Scenes.ContainsKey("hexWorldLoader"))
-        {
-            Engine.AddScene("hexWorldLoader");
-        }
 
         Assert.True(Engine.LoadScene("ConnectingScene"));
         Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
@@ -79,10 +73,10 @@ public class LoginTests : IDisposable
     }
 
     [Fact]
-    public void NewPlayerGetsAnAccountAndKeepsIt()
+    public void NewPlayerGetsAnAccountAndSeesTheStoryIntro()
     {
         Assert.True(Engine.LoadScene("loginScreenTest"));
-        Assert.True(RunUntil(() => PlayerData.GetInt("userID", 0) != 0 && statHold.userUnits.Count > 0));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "storyIntro"), "scene: " + Engine.LoadedScene);
 
         int dbid = PlayerData.GetInt("userID", 0);
         Assert.True(dbid > 0);
@@ -127,5 +121,20 @@ public class LoginTests : IDisposable
         server.DropAll("test");
         Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
         Assert.Equal("Connection Lost (#808)", DisconnectManager.failConnectReason);
+    }
+
+    [Fact]
+    public void ConnectionLostInTheHexWorldOpensTheFailSceneThatReconnects()
+    {
+        PlayerData.SetInt("userID", 1001);
+        PlayerData.SetString("userPass", "seed-player-pass");
+        Assert.True(Engine.LoadScene("loginScreenTest"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
+
+        server.DropAll("test");
+        Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
+        Assert.Equal("Connection Lost (#804)", DisconnectManager.failConnectReason);
+        // The fail scene tries once on its own, then starts the game over.
+        Assert.True(RunUntil(() => Engine.LoadedScene == "startScene"), "scene: " + Engine.LoadedScene);
     }
 }

@@ -542,4 +542,22 @@ public class SocialTests : IDisposable
         Assert.Equal("Watchers of the north road.", watch.desc);
         Assert.Equal("Watchers of the north road.", Menu<Guildmenu_main>("guildmain menu").txtGDesc.Text);
     }
+
+    // Job 14: a member invites a player by number; the invite waits on that player's account.
+    [Fact]
+    public void GuildMemberInvitesAPlayer()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[1001] = 30;
+        Me.guildID = 100;
+        ReachHexWorld();
+        OtherClient other = new OtherClient(HostInfo.getHostData().port);
+        Tap("GuildButton");
+        Menu<Guildmenu_main>("guildmain menu").InvitePressed();
+        Guildmenu_main_invite invite = UnityEngine.Object.FindObjectOfType<Guildmenu_main_invite>();
+        invite.txtEntry.Text = other.ID.ToString();
+        invite.SearchPressed();
+        Engine.Settle();
+        Assert.Contains(100, server.World.accounts.Find(a => a.dbid == other.ID).guildInvites);
+    }
 }

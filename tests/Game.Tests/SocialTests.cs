@@ -380,6 +380,28 @@ public class SocialTests : IDisposable
         Assert.Equal(3000, statHold.userCurrency.coin);
     }
 
+    [Fact]
+    public void PrizeSpinnerSpinBoughtWithCrownsIsSpun()
+    {
+        ReachHexWorld();
+        Tap("PrizeButton");
+        PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
+        spinner.SpinPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000));
+        Engine.Settle();
+
+        spinner.CrownBuyPressed();
+        Engine.Settle();
+        Assert.Equal(110, Me.gold);
+        Assert.Equal("1", spinner.txtSpins.Text);
+
+        spinner.SpinPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3500));
+        Assert.Equal(3500, Me.silver);
+        Assert.DoesNotContain(Me.items, i => i.itemID == 4268 && i.q > 0);
+        Assert.Equal("0", spinner.txtSpins.Text);
+    }
+
     // Job 15: the hub's multiplayer button opens the menu with the player's league; a battle search gets
     // the opponent nearest in trophies from the server, shown with the shields at stake.
     [Fact]

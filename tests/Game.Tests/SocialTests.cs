@@ -62,6 +62,12 @@ public class SocialTests : IDisposable
         return done();
     }
 
+    /// <summary>The reward of the player's league (Bronze, key 3001) is collected: no reward menu opens over the others.</summary>
+    private void LeagueRewardCollected()
+    {
+        Me.keys.Add(new ServerKey { k = 3001, q = 1 });
+    }
+
     private PlayerState Me
     {
         get { return server.World.accounts.Find(a => a.dbid == 1001); }
@@ -80,10 +86,10 @@ public class SocialTests : IDisposable
         Engine.Settle();
     }
 
-    private static T Menu<T>(string name) where T : Component
+    private T Menu<T>(string name) where T : Component
     {
         GameObject go = GameObject.Find(name);
-        Assert.True(go != null, "no menu named " + name);
+        Assert.True(go != null, "no menu named " + name + "\n" + log);
         return go.GetComponentInChildren<T>();
     }
 
@@ -318,6 +324,27 @@ public class SocialTests : IDisposable
         Assert.Equal(5, statHold.userCurrency.gem);
     }
 
+    // Job 13: the event's gacha menu lists its prizes from the gacha store and buys the one it draws.
+    [Fact]
+    public void EventGachaBuysThePrizeItDraws()
+    {
+        LeagueRewardCollected();
+        ReachHexWorld();
+        HexworldMenuManager.Instance.OpenEventGachaMenu();
+        Engine.Settle();
+        EventGachaMenu gacha = Menu<EventGachaMenu>("event gacha menu");
+        Assert.Equal("Armory Chest", gacha.txtHeader.Text);
+        Assert.Equal(2, gacha.itemList.Count);
+        Assert.Equal("15", gacha.txtPrice.Text);
+        int items = statHold.GetUserItem(202).quantity + statHold.GetUserItem(501).quantity;
+
+        gacha.BuyPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.gem == 105));
+        Assert.Equal(105, Me.gold);
+        // The Lucky Charm goes to the inventory; the Coin Pouch is paid out in coins.
+        Assert.True(statHold.GetUserItem(202).quantity > 1 || Me.silver == 3000);
+    }
+
     // Job 13: the hub's prize button opens the wheel of the prize wheel event; the day's free spin wins a
     // prize of the wheel from the server, shown when the wheel stops.
     [Fact]
@@ -351,5 +378,208 @@ public class SocialTests : IDisposable
         Engine.Settle();
         Assert.Equal(3000, Me.silver);
         Assert.Equal(3000, statHold.userCurrency.coin);
+    }
+
+    [Fact]
+    public void PrizeSpinnerSpinBoughtWithCrownsIsSpun()
+    {
+        ReachHexWorld();
+        Tap("PrizeButton");
+        PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
+        spinner.SpinPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000));
+        Engine.Settle();
+
+        spinner.CrownBuyPressed();
+        Engine.Settle();
+        Assert.Equal(110, Me.gold);
+        Assert.Equal("1", spinner.txtSpins.Text);
+
+        spinner.SpinPressed();
+        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3500));
+        Assert.Equal(3500, Me.silver);
+        Assert.DoesNotContain(Me.items, i => i.itemID == 4268 && i.q > 0);
+        Assert.Equal("0", spinner.txtSpins.Text);
+    }
+
+    // Job 15: the hub's multiplayer button opens the menu with the player's league; a battle search gets
+    // the opponent nearest in trophies from the server, shown with the shields at stake.
+    [Fact]
+    public void MultiplayerBattleFindsTheOpponentNearestInTrophies()
+    {
+        LeagueRewardCollected();
+        ReachHexWorld();
+        Tap("MultiButton");
+        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
+        Assert.Equal("Sire Aldric", multi.txtName.Text);
+        Assert.Equal("Bronze league", multi.txtDivision.Text);
+
+        multi.BattlePressed();
+        Engine.Settle();
+        MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
+        Assert.Equal(2001, battle.oppID);
+        Assert.Equal("Grimbold", battle.m_EnemyName.Text);
+        Assert.Equal(2, battle.nmyUnits.Count);
+        // 38 / (1 + 10^((40 - 55) / 400)) + 1 = 20.8: 20 at stake, one more shown.
+        Assert.Equal(20, BattleLoadData.multiShieldReward);
+        Assert.Equal("21", battle.m_SpoilShields.Text);
+        Assert.True(battle.buttFight.gameObject.activeSelf);
+        Assert.Equal(2001, statHold.userJson.pvpLUID);
+    }
+
+    [Fact]
+    public void MultiplayerRefreshWithTooFewCoinsIsRefused()
+    {
+        LeagueRewardCollected();
+        Me.silver = 10;
+        Me.userJSON["pvpLUID"] = 2002;
+        Me.userJSON["pvpRef"] = 2;
+        ReachHexWorld();
+        Tap("MultiButton");
+        Menu<MultiplayerMenu>("multiplayer menu").BattlePressed();
+        Engine.Settle();
+        // The last opponent is shown again for free.
+        MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
+        Assert.Equal(2002, battle.oppID);
+
+        // A refresh costs 10 coins per league and refresh already made: 20.
+        battle.RefreshPressed();
+        Engine.Settle();
+        Assert.Equal(2002, battle.oppID);
+        Assert.Equal(10, Me.silver);
+    }
+
+    // Job 15: the defenders picked in the defender menu become the player's defending team on the server.
+    [Fact]
+    public void DefendersPickedAreSavedOnTheServer()
+    {
+        LeagueRewardCollected();
+        Me.defaultUnits.Clear();
+        ReachHexWorld();
+        Tap("MultiButton");
+        Menu<MultiplayerMenu>("multiplayer menu").DefenderSelectPressed();
+        Engine.Settle();
+        DefenderSelectMenu defenders = Menu<DefenderSelectMenu>("defender select menu");
+        defenders.UnitSelected(statHold.GetUnitInfoByID(1), null);
+        defenders.UnitSelected(statHold.GetUnitInfoByID(2), null);
+        Engine.Settle();
+        defenders.defenderSelected();
+        Engine.Settle();
+        Assert.Equal(new[] { 1, 2 }, Me.defaultUnits.OrderBy(x => x).ToArray());
+        Assert.True(statHold.UserHasKey(2043));
+        Assert.Contains(Me.keys, k => k.k == 2043);
+    }
+
+    // Job 15: a league reached whose reward is not yet collected opens its reward menu on the map;
+    // collecting it gets the reward from the server.
+    [Fact]
+    public void LeagueRewardIsCollected()
+    {
+        ReachHexWorld();
+        // Once the menus are closed, the reward menu opens.
+        Tap("BackButton");
+        LeagueCollectRewardMenu reward = Menu<LeagueCollectRewardMenu>("LeagueCollectRewardMenu");
+        Assert.Equal("Bronze", reward.txtNewLeague.Text);
+        Assert.Equal("Coin Pouch", reward.txtName.Text);
+
+        reward.CollectPressed();
+        Engine.Settle();
+        Assert.True(statHold.UserHasKey(3001));
+        Assert.Contains(Me.keys, k => k.k == 3001);
+        Assert.Equal(3000, statHold.userCurrency.coin);
+    }
+
+    // Job 16: the division leaderboard lists its players with the player in trophy order; the guild board
+    // lists the server's guilds.
+    [Fact]
+    public void LeaderboardsListTheDivisionAndTheGuilds()
+    {
+        LeagueRewardCollected();
+        ReachHexWorld();
+        Tap("MultiButton");
+        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
+        multi.normalLeadPressed();
+        LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
+        Assert.True(RunUntil(() => board.leaderList.Count == 3));
+        string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
+        Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
+        Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
+
+        multi.GuildPressed();
+        Engine.Settle();
+        board = Menu<LeaderboardMenu>("lead menu");
+        Assert.True(RunUntil(() => board.leaderList.Count == 1), log.ToString());
+        LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
+        Assert.Equal("Brighton Watch", guild.txtName.Text);
+        Assert.Equal("75", guild.txtPoints.Text);
+    }
+
+    [Fact]
+    public void GuildSearchFindsAGuildByItsNumber()
+    {
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
+        Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
+        search.txtEntry.Text = "100-4242";
+        search.SearchGuilds();
+        Engine.Settle();
+        Assert.Equal(1, search.gList.Count);
+        Assert.Equal("Brighton Watch", search.gList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>().txtName.Text);
+    }
+
+    [Fact]
+    public void GuildSearchWithLettersIsRefused()
+    {
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
+        Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
+        search.txtEntry.Text = "Brighton";
+        search.SearchGuilds();
+        Engine.Settle();
+        Assert.Equal(0, search.gList.Count);
+        Assert.Null(GameObject.Find("guildBrowse search menu"));
+    }
+
+    // Job 14: the leader's options change the guild's flag and description on the server.
+    [Fact]
+    public void GuildOptionsChangeTheFlagAndDescription()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[2001] = 2;
+        watch.ranks[1001] = 1;
+        Me.guildID = 100;
+        ReachHexWorld();
+        Tap("GuildButton");
+        Menu<Guildmenu_main>("guildmain menu").OptionsPressed();
+        Guildmenu_main_options options = UnityEngine.Object.FindObjectOfType<Guildmenu_main_options>();
+        options.SelectFlag();
+        UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 4).Clicked();
+        options.txtfield_desc.Text = "Watchers of the north road.";
+        options.SavePressed();
+        Engine.Settle();
+
+        Assert.Equal(4, watch.icon);
+        Assert.Equal("Watchers of the north road.", watch.desc);
+        Assert.Equal("Watchers of the north road.", Menu<Guildmenu_main>("guildmain menu").txtGDesc.Text);
+    }
+
+    // Job 14: a member invites a player by number; the invite waits on that player's account.
+    [Fact]
+    public void GuildMemberInvitesAPlayer()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[1001] = 30;
+        Me.guildID = 100;
+        ReachHexWorld();
+        OtherClient other = new OtherClient(HostInfo.getHostData().port);
+        Tap("GuildButton");
+        Menu<Guildmenu_main>("guildmain menu").InvitePressed();
+        Guildmenu_main_invite invite = UnityEngine.Object.FindObjectOfType<Guildmenu_main_invite>();
+        invite.txtEntry.Text = other.ID.ToString();
+        invite.SearchPressed();
+        Engine.Settle();
+        Assert.Contains(100, server.World.accounts.Find(a => a.dbid == other.ID).guildInvites);
     }
 }

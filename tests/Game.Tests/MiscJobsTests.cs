@@ -132,6 +132,18 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void EventThatHasEndedIsDroppedAndItsHubButtonHidden()
+    {
+        // The prize wheel's event has run out: the server still lists it, with no time left.
+        server.World.events.RemoveAll(e => e.type == 26);
+        server.World.events.Add(new EventState { ID = 901, type = 26, name = "Prize Wheel", timeRemaining = -5 });
+        ReachHexWorld();
+        Assert.Equal(0, EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL));
+        Assert.DoesNotContain(EventManager.GetActiveEvents(), e => e.ID == 901);
+        Assert.False(HexWorldMainManager.Instance.UIref.prizewheelButton.activeSelf);
+    }
+
+    [Fact]
     public void QuestMarkStandsOnTheActiveQuestAndCompletingItPaysItsReward()
     {
         ReachHexWorld();

@@ -83,7 +83,7 @@ public class MiscJobsTests : IDisposable
         return new EventState
         {
             ID = 900, type = 14, name = "Black Powder Tower", description = "The tower is open.", icon = "event_eventgen",
-            text1 = "{\"EvDungRew\":[{\"qID\":3,\"LIID\":266}],\"dungName\":\"Black Powder Tower\"}", text2 = "OpenSplash",
+            text1 = "{\"EvDungRew\":[{\"qID\":703,\"LIID\":298}],\"dungName\":\"Black Powder Tower\"}", text2 = "OpenSplash",
             timeRemaining = 2 * 86400 + 3600, timeElapsed = 3 * 3600
         };
     }
@@ -123,6 +123,9 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("0/3", menu.txtBattlesDone.Text);
         // Daily blocks from the event's start, three hours ago: the next reset is about 21 hours away.
         Assert.StartsWith("Resets Daily in: 20H 5", menu.txtResetDate.Text);
+        // The event's reward for the top floor is listed with the dungeon's rewards.
+        menu.OpenRewards();
+        Assert.Equal("Coin Pouch", UnityEngine.Object.FindObjectsOfType<ResetDungeonRewListItem>().Single().txtName.Text);
 
         menu.NextBattlePressed();
         Engine.Settle();

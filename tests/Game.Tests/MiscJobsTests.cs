@@ -250,6 +250,26 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void SoundEffectsShareFiveSourcesAndTheSixthCutsTheOldest()
+    {
+        Database.hexSoundsDB.SoundNames[] names =
+        {
+            Database.hexSoundsDB.SoundNames.hex_ui_button, Database.hexSoundsDB.SoundNames.hex_ui_back, Database.hexSoundsDB.SoundNames.bat_ui_button,
+            Database.hexSoundsDB.SoundNames.ui_invalid, Database.hexSoundsDB.SoundNames.gen_levelup, Database.hexSoundsDB.SoundNames.hex_collect_gold
+        };
+        AudioClip[] clips = names.Select(n => Database.hexSoundsDB.GetClip(n)).ToArray();
+        foreach (AudioClip clip in clips)
+        {
+            BattleSFXManager.Instance.playClip(clip);
+        }
+        AudioSource[] sources = BattleSFXManager.Instance.GetComponents<AudioSource>();
+        Assert.Equal(5, sources.Length);
+        Assert.All(sources, s => Assert.True(s.isPlaying));
+        Assert.DoesNotContain(sources, s => s.clip == clips[0]);
+        Assert.Contains(sources, s => s.clip == clips[5]);
+    }
+
+    [Fact]
     public void EventNoticeOpensTheServersNoticeAndLeavingSchedulesReminders()
     {
         server.World.events.Add(DungeonEvent());

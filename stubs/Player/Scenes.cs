@@ -24,8 +24,9 @@ public static class Scenes
         // A new player's story intro: its panels, paged by the Next button, then the hex world loader.
         Engine.AddScene("storyIntro", "Intro=tutorialScene", "NextButton=UIButton{methodToInvoke=nextPressed;scriptWithMethodToInvoke=@Intro}");
         Engine.AddScene("mockBattle", "TestBattleSceneManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
-        // The battle: its map object stands ready in the scene (tiles and heights come from the map's file).
-        Engine.AddScene("battleScene", "map=GameMap", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
+        // The battle: its map object stands ready in the scene (tiles and heights come from the map's file, its
+        // ground stands in for the map's art); the UI camera looks at the UI, away from the map.
+        Engine.AddScene("battleScene", "map=GameMap+BattleMapArt", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera+Placed{y=-1000}", "UImanager=UIManager", "Canvas=Canvas");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");

@@ -173,11 +173,16 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void NewPlayerIsTakenIntoTheFirstTutorialBattle()
     {
-        // The story intro was seen on this device before the account was made.
-        PlayerData.SetInt("hasSeenIntro", 1);
-        // From the start scene (data and settings loaded as after boot) through login to the loader.
+        // From the start scene (data and settings loaded as after boot): a new account, the story intro's
+        // pages, then the loader starts the first tutorial battle.
         GameSettings.gameVersion = "1.0";
         Assert.True(Engine.LoadScene("startScene"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "storyIntro", 40f), "scene: " + Engine.LoadedScene);
+        for (int page = 0; page < 20 && Engine.LoadedScene == "storyIntro"; page++)
+        {
+            Do("tap NextButton");
+        }
+        Assert.Equal(1, UserPrefKeys.GetInt("hasSeenIntro", 0));
         Assert.True(RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
         // The battle runs the first tutorial's map events.
         var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);

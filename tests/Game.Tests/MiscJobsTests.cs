@@ -12,6 +12,7 @@ using Xunit;
 [Collection("engine")]
 public class MiscJobsTests : IDisposable
 {
+    private const string RatePictureHost = "cdn.studio.example";
     private readonly LocalGameServer server;
     private readonly StringWriter output = new StringWriter();
 
@@ -42,6 +43,7 @@ public class MiscJobsTests : IDisposable
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
         AudioListener.volume = 1f;
+        Engine.WebHosts.Remove(RatePictureHost);
     }
 
     private static bool RunUntil(Func<bool> done, float seconds = 20f)
@@ -331,13 +333,20 @@ public class MiscJobsTests : IDisposable
         Assert.False(UserData.connectedToGameCenter);
         Assert.Contains(1, achievementHelper.completedIDs);
         Assert.DoesNotContain(2, achievementHelper.completedIDs);
+
+        // The options' Game Center button asks to sign in and show the achievements: no platform answers.
+        Do("tap OptionsButton");
+        Find<OptionMenu>("options menu").gamecenterPressed();
+        Engine.Settle();
+        Assert.False(UserData.connectedToGameCenter);
     }
 
     [Fact]
     public void RatePopupShowsItsPictureAndNoStopsItForGood()
     {
         ReachHexWorld();
-        Engine.WebHosts["cdn.studio.example"] = (url, post) => "rate picture";
+        // The picture host answers (the test stands in for it).
+        Engine.WebHosts[RatePictureHost] = (url, post) => "rate picture";
         RateApp.showRatePopup(RateApp.GetButtons(), RateApp.BaseUrl() + "rate-victory-ap.jpg", 14);
         Engine.Settle();
         RatePopup popup = Find<RatePopup>("Rate Popup");

@@ -153,6 +153,7 @@ namespace GameServer
                         Reply(cmd + "Response", CompleteQuest(p, now));
                         return;
                     case "hexworld.battleOver":
+                        CountEventKills(p);
                         Reply(cmd + "Response", BattleOver(p, now));
                         return;
                     case "hexworld.getMatchMakingOpponent":

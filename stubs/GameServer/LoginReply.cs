@@ -16,7 +16,7 @@ namespace GameServer
             init.PutSFSObject("cur", Cur(p));
             init.PutLong("goldCollectTime", now - p.lastCollectAt);
             init.PutInt("completedQuests", p.completedQuests.Count);
-            init.PutSFSArray("eventKills", new SFSArray());
+            init.PutSFSArray("eventKills", EventKills(p));
             SFSObject currentEvents = new SFSObject();
             currentEvents.PutSFSArray("events", EventList());
             init.PutSFSObject("currentEvents", currentEvents);

@@ -60,7 +60,7 @@ namespace GameServer
         public long time;
     }
 
-    public class PlayerState
+    public partial class PlayerState
     {
         public int dbid;
         public string password;

@@ -137,6 +137,35 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void PvpEventKillsEarnTheirRewardAndShowTheNextTier()
+    {
+        // Clash of heroes (type 2): a reward at 10 kills and one at 25; the player has 12 kills on the server.
+        server.World.events.Add(new EventState
+        {
+            ID = 1, type = 2, name = "Clash of Heroes", description = "Defeat the most heroes.", icon = "",
+            text1 = "{\"pvpRew\":[{\"liID\":67,\"kills\":10,\"topReq\":0},{\"liID\":68,\"kills\":25,\"topReq\":0}]}",
+            timeRemaining = 3 * 86400, timeElapsed = 86400
+        });
+        server.World.accounts[0].eventKills[1] = 12;
+        ReachHexWorld();
+
+        Assert.Equal(12, EventManager.GetEventKills(2));
+        Assert.Equal(10, EventManager.totalPoints);
+        Assert.Equal(1, EventManager.unlockedItemCount);
+        // The 10-kill reward is claimed on reaching the map: its key is the server's now.
+        Assert.True(RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5067 && k.q > 0)));
+        Assert.DoesNotContain(server.World.accounts[0].keys, k => k.k == 5068);
+
+        Do("tap MultiButton");
+        Find<MultiplayerMenu>("multiplayer menu").EventInfoPressed();
+        Engine.Settle();
+        event_COH_progress progress = Find<event_COH_progress>("eventProgressMenu");
+        Assert.NotNull(progress);
+        Assert.Equal("12", progress.txtKillCount.Text);
+        Assert.Equal("next: 25", progress.txtNextRewardTier.Text);
+    }
+
+    [Fact]
     public void EventThatHasEndedIsDroppedAndItsHubButtonHidden()
     {
         // The prize wheel's event has run out: the server still lists it, with no time left.

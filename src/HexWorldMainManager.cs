@@ -300,6 +300,8 @@ public class HexWorldMainManager
         ResetDungeons();
         VerifyDefenders();
         ChatData.TryQuestCompleteAnnouncements();
+        // The server's notices marked for login open one at a time, each once per session.
+        if (Global.NotificationMessages != null) Global.SpawnNextGlobalMessage();
         #region check For new User
         // New-user rewards open at most once per session: only after quest 5, with the tutorial
         // closed, the key of limited item 266 absent and the free-item timer elapsed.

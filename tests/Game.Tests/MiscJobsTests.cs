@@ -353,6 +353,24 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void NoticeMarkedForLoginOpensOnReachingTheMapOnce()
+    {
+        var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
+        server.World.globalMessages.Add(new NoticeState
+        {
+            id = 8,
+            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { Title = "Welcome, Sire", Message = "The realm awaits.", Button1Text = "OK", DisplayOnLogin = true, qualities })
+        });
+        ReachHexWorld();
+        ChoicePopup popup = Find<ChoicePopup>("Choice menu");
+        Assert.NotNull(popup);
+        Assert.Equal("Welcome, Sire", popup.txtHead.Text);
+        // Shown once: the login queue is empty, the notice stays among the permanent ones.
+        Assert.Empty(Global.NotificationMessages);
+        Assert.Single(Global.NotificationMessages_perm);
+    }
+
+    [Fact]
     public void AchievementsAreCountedButNotReportedWhileNotSignedIn()
     {
         achievementHelper.completedIDs = null;

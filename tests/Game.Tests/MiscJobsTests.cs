@@ -19,7 +19,6 @@ public class MiscJobsTests : IDisposable
     public MiscJobsTests()
     {
         Engine.Reset();
-        if (Environment.GetEnvironmentVariable("MISC_LOG") != null) System.Console.SetOut(new StreamWriter(Environment.GetEnvironmentVariable("MISC_LOG"), true) { AutoFlush = true });
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "miscjobs-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
         statHold.ResetAllGameInfo();
@@ -56,6 +55,7 @@ public class MiscJobsTests : IDisposable
         return done();
     }
 
+    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
     private void ReachHexWorld()
     {
         PlayerData.SetInt("userID", 1001);
@@ -64,7 +64,7 @@ public class MiscJobsTests : IDisposable
         PlayerData.SetInt("tutorial_batt_002", 1);
         PlayerData.SetInt("tutorial_batt_003", 1);
         Assert.True(Engine.LoadScene("ConnectingScene"));
-        RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver);
+        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene);
     }
 
     private void Do(string command)

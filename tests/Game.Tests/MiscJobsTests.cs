@@ -12,13 +12,13 @@ using Xunit;
 [Collection("engine")]
 public class MiscJobsTests : IDisposable
 {
+    private const string RatePictureHost = "cdn.studio.example";
     private readonly LocalGameServer server;
     private readonly StringWriter output = new StringWriter();
 
     public MiscJobsTests()
     {
         Engine.Reset();
-        if (Environment.GetEnvironmentVariable("MISC_LOG") != null) System.Console.SetOut(new StreamWriter(Environment.GetEnvironmentVariable("MISC_LOG"), true) { AutoFlush = true });
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "miscjobs-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
         statHold.ResetAllGameInfo();
@@ -42,6 +42,7 @@ public class MiscJobsTests : IDisposable
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
         AudioListener.volume = 1f;
+        Engine.WebHosts.Remove(RatePictureHost);
     }
 
     private static bool RunUntil(Func<bool> done, float seconds = 20f)
@@ -54,6 +55,7 @@ public class MiscJobsTests : IDisposable
         return done();
     }
 
+    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
     private void ReachHexWorld()
     {
         PlayerData.SetInt("userID", 1001);
@@ -62,7 +64,7 @@ public class MiscJobsTests : IDisposable
         PlayerData.SetInt("tutorial_batt_002", 1);
         PlayerData.SetInt("tutorial_batt_003", 1);
         Assert.True(Engine.LoadScene("ConnectingScene"));
-        RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver);
+        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene);
     }
 
     private void Do(string command)
@@ -83,7 +85,7 @@ public class MiscJobsTests : IDisposable
         return new EventState
         {
             ID = 900, type = 14, name = "Black Powder Tower", description = "The tower is open.", icon = "event_eventgen",
-            text1 = "{\"EvDungRew\":[{\"qID\":3,\"LIID\":266}],\"dungName\":\"Black Powder Tower\"}", text2 = "OpenSplash",
+            text1 = "{\"EvDungRew\":[{\"qID\":703,\"LIID\":298}],\"dungName\":\"Black Powder Tower\"}", text2 = "OpenSplash",
             timeRemaining = 2 * 86400 + 3600, timeElapsed = 3 * 3600
         };
     }
@@ -123,12 +125,56 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("0/3", menu.txtBattlesDone.Text);
         // Daily blocks from the event's start, three hours ago: the next reset is about 21 hours away.
         Assert.StartsWith("Resets Daily in: 20H 5", menu.txtResetDate.Text);
+        // The event's reward for the top floor is listed with the dungeon's rewards.
+        menu.OpenRewards();
+        Assert.Equal("Coin Pouch", UnityEngine.Object.FindObjectsOfType<ResetDungeonRewListItem>().Single().txtName.Text);
 
         menu.NextBattlePressed();
         Engine.Settle();
         PreBattleSelectMenu pre = Find<PreBattleSelectMenu>("prebattleselect menu");
         Assert.NotNull(pre);
         Assert.Equal(238, statHold.lastClickedHex.id);
+    }
+
+    [Fact]
+    public void PvpEventKillsEarnTheirRewardAndShowTheNextTier()
+    {
+        // Clash of heroes (type 2): a reward at 10 kills and one at 25; the player has 12 kills on the server.
+        server.World.events.Add(new EventState
+        {
+            ID = 1, type = 2, name = "Clash of Heroes", description = "Defeat the most heroes.", icon = "",
+            text1 = "{\"pvpRew\":[{\"liID\":67,\"kills\":10,\"topReq\":0},{\"liID\":68,\"kills\":25,\"topReq\":0}]}",
+            timeRemaining = 3 * 86400, timeElapsed = 86400
+        });
+        server.World.accounts[0].eventKills[1] = 12;
+        ReachHexWorld();
+
+        Assert.Equal(12, EventManager.GetEventKills(2));
+        Assert.Equal(10, EventManager.totalPoints);
+        Assert.Equal(1, EventManager.unlockedItemCount);
+        // The 10-kill reward is claimed on reaching the map: its key is the server's now.
+        Assert.True(RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5067 && k.q > 0)));
+        Assert.DoesNotContain(server.World.accounts[0].keys, k => k.k == 5068);
+
+        Do("tap MultiButton");
+        Find<MultiplayerMenu>("multiplayer menu").EventInfoPressed();
+        Engine.Settle();
+        event_COH_progress progress = Find<event_COH_progress>("eventProgressMenu");
+        Assert.NotNull(progress);
+        Assert.Equal("12", progress.txtKillCount.Text);
+        Assert.Equal("next: 25", progress.txtNextRewardTier.Text);
+    }
+
+    [Fact]
+    public void EventThatHasEndedIsDroppedAndItsHubButtonHidden()
+    {
+        // The prize wheel's event has run out: the server still lists it, with no time left.
+        server.World.events.RemoveAll(e => e.type == 26);
+        server.World.events.Add(new EventState { ID = 901, type = 26, name = "Prize Wheel", timeRemaining = -5 });
+        ReachHexWorld();
+        Assert.Equal(0, EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL));
+        Assert.DoesNotContain(EventManager.GetActiveEvents(), e => e.ID == 901);
+        Assert.False(HexWorldMainManager.Instance.UIref.prizewheelButton.activeSelf);
     }
 
     [Fact]
@@ -158,11 +204,16 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void NewPlayerIsTakenIntoTheFirstTutorialBattle()
     {
-        // The story intro was seen on this device before the account was made.
-        PlayerData.SetInt("hasSeenIntro", 1);
-        // From the start scene (data and settings loaded as after boot) through login to the loader.
+        // From the start scene (data and settings loaded as after boot): a new account, the story intro's
+        // pages, then the loader starts the first tutorial battle.
         GameSettings.gameVersion = "1.0";
         Assert.True(Engine.LoadScene("startScene"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "storyIntro", 40f), "scene: " + Engine.LoadedScene);
+        for (int page = 0; page < 20 && Engine.LoadedScene == "storyIntro"; page++)
+        {
+            Do("tap NextButton");
+        }
+        Assert.Equal(1, UserPrefKeys.GetInt("hasSeenIntro", 0));
         Assert.True(RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
         // The battle runs the first tutorial's map events.
         var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
@@ -235,6 +286,26 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void SoundEffectsShareFiveSourcesAndTheSixthCutsTheOldest()
+    {
+        Database.hexSoundsDB.SoundNames[] names =
+        {
+            Database.hexSoundsDB.SoundNames.hex_ui_button, Database.hexSoundsDB.SoundNames.hex_ui_back, Database.hexSoundsDB.SoundNames.bat_ui_button,
+            Database.hexSoundsDB.SoundNames.ui_invalid, Database.hexSoundsDB.SoundNames.gen_levelup, Database.hexSoundsDB.SoundNames.hex_collect_gold
+        };
+        AudioClip[] clips = names.Select(n => Database.hexSoundsDB.GetClip(n)).ToArray();
+        foreach (AudioClip clip in clips)
+        {
+            BattleSFXManager.Instance.playClip(clip);
+        }
+        AudioSource[] sources = BattleSFXManager.Instance.GetComponents<AudioSource>();
+        Assert.Equal(5, sources.Length);
+        Assert.All(sources, s => Assert.True(s.isPlaying));
+        Assert.DoesNotContain(sources, s => s.clip == clips[0]);
+        Assert.Contains(sources, s => s.clip == clips[5]);
+    }
+
+    [Fact]
     public void EventNoticeOpensTheServersNoticeAndLeavingSchedulesReminders()
     {
         server.World.events.Add(DungeonEvent());
@@ -282,6 +353,24 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void NoticeMarkedForLoginOpensOnReachingTheMapOnce()
+    {
+        var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
+        server.World.globalMessages.Add(new NoticeState
+        {
+            id = 8,
+            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { Title = "Welcome, Sire", Message = "The realm awaits.", Button1Text = "OK", DisplayOnLogin = true, qualities })
+        });
+        ReachHexWorld();
+        ChoicePopup popup = Find<ChoicePopup>("Choice menu");
+        Assert.NotNull(popup);
+        Assert.Equal("Welcome, Sire", popup.txtHead.Text);
+        // Shown once: the login queue is empty, the notice stays among the permanent ones.
+        Assert.Empty(Global.NotificationMessages);
+        Assert.Single(Global.NotificationMessages_perm);
+    }
+
+    [Fact]
     public void AchievementsAreCountedButNotReportedWhileNotSignedIn()
     {
         achievementHelper.completedIDs = null;
@@ -291,13 +380,20 @@ public class MiscJobsTests : IDisposable
         Assert.False(UserData.connectedToGameCenter);
         Assert.Contains(1, achievementHelper.completedIDs);
         Assert.DoesNotContain(2, achievementHelper.completedIDs);
+
+        // The options' Game Center button asks to sign in and show the achievements: no platform answers.
+        Do("tap OptionsButton");
+        Find<OptionMenu>("options menu").gamecenterPressed();
+        Engine.Settle();
+        Assert.False(UserData.connectedToGameCenter);
     }
 
     [Fact]
     public void RatePopupShowsItsPictureAndNoStopsItForGood()
     {
         ReachHexWorld();
-        Engine.WebHosts["cdn.studio.example"] = (url, post) => "rate picture";
+        // The picture host answers (the test stands in for it).
+        Engine.WebHosts[RatePictureHost] = (url, post) => "rate picture";
         RateApp.showRatePopup(RateApp.GetButtons(), RateApp.BaseUrl() + "rate-victory-ap.jpg", 14);
         Engine.Settle();
         RatePopup popup = Find<RatePopup>("Rate Popup");

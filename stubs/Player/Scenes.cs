@@ -10,6 +10,9 @@ public static class Scenes
     {
         // Prefabs whose script is not named like them.
         Engine.PrefabScripts["menu/ServResponseBlock"] = new[] { "ServerBlockerWait" };
+        // The battle's turn banner and floating texts, whose scripts are named otherwise than their prefabs.
+        Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
+        Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.
         foreach (string model in new[] { "hero", "archer", "deathknight", "guardcat", "jackal" })
         {

@@ -1,6 +1,7 @@
-// Menus of the hex world (issue 9): after login the Player's HexWorld scene is up, a hub button is tapped,
-// the menu shows what the login reply and the game-server stand-in hold, and one action of its own goes
-// to the server and its answer is shown.
+// Menus of the hex world (jobs 5, 8-12 and the multiplayer team picker): after login the Player's HexWorld
+// scene is up, a hub button is tapped, the menu shows what the login reply and the game-server stand-in hold,
+// and one action of its own goes to the server and its answer is shown. Where a menu's button is wired in the
+// menu's prefab (not at hand here), the test calls the method that button calls.
 using System;
 using System.IO;
 using System.Linq;
@@ -293,5 +294,29 @@ public class MenuTests : IDisposable
         Answered();
         PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
         Assert.Equal(202, me.units.Find(u => u.ID == 1).a2);
+    }
+    [Fact]
+    public void TeamPickerRefusesAHeroInTrainingAndAFullTeam()
+    {
+        ReachHexWorld();
+        statHold.StartUnitTraining(1, 3, 600);
+        HexworldMenuManager.Instance.OpenPreBattleSelectMenu(HexWorldMainManager.Instance.GetHexByID(2), Database.questDB.GetQuestByID(2));
+        PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
+
+        Do("tap Aldric/thisListItem");
+        Assert.Equal(2, pre.unitList.Count);
+        Assert.Contains("\"Aldric cannot fight now.\"", Look());
+        Assert.False(pre.buttFight.gameObject.activeSelf);
+
+        // A multiplayer map for one hero: the second pick is refused.
+        HexworldMenuManager.Instance.OpenPreBattleSelectMenuMulti(2001, new System.Collections.Generic.List<UnitStruct>(), 1, 1, false, false);
+        Engine.Settle();
+        pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
+        statHold.FinishTraining(1, 0);
+        pre.UnitAltered(1, true);
+        Do("tap Robin/thisListItem");
+        Do("tap Aldric/thisListItem");
+        Assert.Equal(1, pre.unitList.Count);
+        Assert.Contains("\"Your team is full.\"", Look());
     }
 }

@@ -214,10 +214,6 @@ public class ChoicePopup : GameMenu
 		}
 		
 		// SET TARGET AND FUNCTION  //
-		button1.scriptWithMethodToInvoke = this;
-		button1.methodToInvoke = "Button1Pressed";
-		button2.scriptWithMethodToInvoke = this;
-		button2.methodToInvoke = "Button2Pressed";
 		target1 = choice1_target;
 		target2 = choice2_target;
 		function1 = choice1_function;

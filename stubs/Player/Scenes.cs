@@ -45,6 +45,30 @@ public static class Scenes
         // After a won battle: the reward menu's collect button takes the spoils home.
         Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu}");
         Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu2", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu2}");
+        // The hex world's menus: their buttons call the menus' handlers, as their prefabs wire them. Prefabs named
+        // otherwise than their menu's script carry it from the start, so the buttons can name it.
+        Engine.AddPrefab("prefabs/Menus/ChoicePopup",
+            "button1=UIRadioBtn{methodToInvoke=Button1Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
+            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}");
+        Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
+        Engine.AddPrefab("prefabs/Menus/AllChars",
+            "promoButt=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
+            "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}");
+        Engine.AddPrefab("prefabs/Menus/CharacterInfo",
+            "buttSlotW=UIButton{methodToInvoke=EquipWPressed;scriptWithMethodToInvoke=@CharacterInfo}",
+            "buttSlotArm=UIButton{methodToInvoke=EquipArmPressed;scriptWithMethodToInvoke=@CharacterInfo}",
+            "buttSlotA1=UIButton{methodToInvoke=EquipA1Pressed;scriptWithMethodToInvoke=@CharacterInfo}",
+            "buttSlotA2=UIButton{methodToInvoke=EquipA2Pressed;scriptWithMethodToInvoke=@CharacterInfo}");
+        Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
+        Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}");
+        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}");
+        Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };
+        Engine.AddPrefab("menu/TrainPopup", "trainButton=UIButton{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@TrainPopup}");
+        Engine.AddPrefab("menu/FullInventoryMenu",
+            "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
+        Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+        Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");

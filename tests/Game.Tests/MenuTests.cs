@@ -118,8 +118,7 @@ public class MenuTests : IDisposable
 
         // Robin's promote panel: the class he becomes and the stone it costs, which the player holds.
         HexworldMenuManager.Instance.allCharMenu.UnitSelected(2);
-        HexworldMenuManager.Instance.allCharMenu.PromotePressed();
-        Engine.Settle();
+        Do("tap promoButt");
         Assert.NotNull(GameObject.Find("Promote menu"));
         Do("tap buttPromote");
         Answered();
@@ -134,15 +133,13 @@ public class MenuTests : IDisposable
     {
         ReachHexWorld();
         Do("tap ItemsButton");
-        FullInventoryMenu menu = GameObject.Find("full inventory menu").GetComponent<FullInventoryMenu>();
         Assert.Contains("\"Health Boost\"", Look());
 
         // The accessories tab, then the charm's row, then Sell.
-        menu.SortItem();
-        Engine.Settle();
+        Do("tap tabItems");
         Assert.Contains("\"Lucky Charm\"", Look());
         Do("tap myLI");
-        menu.SellPressed();
+        Do("tap buttSell");
         Answered();
         Assert.Equal(0, Held(202));
         Assert.Equal(2560, statHold.userCurrency.coin);
@@ -193,18 +190,17 @@ public class MenuTests : IDisposable
         Assert.Contains("\"Bronze league\"", Look());
 
         // The battle tab finds an opponent through the server; Fight opens the team picker.
-        GameObject.Find("multiplayer menu").GetComponent<MultiplayerMenu>().BattlePressed();
+        Do("tap buttBattle");
         Assert.True(RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
         MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
         Assert.Equal(2, found.nmyUnits.Count);
-        found.FightPressed();
-        Engine.Settle();
+        Do("tap \"multiBattle/buttFight\"");
         Assert.NotNull(GameObject.Find("prebattleselect menu"));
 
         Do("tap Aldric/thisListItem");
         Do("tap Robin/thisListItem");
         Assert.Contains("\"(2/", Look());
-        Do("tap buttFight");
+        Do("tap \"prebattleselect menu/buttFight\"");
         Assert.True(RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
@@ -243,16 +239,14 @@ public class MenuTests : IDisposable
         }
         ReachHexWorld();
         Do("tap HeroesButton");
-        AllCharMenu heroes = HexworldMenuManager.Instance.allCharMenu;
         int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
-        heroes.FusePressed();
-        Engine.Settle();
+        Do("tap fuseButt");
         FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
         Assert.True(RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
 
         // The first archer of the list is given to Aldric.
         Do("tap mylistItem");
-        fuse.Fuse();
+        Do("tap buttFuse");
         Answered();
         Assert.Equal(6, statHold.userUnits.Count);
         Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);
@@ -265,13 +259,13 @@ public class MenuTests : IDisposable
         Do("tap HeroesButton");
         // The first skill slot of Aldric's info opens the train popup with the next rank's cost.
         Do("tap sktier1/listItem1");
-        CharacterTrainPopup train = GameObject.Find("popupTrain menu").GetComponent<CharacterTrainPopup>();
+        Assert.NotNull(GameObject.Find("popupTrain menu"));
         string seen = Look();
         Assert.Contains("\"Toughness\"", seen);
         Assert.Contains("\"100\"", seen);
 
         // Train: the server takes the cost and the hero goes into training.
-        train.TrainPressed();
+        Do("tap trainButton");
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
@@ -282,11 +276,10 @@ public class MenuTests : IDisposable
         ReachHexWorld();
         Do("tap HeroesButton");
         // Aldric's accessory slot opens his inventory on the charms; the charm's row, then Equip.
-        HexworldMenuManager.Instance.allCharMenu.ItemSlotPressed(3);
+        Do("tap buttSlotA2");
         Assert.True(RunUntil(() => Look().Contains("\"Lucky Charm\""), 5f));
         Do("tap allItemListItem(Clone)");
-        AllItem inventory = GameObject.Find("Inventory menu").GetComponent<AllItem>();
-        inventory.EquipPressed();
+        Do("tap buttEquip");
         Assert.Equal(202, statHold.GetUnitInfoByID(1).itemA2);
 
         // Leaving the hero menu saves the equipment on the server.

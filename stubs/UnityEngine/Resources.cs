@@ -28,7 +28,6 @@ namespace UnityEngine
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly string[] soundFolders = { "HexMusic/" };
         static readonly HashSet<string> textExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".htm", ".yaml", ".yml", ".text" };
 
@@ -85,9 +84,6 @@ namespace UnityEngine
             if (file != null && wantsText && textExtensions.Contains(Path.GetExtension(file)))
                 return new TextAsset(name, File.ReadAllBytes(file));
             if (type == typeof(TextAsset)) return null;
-            // The project's sound folder holds clips, not prefabs: a clip asked for without a type is a blank clip.
-            if (type == typeof(Object) && soundFolders.Any(f => path.StartsWith(f, StringComparison.OrdinalIgnoreCase)))
-                return new AudioClip { name = name };
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = Prefab(path, name);

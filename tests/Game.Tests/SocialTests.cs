@@ -21,8 +21,9 @@ public class SocialTests : IDisposable
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "socialtests-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
         statHold.ResetAllGameInfo();
-        // A fresh start of the game: no chat room joined yet.
+        // A fresh start of the game: no chat room joined yet, public chat, no guild invites.
         statHold.chatRoom = 0;
+        ChatData.currentScope = ChatData.CHAT_SCOPE.PUBLIC;
         GuildStathold.pendingInvites.Clear();
         DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
         common.Settings.init();
@@ -104,10 +105,15 @@ public class SocialTests : IDisposable
     {
         public readonly Sfs2X.SmartFox Sf = new Sfs2X.SmartFox();
         public readonly System.Collections.Generic.List<string> Heard = new System.Collections.Generic.List<string>();
+        public readonly System.Collections.Generic.List<Sfs2X.Entities.Data.ISFSObject> GuildHeard = new System.Collections.Generic.List<Sfs2X.Entities.Data.ISFSObject>();
 
         public OtherClient(int port)
         {
             Sf.AddEventListener(Sfs2X.Core.SFSEvent.PUBLIC_MESSAGE, e => Heard.Add((string)e.Params["message"]));
+            Sf.AddEventListener(Sfs2X.Core.SFSEvent.EXTENSION_RESPONSE, e =>
+            {
+                if ((string)e.Params["cmd"] == "hexworld.guildIMReceived") GuildHeard.Add((Sfs2X.Entities.Data.ISFSObject)e.Params["params"]);
+            });
             Sf.Connect(LocalGameServer.Host, port);
             Sfs2X.Entities.Data.SFSObject p = new Sfs2X.Entities.Data.SFSObject();
             p.PutInt("lt", 4);
@@ -146,6 +152,27 @@ public class SocialTests : IDisposable
         Engine.Settle();
         Assert.Contains("hail, sire", chat.txt_ChatPreview.text);
         Assert.Contains("Bram", chat.txt_ChatPreview.text);
+    }
+
+    [Fact]
+    public void GuildChatReachesTheGuildsMembers()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[1001] = 50;
+        Me.guildID = 100;
+        ReachHexWorld();
+        OtherClient other = new OtherClient(HostInfo.getHostData().port);
+        server.World.accounts.Find(a => a.dbid == other.ID).guildID = 100;
+        UI46_ChatMenu chat = ChatData.currentChatMenu;
+        chat.ButtPress_ToggleGuild();
+        Assert.Equal(ChatData.CHAT_SCOPE.GUILD, ChatData.currentScope);
+        chat.txt_posting.text = "To the walls";
+        chat.PostMessage();
+        Engine.Settle();
+        other.Sf.ProcessEvents();
+        Assert.Single(other.GuildHeard);
+        Assert.Equal("to the walls", other.GuildHeard[0].GetUtfString("msg"));
+        Assert.Equal(1001, other.GuildHeard[0].GetInt("userID"));
     }
 
     [Fact]
@@ -581,5 +608,23 @@ public class SocialTests : IDisposable
         invite.SearchPressed();
         Engine.Settle();
         Assert.Contains(100, server.World.accounts.Find(a => a.dbid == other.ID).guildInvites);
+    }
+
+    [Fact]
+    public void GuildMemberLeavesTheGuild()
+    {
+        GuildState watch = server.World.guilds[0];
+        watch.ranks[1001] = 50;
+        Me.guildID = 100;
+        ReachHexWorld();
+        Tap("GuildButton");
+        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
+        main.LeaveGuildPressed();
+        main.LeaveGuildConfirm();
+        Engine.Settle();
+        Assert.False(watch.ranks.ContainsKey(1001));
+        Assert.Equal(0, Me.guildID);
+        Assert.True(statHold.userInfo.guildInfo.guildID <= 0);
+        Assert.Null(GameObject.Find("guildmain menu"));
     }
 }

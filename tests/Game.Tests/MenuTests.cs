@@ -163,4 +163,135 @@ public class MenuTests : IDisposable
         Assert.NotNull(GameObject.Find("store reward menu"));
         Assert.Contains("\"Recruit Archer\"", Look());
     }
+
+    [Fact]
+    public void CraftingMenuShowsARecipeAndCraftsIt()
+    {
+        ReachHexWorld();
+        Do("tap CraftButton");
+        Do("wait 1");
+        Do("tap \"Short Bow\"");
+        string seen = Look();
+        Assert.Contains("\"Healing Potion\"", seen);
+        Assert.Contains("\"100\"", seen);
+
+        // The craft button's press: the server makes the bow from the two potions and the stone.
+        GameObject.Find("UI46_CraftingMenu").GetComponent<UI46_CraftingMenu>().StartCrafting();
+        Answered();
+        Assert.Equal(1, Held(102));
+        Assert.Equal(0, Held(601));
+        Assert.Equal(2400, statHold.userCurrency.coin);
+        Assert.NotNull(GameObject.Find("store rewardItem menu"));
+    }
+
+    [Fact]
+    public void MultiplayerPicksATeamAndStartsTheBattleTheServerOpens()
+    {
+        ReachHexWorld();
+        Do("tap MultiButton");
+        Assert.Contains("\"Bronze league\"", Look());
+
+        // The battle tab finds an opponent through the server; Fight opens the team picker.
+        GameObject.Find("multiplayer menu").GetComponent<MultiplayerMenu>().BattlePressed();
+        Assert.True(RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
+        MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
+        Assert.Equal(2, found.nmyUnits.Count);
+        found.FightPressed();
+        Engine.Settle();
+        Assert.NotNull(GameObject.Find("prebattleselect menu"));
+
+        Do("tap Aldric/thisListItem");
+        Do("tap Robin/thisListItem");
+        Assert.Contains("\"(2/", Look());
+        Do("tap buttFight");
+        Assert.True(RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
+        Assert.Equal(found.oppID, BattleLoadData.multiOppID);
+        Assert.Equal(4, BattleLoadData.importChars.Count);
+    }
+
+    [Fact]
+    public void QuestTileOpensItsPreviewAndTheTeamPickedGoesToBattle()
+    {
+        ReachHexWorld();
+        // The touch on the quest's tile opens its preview; Fight opens the team picker.
+        GameObject.Find("Hex2").GetComponent<Hex>().ClickFromCode();
+        Engine.Settle();
+        Assert.Contains("\"The Old Road\"", Look());
+        GameObject.Find("TilePreview").GetComponent<TilePreview>().FightPressed();
+        Engine.Settle();
+        PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
+        Assert.Equal(2, pre.unitList.Count);
+
+        Do("tap Robin/thisListItem");
+        Assert.Equal(1, pre.unitList.Count);
+        Assert.Contains("\"(1/3)\"", Look());
+        Do("tap buttFight");
+        Assert.Equal(2, BattleOverData.completedQuestID);
+        Assert.Equal(2, BattleOverData.hexID);
+        Assert.Contains(BattleLoadData.importChars, c => c.getID() == 2);
+        Assert.DoesNotContain(BattleLoadData.importChars, c => c.getID() == 1);
+    }
+    [Fact]
+    public void FuseMenuBoostsAHeroWithAnother()
+    {
+        // Boosting needs more than six heroes: the player has five more archers on the server.
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        for (int id = 11; id <= 15; id++)
+        {
+            me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
+        }
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        AllCharMenu heroes = HexworldMenuManager.Instance.allCharMenu;
+        int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
+        heroes.FusePressed();
+        Engine.Settle();
+        FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
+        Assert.True(RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
+
+        // The first archer of the list is given to Aldric.
+        Do("tap mylistItem");
+        fuse.Fuse();
+        Answered();
+        Assert.Equal(6, statHold.userUnits.Count);
+        Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);
+        Assert.Equal(6, me.units.Count);
+    }
+    [Fact]
+    public void HeroInfoTrainsASkill()
+    {
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        // The first skill slot of Aldric's info opens the train popup with the next rank's cost.
+        Do("tap sktier1/listItem1");
+        CharacterTrainPopup train = GameObject.Find("popupTrain menu").GetComponent<CharacterTrainPopup>();
+        string seen = Look();
+        Assert.Contains("\"Toughness\"", seen);
+        Assert.Contains("\"100\"", seen);
+
+        // Train: the server takes the cost and the hero goes into training.
+        train.TrainPressed();
+        Answered();
+        Assert.True(statHold.GetUnitInfoByID(1).isTraining);
+        Assert.Equal(2400, statHold.userCurrency.coin);
+    }
+    [Fact]
+    public void HeroInventoryEquipsACharmAndTheServerKeepsIt()
+    {
+        ReachHexWorld();
+        Do("tap HeroesButton");
+        // Aldric's accessory slot opens his inventory on the charms; the charm's row, then Equip.
+        HexworldMenuManager.Instance.allCharMenu.ItemSlotPressed(3);
+        Assert.True(RunUntil(() => Look().Contains("\"Lucky Charm\""), 5f));
+        Do("tap allItemListItem(Clone)");
+        AllItem inventory = GameObject.Find("Inventory menu").GetComponent<AllItem>();
+        inventory.EquipPressed();
+        Assert.Equal(202, statHold.GetUnitInfoByID(1).itemA2);
+
+        // Leaving the hero menu saves the equipment on the server.
+        Do("tap BackButton");
+        Answered();
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        Assert.Equal(202, me.units.Find(u => u.ID == 1).a2);
+    }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the web pages of its backend that the guild browser and the leaderboards
-// read (the public guild list, the top guilds), served at the hosts that the game's code names, from the
-// guilds and players that the server keeps; and the price of a new guild that the client asks for.
+// read (the public guild list, the top guilds, the top killers of each PvP event), served at the hosts that
+// the game's code names, from the guilds and players that the server keeps; and the price of a new guild
+// that the client asks for.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -13,12 +14,15 @@ namespace GameServer
         /// <summary>The host of the guild list (Guildmenu_browse) and of the guild leaderboard (LeaderboardMenu).</summary>
         public const string GuildListHost = "cdn.example";
         public const string LeaderboardHost = "game.cdn6.example";
+        /// <summary>The host of the PvP event's kill leaderboard (LeaderboardMenu).</summary>
+        public const string EventLeaderboardHost = "game.cdn1.example";
 
         /// <summary>Answers the backend's pages at their hosts (the engine stand-in's WWW reads them there).</summary>
         private void ServeWebPages()
         {
             Engine.WebHosts[GuildListHost] = (url, post) => Page(url);
             Engine.WebHosts[LeaderboardHost] = (url, post) => Page(url);
+            Engine.WebHosts[EventLeaderboardHost] = (url, post) => Page(url);
         }
 
         private string Page(string url)
@@ -33,6 +37,10 @@ namespace GameServer
                 if (path.StartsWith("/json/guildLeaderboards/"))
                 {
                     return GuildLeaderboardPage().ToString();
+                }
+                if (path.StartsWith("/json/EventKillLeaderboard"))
+                {
+                    return EventKillLeaderboardPage().ToString();
                 }
             }
             return "{}";
@@ -98,6 +106,28 @@ namespace GameServer
                 });
             }
             return new JObject { ["leaders"] = leaders };
+        }
+
+        /// <summary>
+        /// Each PvP event's players with the most kills first, as LeaderboardMenu.etest reads them (numbers as
+        /// text), from the kills that the server counts to the event.
+        /// </summary>
+        private JObject EventKillLeaderboardPage()
+        {
+            JArray boards = new JArray();
+            foreach (EventState e in world.events)
+            {
+                if (e.type != PvpEventType) continue;
+                List<PlayerState> killers = world.accounts.FindAll(a => a.eventKills.ContainsKey(e.ID) && a.eventKills[e.ID] > 0);
+                killers.Sort((a, b) => b.eventKills[e.ID].CompareTo(a.eventKills[e.ID]));
+                JArray top = new JArray();
+                foreach (PlayerState a in killers)
+                {
+                    top.Add(new JObject { ["u"] = a.dbid.ToString(), ["k"] = a.eventKills[e.ID].ToString(), ["n"] = a.displayName });
+                }
+                boards.Add(new JObject { ["eventID"] = e.ID, ["topPlayers"] = top });
+            }
+            return new JObject { ["eventKills"] = boards };
         }
 
         internal partial class Session

@@ -1,6 +1,7 @@
-// Menus of the hex world (issue 9): after login the Player's HexWorld scene is up, a hub button is tapped,
-// the menu shows what the login reply and the game-server stand-in hold, and one action of its own goes
-// to the server and its answer is shown.
+// Menus of the hex world (jobs 5, 8-12 and the multiplayer team picker): after login the Player's HexWorld
+// scene is up, a hub button is tapped, the menu shows what the login reply and the game-server stand-in hold,
+// and one action of its own goes to the server and its answer is shown. Where a menu's button is wired in the
+// menu's prefab (not at hand here), the test calls the method that button calls.
 using System;
 using System.IO;
 using System.Linq;
@@ -117,8 +118,7 @@ public class MenuTests : IDisposable
 
         // Robin's promote panel: the class he becomes and the stone it costs, which the player holds.
         HexworldMenuManager.Instance.allCharMenu.UnitSelected(2);
-        HexworldMenuManager.Instance.allCharMenu.PromotePressed();
-        Engine.Settle();
+        Do("tap promoButt");
         Assert.NotNull(GameObject.Find("Promote menu"));
         Do("tap buttPromote");
         Answered();
@@ -133,15 +133,13 @@ public class MenuTests : IDisposable
     {
         ReachHexWorld();
         Do("tap ItemsButton");
-        FullInventoryMenu menu = GameObject.Find("full inventory menu").GetComponent<FullInventoryMenu>();
         Assert.Contains("\"Health Boost\"", Look());
 
         // The accessories tab, then the charm's row, then Sell.
-        menu.SortItem();
-        Engine.Settle();
+        Do("tap tabItems");
         Assert.Contains("\"Lucky Charm\"", Look());
         Do("tap myLI");
-        menu.SellPressed();
+        Do("tap buttSell");
         Answered();
         Assert.Equal(0, Held(202));
         Assert.Equal(2560, statHold.userCurrency.coin);
@@ -192,18 +190,17 @@ public class MenuTests : IDisposable
         Assert.Contains("\"Bronze league\"", Look());
 
         // The battle tab finds an opponent through the server; Fight opens the team picker.
-        GameObject.Find("multiplayer menu").GetComponent<MultiplayerMenu>().BattlePressed();
+        Do("tap buttBattle");
         Assert.True(RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
         MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
         Assert.Equal(2, found.nmyUnits.Count);
-        found.FightPressed();
-        Engine.Settle();
+        Do("tap \"multiBattle/buttFight\"");
         Assert.NotNull(GameObject.Find("prebattleselect menu"));
 
         Do("tap Aldric/thisListItem");
         Do("tap Robin/thisListItem");
         Assert.Contains("\"(2/", Look());
-        Do("tap buttFight");
+        Do("tap \"prebattleselect menu/buttFight\"");
         Assert.True(RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
@@ -242,16 +239,14 @@ public class MenuTests : IDisposable
         }
         ReachHexWorld();
         Do("tap HeroesButton");
-        AllCharMenu heroes = HexworldMenuManager.Instance.allCharMenu;
         int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
-        heroes.FusePressed();
-        Engine.Settle();
+        Do("tap fuseButt");
         FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
         Assert.True(RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
 
         // The first archer of the list is given to Aldric.
         Do("tap mylistItem");
-        fuse.Fuse();
+        Do("tap buttFuse");
         Answered();
         Assert.Equal(6, statHold.userUnits.Count);
         Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);
@@ -264,13 +259,13 @@ public class MenuTests : IDisposable
         Do("tap HeroesButton");
         // The first skill slot of Aldric's info opens the train popup with the next rank's cost.
         Do("tap sktier1/listItem1");
-        CharacterTrainPopup train = GameObject.Find("popupTrain menu").GetComponent<CharacterTrainPopup>();
+        Assert.NotNull(GameObject.Find("popupTrain menu"));
         string seen = Look();
         Assert.Contains("\"Toughness\"", seen);
         Assert.Contains("\"100\"", seen);
 
         // Train: the server takes the cost and the hero goes into training.
-        train.TrainPressed();
+        Do("tap trainButton");
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
@@ -281,11 +276,10 @@ public class MenuTests : IDisposable
         ReachHexWorld();
         Do("tap HeroesButton");
         // Aldric's accessory slot opens his inventory on the charms; the charm's row, then Equip.
-        HexworldMenuManager.Instance.allCharMenu.ItemSlotPressed(3);
+        Do("tap buttSlotA2");
         Assert.True(RunUntil(() => Look().Contains("\"Lucky Charm\""), 5f));
         Do("tap allItemListItem(Clone)");
-        AllItem inventory = GameObject.Find("Inventory menu").GetComponent<AllItem>();
-        inventory.EquipPressed();
+        Do("tap buttEquip");
         Assert.Equal(202, statHold.GetUnitInfoByID(1).itemA2);
 
         // Leaving the hero menu saves the equipment on the server.
@@ -293,5 +287,29 @@ public class MenuTests : IDisposable
         Answered();
         PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
         Assert.Equal(202, me.units.Find(u => u.ID == 1).a2);
+    }
+    [Fact]
+    public void TeamPickerRefusesAHeroInTrainingAndAFullTeam()
+    {
+        ReachHexWorld();
+        statHold.StartUnitTraining(1, 3, 600);
+        HexworldMenuManager.Instance.OpenPreBattleSelectMenu(HexWorldMainManager.Instance.GetHexByID(2), Database.questDB.GetQuestByID(2));
+        PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
+
+        Do("tap Aldric/thisListItem");
+        Assert.Equal(2, pre.unitList.Count);
+        Assert.Contains("\"Aldric cannot fight now.\"", Look());
+        Assert.False(pre.buttFight.gameObject.activeSelf);
+
+        // A multiplayer map for one hero: the second pick is refused.
+        HexworldMenuManager.Instance.OpenPreBattleSelectMenuMulti(2001, new System.Collections.Generic.List<UnitStruct>(), 1, 1, false, false);
+        Engine.Settle();
+        pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
+        statHold.FinishTraining(1, 0);
+        pre.UnitAltered(1, true);
+        Do("tap Robin/thisListItem");
+        Do("tap Aldric/thisListItem");
+        Assert.Equal(1, pre.unitList.Count);
+        Assert.Contains("\"Your team is full.\"", Look());
     }
 }

@@ -134,6 +134,8 @@ namespace StandIn
                     }
                     if (types.Count == 0 && eq < 0) continue;
                     var go = new GameObject(objectName);
+                    // A scene's "Main Camera" carries the MainCamera tag, as the engine's default camera does.
+                    if (objectName == "Main Camera") go.tag = "MainCamera";
                     foreach (var t in types) InspectorValues.Set(go.AddComponent(t.Key), t.Value);
                     roots.Add(go);
                 }

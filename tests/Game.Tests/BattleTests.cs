@@ -345,6 +345,7 @@ public class BattleTests
 		try
 		{
 			enterQuestBattle();
+			Random.seed = 7;
 			Character knight = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
 			knight.takeDamage(knight.attributes.HP - 1);
 			// the hero steps up, the knight comes at him, and the hero strikes it down

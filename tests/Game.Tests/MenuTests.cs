@@ -18,50 +18,12 @@ public class MenuTests : IDisposable
 
     public MenuTests()
     {
-        Engine.Reset();
-        Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "menutests-" + Guid.NewGuid().ToString("N")));
-        Scenes.Install();
-        statHold.ResetAllGameInfo();
-        DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
-        common.Settings.init();
-        HostInfo.init();
-        server = new LocalGameServer(LocalGameServer.LoadSeed());
-        server.Register(HostInfo.getHostData().port);
+        server = SeedWorld.Start("menutests");
     }
 
     public void Dispose()
     {
-        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-        if (m != null && m.getSmartfox() != null)
-        {
-            m.getSmartfox().RemoveAllEventListeners();
-            m.getSmartfox().Disconnect();
-            m.getSmartfox().ProcessEvents();
-        }
-        SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
-        Engine.Reset();
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds = 20f)
-    {
-        float end = Engine.RealNow + seconds;
-        while (!done() && Engine.RealNow < end)
-        {
-            Engine.Frame();
-        }
-        return done();
-    }
-
-    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
-    private void ReachHexWorld()
-    {
-        PlayerData.SetInt("userID", 1001);
-        PlayerData.SetString("userPass", "seed-player-pass");
-        PlayerData.SetInt("tutorial_batt_001", 1);
-        PlayerData.SetInt("tutorial_batt_002", 1);
-        PlayerData.SetInt("tutorial_batt_003", 1);
-        Assert.True(Engine.LoadScene("ConnectingScene"));
-        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene + "\n" + output);
+        SeedWorld.Stop();
     }
 
     private void Do(string command)
@@ -81,7 +43,7 @@ public class MenuTests : IDisposable
     /// <summary>Runs frames until the server has answered the request just sent.</summary>
     private static void Answered()
     {
-        Assert.True(RunUntil(() => statHold.serverHasResponded, 5f), "no answer from the server");
+        Assert.True(SeedWorld.RunUntil(() => statHold.serverHasResponded, 5f), "no answer from the server");
         Engine.Settle();
     }
 
@@ -93,7 +55,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void ConsumableMenuListsThePotionsAndUsesOne()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap ConsumeButton");
         Assert.NotNull(GameObject.Find("consume menu"));
         Assert.Contains("\"x2\"", Look());
@@ -109,7 +71,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void HeroMenuShowsTheArmyAndPromotesAHero()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
         string seen = Look();
         Assert.Contains("\"ALDRIC\"", seen);
@@ -131,7 +93,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void InventoryListsTheItemsAndSellsOne()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap ItemsButton");
         Assert.Contains("\"Health Boost\"", Look());
 
@@ -149,7 +111,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void StoreSellsAHeroForCrowns()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap ShopButton");
         Assert.Contains("\"Archer Recruit\"", Look());
 
@@ -165,7 +127,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void CraftingMenuShowsARecipeAndCraftsIt()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap CraftButton");
         Do("wait 1");
         Do("tap \"Short Bow\"");
@@ -185,13 +147,13 @@ public class MenuTests : IDisposable
     [Fact]
     public void MultiplayerPicksATeamAndStartsTheBattleTheServerOpens()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
         Assert.Contains("\"Bronze league\"", Look());
 
         // The battle tab finds an opponent through the server; Fight opens the team picker.
         Do("tap buttBattle");
-        Assert.True(RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
+        Assert.True(SeedWorld.RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
         MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
         Assert.Equal(2, found.nmyUnits.Count);
         Do("tap \"multiBattle/buttFight\"");
@@ -201,7 +163,7 @@ public class MenuTests : IDisposable
         Do("tap Robin/thisListItem");
         Assert.Contains("\"(2/", Look());
         Do("tap \"prebattleselect menu/buttFight\"");
-        Assert.True(RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
+        Assert.True(SeedWorld.RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
     }
@@ -209,7 +171,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void QuestTileOpensItsPreviewAndTheTeamPickedGoesToBattle()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         // The touch on the quest's tile opens its preview; Fight opens the team picker.
         GameObject.Find("Hex2").GetComponent<Hex>().ClickFromCode();
         Engine.Settle();
@@ -237,12 +199,12 @@ public class MenuTests : IDisposable
         {
             me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
         }
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
         int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
         Do("tap fuseButt");
         FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
-        Assert.True(RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
+        Assert.True(SeedWorld.RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
 
         // The first archer of the list is given to Aldric.
         Do("tap mylistItem");
@@ -255,7 +217,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void HeroInfoTrainsASkill()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
         // The first skill slot of Aldric's info opens the train popup with the next rank's cost.
         Do("tap sktier1/listItem1");
@@ -273,11 +235,11 @@ public class MenuTests : IDisposable
     [Fact]
     public void HeroInventoryEquipsACharmAndTheServerKeepsIt()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
         // Aldric's accessory slot opens his inventory on the charms; the charm's row, then Equip.
         Do("tap buttSlotA2");
-        Assert.True(RunUntil(() => Look().Contains("\"Lucky Charm\""), 5f));
+        Assert.True(SeedWorld.RunUntil(() => Look().Contains("\"Lucky Charm\""), 5f));
         Do("tap allItemListItem(Clone)");
         Do("tap buttEquip");
         Assert.Equal(202, statHold.GetUnitInfoByID(1).itemA2);
@@ -291,7 +253,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void TeamPickerRefusesAHeroInTrainingAndAFullTeam()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         statHold.StartUnitTraining(1, 3, 600);
         HexworldMenuManager.Instance.OpenPreBattleSelectMenu(HexWorldMainManager.Instance.GetHexByID(2), Database.questDB.GetQuestByID(2));
         PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();

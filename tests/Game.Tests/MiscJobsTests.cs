@@ -18,53 +18,15 @@ public class MiscJobsTests : IDisposable
 
     public MiscJobsTests()
     {
-        Engine.Reset();
-        Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "miscjobs-" + Guid.NewGuid().ToString("N")));
-        Scenes.Install();
-        statHold.ResetAllGameInfo();
+        server = SeedWorld.Start("miscjobs");
         Global.NotificationMessages = null;
-        DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
-        common.Settings.init();
-        HostInfo.init();
-        server = new LocalGameServer(LocalGameServer.LoadSeed());
-        server.Register(HostInfo.getHostData().port);
     }
 
     public void Dispose()
     {
-        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-        if (m != null && m.getSmartfox() != null)
-        {
-            m.getSmartfox().RemoveAllEventListeners();
-            m.getSmartfox().Disconnect();
-            m.getSmartfox().ProcessEvents();
-        }
-        SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
-        Engine.Reset();
+        SeedWorld.Stop();
         AudioListener.volume = 1f;
         Engine.WebHosts.Remove(RatePictureHost);
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds = 20f)
-    {
-        float end = Engine.RealNow + seconds;
-        while (!done() && Engine.RealNow < end)
-        {
-            Engine.Frame();
-        }
-        return done();
-    }
-
-    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
-    private void ReachHexWorld()
-    {
-        PlayerData.SetInt("userID", 1001);
-        PlayerData.SetString("userPass", "seed-player-pass");
-        PlayerData.SetInt("tutorial_batt_001", 1);
-        PlayerData.SetInt("tutorial_batt_002", 1);
-        PlayerData.SetInt("tutorial_batt_003", 1);
-        Assert.True(Engine.LoadScene("ConnectingScene"));
-        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene);
     }
 
     private void Do(string command)
@@ -112,11 +74,11 @@ public class MiscJobsTests : IDisposable
         EventState ev = DungeonEvent();
         ev.text2 = "OpenMyRepeatDungeon";
         server.World.events.Add(ev);
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
 
         Assert.Equal(900, EventManager.GetEventID(EventManager.EVENT_TYPE.BLACKPOWDER_DUNGEON));
         Assert.True(EventManager.ResetEventDungeonIsActive());
-        Assert.True(RunUntil(() => Notice(900) != null), "the event's notice joins the hub's list");
+        Assert.True(SeedWorld.RunUntil(() => Notice(900) != null), "the event's notice joins the hub's list");
 
         Do("tap myListItem");
         ResetDungeonProgress menu = Find<ResetDungeonProgress>("ResetDungeonProgress");
@@ -147,13 +109,13 @@ public class MiscJobsTests : IDisposable
             timeRemaining = 3 * 86400, timeElapsed = 86400
         });
         server.World.accounts[0].eventKills[1] = 12;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
 
         Assert.Equal(12, EventManager.GetEventKills(2));
         Assert.Equal(10, EventManager.totalPoints);
         Assert.Equal(1, EventManager.unlockedItemCount);
         // The 10-kill reward is claimed on reaching the map: its key is the server's now.
-        Assert.True(RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5067 && k.q > 0)));
+        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5067 && k.q > 0)));
         Assert.DoesNotContain(server.World.accounts[0].keys, k => k.k == 5068);
 
         Do("tap MultiButton");
@@ -171,7 +133,7 @@ public class MiscJobsTests : IDisposable
         // The prize wheel's event has run out: the server still lists it, with no time left.
         server.World.events.RemoveAll(e => e.type == 26);
         server.World.events.Add(new EventState { ID = 901, type = 26, name = "Prize Wheel", timeRemaining = -5 });
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Assert.Equal(0, EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL));
         Assert.DoesNotContain(EventManager.GetActiveEvents(), e => e.ID == 901);
         Assert.False(HexWorldMainManager.Instance.UIref.prizewheelButton.activeSelf);
@@ -180,7 +142,7 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void QuestMarkStandsOnTheActiveQuestAndCompletingItPaysItsReward()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Hex done = Find<Hex>("Hex1");
         Hex open = Find<Hex>("Hex2");
         Assert.Null(done.QuestIndicator);
@@ -192,7 +154,7 @@ public class MiscJobsTests : IDisposable
         statHold.AddToUserKey(new KeyStruct(2002, 1));
         BattleOverData.completedQuestID = 2;
         ServerManager.Instance.CompleteQuest(2);
-        Assert.True(RunUntil(() => statHold.userCurrency.coin == 2500 + 150), "coins: " + statHold.userCurrency.coin);
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 150), "coins: " + statHold.userCurrency.coin);
         Assert.Equal(120 + 5, statHold.userCurrency.gem);
         Assert.Contains(2, server.World.accounts[0].completedQuests);
         Assert.Contains(2, statHold.GetCompletedQuestIDList());
@@ -208,16 +170,16 @@ public class MiscJobsTests : IDisposable
         // pages, then the loader starts the first tutorial battle.
         GameSettings.gameVersion = "1.0";
         Assert.True(Engine.LoadScene("startScene"));
-        Assert.True(RunUntil(() => Engine.LoadedScene == "storyIntro", 40f), "scene: " + Engine.LoadedScene);
+        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "storyIntro", 40f), "scene: " + Engine.LoadedScene);
         for (int page = 0; page < 20 && Engine.LoadedScene == "storyIntro"; page++)
         {
             Do("tap NextButton");
         }
         Assert.Equal(1, UserPrefKeys.GetInt("hasSeenIntro", 0));
-        Assert.True(RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
+        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
         // The battle runs the first tutorial's map events.
         var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        Assert.True(RunUntil(() => current.GetValue(null) is taldavio.Battle.Tutorial.Tutorial1));
+        Assert.True(SeedWorld.RunUntil(() => current.GetValue(null) is taldavio.Battle.Tutorial.Tutorial1));
         Assert.Equal(0, UserPrefKeys.GetInt("tutorial_batt_001", 0));
     }
 
@@ -236,7 +198,7 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void MapTutorialRunsUntilCompletedAndTheServerKeepsItsKey()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         TutorialSelector selector = MapTutorial("MapTut_002");
         Assert.True(selector != null);
         Assert.True(statHold.TutorialOpen);
@@ -245,7 +207,7 @@ public class MiscJobsTests : IDisposable
         Assert.False(statHold.TutorialOpen);
         Assert.Equal(1, UserPrefKeys.GetInt("MapTut_002", 0));
         // The tutorial's key (1049) goes to the server, so the next login on any device skips it.
-        Assert.True(RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 1049 && k.q == 1)));
+        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 1049 && k.q == 1)));
 
         // Opening the map again: the completed tutorial's selector takes itself away.
         TutorialSelector again = MapTutorial("MapTut_002");
@@ -256,7 +218,7 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void OptionsMenuTurnsTheMusicOffAndOnAgain()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Do("tap OptionsButton");
         OptionMenu menu = Find<OptionMenu>("options menu");
         Assert.NotNull(menu);
@@ -280,7 +242,7 @@ public class MiscJobsTests : IDisposable
     public void MusicTurnedOffStaysSilentOnTheMap()
     {
         PlayerData.SetInt("musicOn", 0);
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Assert.Equal(0f, AudioListener.volume);
         Assert.False(MusicManager.Instance.GetComponent<AudioSource>().isPlaying);
     }
@@ -315,9 +277,9 @@ public class MiscJobsTests : IDisposable
             id = 7,
             json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EventID = 900, Title = "Black Powder Tower", Message = "Climb the tower before it closes!", Button1Text = "OK", qualities })
         });
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Assert.Single(Global.NotificationMessages_perm);
-        Assert.True(RunUntil(() => Notice(900) != null));
+        Assert.True(SeedWorld.RunUntil(() => Notice(900) != null));
 
         Do("tap myListItem");
         ChoicePopup popup = Find<ChoicePopup>("Choice menu");
@@ -338,10 +300,10 @@ public class MiscJobsTests : IDisposable
             battleID = 12, attacker = "Grimbold", defender = "Sire Aldric", attackerUserID = 2001, userID = 1001,
             result = 0, stolenCoins = 40, trophiesWon = 0, trophiesLost = 3, time = server.Clock() - 600
         });
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
 
         Do("tap MultiButton");
-        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), output.ToString());
+        Assert.True(SeedWorld.RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), output.ToString());
         newsListItem news = UnityEngine.Object.FindObjectsOfType<newsListItem>().Single();
         Assert.EndsWith("Grimbold" + Color.white + " attacked you!", news.txtEvent.Text);
         Assert.Equal("40", news.txtCoin.Text);
@@ -361,7 +323,7 @@ public class MiscJobsTests : IDisposable
             id = 8,
             json = Newtonsoft.Json.JsonConvert.SerializeObject(new { Title = "Welcome, Sire", Message = "The realm awaits.", Button1Text = "OK", DisplayOnLogin = true, qualities })
         });
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         ChoicePopup popup = Find<ChoicePopup>("Choice menu");
         Assert.NotNull(popup);
         Assert.Equal("Welcome, Sire", popup.txtHead.Text);
@@ -375,7 +337,7 @@ public class MiscJobsTests : IDisposable
     {
         achievementHelper.completedIDs = null;
         UserPrefKeys.SetInt("promoteTutorial", 1);
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Assert.False(Social.localUser.authenticated);
         Assert.False(UserData.connectedToGameCenter);
         Assert.Contains(1, achievementHelper.completedIDs);
@@ -391,7 +353,7 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void RatePopupShowsItsPictureAndNoStopsItForGood()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         // The picture host answers (the test stands in for it).
         Engine.WebHosts[RatePictureHost] = (url, post) => "rate picture";
         RateApp.showRatePopup(RateApp.GetButtons(), RateApp.BaseUrl() + "rate-victory-ap.jpg", 14);
@@ -412,7 +374,7 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void DebugConsoleRunsHelpAndReportsAnUnknownCommand()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         GameObject go = new GameObject("DebugConsole");
         SpriteText text = go.AddComponent<SpriteText>();
         go.AddComponent<DebugMenuScript>();

@@ -17,50 +17,24 @@ public class SocialTests : IDisposable
 
     public SocialTests()
     {
-        Engine.Reset();
-        Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "socialtests-" + Guid.NewGuid().ToString("N")));
-        Scenes.Install();
-        statHold.ResetAllGameInfo();
+        server = SeedWorld.Start("socialtests");
         // A fresh start of the game: no chat room joined yet, public chat, no guild invites.
         statHold.chatRoom = 0;
         ChatData.currentScope = ChatData.CHAT_SCOPE.PUBLIC;
         GuildStathold.pendingInvites.Clear();
-        DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
-        common.Settings.init();
-        HostInfo.init();
-        server = new LocalGameServer(LocalGameServer.LoadSeed());
-        server.Register(HostInfo.getHostData().port);
         Engine.LogWritten += Logged;
     }
 
     public void Dispose()
     {
         Engine.LogWritten -= Logged;
-        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-        if (m != null && m.getSmartfox() != null)
-        {
-            m.getSmartfox().RemoveAllEventListeners();
-            m.getSmartfox().Disconnect();
-            m.getSmartfox().ProcessEvents();
-        }
-        SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
-        Engine.Reset();
+        SeedWorld.Stop();
     }
 
     private void Logged(string message, string stack, int type)
     {
         log.WriteLine(message);
         if (message.Contains("Exception")) log.WriteLine(stack);
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds = 20f)
-    {
-        float end = Engine.RealNow + seconds;
-        while (!done() && Engine.RealNow < end)
-        {
-            Engine.Frame();
-        }
-        return done();
     }
 
     /// <summary>The reward of the player's league (Bronze, key 3001) is collected: no reward menu opens over the others.</summary>
@@ -72,19 +46,6 @@ public class SocialTests : IDisposable
     private PlayerState Me
     {
         get { return server.World.accounts.Find(a => a.dbid == 1001); }
-    }
-
-    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
-    private void ReachHexWorld()
-    {
-        PlayerData.SetInt("userID", 1001);
-        PlayerData.SetString("userPass", "seed-player-pass");
-        PlayerData.SetInt("tutorial_batt_001", 1);
-        PlayerData.SetInt("tutorial_batt_002", 1);
-        PlayerData.SetInt("tutorial_batt_003", 1);
-        Assert.True(Engine.LoadScene("ConnectingScene"));
-        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance != null && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene + "\n" + log);
-        Engine.Settle();
     }
 
     private T Menu<T>(string name) where T : Component
@@ -136,7 +97,7 @@ public class SocialTests : IDisposable
     [Fact]
     public void ChatPostGoesToTheRoomAndAnotherPlayersPostShows()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         UI46_ChatMenu chat = ChatData.currentChatMenu;
         Assert.NotNull(chat);
         Assert.Equal(1, statHold.chatRoom);
@@ -160,7 +121,7 @@ public class SocialTests : IDisposable
         GuildState watch = server.World.guilds[0];
         watch.ranks[1001] = 50;
         Me.guildID = 100;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         server.World.accounts.Find(a => a.dbid == other.ID).guildID = 100;
         UI46_ChatMenu chat = ChatData.currentChatMenu;
@@ -178,7 +139,7 @@ public class SocialTests : IDisposable
     [Fact]
     public void ChatDropsTheMessagesOfABlockedPlayer()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         UI46_ChatMenu chat = ChatData.currentChatMenu;
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         other.Say("Bram)^)first");
@@ -204,10 +165,10 @@ public class SocialTests : IDisposable
     [Fact]
     public void GuildBrowserJoinsAGuildAndPostsOnItsBoard()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Guildmenu_browse browse = Menu<Guildmenu_browse>("guildmain browse");
-        Assert.True(RunUntil(() => browse.guildList.Count > 0), log.ToString());
+        Assert.True(SeedWorld.RunUntil(() => browse.guildList.Count > 0), log.ToString());
         GuildBrowseListItem row = browse.guildList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>();
         Assert.Equal("Brighton Watch", row.txtName.Text);
         Assert.Equal("2/25", row.txtSize.Text);
@@ -236,7 +197,7 @@ public class SocialTests : IDisposable
     public void GuildIsCreatedWithThePickedFlag()
     {
         Me.silver = 12000;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Guildmenu_browse browse = Menu<Guildmenu_browse>("guildmain browse");
         browse.GuildCreatePressed();
@@ -263,7 +224,7 @@ public class SocialTests : IDisposable
     [Fact]
     public void GuildCreationWithTooFewCoinsIsRefused()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Menu<Guildmenu_browse>("guildmain browse").GuildCreatePressed();
         Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
@@ -280,7 +241,7 @@ public class SocialTests : IDisposable
     public void GuildInviteFromTheLoginIsAcceptedFromTheInvitedList()
     {
         Me.guildInvites.Add(100);
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Assert.Single(GuildStathold.pendingInvites);
         Tap("GuildButton");
         Guildmenu_browse_invited invited = UnityEngine.Object.FindObjectOfType<Guildmenu_browse_invited>();
@@ -300,7 +261,7 @@ public class SocialTests : IDisposable
         watch.ranks[2001] = 2;
         watch.ranks[1001] = 1;
         Me.guildID = 100;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
         Assert.Equal(1, statHold.userInfo.guildInfo.rank);
@@ -320,7 +281,7 @@ public class SocialTests : IDisposable
         // Two of the three prizes are won already: the draw can only give the Lucky Charm (key 5002).
         Me.keys.Add(new ServerKey { k = 5001, q = 1 });
         Me.keys.Add(new ServerKey { k = 5003, q = 1 });
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         HexworldMenuManager.Instance.OpenTrueGacha();
         Engine.Settle();
         TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
@@ -341,7 +302,7 @@ public class SocialTests : IDisposable
     public void GachaDrawWithTooFewCrownsIsRefused()
     {
         Me.gold = 5;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         HexworldMenuManager.Instance.OpenTrueGacha();
         Engine.Settle();
         Menu<TrueGatcha>("TrueGacha").Purchase();
@@ -356,7 +317,7 @@ public class SocialTests : IDisposable
     public void EventGachaBuysThePrizeItDraws()
     {
         LeagueRewardCollected();
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         HexworldMenuManager.Instance.OpenEventGachaMenu();
         Engine.Settle();
         EventGachaMenu gacha = Menu<EventGachaMenu>("event gacha menu");
@@ -366,7 +327,7 @@ public class SocialTests : IDisposable
         int items = statHold.GetUserItem(202).quantity + statHold.GetUserItem(501).quantity;
 
         gacha.BuyPressed();
-        Assert.True(RunUntil(() => statHold.userCurrency.gem == 105));
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.gem == 105));
         Assert.Equal(105, Me.gold);
         // The Lucky Charm goes to the inventory; the Coin Pouch is paid out in coins.
         Assert.True(statHold.GetUserItem(202).quantity > 1 || Me.silver == 3000);
@@ -377,13 +338,13 @@ public class SocialTests : IDisposable
     [Fact]
     public void PrizeSpinnerFreeSpinWinsAPrizeOfTheWheel()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
         Assert.Equal("FREE SPIN!", spinner.txtNextSpin.Text);
 
         spinner.SpinPressed();
-        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000), log.ToString());
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000), log.ToString());
         Assert.Equal(3000, Me.silver);
         Assert.Contains(Me.keys, k => k.k == 3001);
         Assert.False(string.IsNullOrEmpty(statHold.userJson.spinday));
@@ -394,11 +355,11 @@ public class SocialTests : IDisposable
     [Fact]
     public void PrizeSpinnerSecondSpinOfTheDayNeedsASpin()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
         spinner.SpinPressed();
-        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000));
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
         Engine.Settle();
 
         spinner.SpinPressed();
@@ -410,11 +371,11 @@ public class SocialTests : IDisposable
     [Fact]
     public void PrizeSpinnerSpinBoughtWithCrownsIsSpun()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
         spinner.SpinPressed();
-        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3000));
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
         Engine.Settle();
 
         spinner.CrownBuyPressed();
@@ -423,7 +384,7 @@ public class SocialTests : IDisposable
         Assert.Equal("1", spinner.txtSpins.Text);
 
         spinner.SpinPressed();
-        Assert.True(RunUntil(() => statHold.userCurrency.coin == 3500));
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3500));
         Assert.Equal(3500, Me.silver);
         Assert.DoesNotContain(Me.items, i => i.itemID == 4268 && i.q > 0);
         Assert.Equal("0", spinner.txtSpins.Text);
@@ -435,7 +396,7 @@ public class SocialTests : IDisposable
     public void MultiplayerBattleFindsTheOpponentNearestInTrophies()
     {
         LeagueRewardCollected();
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("MultiButton");
         MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
         Assert.Equal("Sire Aldric", multi.txtName.Text);
@@ -461,7 +422,7 @@ public class SocialTests : IDisposable
         Me.silver = 10;
         Me.userJSON["pvpLUID"] = 2002;
         Me.userJSON["pvpRef"] = 2;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("MultiButton");
         Menu<MultiplayerMenu>("multiplayer menu").BattlePressed();
         Engine.Settle();
@@ -482,7 +443,7 @@ public class SocialTests : IDisposable
     {
         LeagueRewardCollected();
         Me.defaultUnits.Clear();
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("MultiButton");
         Menu<MultiplayerMenu>("multiplayer menu").DefenderSelectPressed();
         Engine.Settle();
@@ -502,7 +463,7 @@ public class SocialTests : IDisposable
     [Fact]
     public void LeagueRewardIsCollected()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         // Once the menus are closed, the reward menu opens.
         Tap("BackButton");
         LeagueCollectRewardMenu reward = Menu<LeagueCollectRewardMenu>("LeagueCollectRewardMenu");
@@ -522,12 +483,12 @@ public class SocialTests : IDisposable
     public void LeaderboardsListTheDivisionAndTheGuilds()
     {
         LeagueRewardCollected();
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("MultiButton");
         MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
         multi.normalLeadPressed();
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
-        Assert.True(RunUntil(() => board.leaderList.Count == 3));
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 3));
         string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
         Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
         Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
@@ -535,7 +496,7 @@ public class SocialTests : IDisposable
         multi.GuildPressed();
         Engine.Settle();
         board = Menu<LeaderboardMenu>("lead menu");
-        Assert.True(RunUntil(() => board.leaderList.Count == 1), log.ToString());
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 1), log.ToString());
         LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
         Assert.Equal("Brighton Watch", guild.txtName.Text);
         Assert.Equal("75", guild.txtPoints.Text);
@@ -550,11 +511,11 @@ public class SocialTests : IDisposable
         server.World.events.Add(new EventState { ID = 401, type = 2, name = "Clash of Heroes", text1 = "", timeRemaining = 604800, timeElapsed = 0 });
         Me.eventKills[401] = 3;
         server.World.accounts.Add(new PlayerState { dbid = 3001, displayName = "Bram", eventKills = { [401] = 5 } });
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("MultiButton");
         Menu<MultiplayerMenu>("multiplayer menu").EventLeaderPressed();
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
-        Assert.True(RunUntil(() => board.leaderList.Count == 2), log.ToString());
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 2), log.ToString());
         LeaderboardItem first = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardItem>();
         LeaderboardItem second = board.leaderList.GetItem(1).gameObject.GetComponentInChildren<LeaderboardItem>();
         Assert.Equal("Bram", first.txtName.Text);
@@ -566,7 +527,7 @@ public class SocialTests : IDisposable
     [Fact]
     public void GuildSearchFindsAGuildByItsNumber()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
@@ -580,7 +541,7 @@ public class SocialTests : IDisposable
     [Fact]
     public void GuildSearchWithLettersIsRefused()
     {
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
@@ -599,7 +560,7 @@ public class SocialTests : IDisposable
         watch.ranks[2001] = 2;
         watch.ranks[1001] = 1;
         Me.guildID = 100;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Menu<Guildmenu_main>("guildmain menu").OptionsPressed();
         Guildmenu_main_options options = UnityEngine.Object.FindObjectOfType<Guildmenu_main_options>();
@@ -621,7 +582,7 @@ public class SocialTests : IDisposable
         GuildState watch = server.World.guilds[0];
         watch.ranks[1001] = 30;
         Me.guildID = 100;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         Tap("GuildButton");
         Menu<Guildmenu_main>("guildmain menu").InvitePressed();
@@ -638,7 +599,7 @@ public class SocialTests : IDisposable
         GuildState watch = server.World.guilds[0];
         watch.ranks[1001] = 50;
         Me.guildID = 100;
-        ReachHexWorld();
+        SeedWorld.ReachHexWorld();
         Tap("GuildButton");
         Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
         main.LeaveGuildPressed();

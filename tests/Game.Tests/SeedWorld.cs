@@ -1,0 +1,60 @@
+// What the tests of the hex world share: a fresh engine world with the game-server stand-in registered where
+// the game's settings point, the seed's returning player logged in to the map, and the tear-down.
+using System;
+using System.IO;
+using GameServer;
+using StandIn;
+using Xunit;
+
+static class SeedWorld
+{
+    public static LocalGameServer Start(string folder)
+    {
+        Engine.Reset();
+        Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), folder + "-" + Guid.NewGuid().ToString("N")));
+        Scenes.Install();
+        statHold.ResetAllGameInfo();
+        DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
+        common.Settings.init();
+        HostInfo.init();
+        LocalGameServer server = new LocalGameServer(LocalGameServer.LoadSeed());
+        server.Register(HostInfo.getHostData().port);
+        return server;
+    }
+
+    public static void Stop()
+    {
+        SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
+        if (m != null && m.getSmartfox() != null)
+        {
+            m.getSmartfox().RemoveAllEventListeners();
+            m.getSmartfox().Disconnect();
+            m.getSmartfox().ProcessEvents();
+        }
+        SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
+        Engine.Reset();
+    }
+
+    public static bool RunUntil(Func<bool> done, float seconds = 20f)
+    {
+        float end = Engine.RealNow + seconds;
+        while (!done() && Engine.RealNow < end)
+        {
+            Engine.Frame();
+        }
+        return done();
+    }
+
+    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
+    public static void ReachHexWorld()
+    {
+        PlayerData.SetInt("userID", 1001);
+        PlayerData.SetString("userPass", "seed-player-pass");
+        PlayerData.SetInt("tutorial_batt_001", 1);
+        PlayerData.SetInt("tutorial_batt_002", 1);
+        PlayerData.SetInt("tutorial_batt_003", 1);
+        Assert.True(Engine.LoadScene("ConnectingScene"));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene);
+        Engine.Settle();
+    }
+}

@@ -17,7 +17,6 @@ namespace GameServer
     public partial class LocalGameServer : ISfsServer
     {
         public const string Host = "127.0.0.1";
-        public const string ZoneName = "Lionheart";
 
         private static LocalGameServer instance;
         private static readonly object registerLock = new object();
@@ -320,11 +319,6 @@ namespace GameServer
                 if (Player != null)
                 {
                     Link.LoginFailed("Already logged in", 6);
-                    return;
-                }
-                if (req.ZoneName != ZoneName)
-                {
-                    Link.LoginFailed("Zone " + req.ZoneName + " does not exist", 1);
                     return;
                 }
                 ISFSObject p = req.Parameters ?? new SFSObject();

@@ -79,7 +79,7 @@ public class SocialTests : IDisposable
             Sfs2X.Entities.Data.SFSObject p = new Sfs2X.Entities.Data.SFSObject();
             p.PutInt("lt", 4);
             p.PutUtfString("p", "other-pass");
-            Sf.Send(new Sfs2X.Requests.LoginRequest(string.Empty, "other-pass", LocalGameServer.ZoneName, p));
+            Sf.Send(new Sfs2X.Requests.LoginRequest(string.Empty, "other-pass", string.Empty, p));
             Sf.Send(new Sfs2X.Requests.ExtensionRequest("hexworld.joinChatRoom", new Sfs2X.Entities.Data.SFSObject()));
             Sf.ProcessEvents();
         }

@@ -278,15 +278,7 @@ public class BattleTests
 
 	static void leave(LocalGameServer server)
 	{
-		SFSManager m = UnityEngine.Object.FindObjectOfType<SFSManager>();
-		if (m != null && m.getSmartfox() != null)
-		{
-			m.getSmartfox().RemoveAllEventListeners();
-			m.getSmartfox().Disconnect();
-			m.getSmartfox().ProcessEvents();
-		}
-		SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
-		Engine.Reset();
+		SeedWorld.Stop();
 	}
 
 	static bool runUntil(System.Func<bool> done, float seconds = 60f)

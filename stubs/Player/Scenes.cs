@@ -13,6 +13,26 @@ public static class Scenes
         // The battle's turn banner and floating texts, whose scripts are named otherwise than their prefabs.
         Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
         Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
+        // The chat panel: its slider opens and closes it, the post button sends what txt_posting holds, the two
+        // tabs switch between global and guild chat.
+        Engine.AddPrefab("UI46/UI46_ChatMenu",
+            "sliderObj=UIButton{methodToInvoke=ButtPress_OpenChat;scriptWithMethodToInvoke=@UI46_ChatMenu}",
+            "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
+            "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
+            "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
+        // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
+        Engine.AddPrefab("menu/ResetDungeonProgress",
+            "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttHardMode=UIButton{methodToInvoke=SetDifficultyHard;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttHellMode=UIButton{methodToInvoke=SetDifficultyHell;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttRewards=UIButton{methodToInvoke=OpenRewards;scriptWithMethodToInvoke=@ResetDungeonProgress}");
+        // The options: sound on and off, and the platform's achievements (Game Center, Google Play).
+        Engine.AddPrefab("prefabs/Menus/OptionMenu",
+            "buttMusic=UIButton{methodToInvoke=ToggleMusic;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttGC=UIButton{methodToInvoke=gamecenterPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}");
+        // A news row of the multiplayer menu: its icon starts the revenge battle.
+        Engine.AddPrefab("prefabs/ListItems/newsListItem", "buttIcon=UIButton{methodToInvoke=StartRematch;scriptWithMethodToInvoke=@newsListItem}");
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.
         foreach (string model in new[] { "hero", "archer", "deathknight", "guardcat", "jackal" })
         {

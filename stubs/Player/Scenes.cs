@@ -20,6 +20,7 @@ public static class Scenes
             "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
+        Engine.AddPrefab("UI46/UI46_ChatListItem", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
         // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
         Engine.AddPrefab("menu/ResetDungeonProgress",
             "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",

@@ -88,11 +88,10 @@ public class MiscJobsTests : IDisposable
         // Daily blocks from the event's start, three hours ago: the next reset is about 21 hours away.
         Assert.StartsWith("Resets Daily in: 20H 5", menu.txtResetDate.Text);
         // The event's reward for the top floor is listed with the dungeon's rewards.
-        menu.OpenRewards();
+        Do("tap buttRewards");
         Assert.Equal("Coin Pouch", UnityEngine.Object.FindObjectsOfType<ResetDungeonRewListItem>().Single().txtName.Text);
 
-        menu.NextBattlePressed();
-        Engine.Settle();
+        Do("tap nextBattButton");
         PreBattleSelectMenu pre = Find<PreBattleSelectMenu>("prebattleselect menu");
         Assert.NotNull(pre);
         Assert.Equal(238, statHold.lastClickedHex.id);
@@ -225,12 +224,11 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("SOUND ON", menu.txtMusic.Text);
         Assert.Equal(statHold.userID.ToString(), menu.txtUser.Text);
 
-        menu.ToggleMusic();
+        Do("tap buttMusic");
         Assert.Equal(0, PlayerData.GetInt("musicOn", 1));
         Assert.Equal(0f, AudioListener.volume);
 
-        menu.ToggleMusic();
-        Engine.Settle();
+        Do("tap buttMusic");
         Assert.Equal(1, PlayerData.GetInt("musicOn", 0));
         Assert.Equal(1f, AudioListener.volume);
         AudioSource music = MusicManager.Instance.GetComponent<AudioSource>();
@@ -345,8 +343,7 @@ public class MiscJobsTests : IDisposable
 
         // The options' Game Center button asks to sign in and show the achievements: no platform answers.
         Do("tap OptionsButton");
-        Find<OptionMenu>("options menu").gamecenterPressed();
-        Engine.Settle();
+        Do("tap buttGC");
         Assert.False(UserData.connectedToGameCenter);
     }
 

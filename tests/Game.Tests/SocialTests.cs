@@ -103,9 +103,8 @@ public class SocialTests : IDisposable
         Assert.Equal(1, statHold.chatRoom);
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
 
-        chat.txt_posting.text = "Well met";
-        chat.PostMessage();
-        Engine.Settle();
+        StandIn.Player.Command("type txt_posting Well met", TextWriter.Null);
+        Tap("buttPost");
         other.Sf.ProcessEvents();
         Assert.True(other.Heard.Contains("sire aldric)^)well met"), string.Join("|", other.Heard) + " / " + chat.txt_ChatPreview.text + "\n" + log);
 
@@ -124,12 +123,10 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         server.World.accounts.Find(a => a.dbid == other.ID).guildID = 100;
-        UI46_ChatMenu chat = ChatData.currentChatMenu;
-        chat.ButtPress_ToggleGuild();
+        Tap("buttImg_guild");
         Assert.Equal(ChatData.CHAT_SCOPE.GUILD, ChatData.currentScope);
-        chat.txt_posting.text = "To the walls";
-        chat.PostMessage();
-        Engine.Settle();
+        StandIn.Player.Command("type txt_posting To the walls", TextWriter.Null);
+        Tap("buttPost");
         other.Sf.ProcessEvents();
         Assert.Single(other.GuildHeard);
         Assert.Equal("to the walls", other.GuildHeard[0].GetUtfString("msg"));
@@ -146,7 +143,7 @@ public class SocialTests : IDisposable
         Engine.Settle();
         Assert.Contains("first", chat.txt_ChatPreview.text);
 
-        chat.UserWasBlocked(other.ID);
+        Tap("blockButt");
         try
         {
             other.Say("Bram)^)second");

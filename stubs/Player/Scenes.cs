@@ -32,6 +32,12 @@ public static class Scenes
             "buttMusic=UIButton{methodToInvoke=ToggleMusic;scriptWithMethodToInvoke=@OptionMenu}",
             "buttGC=UIButton{methodToInvoke=gamecenterPressed;scriptWithMethodToInvoke=@OptionMenu}",
             "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}");
+        // The new player pack's banner in the hub's event list: a tap opens the store at the pack.
+        foreach (string pack in new[] { "newplayerpack_notif", "newplayerpack_notif_nonret", "newplayerpack_notif_IPhone" })
+        {
+            Engine.PrefabScripts["prefabs/playerpacks/" + pack] = new[] { "PlayerPromo" };
+            Engine.AddPrefab("prefabs/playerpacks/" + pack, pack + "=UIButton{methodToInvoke=PointToPromo;scriptWithMethodToInvoke=@" + pack + "}");
+        }
         // A news row of the multiplayer menu: its icon starts the revenge battle.
         Engine.AddPrefab("prefabs/ListItems/newsListItem", "buttIcon=UIButton{methodToInvoke=StartRematch;scriptWithMethodToInvoke=@newsListItem}");
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.

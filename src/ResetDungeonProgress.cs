@@ -154,9 +154,9 @@ public class ResetDungeonProgress: GameMenu
 		foreach(QuestStruct quest in questList)
 		{
 			
-			// Both flags are cleared at the top of each pass, so the grant-keys branch below
-			// cannot run as written.
-			setAsNext = false;
+			// The completed and next marks are per quest; setAsNext stays set once the next quest
+			// is found, so a completed quest after it finds the keys out of order.
+			isRewardSet = false;
 			isNext = false;
 			if(quest.isMain == 1)
 				mainExists = true;
@@ -194,14 +194,12 @@ public class ResetDungeonProgress: GameMenu
 				HexworldMenuManager.Instance.OpenResetableDungeonProgress(myHex, selectedDifficulty);
 				return;
 			}
-			// isRewardSet is never reset inside the loop, so once one completed quest is found
-			// every later quest is also drawn as completed and cannot become next.
 			if(completedList.Contains(quest.id))
 			{
 				isRewardSet = true;
 				completedAmount++;
 			}
-			// The first quest before any completed one becomes nextQuest and is marked as next.
+			// The first quest not completed becomes nextQuest and is marked as next.
 			if(!isRewardSet && !setAsNext)
 			{
 				setAsNext = true;

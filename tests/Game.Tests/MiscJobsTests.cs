@@ -94,7 +94,23 @@ public class MiscJobsTests : IDisposable
         Do("tap nextBattButton");
         PreBattleSelectMenu pre = Find<PreBattleSelectMenu>("prebattleselect menu");
         Assert.NotNull(pre);
+        Assert.Equal("Black Powder Gate", pre.txtTitle.Text);
         Assert.Equal(238, statHold.lastClickedHex.id);
+    }
+
+    [Fact]
+    public void DungeonWithItsFirstFloorDoneOffersTheSecond()
+    {
+        server.World.events.Add(DungeonEvent());
+        // Floor 1 (quest 701) was won in this event's day: the server holds its quest key.
+        server.World.accounts[0].keys.Add(new ServerKey { k = 4801, q = 1 });
+        SeedWorld.ReachHexWorld();
+
+        Do("tap Hex238");
+        ResetDungeonProgress menu = Find<ResetDungeonProgress>("ResetDungeonProgress");
+        Assert.Equal("1/3", menu.txtBattlesDone.Text);
+        Do("tap nextBattButton");
+        Assert.Equal("Black Powder Stair", Find<PreBattleSelectMenu>("prebattleselect menu").txtTitle.Text);
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public class ClashPackButton : MonoBehaviour
 			return;
 		}
 		EventManager.EventObject eventStoreObject = EventManager.GetEventStoreObject();
-		this.timeleft = (double)EventManager.GetTimeRemaining(eventStoreObject.ID);
+		this.timeleft = (double)EventManager.GetTimeRemaining(eventStoreObject.type);
 	}
 
 	public void Update()

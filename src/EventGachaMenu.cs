@@ -116,7 +116,7 @@ public class EventGachaMenu : GameMenu
 				}
 			}
 		}
-		this.timeleft = EventManager.GetTimeRemaining(eventStoreObject.ID);
+		this.timeleft = EventManager.GetTimeRemaining(eventStoreObject.type);
 		this.tickUpdate = 1f;
 		againbutt.SetActive(false);
 	}

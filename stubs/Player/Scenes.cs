@@ -70,8 +70,24 @@ public static class Scenes
         Engine.AddPrefab("menu/FullInventoryMenu",
             "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
             "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
-        Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
-        Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+        Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttDefenders=UIButton{methodToInvoke=DefenderSelectPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttLeaders=UIButton{methodToInvoke=normalLeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+        Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
+            "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+        Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}");
+        // Gacha, prize wheel and guild menus: the draw, spin, create, search and join buttons.
+        Engine.PrefabScripts["menu/TrueGacha"] = new[] { "TrueGatcha" };
+        Engine.AddPrefab("menu/TrueGacha", "purchaseButton=UIButton{methodToInvoke=Purchase;scriptWithMethodToInvoke=@TrueGacha}");
+        Engine.AddPrefab("menu/EventGachaMenu", "buybutton=UIButton{methodToInvoke=BuyPressed;scriptWithMethodToInvoke=@EventGachaMenu}");
+        Engine.AddPrefab("menu/PrizeSpinner", "spinButt=UIButton{methodToInvoke=SpinPressed;scriptWithMethodToInvoke=@PrizeSpinner}",
+            "crownButt=UIButton{methodToInvoke=CrownBuyPressed;scriptWithMethodToInvoke=@PrizeSpinner}");
+        Engine.AddPrefab("menu/Guildmenu_browse", "buttCreate=UIButton{methodToInvoke=GuildCreatePressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
+            "buttSearch=UIButton{methodToInvoke=GuildSearchPressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
+            "joinConfirmBox=UIButton{methodToInvoke=JoinConfirm;scriptWithMethodToInvoke=@Guildmenu_browse}");
+        Engine.AddPrefab("prefabs/ListItems/GuildBrowseListItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@GuildBrowseListItem}");
+        Engine.AddPrefab("menu/Guildmenu_create", "buttCreateGuild=UIButton{methodToInvoke=CreatePressed;scriptWithMethodToInvoke=@Guildmenu_create}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
@@ -99,6 +115,8 @@ public static class Scenes
             "VaultButton=UIButton{methodToInvoke=AddCrownPressed;scriptWithMethodToInvoke=@UI}",
             "MultiButton=UIButton{methodToInvoke=MultiPressed;scriptWithMethodToInvoke=@UI}",
             "GuildButton=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@UI}",
+            // The gacha event's button (it hides while no gacha event runs): opens the event's gacha menu.
+            "ClashPackButton=ClashPackButton+UIButton{methodToInvoke=ButtPressed;scriptWithMethodToInvoke=@ClashPackButton}",
             "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
             "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
             "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",

@@ -173,9 +173,8 @@ public class SocialTests : IDisposable
         Assert.Equal("Brighton Watch", row.txtName.Text);
         Assert.Equal("2/25", row.txtSize.Text);
 
-        row.JoinPressed();
-        browse.JoinConfirm();
-        Engine.Settle();
+        Tap("buttJoin");
+        Tap("joinConfirmBox");
         Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
         Assert.Equal(3, statHold.userInfo.guildInfo.users.Count);
         Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
@@ -183,8 +182,7 @@ public class SocialTests : IDisposable
         Assert.Equal(1, main.newsList.Count);
         Assert.True(server.World.guilds[0].ranks.ContainsKey(1001));
 
-        main.txtPost.Text = "Glad to serve";
-        main.PostMessage();
+        StandIn.Player.Command("type txtPost Glad to serve", TextWriter.Null);
         Engine.Settle();
         main = Menu<Guildmenu_main>("guildmain menu");
         Assert.Equal(2, main.newsList.Count);
@@ -199,16 +197,14 @@ public class SocialTests : IDisposable
         Me.silver = 12000;
         SeedWorld.ReachHexWorld();
         Tap("GuildButton");
-        Guildmenu_browse browse = Menu<Guildmenu_browse>("guildmain browse");
-        browse.GuildCreatePressed();
+        Tap("buttCreate");
         Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
         create.SelectFlag();
         GuildFlagListItem flag = UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 7);
         flag.Clicked();
         create.txtfield_GName.Text = "Lions of Aldric";
         create.txtfield_GDesc.Text = "For the crown.";
-        create.CreatePressed();
-        Engine.Settle();
+        Tap("buttCreateGuild");
 
         GuildState made = server.World.guilds.Find(g => g.guildName == "Lions of Aldric");
         Assert.NotNull(made);
@@ -226,11 +222,9 @@ public class SocialTests : IDisposable
     {
         SeedWorld.ReachHexWorld();
         Tap("GuildButton");
-        Menu<Guildmenu_browse>("guildmain browse").GuildCreatePressed();
-        Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
-        create.txtfield_GName.Text = "Paupers";
-        create.CreatePressed();
-        Engine.Settle();
+        Tap("buttCreate");
+        Menu<Guildmenu_create>("guildBrowse create menu").txtfield_GName.Text = "Paupers";
+        Tap("buttCreateGuild");
 
         Assert.DoesNotContain(server.World.guilds, g => g.guildName == "Paupers");
         Assert.True(statHold.userInfo.guildInfo.guildID <= 0);
@@ -273,6 +267,14 @@ public class SocialTests : IDisposable
         Assert.Equal(30, statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002).rank);
     }
 
+    /// <summary>The gacha event's notice on the hub opens the gacha (the server names the notice's method).</summary>
+    private void GachaNoticeOpensTheGacha()
+    {
+        EventState gachaEvent = server.World.events.Find(e => e.ID == 301);
+        gachaEvent.icon = "event_eventgen";
+        gachaEvent.text2 = "OpenTrueGacha";
+    }
+
     // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
     // item reach statHold and the menu counts it as collected.
     [Fact]
@@ -281,16 +283,15 @@ public class SocialTests : IDisposable
         // Two of the three prizes are won already: the draw can only give the Lucky Charm (key 5002).
         Me.keys.Add(new ServerKey { k = 5001, q = 1 });
         Me.keys.Add(new ServerKey { k = 5003, q = 1 });
+        GachaNoticeOpensTheGacha();
         SeedWorld.ReachHexWorld();
-        HexworldMenuManager.Instance.OpenTrueGacha();
-        Engine.Settle();
+        Tap("myListItem");
         TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
         Assert.Equal("Armory Chest", gacha.title.Text);
         Assert.Equal("2 / 3 collected", gacha.collected.Text);
         int charms = statHold.GetUserItem(202).quantity;
 
-        gacha.Purchase();
-        Engine.Settle();
+        Tap("purchaseButton");
         Assert.Equal(100, Me.gold);
         Assert.Equal(100, statHold.userCurrency.gem);
         Assert.True(statHold.UserHasKey(5002));
@@ -302,11 +303,11 @@ public class SocialTests : IDisposable
     public void GachaDrawWithTooFewCrownsIsRefused()
     {
         Me.gold = 5;
+        GachaNoticeOpensTheGacha();
         SeedWorld.ReachHexWorld();
-        HexworldMenuManager.Instance.OpenTrueGacha();
-        Engine.Settle();
-        Menu<TrueGatcha>("TrueGacha").Purchase();
-        Engine.Settle();
+        Tap("myListItem");
+        Assert.Equal("Armory Chest", Menu<TrueGatcha>("TrueGacha").title.Text);
+        Tap("purchaseButton");
         Assert.Equal(5, Me.gold);
         Assert.DoesNotContain(Me.keys, k => k.k == 5002);
         Assert.Equal(5, statHold.userCurrency.gem);
@@ -318,15 +319,14 @@ public class SocialTests : IDisposable
     {
         LeagueRewardCollected();
         SeedWorld.ReachHexWorld();
-        HexworldMenuManager.Instance.OpenEventGachaMenu();
-        Engine.Settle();
+        Tap("ClashPackButton");
         EventGachaMenu gacha = Menu<EventGachaMenu>("event gacha menu");
         Assert.Equal("Armory Chest", gacha.txtHeader.Text);
         Assert.Equal(2, gacha.itemList.Count);
         Assert.Equal("15", gacha.txtPrice.Text);
         int items = statHold.GetUserItem(202).quantity + statHold.GetUserItem(501).quantity;
 
-        gacha.BuyPressed();
+        Tap("buybutton");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.gem == 105));
         Assert.Equal(105, Me.gold);
         // The Lucky Charm goes to the inventory; the Coin Pouch is paid out in coins.
@@ -343,7 +343,7 @@ public class SocialTests : IDisposable
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
         Assert.Equal("FREE SPIN!", spinner.txtNextSpin.Text);
 
-        spinner.SpinPressed();
+        Tap("spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000), log.ToString());
         Assert.Equal(3000, Me.silver);
         Assert.Contains(Me.keys, k => k.k == 3001);
@@ -358,11 +358,11 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         Tap("PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
-        spinner.SpinPressed();
+        Tap("spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
         Engine.Settle();
 
-        spinner.SpinPressed();
+        Tap("spinButt");
         Engine.Settle();
         Assert.Equal(3000, Me.silver);
         Assert.Equal(3000, statHold.userCurrency.coin);
@@ -374,16 +374,15 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         Tap("PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
-        spinner.SpinPressed();
+        Tap("spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
         Engine.Settle();
 
-        spinner.CrownBuyPressed();
-        Engine.Settle();
+        Tap("crownButt");
         Assert.Equal(110, Me.gold);
         Assert.Equal("1", spinner.txtSpins.Text);
 
-        spinner.SpinPressed();
+        Tap("spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3500));
         Assert.Equal(3500, Me.silver);
         Assert.DoesNotContain(Me.items, i => i.itemID == 4268 && i.q > 0);
@@ -402,8 +401,7 @@ public class SocialTests : IDisposable
         Assert.Equal("Sire Aldric", multi.txtName.Text);
         Assert.Equal("Bronze league", multi.txtDivision.Text);
 
-        multi.BattlePressed();
-        Engine.Settle();
+        Tap("buttBattle");
         MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
         Assert.Equal(2001, battle.oppID);
         Assert.Equal("Grimbold", battle.m_EnemyName.Text);
@@ -424,36 +422,38 @@ public class SocialTests : IDisposable
         Me.userJSON["pvpRef"] = 2;
         SeedWorld.ReachHexWorld();
         Tap("MultiButton");
-        Menu<MultiplayerMenu>("multiplayer menu").BattlePressed();
-        Engine.Settle();
+        Tap("buttBattle");
         // The last opponent is shown again for free.
         MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
         Assert.Equal(2002, battle.oppID);
 
         // A refresh costs 10 coins per league and refresh already made: 20.
-        battle.RefreshPressed();
-        Engine.Settle();
+        Tap("buttRefresh");
         Assert.Equal(2002, battle.oppID);
         Assert.Equal(10, Me.silver);
     }
 
-    // Job 15: the defenders picked in the defender menu become the player's defending team on the server.
+    // Job 15: the defender menu starts with the defending team; once six are picked, Save makes them the
+    // player's defending team on the server.
     [Fact]
     public void DefendersPickedAreSavedOnTheServer()
     {
         LeagueRewardCollected();
-        Me.defaultUnits.Clear();
+        // Six heroes, five of them defending.
+        for (int id = 11; id <= 14; id++)
+        {
+            Me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
+        }
+        Me.defaultUnits.AddRange(new[] { 11, 12, 13 });
         SeedWorld.ReachHexWorld();
         Tap("MultiButton");
-        Menu<MultiplayerMenu>("multiplayer menu").DefenderSelectPressed();
-        Engine.Settle();
-        DefenderSelectMenu defenders = Menu<DefenderSelectMenu>("defender select menu");
-        defenders.UnitSelected(statHold.GetUnitInfoByID(1), null);
-        defenders.UnitSelected(statHold.GetUnitInfoByID(2), null);
-        Engine.Settle();
-        defenders.defenderSelected();
-        Engine.Settle();
-        Assert.Equal(new[] { 1, 2 }, Me.defaultUnits.OrderBy(x => x).ToArray());
+        Tap("buttDefenders");
+        Tap("buttSetDef");
+        Assert.Equal(new[] { 1, 2, 11, 12, 13 }, Me.defaultUnits.OrderBy(x => x).ToArray());
+
+        Tap("defender select menu/unitList/unitListItem(Clone)/thisListItem");
+        Tap("buttSetDef");
+        Assert.Equal(new[] { 1, 2, 11, 12, 13, 14 }, Me.defaultUnits.OrderBy(x => x).ToArray());
         Assert.True(statHold.UserHasKey(2043));
         Assert.Contains(Me.keys, k => k.k == 2043);
     }
@@ -485,16 +485,14 @@ public class SocialTests : IDisposable
         LeagueRewardCollected();
         SeedWorld.ReachHexWorld();
         Tap("MultiButton");
-        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
-        multi.normalLeadPressed();
+        Tap("buttLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 3));
         string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
         Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
         Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
 
-        multi.GuildPressed();
-        Engine.Settle();
+        Tap("buttGuildLeaders");
         board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 1), log.ToString());
         LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
@@ -529,7 +527,7 @@ public class SocialTests : IDisposable
     {
         SeedWorld.ReachHexWorld();
         Tap("GuildButton");
-        Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
+        Tap("buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
         search.txtEntry.Text = "100-4242";
         search.SearchGuilds();
@@ -543,7 +541,7 @@ public class SocialTests : IDisposable
     {
         SeedWorld.ReachHexWorld();
         Tap("GuildButton");
-        Menu<Guildmenu_browse>("guildmain browse").GuildSearchPressed();
+        Tap("buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
         search.txtEntry.Text = "Brighton";
         search.SearchGuilds();

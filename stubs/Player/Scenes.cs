@@ -76,6 +76,7 @@ public static class Scenes
             "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
             "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+        Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");
         Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}");
         // Gacha, prize wheel and guild menus: the draw, spin, create, search and join buttons.
         Engine.PrefabScripts["menu/TrueGacha"] = new[] { "TrueGatcha" };

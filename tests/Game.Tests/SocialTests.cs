@@ -470,8 +470,7 @@ public class SocialTests : IDisposable
         Assert.Equal("Bronze", reward.txtNewLeague.Text);
         Assert.Equal("Coin Pouch", reward.txtName.Text);
 
-        reward.CollectPressed();
-        Engine.Settle();
+        Tap("buttCollect");
         Assert.True(statHold.UserHasKey(3001));
         Assert.Contains(Me.keys, k => k.k == 3001);
         Assert.Equal(3000, statHold.userCurrency.coin);

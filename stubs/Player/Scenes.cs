@@ -100,7 +100,9 @@ public static class Scenes
         Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttDefenders=UIButton{methodToInvoke=DefenderSelectPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttLeaders=UIButton{methodToInvoke=normalLeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+            "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            // The PvP event's panel, shown while one runs: a tap opens the event's progress.
+            "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
             "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
         Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");

@@ -12,7 +12,6 @@ using Xunit;
 [Collection("engine")]
 public class MiscJobsTests : IDisposable
 {
-    private const string RatePictureHost = "cdn.studio.example";
     private readonly LocalGameServer server;
     private readonly StringWriter output = new StringWriter();
 
@@ -26,7 +25,6 @@ public class MiscJobsTests : IDisposable
     {
         SeedWorld.Stop();
         AudioListener.volume = 1f;
-        Engine.WebHosts.Remove(RatePictureHost);
     }
 
     private void Do(string command)
@@ -41,15 +39,17 @@ public class MiscJobsTests : IDisposable
         return go == null ? null : go.GetComponentInChildren<T>();
     }
 
-    private static EventState DungeonEvent()
+    /// <summary>The seed's running black powder dungeon event (type 14, started three hours ago), with its notice on the hub.</summary>
+    private EventState DungeonEvent()
     {
-        // A running black powder dungeon event (type 14) with a notice on the hub that opens the event's splash.
-        return new EventState
-        {
-            ID = 900, type = 14, name = "Black Powder Tower", description = "The tower is open.", icon = "event_eventgen",
-            text1 = "{\"EvDungRew\":[{\"qID\":703,\"LIID\":298}],\"dungName\":\"Black Powder Tower\"}", text2 = "OpenSplash",
-            timeRemaining = 2 * 86400 + 3600, timeElapsed = 3 * 3600
-        };
+        return server.World.events.Find(e => e.type == 14);
+    }
+
+    /// <summary>A tap on the hub's notice of the event.</summary>
+    private void TapNotice(int eventID)
+    {
+        ((ITappable)Notice(eventID).myListItem).Tap();
+        Engine.Settle();
     }
 
     /// <summary>The hub's notice of the event, once its row has joined the hub's event list.</summary>
@@ -71,16 +71,13 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void EventDungeonFromTheServerOpensFromItsNoticeAndOffersItsNextBattle()
     {
-        EventState ev = DungeonEvent();
-        ev.text2 = "OpenMyRepeatDungeon";
-        server.World.events.Add(ev);
         SeedWorld.ReachHexWorld();
 
-        Assert.Equal(900, EventManager.GetEventID(EventManager.EVENT_TYPE.BLACKPOWDER_DUNGEON));
+        Assert.Equal(303, EventManager.GetEventID(EventManager.EVENT_TYPE.BLACKPOWDER_DUNGEON));
         Assert.True(EventManager.ResetEventDungeonIsActive());
-        Assert.True(SeedWorld.RunUntil(() => Notice(900) != null), "the event's notice joins the hub's list");
+        Assert.True(SeedWorld.RunUntil(() => Notice(303) != null), "the event's notice joins the hub's list");
 
-        Do("tap myListItem");
+        TapNotice(303);
         ResetDungeonProgress menu = Find<ResetDungeonProgress>("ResetDungeonProgress");
         Assert.NotNull(menu);
         Assert.Equal("Event Dungeon", menu.txtTop.Text);
@@ -101,7 +98,6 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void DungeonWithItsFirstFloorDoneOffersTheSecond()
     {
-        server.World.events.Add(DungeonEvent());
         // Floor 1 (quest 701) was won in this event's day: the server holds its quest key.
         server.World.accounts[0].keys.Add(new ServerKey { k = 4801, q = 1 });
         SeedWorld.ReachHexWorld();
@@ -134,8 +130,7 @@ public class MiscJobsTests : IDisposable
         Assert.DoesNotContain(server.World.accounts[0].keys, k => k.k == 5068);
 
         Do("tap MultiButton");
-        Find<MultiplayerMenu>("multiplayer menu").EventInfoPressed();
-        Engine.Settle();
+        Do("tap panelEventCOH");
         event_COH_progress progress = Find<event_COH_progress>("eventProgressMenu");
         Assert.NotNull(progress);
         Assert.Equal("12", progress.txtKillCount.Text);
@@ -284,18 +279,20 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void EventNoticeOpensTheServersNoticeAndLeavingSchedulesReminders()
     {
-        server.World.events.Add(DungeonEvent());
+        // The dungeon event's notice opens the event's splash, the server's notice of the event.
+        DungeonEvent().text2 = "OpenSplash";
         var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
         server.World.globalMessages.Add(new NoticeState
         {
             id = 7,
-            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EventID = 900, Title = "Black Powder Tower", Message = "Climb the tower before it closes!", Button1Text = "OK", qualities })
+            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EventID = 303, Title = "Black Powder Tower", Message = "Climb the tower before it closes!", Button1Text = "OK", qualities })
         });
         SeedWorld.ReachHexWorld();
-        Assert.Single(Global.NotificationMessages_perm);
-        Assert.True(SeedWorld.RunUntil(() => Notice(900) != null));
+        // The seed's login notice and the event's.
+        Assert.Equal(2, Global.NotificationMessages_perm.Count);
+        Assert.True(SeedWorld.RunUntil(() => Notice(303) != null));
 
-        Do("tap myListItem");
+        TapNotice(303);
         ChoicePopup popup = Find<ChoicePopup>("Choice menu");
         Assert.NotNull(popup);
         Assert.Equal("Black Powder Tower", popup.txtHead.Text);
@@ -309,11 +306,7 @@ public class MiscJobsTests : IDisposable
     [Fact]
     public void NewsOfAnAttackOnThePlayerShowsInTheMultiplayerMenu()
     {
-        server.World.accounts[0].battleEvents.Add(new ServerBattleEvent
-        {
-            battleID = 12, attacker = "Grimbold", defender = "Sire Aldric", attackerUserID = 2001, userID = 1001,
-            result = 0, stolenCoins = 40, trophiesWon = 0, trophiesLost = 3, time = server.Clock() - 600
-        });
+        // The seed's battle: Grimbold attacked the player and took 40 coins and 3 trophies.
         SeedWorld.ReachHexWorld();
 
         Do("tap MultiButton");
@@ -325,18 +318,13 @@ public class MiscJobsTests : IDisposable
         // No revenge event runs, so the defeat offers no rematch.
         Assert.False(news.isRev);
         // The battle counts as seen.
-        Assert.Equal(12, PlayerData.GetInt("LatestBattleID", 0));
+        Assert.Equal(1, PlayerData.GetInt("LatestBattleID", 0));
     }
 
     [Fact]
     public void NoticeMarkedForLoginOpensOnReachingTheMapOnce()
     {
-        var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
-        server.World.globalMessages.Add(new NoticeState
-        {
-            id = 8,
-            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { Title = "Welcome, Sire", Message = "The realm awaits.", Button1Text = "OK", DisplayOnLogin = true, qualities })
-        });
+        // The seed's notice is marked for login.
         SeedWorld.ReachHexWorld();
         ChoicePopup popup = Find<ChoicePopup>("Choice menu");
         Assert.NotNull(popup);
@@ -367,8 +355,7 @@ public class MiscJobsTests : IDisposable
     public void RatePopupShowsItsPictureAndNoStopsItForGood()
     {
         SeedWorld.ReachHexWorld();
-        // The picture host answers (the test stands in for it).
-        Engine.WebHosts[RatePictureHost] = (url, post) => "rate picture";
+        // The content host serves the picture.
         RateApp.showRatePopup(RateApp.GetButtons(), RateApp.BaseUrl() + "rate-victory-ap.jpg", 14);
         Engine.Settle();
         RatePopup popup = Find<RatePopup>("Rate Popup");

@@ -264,14 +264,6 @@ public class SocialTests : IDisposable
         Assert.Equal(30, statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002).rank);
     }
 
-    /// <summary>The gacha event's notice on the hub opens the gacha (the server names the notice's method).</summary>
-    private void GachaNoticeOpensTheGacha()
-    {
-        EventState gachaEvent = server.World.events.Find(e => e.ID == 301);
-        gachaEvent.icon = "event_eventgen";
-        gachaEvent.text2 = "OpenTrueGacha";
-    }
-
     // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
     // item reach statHold and the menu counts it as collected.
     [Fact]
@@ -280,7 +272,6 @@ public class SocialTests : IDisposable
         // Two of the three prizes are won already: the draw can only give the Lucky Charm (key 5002).
         Me.keys.Add(new ServerKey { k = 5001, q = 1 });
         Me.keys.Add(new ServerKey { k = 5003, q = 1 });
-        GachaNoticeOpensTheGacha();
         SeedWorld.ReachHexWorld();
         Tap("myListItem");
         TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
@@ -300,7 +291,6 @@ public class SocialTests : IDisposable
     public void GachaDrawWithTooFewCrownsIsRefused()
     {
         Me.gold = 5;
-        GachaNoticeOpensTheGacha();
         SeedWorld.ReachHexWorld();
         Tap("myListItem");
         Assert.Equal("Armory Chest", Menu<TrueGatcha>("TrueGacha").title.Text);

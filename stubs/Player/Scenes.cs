@@ -38,6 +38,9 @@ public static class Scenes
             Engine.PrefabScripts["prefabs/playerpacks/" + pack] = new[] { "PlayerPromo" };
             Engine.AddPrefab("prefabs/playerpacks/" + pack, pack + "=UIButton{methodToInvoke=PointToPromo;scriptWithMethodToInvoke=@" + pack + "}");
         }
+        // An event's notice row on the hub: the row that joins the hub's event list is the notice itself.
+        Engine.AddPrefab("menu/ListItems/EventNoticeListItem", "EventNoticeListItem=EventNoticeListItem{myPar=@EventNoticeListItem}");
+        Engine.AddPrefab("IPhone/event/EventNoticeListItem_IPhone", "EventNoticeListItem_IPhone=EventNoticeListItem{myPar=@EventNoticeListItem_IPhone}");
         // A news row of the multiplayer menu: its icon starts the revenge battle.
         Engine.AddPrefab("prefabs/ListItems/newsListItem", "buttIcon=UIButton{methodToInvoke=StartRematch;scriptWithMethodToInvoke=@newsListItem}");
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.

@@ -2302,6 +2302,7 @@ public class ServerManager : MonoBehaviour
 													{
 														HexworldMenuManager.Instance.OpenFullInvMenu();
 													}
+													HexworldMenuManager.Instance.RefreshMenus();
 												}
 											}
 											else if (cmd == "hexworld.guildIMReceived")

@@ -70,6 +70,8 @@ public static class Scenes
         Engine.AddPrefab("menu/FullInventoryMenu",
             "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
             "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
+        // The crafting menu's (uGUI) craft button starts the chosen recipe.
+        Engine.AddPrefab("UI46/UI46_CraftingMenu", "butt_crafting=UIButton{methodToInvoke=StartCrafting;scriptWithMethodToInvoke=@UI46_CraftingMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.

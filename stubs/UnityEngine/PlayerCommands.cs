@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the Player's typed commands (a person's touches and keys), read between
-// frames: tap NAME, type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
+// frames: tap NAME (NAME#N: the N-th object of that name), type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,7 +95,13 @@ namespace StandIn
             return null;
         }
 
-        static List<GameObject> Named(string name) => Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name))).ToList();
+        /// <summary>The active objects of that name or path; NAME#N is the N-th of them (rows of a list share a name).</summary>
+        static List<GameObject> Named(string name)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int n)) return Named(name.Substring(0, hash)).Skip(n - 1).Take(1).ToList();
+            return Engine.SceneObjects().Where(g => g.activeInHierarchy && (g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name))).ToList();
+        }
 
         /// <summary>A touch on the screen where the main camera shows the object (the top of its collider, if it
         /// has one): the finger goes down and up there, as the gesture library and the mouse report it.</summary>

@@ -1,7 +1,6 @@
 // Menus of the hex world (jobs 5, 8-12 and the multiplayer team picker): after login the Player's HexWorld
 // scene is up, a hub button is tapped, the menu shows what the login reply and the game-server stand-in hold,
-// and one action of its own goes to the server and its answer is shown. Where a menu's button is wired in the
-// menu's prefab (not at hand here), the test calls the method that button calls.
+// and one action of its own goes to the server and its answer is shown.
 using System;
 using System.IO;
 using System.Linq;
@@ -66,6 +65,7 @@ public class MenuTests : IDisposable
         Do("tap button1");
         Answered();
         Assert.Equal(1, Held(601));
+        Assert.Contains("\"x1\"", Look());
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class MenuTests : IDisposable
         Assert.Contains("\"Iron Sword\"", seen);
 
         // Robin's promote panel: the class he becomes and the stone it costs, which the player holds.
-        HexworldMenuManager.Instance.allCharMenu.UnitSelected(2);
+        Do("tap unitListItem(Clone)/thisListItem#2");
         Do("tap promoButt");
         Assert.NotNull(GameObject.Find("Promote menu"));
         Do("tap buttPromote");
@@ -135,8 +135,8 @@ public class MenuTests : IDisposable
         Assert.Contains("\"Healing Potion\"", seen);
         Assert.Contains("\"100\"", seen);
 
-        // The craft button's press: the server makes the bow from the two potions and the stone.
-        GameObject.Find("UI46_CraftingMenu").GetComponent<UI46_CraftingMenu>().StartCrafting();
+        // The craft button: the server makes the bow from the two potions and the stone.
+        Do("tap butt_crafting");
         Answered();
         Assert.Equal(1, Held(102));
         Assert.Equal(0, Held(601));
@@ -173,11 +173,9 @@ public class MenuTests : IDisposable
     {
         SeedWorld.ReachHexWorld();
         // The touch on the quest's tile opens its preview; Fight opens the team picker.
-        GameObject.Find("Hex2").GetComponent<Hex>().ClickFromCode();
-        Engine.Settle();
+        Do("tap Hex2");
         Assert.Contains("\"The Old Road\"", Look());
-        GameObject.Find("TilePreview").GetComponent<TilePreview>().FightPressed();
-        Engine.Settle();
+        Do("tap buttFight");
         PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
         Assert.Equal(2, pre.unitList.Count);
 

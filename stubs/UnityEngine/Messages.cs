@@ -174,7 +174,7 @@ namespace StandIn
                     if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) || t.IsAbstract
                         || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
                     if (!ReferenceEquals(f.GetValue(c), null)) continue;
-                    var blank = new GameObject(f.Name, go.isAsset) { standIn = go.standIn };
+                    var blank = new GameObject(f.Name, go.isAsset) { standIn = true };
                     blank.transform.SetParent(go.transform, false);
                     object value = t == typeof(GameObject) ? blank : t == typeof(Transform) ? (object)blank.transform : blank.AddComponent(t);
                     f.SetValue(c, value);

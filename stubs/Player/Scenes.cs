@@ -13,6 +13,33 @@ public static class Scenes
         // The battle's turn banner and floating texts, whose scripts are named otherwise than their prefabs.
         Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
         Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
+        // The chat panel: its slider opens and closes it, the post button sends what txt_posting holds, the two
+        // tabs switch between global and guild chat.
+        Engine.AddPrefab("UI46/UI46_ChatMenu",
+            "sliderObj=UIButton{methodToInvoke=ButtPress_OpenChat;scriptWithMethodToInvoke=@UI46_ChatMenu}",
+            "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
+            "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
+            "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
+        Engine.AddPrefab("UI46/UI46_ChatListItem", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
+        // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
+        Engine.AddPrefab("menu/ResetDungeonProgress",
+            "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttHardMode=UIButton{methodToInvoke=SetDifficultyHard;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttHellMode=UIButton{methodToInvoke=SetDifficultyHell;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttRewards=UIButton{methodToInvoke=OpenRewards;scriptWithMethodToInvoke=@ResetDungeonProgress}");
+        // The options: sound on and off, and the platform's achievements (Game Center, Google Play).
+        Engine.AddPrefab("prefabs/Menus/OptionMenu",
+            "buttMusic=UIButton{methodToInvoke=ToggleMusic;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttGC=UIButton{methodToInvoke=gamecenterPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}");
+        // The new player pack's banner in the hub's event list: a tap opens the store at the pack.
+        foreach (string pack in new[] { "newplayerpack_notif", "newplayerpack_notif_nonret", "newplayerpack_notif_IPhone" })
+        {
+            Engine.PrefabScripts["prefabs/playerpacks/" + pack] = new[] { "PlayerPromo" };
+            Engine.AddPrefab("prefabs/playerpacks/" + pack, pack + "=UIButton{methodToInvoke=PointToPromo;scriptWithMethodToInvoke=@" + pack + "}");
+        }
+        // A news row of the multiplayer menu: its icon starts the revenge battle.
+        Engine.AddPrefab("prefabs/ListItems/newsListItem", "buttIcon=UIButton{methodToInvoke=StartRematch;scriptWithMethodToInvoke=@newsListItem}");
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.
         foreach (string model in new[] { "hero", "archer", "deathknight", "guardcat", "jackal" })
         {
@@ -72,8 +99,25 @@ public static class Scenes
             "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
         // The crafting menu's (uGUI) craft button starts the chosen recipe.
         Engine.AddPrefab("UI46/UI46_CraftingMenu", "butt_crafting=UIButton{methodToInvoke=StartCrafting;scriptWithMethodToInvoke=@UI46_CraftingMenu}");
-        Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
-        Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+        Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttDefenders=UIButton{methodToInvoke=DefenderSelectPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttLeaders=UIButton{methodToInvoke=normalLeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+        Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
+            "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+        Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");
+        Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}");
+        // Gacha, prize wheel and guild menus: the draw, spin, create, search and join buttons.
+        Engine.PrefabScripts["menu/TrueGacha"] = new[] { "TrueGatcha" };
+        Engine.AddPrefab("menu/TrueGacha", "purchaseButton=UIButton{methodToInvoke=Purchase;scriptWithMethodToInvoke=@TrueGacha}");
+        Engine.AddPrefab("menu/EventGachaMenu", "buybutton=UIButton{methodToInvoke=BuyPressed;scriptWithMethodToInvoke=@EventGachaMenu}");
+        Engine.AddPrefab("menu/PrizeSpinner", "spinButt=UIButton{methodToInvoke=SpinPressed;scriptWithMethodToInvoke=@PrizeSpinner}",
+            "crownButt=UIButton{methodToInvoke=CrownBuyPressed;scriptWithMethodToInvoke=@PrizeSpinner}");
+        Engine.AddPrefab("menu/Guildmenu_browse", "buttCreate=UIButton{methodToInvoke=GuildCreatePressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
+            "buttSearch=UIButton{methodToInvoke=GuildSearchPressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
+            "joinConfirmBox=UIButton{methodToInvoke=JoinConfirm;scriptWithMethodToInvoke=@Guildmenu_browse}");
+        Engine.AddPrefab("prefabs/ListItems/GuildBrowseListItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@GuildBrowseListItem}");
+        Engine.AddPrefab("menu/Guildmenu_create", "buttCreateGuild=UIButton{methodToInvoke=CreatePressed;scriptWithMethodToInvoke=@Guildmenu_create}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
@@ -102,6 +146,8 @@ public static class Scenes
             "VaultButton=UIButton{methodToInvoke=AddCrownPressed;scriptWithMethodToInvoke=@UI}",
             "MultiButton=UIButton{methodToInvoke=MultiPressed;scriptWithMethodToInvoke=@UI}",
             "GuildButton=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@UI}",
+            // The gacha event's button (it hides while no gacha event runs): opens the event's gacha menu.
+            "ClashPackButton=ClashPackButton+UIButton{methodToInvoke=ButtPressed;scriptWithMethodToInvoke=@ClashPackButton}",
             "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
             "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
             "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",

@@ -539,7 +539,8 @@ namespace GameServer
                 {
                     u.reviveEndsAt = now + ReviveSeconds(u.classID);
                 }
-                SFSObject o = WithCur(Ok());
+                // Starting the timer costs nothing: no currency goes with the answer (it may come outside the hex world).
+                SFSObject o = Ok();
                 o.PutInt("unitID", u.ID);
                 return o;
             }

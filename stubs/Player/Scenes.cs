@@ -55,7 +55,7 @@ public static class Scenes
         Engine.AddScene("ConnectingScene", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "ConnectionManager{sfsManager=@SFSManager}");
         Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}");
         Engine.AddScene("betweenConnect", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "connectionCheck{sfsManager=@SFSManager}");
-        Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
+        Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
         // A new player's story intro: its panels, paged by the Next button, then the hex world loader.

@@ -8,6 +8,9 @@ using GameServer;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using taldavio.Battle.Characters;
+using taldavio.Battle.Helpers;
+using taldavio.Battle.Tile;
 
 [Collection("engine")]
 public class MenuTests : IDisposable
@@ -29,6 +32,16 @@ public class MenuTests : IDisposable
     {
         StandIn.Player.Command(command, output);
         Engine.Settle();
+    }
+
+    /// <summary>Commands a second apart, as a person taps.</summary>
+    private void Play(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            StandIn.Player.Command(command, output);
+            Engine.RunFor(1f);
+        }
     }
 
     /// <summary>What the Player's look prints: the active objects and the text their widgets show.</summary>
@@ -271,5 +284,41 @@ public class MenuTests : IDisposable
         Do("tap Aldric/thisListItem");
         Assert.Equal(1, pre.unitList.Count);
         Assert.Contains("\"Your team is full.\"", Look());
+    }
+    [Fact]
+    public void HeroWhoFellInAWonBattleIsRevivingInTheHeroMenu()
+    {
+        DownloadManager.reset();
+        foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
+        {
+            DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
+        }
+        DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
+        taldavio.Local.LocalSettings.requireConnectionInBattle = false;
+        SeedWorld.ReachHexWorld();
+        Play("tap Hex2", "tap buttFight", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
+        Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
+        Engine.RunFor(2f);
+        // Robin falls; Aldric strikes down the knight left with one hit point.
+        UnityEngine.Random.seed = 7;
+        Character knight = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
+        knight.takeDamage(knight.attributes.HP - 1);
+        Character robin = (Character)BattleHelper.mapManager.getTile(new TileID(0, 1)).charOnTile;
+        robin.takeDamage(robin.attributes.HP);
+        Engine.RunFor(3f);
+        Play("tap tile 0,0", "tap tile 3,0", "tap endTurnButt", "tap endTurnButt");
+        Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine.currentTeamTurn == 1));
+        Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine.currentTeamTurn == 0));
+        Engine.RunFor(2f);
+        Play("tap tile 3,0", "tap tile 4,0");
+
+        // The result reaches the server and the reward screen opens; collect goes home, where the hero menu
+        // shows Robin reviving, as the server holds him.
+        Assert.True(SeedWorld.RunUntil(() => GameObject.Find("HexBattleReward menu") != null && GameObject.Find("HexBattleReward menu").GetComponent<HexBattleRewardMenu>().collectButt.activeSelf), "scene: " + Engine.LoadedScene);
+        Play("tap collectButt", "tap collectButt");
+        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver));
+        Play("tap HeroesButton");
+        Assert.True(statHold.GetUnitInfoByID(2).rezInProgress);
+        Assert.True(server.World.accounts.Find(a => a.dbid == 1001).units.Find(u => u.ID == 2).reviveEndsAt > 0);
     }
 }

@@ -119,21 +119,27 @@ namespace UnityEngine
         }
 
         /// <summary>The prefab's parts as the Player's prefab table gives them: "Part=Type{field=value;ref=@Name}"
-        /// adds the scripts to the part of that name (made if missing); @Name is a part of the prefab or its root.</summary>
+        /// adds the scripts to the part of that name (made if missing, under "Parent/" when the name has one); @Name
+        /// is a part of the prefab or its root.</summary>
         static void Wire(GameObject prefab, string[] parts)
         {
             List<GameObject> tree = prefab.Tree().ToList();
             Func<string, GameObject> find = n => tree.FirstOrDefault(g => g.name == n);
+            Func<string, GameObject> made = null;
+            made = path =>
+            {
+                int slash = path.LastIndexOf('/');
+                GameObject part = find(path.Substring(slash + 1));
+                if (part != null) return part;
+                part = new GameObject(path.Substring(slash + 1), true) { standIn = true };
+                part.transform.SetParent((slash > 0 ? made(path.Substring(0, slash)) : prefab).transform, false);
+                tree.Add(part);
+                return part;
+            };
             foreach (string entry in parts)
             {
                 int eq = entry.IndexOf('=');
-                GameObject part = find(entry.Substring(0, eq).Trim());
-                if (part == null)
-                {
-                    part = new GameObject(entry.Substring(0, eq).Trim(), true) { standIn = true };
-                    part.transform.SetParent(prefab.transform, false);
-                    tree.Add(part);
-                }
+                GameObject part = made(entry.Substring(0, eq).Trim());
                 foreach (string typeSpec in entry.Substring(eq + 1).Split('+'))
                 {
                     Type t = Engine.FindType(InspectorValues.TypeName(typeSpec), typeof(Component));

@@ -58,7 +58,7 @@ public static class Scenes
         Engine.AddScene("ConnectingScene", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "ConnectionManager{sfsManager=@SFSManager}");
         Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}");
         Engine.AddScene("betweenConnect", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "connectionCheck{sfsManager=@SFSManager}");
-        Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "BattleOverHelper");
+        Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
         Engine.AddScene("KickScene", "KickScene");
         // A new player's story intro: its panels, paged by the Next button, then the hex world loader.
@@ -100,6 +100,8 @@ public static class Scenes
         Engine.AddPrefab("menu/FullInventoryMenu",
             "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
             "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
+        // The crafting menu's (uGUI) craft button starts the chosen recipe.
+        Engine.AddPrefab("UI46/UI46_CraftingMenu", "butt_crafting=UIButton{methodToInvoke=StartCrafting;scriptWithMethodToInvoke=@UI46_CraftingMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttDefenders=UIButton{methodToInvoke=DefenderSelectPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttLeaders=UIButton{methodToInvoke=normalLeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
@@ -114,8 +116,13 @@ public static class Scenes
         Engine.PrefabScripts["menu/TrueGacha"] = new[] { "TrueGatcha" };
         Engine.AddPrefab("menu/TrueGacha", "purchaseButton=UIButton{methodToInvoke=Purchase;scriptWithMethodToInvoke=@TrueGacha}");
         Engine.AddPrefab("menu/EventGachaMenu", "buybutton=UIButton{methodToInvoke=BuyPressed;scriptWithMethodToInvoke=@EventGachaMenu}");
-        Engine.AddPrefab("menu/PrizeSpinner", "spinButt=UIButton{methodToInvoke=SpinPressed;scriptWithMethodToInvoke=@PrizeSpinner}",
-            "crownButt=UIButton{methodToInvoke=CrownBuyPressed;scriptWithMethodToInvoke=@PrizeSpinner}");
+        // The wheel's twelve prize slots, each showing its prize's picture on its first child.
+        var spinner = new System.Collections.Generic.List<string> { "spinButt=UIButton{methodToInvoke=SpinPressed;scriptWithMethodToInvoke=@PrizeSpinner}",
+            "crownButt=UIButton{methodToInvoke=CrownBuyPressed;scriptWithMethodToInvoke=@PrizeSpinner}" };
+        string slots = "";
+        for (int slot = 1; slot <= 12; slot++) { spinner.Add("rewObj" + slot + "/prize" + slot + "=PackedSprite"); slots += (slot > 1 ? ",@rewObj" : "@rewObj") + slot; }
+        spinner.Add("PrizeSpinner=PrizeSpinner{rewObj=" + slots + "}");
+        Engine.AddPrefab("menu/PrizeSpinner", spinner.ToArray());
         Engine.AddPrefab("menu/Guildmenu_browse", "buttCreate=UIButton{methodToInvoke=GuildCreatePressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
             "buttSearch=UIButton{methodToInvoke=GuildSearchPressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
             "joinConfirmBox=UIButton{methodToInvoke=JoinConfirm;scriptWithMethodToInvoke=@Guildmenu_browse}");
@@ -130,7 +137,8 @@ public static class Scenes
         // objects come before the objects naming them.
         Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager{manageDisconnection=true}", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
         Engine.AddScene("HexWorld",
-            "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
+            // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
+            "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
             // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
             "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-3;y=-3;z=10}",

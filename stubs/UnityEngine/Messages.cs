@@ -157,7 +157,8 @@ namespace StandIn
         /// <summary>
         /// Gives each unset GameObject or Component field of the object's scripts a blank object of that type
         /// (a child GameObject, carrying that component), as a scene or prefab with missing art would; the blank
-        /// scripts get their own blanks in turn, down to a few levels.
+        /// scripts get their own blanks in turn, down to a few levels; below the last, a script field stays unset
+        /// rather than get a script whose own fields are unset.
         /// </summary>
         internal static void FillBlanks(GameObject go) => FillBlanks(go, 0);
 
@@ -173,7 +174,7 @@ namespace StandIn
                     Type t = f.FieldType;
                     if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) || t.IsAbstract
                         || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
-                    if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                    if (!ReferenceEquals(f.GetValue(c), null) || (depth + 1 >= BlankDepth && typeof(MonoBehaviour).IsAssignableFrom(t))) continue;
                     var blank = new GameObject(f.Name, go.isAsset) { standIn = true };
                     blank.transform.SetParent(go.transform, false);
                     object value = t == typeof(GameObject) ? blank : t == typeof(Transform) ? (object)blank.transform : blank.AddComponent(t);

@@ -255,32 +255,6 @@ public class BattleTests
 		Assert.Null(SwapManager.swapChar);
 	}
 
-	/// <summary>
-	/// The seed's returning player, logged in to the game-server stand-in, on the hex world map.
-	/// </summary>
-	static LocalGameServer reachHexWorld()
-	{
-		statHold.ResetAllGameInfo();
-		DownloadManager.loadResourceFile("Battle/Files/settings.json", "settings");
-		common.Settings.init();
-		HostInfo.init();
-		LocalGameServer server = new LocalGameServer(LocalGameServer.LoadSeed());
-		server.Register(HostInfo.getHostData().port);
-		PlayerData.SetInt("userID", 1001);
-		PlayerData.SetString("userPass", "seed-player-pass");
-		PlayerData.SetInt("tutorial_batt_001", 1);
-		PlayerData.SetInt("tutorial_batt_002", 1);
-		PlayerData.SetInt("tutorial_batt_003", 1);
-		Assert.True(Engine.LoadScene("ConnectingScene"));
-		Assert.True(runUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene);
-		return server;
-	}
-
-	static void leave(LocalGameServer server)
-	{
-		SeedWorld.Stop();
-	}
-
 	static bool runUntil(System.Func<bool> done, float seconds = 60f)
 	{
 		float end = Engine.Now + seconds;
@@ -291,22 +265,13 @@ public class BattleTests
 		return done();
 	}
 
-	static void play(params string[] commands)
-	{
-		foreach (string command in commands)
-		{
-			Player.Command(command, TextWriter.Null);
-			Engine.RunFor(1f);
-		}
-	}
-
 	/// <summary>
 	/// The quest tile's preview, the pre-battle select menu with one hero picked, and the fight: the
 	/// battle opens on the quest's map with both teams placed, the player's turn first.
 	/// </summary>
 	static void enterQuestBattle()
 	{
-		play("tap Hex2", "tap buttFight", "tap Aldric/thisListItem", "tap buttFight");
+		SeedWorld.Play("tap Hex2", "tap buttFight", "tap Aldric/thisListItem", "tap buttFight");
 		Assert.True(runUntil(() => Engine.LoadedScene == "battleScene" && BattleHelper.stateMachine != null
 			&& BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
 		Engine.RunFor(2f);
@@ -315,7 +280,8 @@ public class BattleTests
 	[Fact]
 	public void QuestBattleIsSetUpFromThePreBattleSelectMenu()
 	{
-		LocalGameServer server = reachHexWorld();
+		SeedWorld.Start("battle-tests");
+		SeedWorld.ReachHexWorld();
 		try
 		{
 			enterQuestBattle();
@@ -326,14 +292,15 @@ public class BattleTests
 		}
 		finally
 		{
-			leave(server);
+			SeedWorld.Stop();
 		}
 	}
 
 	[Fact]
 	public void WonBattleIsSentToTheServerAndItsRewardCollected()
 	{
-		LocalGameServer server = reachHexWorld();
+		LocalGameServer server = SeedWorld.Start("battle-tests");
+		SeedWorld.ReachHexWorld();
 		try
 		{
 			enterQuestBattle();
@@ -341,23 +308,23 @@ public class BattleTests
 			Character knight = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
 			knight.takeDamage(knight.attributes.HP - 1);
 			// the hero steps up, the knight comes at him, and the hero strikes it down
-			play("tap tile 0,0", "tap tile 3,0", "tap endTurnButt", "tap endTurnButt");
+			SeedWorld.Play("tap tile 0,0", "tap tile 3,0", "tap endTurnButt", "tap endTurnButt");
 			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 1));
 			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 0));
 			Engine.RunFor(2f);
-			play("tap tile 3,0", "tap tile 4,0");
+			SeedWorld.Play("tap tile 3,0", "tap tile 4,0");
 			Assert.True(runUntil(() => Engine.LoadedScene == "BattleReward" && GameObject.Find("HexBattleReward menu") != null), "scene: " + Engine.LoadedScene);
 			Assert.Equal(1, BattleOverData.wasVictory);
 			Assert.Contains(2, server.World.accounts[0].completedQuests);
 			HexBattleRewardMenu reward = GameObject.Find("HexBattleReward menu").GetComponent<HexBattleRewardMenu>();
 			Assert.Equal("150", reward.txtCoin.Text);
 			Assert.True(runUntil(() => reward.collectButt.activeSelf));
-			play("tap collectButt");
+			SeedWorld.Play("tap collectButt");
 			Assert.True(runUntil(() => Engine.LoadedScene == "HexWorld" || GameObject.Find("HexBattleReward menu2") != null));
 		}
 		finally
 		{
-			leave(server);
+			SeedWorld.Stop();
 		}
 	}
 }

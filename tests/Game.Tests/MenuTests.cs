@@ -11,12 +11,12 @@ using Xunit;
 using taldavio.Battle.Characters;
 using taldavio.Battle.Helpers;
 using taldavio.Battle.Tile;
+using static SeedWorld;
 
 [Collection("engine")]
 public class MenuTests : IDisposable
 {
     private readonly LocalGameServer server;
-    private readonly StringWriter output = new StringWriter();
 
     public MenuTests()
     {
@@ -26,22 +26,6 @@ public class MenuTests : IDisposable
     public void Dispose()
     {
         SeedWorld.Stop();
-    }
-
-    private void Do(string command)
-    {
-        StandIn.Player.Command(command, output);
-        Engine.Settle();
-    }
-
-    /// <summary>Commands a second apart, as a person taps.</summary>
-    private void Play(params string[] commands)
-    {
-        foreach (string command in commands)
-        {
-            StandIn.Player.Command(command, output);
-            Engine.RunFor(1f);
-        }
     }
 
     /// <summary>What the Player's look prints: the active objects and the text their widgets show.</summary>

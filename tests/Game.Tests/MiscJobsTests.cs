@@ -8,12 +8,12 @@ using GameServer;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static SeedWorld;
 
 [Collection("engine")]
 public class MiscJobsTests : IDisposable
 {
     private readonly LocalGameServer server;
-    private readonly StringWriter output = new StringWriter();
 
     public MiscJobsTests()
     {
@@ -25,12 +25,6 @@ public class MiscJobsTests : IDisposable
     {
         SeedWorld.Stop();
         AudioListener.volume = 1f;
-    }
-
-    private void Do(string command)
-    {
-        StandIn.Player.Command(command, output);
-        Engine.Settle();
     }
 
     private static T Find<T>(string name) where T : Component
@@ -310,7 +304,7 @@ public class MiscJobsTests : IDisposable
         SeedWorld.ReachHexWorld();
 
         Do("tap MultiButton");
-        Assert.True(SeedWorld.RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), output.ToString());
+        Assert.True(SeedWorld.RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), SeedWorld.Said.ToString());
         newsListItem news = UnityEngine.Object.FindObjectsOfType<newsListItem>().Single();
         Assert.EndsWith("Grimbold" + Color.white + " attacked you!", news.txtEvent.Text);
         Assert.Equal("40", news.txtCoin.Text);

@@ -8,8 +8,12 @@ using Xunit;
 
 static class SeedWorld
 {
+    /// <summary>What the Player answered the current test's commands (a tap that found no button).</summary>
+    public static readonly StringWriter Said = new StringWriter();
+
     public static LocalGameServer Start(string folder)
     {
+        Said.GetStringBuilder().Clear();
         Engine.Reset();
         Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), folder + "-" + Guid.NewGuid().ToString("N")));
         Scenes.Install();
@@ -33,6 +37,23 @@ static class SeedWorld
         }
         SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
         Engine.Reset();
+    }
+
+    /// <summary>A command as typed at the Player, then the frames it sets off.</summary>
+    public static void Do(string command)
+    {
+        StandIn.Player.Command(command, Said);
+        Engine.Settle();
+    }
+
+    /// <summary>Commands a second apart, as a person taps.</summary>
+    public static void Play(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            StandIn.Player.Command(command, Said);
+            Engine.RunFor(1f);
+        }
     }
 
     public static bool RunUntil(Func<bool> done, float seconds = 20f)

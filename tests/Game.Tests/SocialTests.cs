@@ -8,6 +8,7 @@ using GameServer;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static SeedWorld;
 
 [Collection("engine")]
 public class SocialTests : IDisposable
@@ -55,12 +56,6 @@ public class SocialTests : IDisposable
         return go.GetComponentInChildren<T>();
     }
 
-    private static void Tap(string button)
-    {
-        StandIn.Player.Command("tap " + button, TextWriter.Null);
-        Engine.Settle();
-    }
-
     /// <summary>Another player on their own client: a new account, in the public chat room.</summary>
     private sealed class OtherClient
     {
@@ -103,8 +98,8 @@ public class SocialTests : IDisposable
         Assert.Equal(1, statHold.chatRoom);
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
 
-        StandIn.Player.Command("type txt_posting Well met", TextWriter.Null);
-        Tap("buttPost");
+        Do("type txt_posting Well met");
+        Do("tap buttPost");
         other.Sf.ProcessEvents();
         Assert.True(other.Heard.Contains("sire aldric)^)well met"), string.Join("|", other.Heard) + " / " + chat.txt_ChatPreview.text + "\n" + log);
 
@@ -123,10 +118,10 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         server.World.accounts.Find(a => a.dbid == other.ID).guildID = 100;
-        Tap("buttImg_guild");
+        Do("tap buttImg_guild");
         Assert.Equal(ChatData.CHAT_SCOPE.GUILD, ChatData.currentScope);
-        StandIn.Player.Command("type txt_posting To the walls", TextWriter.Null);
-        Tap("buttPost");
+        Do("type txt_posting To the walls");
+        Do("tap buttPost");
         other.Sf.ProcessEvents();
         Assert.Single(other.GuildHeard);
         Assert.Equal("to the walls", other.GuildHeard[0].GetUtfString("msg"));
@@ -143,7 +138,7 @@ public class SocialTests : IDisposable
         Engine.Settle();
         Assert.Contains("first", chat.txt_ChatPreview.text);
 
-        Tap("blockButt");
+        Do("tap blockButt");
         try
         {
             other.Say("Bram)^)second");
@@ -163,15 +158,15 @@ public class SocialTests : IDisposable
     public void GuildBrowserJoinsAGuildAndPostsOnItsBoard()
     {
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
+        Do("tap GuildButton");
         Guildmenu_browse browse = Menu<Guildmenu_browse>("guildmain browse");
         Assert.True(SeedWorld.RunUntil(() => browse.guildList.Count > 0), log.ToString());
         GuildBrowseListItem row = browse.guildList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>();
         Assert.Equal("Brighton Watch", row.txtName.Text);
         Assert.Equal("2/25", row.txtSize.Text);
 
-        Tap("buttJoin");
-        Tap("joinConfirmBox");
+        Do("tap buttJoin");
+        Do("tap joinConfirmBox");
         Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
         Assert.Equal(3, statHold.userInfo.guildInfo.users.Count);
         Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
@@ -179,8 +174,7 @@ public class SocialTests : IDisposable
         Assert.Equal(1, main.newsList.Count);
         Assert.True(server.World.guilds[0].ranks.ContainsKey(1001));
 
-        StandIn.Player.Command("type txtPost Glad to serve", TextWriter.Null);
-        Engine.Settle();
+        Do("type txtPost Glad to serve");
         main = Menu<Guildmenu_main>("guildmain menu");
         Assert.Equal(2, main.newsList.Count);
         Assert.Equal("Glad to serve", server.World.guilds[0].messages[1].message);
@@ -193,15 +187,15 @@ public class SocialTests : IDisposable
     {
         Me.silver = 12000;
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
-        Tap("buttCreate");
+        Do("tap GuildButton");
+        Do("tap buttCreate");
         Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
         create.SelectFlag();
         GuildFlagListItem flag = UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 7);
         flag.Clicked();
         create.txtfield_GName.Text = "Lions of Aldric";
         create.txtfield_GDesc.Text = "For the crown.";
-        Tap("buttCreateGuild");
+        Do("tap buttCreateGuild");
 
         GuildState made = server.World.guilds.Find(g => g.guildName == "Lions of Aldric");
         Assert.NotNull(made);
@@ -218,10 +212,10 @@ public class SocialTests : IDisposable
     public void GuildCreationWithTooFewCoinsIsRefused()
     {
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
-        Tap("buttCreate");
+        Do("tap GuildButton");
+        Do("tap buttCreate");
         Menu<Guildmenu_create>("guildBrowse create menu").txtfield_GName.Text = "Paupers";
-        Tap("buttCreateGuild");
+        Do("tap buttCreateGuild");
 
         Assert.DoesNotContain(server.World.guilds, g => g.guildName == "Paupers");
         Assert.True(statHold.userInfo.guildInfo.guildID <= 0);
@@ -234,7 +228,7 @@ public class SocialTests : IDisposable
         Me.guildInvites.Add(100);
         SeedWorld.ReachHexWorld();
         Assert.Single(GuildStathold.pendingInvites);
-        Tap("GuildButton");
+        Do("tap GuildButton");
         Guildmenu_browse_invited invited = UnityEngine.Object.FindObjectOfType<Guildmenu_browse_invited>();
         Assert.Equal(1, invited.inviteList.Count);
 
@@ -253,7 +247,7 @@ public class SocialTests : IDisposable
         watch.ranks[1001] = 1;
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
+        Do("tap GuildButton");
         Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
         Assert.Equal(1, statHold.userInfo.guildInfo.rank);
 
@@ -273,13 +267,13 @@ public class SocialTests : IDisposable
         Me.keys.Add(new ServerKey { k = 5001, q = 1 });
         Me.keys.Add(new ServerKey { k = 5003, q = 1 });
         SeedWorld.ReachHexWorld();
-        Tap("myListItem");
+        Do("tap myListItem");
         TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
         Assert.Equal("Armory Chest", gacha.title.Text);
         Assert.Equal("2 / 3 collected", gacha.collected.Text);
         int charms = statHold.GetUserItem(202).quantity;
 
-        Tap("purchaseButton");
+        Do("tap purchaseButton");
         Assert.Equal(100, Me.gold);
         Assert.Equal(100, statHold.userCurrency.gem);
         Assert.True(statHold.UserHasKey(5002));
@@ -292,9 +286,9 @@ public class SocialTests : IDisposable
     {
         Me.gold = 5;
         SeedWorld.ReachHexWorld();
-        Tap("myListItem");
+        Do("tap myListItem");
         Assert.Equal("Armory Chest", Menu<TrueGatcha>("TrueGacha").title.Text);
-        Tap("purchaseButton");
+        Do("tap purchaseButton");
         Assert.Equal(5, Me.gold);
         Assert.DoesNotContain(Me.keys, k => k.k == 5002);
         Assert.Equal(5, statHold.userCurrency.gem);
@@ -306,14 +300,14 @@ public class SocialTests : IDisposable
     {
         LeagueRewardCollected();
         SeedWorld.ReachHexWorld();
-        Tap("ClashPackButton");
+        Do("tap ClashPackButton");
         EventGachaMenu gacha = Menu<EventGachaMenu>("event gacha menu");
         Assert.Equal("Armory Chest", gacha.txtHeader.Text);
         Assert.Equal(2, gacha.itemList.Count);
         Assert.Equal("15", gacha.txtPrice.Text);
         int items = statHold.GetUserItem(202).quantity + statHold.GetUserItem(501).quantity;
 
-        Tap("buybutton");
+        Do("tap buybutton");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.gem == 105));
         Assert.Equal(105, Me.gold);
         // The Lucky Charm goes to the inventory; the Coin Pouch is paid out in coins.
@@ -326,11 +320,11 @@ public class SocialTests : IDisposable
     public void PrizeSpinnerFreeSpinWinsAPrizeOfTheWheel()
     {
         SeedWorld.ReachHexWorld();
-        Tap("PrizeButton");
+        Do("tap PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
         Assert.Equal("FREE SPIN!", spinner.txtNextSpin.Text);
 
-        Tap("spinButt");
+        Do("tap spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000), log.ToString());
         Assert.Equal(3000, Me.silver);
         Assert.Contains(Me.keys, k => k.k == 3001);
@@ -343,13 +337,13 @@ public class SocialTests : IDisposable
     public void PrizeSpinnerSecondSpinOfTheDayNeedsASpin()
     {
         SeedWorld.ReachHexWorld();
-        Tap("PrizeButton");
+        Do("tap PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
-        Tap("spinButt");
+        Do("tap spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
         Engine.Settle();
 
-        Tap("spinButt");
+        Do("tap spinButt");
         Engine.Settle();
         Assert.Equal(3000, Me.silver);
         Assert.Equal(3000, statHold.userCurrency.coin);
@@ -359,17 +353,17 @@ public class SocialTests : IDisposable
     public void PrizeSpinnerSpinBoughtWithCrownsIsSpun()
     {
         SeedWorld.ReachHexWorld();
-        Tap("PrizeButton");
+        Do("tap PrizeButton");
         PrizeSpinner spinner = Menu<PrizeSpinner>("PrizeSpinner");
-        Tap("spinButt");
+        Do("tap spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
         Engine.Settle();
 
-        Tap("crownButt");
+        Do("tap crownButt");
         Assert.Equal(110, Me.gold);
         Assert.Equal("1", spinner.txtSpins.Text);
 
-        Tap("spinButt");
+        Do("tap spinButt");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3500));
         Assert.Equal(3500, Me.silver);
         Assert.DoesNotContain(Me.items, i => i.itemID == 4268 && i.q > 0);
@@ -383,12 +377,12 @@ public class SocialTests : IDisposable
     {
         LeagueRewardCollected();
         SeedWorld.ReachHexWorld();
-        Tap("MultiButton");
+        Do("tap MultiButton");
         MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
         Assert.Equal("Sire Aldric", multi.txtName.Text);
         Assert.Equal("Bronze league", multi.txtDivision.Text);
 
-        Tap("buttBattle");
+        Do("tap buttBattle");
         MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
         Assert.Equal(2001, battle.oppID);
         Assert.Equal("Grimbold", battle.m_EnemyName.Text);
@@ -408,14 +402,14 @@ public class SocialTests : IDisposable
         Me.userJSON["pvpLUID"] = 2002;
         Me.userJSON["pvpRef"] = 2;
         SeedWorld.ReachHexWorld();
-        Tap("MultiButton");
-        Tap("buttBattle");
+        Do("tap MultiButton");
+        Do("tap buttBattle");
         // The last opponent is shown again for free.
         MultiplayerBattle battle = Menu<MultiplayerBattle>("multiBattle");
         Assert.Equal(2002, battle.oppID);
 
         // A refresh costs 10 coins per league and refresh already made: 20.
-        Tap("buttRefresh");
+        Do("tap buttRefresh");
         Assert.Equal(2002, battle.oppID);
         Assert.Equal(10, Me.silver);
     }
@@ -433,13 +427,13 @@ public class SocialTests : IDisposable
         }
         Me.defaultUnits.AddRange(new[] { 11, 12, 13 });
         SeedWorld.ReachHexWorld();
-        Tap("MultiButton");
-        Tap("buttDefenders");
-        Tap("buttSetDef");
+        Do("tap MultiButton");
+        Do("tap buttDefenders");
+        Do("tap buttSetDef");
         Assert.Equal(new[] { 1, 2, 11, 12, 13 }, Me.defaultUnits.OrderBy(x => x).ToArray());
 
-        Tap("defender select menu/unitList/unitListItem(Clone)/thisListItem");
-        Tap("buttSetDef");
+        Do("tap defender select menu/unitList/unitListItem(Clone)/thisListItem");
+        Do("tap buttSetDef");
         Assert.Equal(new[] { 1, 2, 11, 12, 13, 14 }, Me.defaultUnits.OrderBy(x => x).ToArray());
         Assert.True(statHold.UserHasKey(2043));
         Assert.Contains(Me.keys, k => k.k == 2043);
@@ -452,12 +446,12 @@ public class SocialTests : IDisposable
     {
         SeedWorld.ReachHexWorld();
         // Once the menus are closed, the reward menu opens.
-        Tap("BackButton");
+        Do("tap BackButton");
         LeagueCollectRewardMenu reward = Menu<LeagueCollectRewardMenu>("LeagueCollectRewardMenu");
         Assert.Equal("Bronze", reward.txtNewLeague.Text);
         Assert.Equal("Coin Pouch", reward.txtName.Text);
 
-        Tap("buttCollect");
+        Do("tap buttCollect");
         Assert.True(statHold.UserHasKey(3001));
         Assert.Contains(Me.keys, k => k.k == 3001);
         Assert.Equal(3000, statHold.userCurrency.coin);
@@ -470,15 +464,15 @@ public class SocialTests : IDisposable
     {
         LeagueRewardCollected();
         SeedWorld.ReachHexWorld();
-        Tap("MultiButton");
-        Tap("buttLeaders");
+        Do("tap MultiButton");
+        Do("tap buttLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 3));
         string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
         Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
         Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
 
-        Tap("buttGuildLeaders");
+        Do("tap buttGuildLeaders");
         board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 1), log.ToString());
         LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
@@ -496,7 +490,7 @@ public class SocialTests : IDisposable
         Me.eventKills[401] = 3;
         server.World.accounts.Add(new PlayerState { dbid = 3001, displayName = "Bram", eventKills = { [401] = 5 } });
         SeedWorld.ReachHexWorld();
-        Tap("MultiButton");
+        Do("tap MultiButton");
         Menu<MultiplayerMenu>("multiplayer menu").EventLeaderPressed();
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 2), log.ToString());
@@ -512,8 +506,8 @@ public class SocialTests : IDisposable
     public void GuildSearchFindsAGuildByItsNumber()
     {
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
-        Tap("buttSearch");
+        Do("tap GuildButton");
+        Do("tap buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
         search.txtEntry.Text = "100-4242";
         search.SearchGuilds();
@@ -526,8 +520,8 @@ public class SocialTests : IDisposable
     public void GuildSearchWithLettersIsRefused()
     {
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
-        Tap("buttSearch");
+        Do("tap GuildButton");
+        Do("tap buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
         search.txtEntry.Text = "Brighton";
         search.SearchGuilds();
@@ -545,7 +539,7 @@ public class SocialTests : IDisposable
         watch.ranks[1001] = 1;
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
+        Do("tap GuildButton");
         Menu<Guildmenu_main>("guildmain menu").OptionsPressed();
         Guildmenu_main_options options = UnityEngine.Object.FindObjectOfType<Guildmenu_main_options>();
         options.SelectFlag();
@@ -568,7 +562,7 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
-        Tap("GuildButton");
+        Do("tap GuildButton");
         Menu<Guildmenu_main>("guildmain menu").InvitePressed();
         Guildmenu_main_invite invite = UnityEngine.Object.FindObjectOfType<Guildmenu_main_invite>();
         invite.txtEntry.Text = other.ID.ToString();
@@ -584,7 +578,7 @@ public class SocialTests : IDisposable
         watch.ranks[1001] = 50;
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
-        Tap("GuildButton");
+        Do("tap GuildButton");
         Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
         main.LeaveGuildPressed();
         main.LeaveGuildConfirm();

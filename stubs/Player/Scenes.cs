@@ -119,9 +119,9 @@ public static class Scenes
         // The wheel's twelve prize slots, each showing its prize's picture on its first child.
         var spinner = new System.Collections.Generic.List<string> { "spinButt=UIButton{methodToInvoke=SpinPressed;scriptWithMethodToInvoke=@PrizeSpinner}",
             "crownButt=UIButton{methodToInvoke=CrownBuyPressed;scriptWithMethodToInvoke=@PrizeSpinner}" };
-        string slots = "";
-        for (int slot = 1; slot <= 12; slot++) { spinner.Add("rewObj" + slot + "/prize" + slot + "=PackedSprite"); slots += (slot > 1 ? ",@rewObj" : "@rewObj") + slot; }
-        spinner.Add("PrizeSpinner=PrizeSpinner{rewObj=" + slots + "}");
+        var slots = new System.Collections.Generic.List<string>();
+        for (int slot = 1; slot <= 12; slot++) { spinner.Add("rewObj" + slot + "/prize" + slot + "=PackedSprite"); slots.Add("@rewObj" + slot); }
+        spinner.Add("PrizeSpinner=PrizeSpinner{rewObj=" + string.Join(",", slots) + "}");
         Engine.AddPrefab("menu/PrizeSpinner", spinner.ToArray());
         Engine.AddPrefab("menu/Guildmenu_browse", "buttCreate=UIButton{methodToInvoke=GuildCreatePressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
             "buttSearch=UIButton{methodToInvoke=GuildSearchPressed;scriptWithMethodToInvoke=@Guildmenu_browse}",

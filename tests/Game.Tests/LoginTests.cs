@@ -5,6 +5,7 @@ using System.IO;
 using GameServer;
 using StandIn;
 using Xunit;
+using static SeedWorld;
 
 [Collection("engine")]
 public class LoginTests : IDisposable
@@ -33,22 +34,7 @@ public class LoginTests : IDisposable
         // The client is shared through SFSManager's static field: a scene with an SFSManager hands it over,
         // and it is closed so the next test starts unconnected.
         Engine.LoadScene("ConnectingScene");
-        Sfs2X.SmartFox client = UnityEngine.Object.FindObjectOfType<SFSManager>().getSmartfox();
-        client.RemoveAllEventListeners();
-        client.Disconnect();
-        client.ProcessEvents();
-        SfsServerRegistry.Unregister(LocalGameServer.Host, HostInfo.getHostData().port);
-        Engine.Reset();
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds = 20f)
-    {
-        float end = Engine.RealNow + seconds;
-        while (!done() && Engine.RealNow < end)
-        {
-            Engine.Frame();
-        }
-        return done();
+        SeedWorld.Stop();
     }
 
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The story talk before or after a quest battle: two portraits, left and right, and the line of
 /// whichever side is talking. Next goes on along the conversation's nextID chain; at its end the
-/// menu closes and tells the hex world loader, when one opened it, that the cutscene is over.
+/// menu closes and tells the hex world loader or the battle, whichever opened it, that the cutscene is over.
 /// </summary>
 public class CutsceneMenu : MonoBehaviour
 {
@@ -23,6 +23,7 @@ public class CutsceneMenu : MonoBehaviour
 
 	private bool fromLoader;
 	private HexWorldLoader hwl;
+	private bool inBattle;
 
 	/// <summary>
 	/// Set by the hex world loader that opened this menu, so it hears when the talk is over.
@@ -56,10 +57,11 @@ public class CutsceneMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The talk before the first battle, opened by the battle tutorial.
+	/// The talk before the first battle, opened by the battle tutorial, which hears when it is over.
 	/// </summary>
 	public void SetupForceFirstCut()
 	{
+		inBattle = true;
 		Setup(1, 0);
 	}
 
@@ -109,6 +111,10 @@ public class CutsceneMenu : MonoBehaviour
 		if (fromLoader && hwl != null)
 		{
 			hwl.cutsceneOn = false;
+		}
+		if (inBattle)
+		{
+			MenuManager.Instance.gmc.cutSceneDone();
 		}
 		Destroy(gameObject);
 	}

@@ -41,23 +41,10 @@ public class FingerGestures
 		if (doubleTap && OnDoubleTap != null) OnDoubleTap(pos);
 	}
 
-	public static void SimulateLongPress(Vector2 pos)
-	{
-		if (OnFingerDown != null) OnFingerDown(0, pos);
-		if (OnLongPress != null) OnLongPress(pos);
-	}
-
-	/// <summary>A drag from start to end in one move step; with two fingers the two-finger drag events.</summary>
-	public static void SimulateDrag(Vector2 start, Vector2 end, bool twoFingers = false)
+	/// <summary>A one-finger drag from start to end in one move step.</summary>
+	public static void SimulateDrag(Vector2 start, Vector2 end)
 	{
 		if (OnFingerDown != null) OnFingerDown(0, start);
-		if (twoFingers)
-		{
-			if (OnTwoFingerDragBegin != null) OnTwoFingerDragBegin(start, start);
-			if (OnTwoFingerDragMove != null) OnTwoFingerDragMove(end, end - start);
-			if (OnTwoFingerDragEnd != null) OnTwoFingerDragEnd(end);
-			return;
-		}
 		if (OnDragBegin != null) OnDragBegin(start, start);
 		if (OnDragMove != null) OnDragMove(end, end - start);
 		if (OnDragEnd != null) OnDragEnd(end);

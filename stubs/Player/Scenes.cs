@@ -2,6 +2,7 @@
 // the scene's root objects carry ("Type", or "Object name=TypeA+TypeB", a type with its inspector values as
 // "Type{field=value;ref=@Object}"). Types are looked up by name when the scene loads, so an entry whose class
 // is not in the build yet is logged and skipped.
+using System.Linq;
 using StandIn;
 
 public static class Scenes
@@ -67,6 +68,34 @@ public static class Scenes
         // The battle: its map object stands ready in the scene (tiles and heights come from the map's file, its
         // ground stands in for the map's art); the UI camera looks at the UI, away from the map.
         Engine.AddScene("battleScene", "map=GameMap+BattleMapArt", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera+Placed{y=-1000}", "UImanager=UIManager", "Canvas=Canvas");
+        // The battle tutorials of quests 1-3: BattleManager spawns a tutorial's spawner, which loads its manager;
+        // the manager's selector shows the page that the tutorial's steps ask for (a line of text: the steps are
+        // taps and gestures), no page between them. The first tutorial starts at its first page; its sixth opens
+        // the story talk, its last (opened on the reward screen) collects the spoils.
+        string[][] tutorialPages =
+        {
+            new[] { "Drag the map to look around.", "Pinch to zoom in.", "", "Turn the camera with two fingers.", "", "To arms!", "Tap your hero.",
+                "Tap the marked tile to move there.", "", "Tap End Turn.", "", "The enemy takes its turn.", "", "Tap the enemy archer.", "", "Attack it!", "Collect your spoils." },
+            new[] { "Tap your death knight.", "Tap the enemy archer to strike it.", "", "End his turn, then tap your hero.", "", "Tap the marked tile to move there.", "",
+                "Tap End Turn.", "", "The enemy takes its turn.", "Tap your hero.", "Pick his whirlwind.", "", "Tap the enemy archer.", "", "Win the battle!" },
+            new[] { "Tap your guard cat.", "Tap the marked tile to move there.", "", "Now tap your archer.", "", "Tap the marked tile.", "", "Now tap your hero.", "",
+                "Tap the marked tile.", "", "Tap End Turn.", "", "The enemy takes its turn.", "Your hero's limit bar is full: tap him.", "Pick Lion's Roar.", "",
+                "Tap a jackal.", "", "Win the battle!" }
+        };
+        for (int b = 1; b <= 3; b++)
+        {
+            string dir = "Tutorial/Tutorials/Battles/00" + b + "/", manager = "Tutorial Manager B00" + b, paths = "";
+            for (int p = 1; p <= tutorialPages[b - 1].Length; p++)
+            {
+                string text = tutorialPages[b - 1][p - 1], page = "B00" + b + " Page " + p;
+                string extra = b > 1 ? "" : p == 6 ? "+TUT_openBattleCut" : p == 17 ? "+TUT_001_CollectLoot" : "";
+                string[] parts = { page + "=TutorialContainer" + extra, "txtTut=SpriteText{text=" + text + "}", "NextButton=UIButton{methodToInvoke=Next;scriptWithMethodToInvoke=@" + page + "}" };
+                if (text.Length > 0) Engine.AddPrefab(dir + page, extra.Contains("Collect") ? parts : parts.Take(2).ToArray());
+                paths += (p > 1 ? "," : "") + (text.Length > 0 ? dir + page : "");
+            }
+            Engine.AddPrefab(dir + manager, manager + "=TutorialSelector{m_TutorialType=battle;m_PlayerPrefKey=tutorial_batt_00" + b + ";m_CurrentTutorial=" + (b == 1 ? 1 : 0) + ";m_TutorialsByPath=" + paths + "}");
+            Engine.AddPrefab(dir + "Tutorial B00" + b + " Spawner", "Tutorial B00" + b + " Spawner=Tutorial_Spawner{m_NormalTutorial_Path=" + dir + manager + "}");
+        }
         // The battle's combat menu: its buttons call the menu's handlers, as its prefab wires them.
         Engine.AddPrefab("UI46/UI46_CombatMenu",
             "skillButt0=UIButton{methodToInvoke=Attack0Selected;scriptWithMethodToInvoke=@UI46_CombatMenu}",
@@ -76,7 +105,8 @@ public static class Scenes
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // After a won battle: the reward menu's collect button takes the spoils home.
-        Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu}");
+        // The first battle's reward screen bloops its collect button (the battle tutorial presses it by name).
+        Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu", "collectButt/collectButtEE=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu}+MouseBloop");
         Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu2", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu2}");
         // The hex world's menus: their buttons call the menus' handlers, as their prefabs wire them. Prefabs named
         // otherwise than their menu's script carry it from the start, so the buttons can name it.

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the Player's typed commands (a person's touches and keys), read between
-// frames: tap NAME (NAME#N: the N-th object of that name), type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
+// frames: tap NAME (NAME#N: the N-th object of that name), type NAME TEXT, key KEYCODE, drag DX DY, pinch DELTA,
+// rotate DEGREES, wait SECONDS, look, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +56,11 @@ namespace StandIn
                         Engine.RunFor(seconds);
                     else output.WriteLine("wait: give a number of seconds");
                     return true;
+                case "drag":
+                case "pinch":
+                case "rotate":
+                    Gesture(verb.ToLowerInvariant(), rest, output);
+                    return true;
                 case "look":
                     Look(output);
                     return true;
@@ -62,7 +68,7 @@ namespace StandIn
                     Application.Quit();
                     return false;
                 default:
-                    output.WriteLine("commands: tap NAME | type NAME TEXT | key KEYCODE | wait SECONDS | look | quit");
+                    output.WriteLine("commands: tap NAME | type NAME TEXT | key KEYCODE | drag DX DY | pinch DELTA | rotate DEGREES | wait SECONDS | look | quit");
                     return true;
             }
         }
@@ -127,6 +133,18 @@ namespace StandIn
             if (screen.z <= 0f) { output.WriteLine(name + " is behind the camera"); return; }
             Engine.Click(0, new Vector3(screen.x, screen.y, 0f));
             FingerGestures.SimulateTap(new Vector2(screen.x, screen.y));
+        }
+
+        /// <summary>A gesture about the middle of the screen, played through the gesture library: one finger
+        /// moved by DX,DY pixels; two fingers moving apart by DELTA pixels (together below 0); two fingers turning.</summary>
+        static void Gesture(string verb, string rest, TextWriter output)
+        {
+            float[] n = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
+            Vector2 mid = new Vector2(Screen.width / 2f, Screen.height / 2f), apart = new Vector2(100f, 0f);
+            if (n.Any(float.IsNaN) || n.Length != (verb == "drag" ? 2 : 1)) output.WriteLine(verb == "drag" ? "drag DX DY" : verb + " " + (verb == "pinch" ? "DELTA" : "DEGREES"));
+            else if (verb == "drag") FingerGestures.SimulateDrag(mid, mid + new Vector2(n[0], n[1]));
+            else if (verb == "pinch") FingerGestures.SimulatePinch(mid - apart, mid + apart, n[0]);
+            else FingerGestures.SimulateRotation(mid - apart, mid + apart, n[0]);
         }
 
         /// <summary>The active objects, indented under their parents, with the text their widgets show.</summary>

@@ -70,7 +70,7 @@ public static class Scenes
         Engine.AddScene("battleScene", "map=GameMap+BattleMapArt", "BattleManager{preloadedMap=@map}", "Main Camera=Camera", "UICamera=Camera+Placed{y=-1000}", "UImanager=UIManager", "Canvas=Canvas");
         // The battle tutorials of quests 1-3: BattleManager spawns a tutorial's spawner, which loads its manager;
         // the manager's selector shows the page that the tutorial's steps ask for (a line of text: the steps are
-        // taps and gestures), no page between them. The first tutorial starts at its first page; its sixth opens
+        // taps and gestures), no page between them; each starts at its first page. The first one's sixth page opens
         // the story talk, its last (opened on the reward screen) collects the spoils.
         string[][] tutorialPages =
         {
@@ -93,7 +93,7 @@ public static class Scenes
                 if (text.Length > 0) Engine.AddPrefab(dir + page, extra.Contains("Collect") ? parts : parts.Take(2).ToArray());
                 paths += (p > 1 ? "," : "") + (text.Length > 0 ? dir + page : "");
             }
-            Engine.AddPrefab(dir + manager, manager + "=TutorialSelector{m_TutorialType=battle;m_PlayerPrefKey=tutorial_batt_00" + b + ";m_CurrentTutorial=" + (b == 1 ? 1 : 0) + ";m_TutorialsByPath=" + paths + "}");
+            Engine.AddPrefab(dir + manager, manager + "=TutorialSelector{m_TutorialType=battle;m_PlayerPrefKey=tutorial_batt_00" + b + ";m_CurrentTutorial=1;m_TutorialsByPath=" + paths + "}");
             Engine.AddPrefab(dir + "Tutorial B00" + b + " Spawner", "Tutorial B00" + b + " Spawner=Tutorial_Spawner{m_NormalTutorial_Path=" + dir + manager + "}");
         }
         // The battle's combat menu: its buttons call the menu's handlers, as its prefab wires them.

@@ -266,12 +266,13 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// The quest tile's preview, the pre-battle select menu with one hero picked, and the fight: the
-	/// battle opens on the quest's map with both teams placed, the player's turn first.
+	/// The event dungeon's next floor (quest 701: the seed's quests on the map are tutorial battles), the
+	/// pre-battle select menu with one hero picked, and the fight: the battle opens on the quest's map with
+	/// both teams placed, the player's turn first.
 	/// </summary>
 	static void enterQuestBattle()
 	{
-		SeedWorld.Play("tap Hex2", "tap buttFight", "tap Aldric/thisListItem", "tap buttFight");
+		SeedWorld.Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap buttFight");
 		Assert.True(runUntil(() => Engine.LoadedScene == "battleScene" && BattleHelper.stateMachine != null
 			&& BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
 		Engine.RunFor(2f);
@@ -315,11 +316,11 @@ public class BattleTests
 			SeedWorld.Play("tap tile 3,0", "tap tile 4,0");
 			Assert.True(runUntil(() => Engine.LoadedScene == "BattleReward" && GameObject.Find("HexBattleReward menu") != null), "scene: " + Engine.LoadedScene);
 			Assert.Equal(1, BattleOverData.wasVictory);
-			Assert.Contains(2, server.World.accounts[0].completedQuests);
+			Assert.Contains(701, server.World.accounts[0].completedQuests);
 			HexBattleRewardMenu reward = GameObject.Find("HexBattleReward menu").GetComponent<HexBattleRewardMenu>();
-			Assert.Equal("150", reward.txtCoin.Text);
+			Assert.Equal("50", reward.txtCoin.Text);
 			Assert.True(runUntil(() => reward.collectButt.activeSelf));
-			SeedWorld.Play("tap collectButt");
+			SeedWorld.Play("tap collectButtEE");
 			Assert.True(runUntil(() => Engine.LoadedScene == "HexWorld" || GameObject.Find("HexBattleReward menu2") != null));
 		}
 		finally

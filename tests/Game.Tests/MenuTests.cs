@@ -280,7 +280,7 @@ public class MenuTests : IDisposable
         DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
         taldavio.Local.LocalSettings.requireConnectionInBattle = false;
         SeedWorld.ReachHexWorld();
-        Play("tap Hex2", "tap buttFight", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
+        Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
         Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
         Engine.RunFor(2f);
         // Robin falls; Aldric strikes down the knight left with one hit point.
@@ -299,7 +299,7 @@ public class MenuTests : IDisposable
         // The result reaches the server and the reward screen opens; collect goes home, where the hero menu
         // shows Robin reviving, as the server holds him.
         Assert.True(SeedWorld.RunUntil(() => GameObject.Find("HexBattleReward menu") != null && GameObject.Find("HexBattleReward menu").GetComponent<HexBattleRewardMenu>().collectButt.activeSelf), "scene: " + Engine.LoadedScene);
-        Play("tap collectButt", "tap collectButt");
+        Play("tap collectButtEE", "tap collectButt");
         Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver));
         Play("tap HeroesButton");
         Assert.True(statHold.GetUnitInfoByID(2).rezInProgress);

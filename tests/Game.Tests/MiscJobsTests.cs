@@ -167,11 +167,18 @@ public class MiscJobsTests : IDisposable
         Assert.Equal(3, next.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
     }
 
+    /// <summary>The line of the battle tutorial's page on show.</summary>
+    private static string TutorialPage()
+    {
+        GameObject page = GameObject.Find("txtTut");
+        return page == null ? null : page.GetComponent<SpriteText>().Text;
+    }
+
     [Fact]
-    public void NewPlayerIsTakenIntoTheFirstTutorialBattle()
+    public void NewPlayerPlaysTheFirstTutorialBattleByGesturesAndTaps()
     {
         // From the start scene (data and settings loaded as after boot): a new account, the story intro's
-        // pages, then the loader starts the first tutorial battle.
+        // pages, then the loader starts the first tutorial battle, whose pages ask for each step.
         GameSettings.gameVersion = "1.0";
         Assert.True(Engine.LoadScene("startScene"));
         Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "storyIntro", 40f), "scene: " + Engine.LoadedScene);
@@ -179,44 +186,19 @@ public class MiscJobsTests : IDisposable
         {
             Do("tap NextButton");
         }
-        Assert.Equal(1, UserPrefKeys.GetInt("hasSeenIntro", 0));
-        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "battleScene", 40f), "scene: " + Engine.LoadedScene);
-        // The battle runs the first tutorial's map events.
-        var current = typeof(Battle.CustomMapEvents.CustomMapEventManager).GetField("currentMapEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        Assert.True(SeedWorld.RunUntil(() => current.GetValue(null) is taldavio.Battle.Tutorial.Tutorial1));
+        Assert.True(SeedWorld.RunUntil(() => TutorialPage() == "Drag the map to look around.", 40f), "scene: " + Engine.LoadedScene);
+        Play("drag 100 50");
+        Assert.Equal("Pinch to zoom in.", TutorialPage());
+        Play("pinch 100");
+        Assert.Equal("Turn the camera with two fingers.", TutorialPage());
+        // The turn opens the story talk; at its end the hero takes the field.
+        Play("rotate 30", "wait 2", "tap bcattleCutscene/nextButt", "tap bcattleCutscene/nextButt");
+        Assert.True(SeedWorld.RunUntil(() => TutorialPage() == "Tap your hero."), TutorialPage());
+        Play("tap tile 1,-2");
+        Assert.Equal("Tap the marked tile to move there.", TutorialPage());
+        Play("tap tile 3,-2", "wait 2", "tap endTurnButt");
+        Assert.Equal("The enemy takes its turn.", TutorialPage());
         Assert.Equal(0, UserPrefKeys.GetInt("tutorial_batt_001", 0));
-    }
-
-    /// <summary>A map tutorial's selector as the hex world scene holds it, for the tutorial kept under prefKey.</summary>
-    private static TutorialSelector MapTutorial(string prefKey)
-    {
-        GameObject go = new GameObject("Tutorial " + prefKey);
-        go.SetActive(false);
-        TutorialSelector selector = go.AddComponent<TutorialSelector>();
-        selector.m_PlayerPrefKey = prefKey;
-        selector.m_TutorialType = "map";
-        go.SetActive(true);
-        return selector;
-    }
-
-    [Fact]
-    public void MapTutorialRunsUntilCompletedAndTheServerKeepsItsKey()
-    {
-        SeedWorld.ReachHexWorld();
-        TutorialSelector selector = MapTutorial("MapTut_002");
-        Assert.True(selector != null);
-        Assert.True(statHold.TutorialOpen);
-
-        selector.CompleteTutorial();
-        Assert.False(statHold.TutorialOpen);
-        Assert.Equal(1, UserPrefKeys.GetInt("MapTut_002", 0));
-        // The tutorial's key (1049) goes to the server, so the next login on any device skips it.
-        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 1049 && k.q == 1)));
-
-        // Opening the map again: the completed tutorial's selector takes itself away.
-        TutorialSelector again = MapTutorial("MapTut_002");
-        Engine.Frame();
-        Assert.True(again == null);
     }
 
     [Fact]

@@ -306,9 +306,9 @@ public class BattleTests
 		{
 			enterQuestBattle();
 			Random.seed = 7;
-			Character knight = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
-			knight.takeDamage(knight.attributes.HP - 1);
-			// the hero steps up, the knight comes at him, and the hero strikes it down
+			Character jackal = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
+			jackal.takeDamage(jackal.attributes.HP - 1);
+			// the hero steps up, the jackal comes at him, and the hero strikes it down
 			SeedWorld.Play("tap tile 0,0", "tap tile 3,0", "tap endTurnButt", "tap endTurnButt");
 			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 1));
 			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 0));

@@ -283,10 +283,10 @@ public class MenuTests : IDisposable
         Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
         Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
         Engine.RunFor(2f);
-        // Robin falls; Aldric strikes down the knight left with one hit point.
+        // Robin falls; Aldric strikes down the jackal left with one hit point.
         UnityEngine.Random.seed = 7;
-        Character knight = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
-        knight.takeDamage(knight.attributes.HP - 1);
+        Character jackal = (Character)BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile;
+        jackal.takeDamage(jackal.attributes.HP - 1);
         Character robin = (Character)BattleHelper.mapManager.getTile(new TileID(0, 1)).charOnTile;
         robin.takeDamage(robin.attributes.HP);
         Engine.RunFor(3f);

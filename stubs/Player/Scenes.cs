@@ -191,6 +191,11 @@ public static class Scenes
             "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
             "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
             "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",
+            // The tutorials' guardian: the map's setup asks it to mend the tutorial quests and flags and to open a quest's tutorial box.
+            "tutGuard=TutorialGuardian",
             "HexWorld{UIcam=@UICamera}");
+        // A quest's tutorial box: a portrait and a line on either side, its button over the page's target, the No buttons.
+        Engine.AddPrefab("tutorial/TutorialBox", "placerL/iconL=PackedSpriteSelector", "placerR/iconR=PackedSpriteSelector",
+            "butt_noL=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@TutorialBox}", "butt_noR=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@TutorialBox}");
     }
 }

@@ -158,11 +158,20 @@ namespace StandIn
         /// Gives each unset GameObject or Component field of the object's scripts a blank object of that type
         /// (a child GameObject, carrying that component), as a scene or prefab with missing art would; the blank
         /// scripts get their own blanks in turn, down to a few levels; below the last, a script field stays unset
-        /// rather than get a script whose own fields are unset.
+        /// rather than get a script whose own fields are unset, and so does a field naming the part's owner.
         /// </summary>
         internal static void FillBlanks(GameObject go) => FillBlanks(go, 0);
 
         const int BlankDepth = 3;
+
+        /// <summary>Whether an object above the part carries a script of that type: a field naming it is the part's
+        /// reference to its owner, which the code sets (a blank owner would ask for blank parts of its own).</summary>
+        static bool OwnedBy(GameObject go, Type t)
+        {
+            for (Transform p = go.transform.parentTransform; !ReferenceEquals(p, null); p = p.parentTransform)
+                if (p.gameObject.components.Any(c => t.IsInstanceOfType(c))) return true;
+            return false;
+        }
 
         static void FillBlanks(GameObject go, int depth)
         {
@@ -175,6 +184,7 @@ namespace StandIn
                     if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) || t.IsAbstract
                         || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
                     if (!ReferenceEquals(f.GetValue(c), null) || (depth + 1 >= BlankDepth && typeof(MonoBehaviour).IsAssignableFrom(t))) continue;
+                    if (typeof(MonoBehaviour).IsAssignableFrom(t) && OwnedBy(go, t)) continue;
                     var blank = new GameObject(f.Name, go.isAsset) { standIn = true };
                     blank.transform.SetParent(go.transform, false);
                     object value = t == typeof(GameObject) ? blank : t == typeof(Transform) ? (object)blank.transform : blank.AddComponent(t);

@@ -166,24 +166,25 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void QuestTileOpensItsPreviewAndTheTeamPickedGoesToBattle()
+    public void QuestTileOpensItsPreviewAndItsTeamPicker()
     {
+        // A player on quest 2: the map's tutorial guardian completes quests 2 and 3 on the server, which brings
+        // their reward heroes (Mordred, Whiskers), while the map, going by the battles' keys, still offers it.
+        // (The picked team's way into battle: BattleTests.)
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        me.completedQuests.RemoveAll(q => q > 1);
+        me.keys.RemoveAll(k => new[] { 1002, 1003, 2002, 2003 }.Contains(k.k));
         SeedWorld.ReachHexWorld();
         // The touch on the quest's tile opens its preview; Fight opens the team picker.
         Do("tap Hex2");
         Assert.Contains("\"The Old Road\"", Look());
         Do("tap buttFight");
         PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
-        Assert.Equal(2, pre.unitList.Count);
+        Assert.Equal(4, pre.unitList.Count);
 
         Do("tap Robin/thisListItem");
-        Assert.Equal(1, pre.unitList.Count);
+        Assert.Equal(3, pre.unitList.Count);
         Assert.Contains("\"(1/3)\"", Look());
-        Do("tap buttFight");
-        Assert.Equal(2, BattleOverData.completedQuestID);
-        Assert.Equal(2, BattleOverData.hexID);
-        Assert.Contains(BattleLoadData.importChars, c => c.getID() == 2);
-        Assert.DoesNotContain(BattleLoadData.importChars, c => c.getID() == 1);
     }
     [Fact]
     public void FuseMenuBoostsAHeroWithAnother()
@@ -201,9 +202,11 @@ public class MenuTests : IDisposable
         FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
         Assert.True(SeedWorld.RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
 
-        // The first archer of the list is given to Aldric.
+        // The first archer of the list is given to Aldric: with six heroes or more the shop tutorial counts as
+        // done, so the first boost asks first.
         Do("tap mylistItem");
         Do("tap buttFuse");
+        Do("tap \"Choice menu/button1\"");
         Answered();
         Assert.Equal(6, statHold.userUnits.Count);
         Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);

@@ -144,27 +144,19 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
-    public void QuestMarkStandsOnTheActiveQuestAndCompletingItPaysItsReward()
+    public void TutorialQuestsLeftOpenAreCompletedOnReachingTheMapAndPaid()
     {
+        // The server holds only quest 1 done: on the map the tutorials' guardian completes quests 2 and 3,
+        // and the server pays them: coins, crowns, their keys and their reward heroes.
+        PlayerState me = server.World.accounts[0];
+        me.completedQuests.RemoveAll(q => q > 1);
+        me.keys.RemoveAll(k => new[] { 1002, 1003, 2002, 2003 }.Contains(k.k));
         SeedWorld.ReachHexWorld();
-        Hex done = Find<Hex>("Hex1");
-        Hex open = Find<Hex>("Hex2");
-        Assert.Null(done.QuestIndicator);
-        Assert.NotNull(open.QuestIndicator);
-        Assert.Equal(2, open.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
-
-        // A won battle of quest 2 brings its key home and sends the completion; the server pays the quest's
-        // reward and the mark moves on to the quest that the key opens.
-        statHold.AddToUserKey(new KeyStruct(2002, 1));
-        BattleOverData.completedQuestID = 2;
-        ServerManager.Instance.CompleteQuest(2);
-        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 150), "coins: " + statHold.userCurrency.coin);
-        Assert.Equal(120 + 5, statHold.userCurrency.gem);
-        Assert.Contains(2, server.World.accounts[0].completedQuests);
-        Assert.Contains(2, statHold.GetCompletedQuestIDList());
-        Hex next = Find<Hex>("Hex3");
-        Assert.NotNull(next.QuestIndicator);
-        Assert.Equal(3, next.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 150 + 200), "coins: " + statHold.userCurrency.coin);
+        Assert.Equal(120 + 5 + 10, statHold.userCurrency.gem);
+        Assert.Contains(3, me.completedQuests);
+        Assert.Contains(me.keys, k => k.k == 1003);
+        Assert.Contains(me.units, u => u.name == "Whiskers");
     }
 
     /// <summary>The line of the battle tutorial's page on show.</summary>
@@ -274,9 +266,9 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("Black Powder Tower", popup.txtHead.Text);
         Assert.Equal("Climb the tower before it closes!", popup.txtBody.Text);
 
-        // Leaving the game schedules the reminders: quest 3 is not done yet.
+        // Leaving the game schedules the reminders: the tutorial battles are done, the church (quest 4) is not.
         Do("quit");
-        Assert.Contains(ELANManager.pending, n => n.message == "Sire! Your kingdom is still under siege!" && n.delay == 6 * 3600);
+        Assert.Contains(ELANManager.pending, n => n.message == "Sire! We must free the church to unlock the priest!" && n.delay == 6 * 3600);
     }
 
     [Fact]

@@ -2,7 +2,6 @@
 // the scene's root objects carry ("Type", or "Object name=TypeA+TypeB", a type with its inspector values as
 // "Type{field=value;ref=@Object}"). Types are looked up by name when the scene loads, so an entry whose class
 // is not in the build yet is logged and skipped.
-using System.Linq;
 using StandIn;
 
 public static class Scenes
@@ -77,7 +76,7 @@ public static class Scenes
             new[] { "Drag the map to look around.", "Pinch to zoom in.", "", "Turn the camera with two fingers.", "", "To arms!", "Tap your hero.",
                 "Tap the marked tile to move there.", "", "Tap End Turn.", "", "The enemy takes its turn.", "", "Tap the enemy archer.", "", "Attack it!", "Collect your spoils." },
             new[] { "Tap your death knight.", "Tap the enemy archer to strike it.", "", "End his turn, then tap your hero.", "", "Tap the marked tile to move there.", "",
-                "Tap End Turn.", "", "The enemy takes its turn.", "Tap your hero.", "Pick his whirlwind.", "", "Tap the enemy archer.", "", "Win the battle!" },
+                "Tap End Turn.", "", "The enemy takes its turn.", "Tap your hero.", "Pick his skill.", "", "Tap the enemy archer.", "", "Win the battle!" },
             new[] { "Tap your guard cat.", "Tap the marked tile to move there.", "", "Now tap your archer.", "", "Tap the marked tile.", "", "Now tap your hero.", "",
                 "Tap the marked tile.", "", "Tap End Turn.", "", "The enemy takes its turn.", "Your hero's limit bar is full: tap him.", "Pick Lion's Roar.", "",
                 "Tap a jackal.", "", "Win the battle!" }
@@ -89,8 +88,10 @@ public static class Scenes
             {
                 string text = tutorialPages[b - 1][p - 1], page = "B00" + b + " Page " + p;
                 string extra = b > 1 ? "" : p == 6 ? "+TUT_openBattleCut" : p == 17 ? "+TUT_001_CollectLoot" : "";
-                string[] parts = { page + "=TutorialContainer" + extra, "txtTut=SpriteText{text=" + text + "}", "NextButton=UIButton{methodToInvoke=Next;scriptWithMethodToInvoke=@" + page + "}" };
-                if (text.Length > 0) Engine.AddPrefab(dir + page, extra.Contains("Collect") ? parts : parts.Take(2).ToArray());
+                var parts = new System.Collections.Generic.List<string> { page + "=TutorialContainer" + extra, "txtTut=SpriteText{text=" + text + "}" };
+                // The collect page's button turns the page, which presses the reward screen's collect button.
+                if (b == 1 && p == 17) parts.Add("NextButton=UIButton{methodToInvoke=Next;scriptWithMethodToInvoke=@" + page + "}");
+                if (text.Length > 0) Engine.AddPrefab(dir + page, parts.ToArray());
                 paths += (p > 1 ? "," : "") + (text.Length > 0 ? dir + page : "");
             }
             Engine.AddPrefab(dir + manager, manager + "=TutorialSelector{m_TutorialType=battle;m_PlayerPrefKey=tutorial_batt_00" + b + ";m_CurrentTutorial=1;m_TutorialsByPath=" + paths + "}");
@@ -104,8 +105,8 @@ public static class Scenes
             "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
-        // After a won battle: the reward menu's collect button takes the spoils home.
-        // The first battle's reward screen bloops its collect button (the battle tutorial presses it by name).
+        // After a won battle: the reward menu's collect button takes the spoils home (the first battle's tutorial
+        // presses it by its name, collectButtEE, and the menu bloops it).
         Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu", "collectButt/collectButtEE=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu}+MouseBloop");
         Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu2", "collectButt=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu2}");
         // The hex world's menus: their buttons call the menus' handlers, as their prefabs wire them. Prefabs named

@@ -109,7 +109,10 @@ public static class Scenes
             // The PvP event's panel, shown while one runs: a tap opens the event's progress.
             "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
-            "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+            "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
+            // The opponent's unit rows: three lists of two (nmyList_Max), six defenders at most.
+            "nmyList1=UIScrollList", "nmyList2=UIScrollList", "nmyList3=UIScrollList",
+            "MultiplayerBattle=MultiplayerBattle{nmyLists=@nmyList1,@nmyList2,@nmyList3}");
         Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");
         Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}");
         // Gacha, prize wheel and guild menus: the draw, spin, create, search and join buttons.

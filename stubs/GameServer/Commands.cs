@@ -923,7 +923,12 @@ namespace GameServer
                     reward.PutInt("winnerTrophies", win);
                     reward.PutInt("losingTrophies", lose);
                     Player.trophies = Math.Max(0, Player.trophies + (won == 1 ? win : -lose));
-                    if (ev != null) ev.result = won;
+                    if (ev != null)
+                    {
+                        ev.result = won;
+                        // The news row shows the coins that the attacker took home.
+                        if (won == 1) ev.stolenCoins = Math.Max(0, p.GetInt("giveCoins"));
+                    }
                     SFSObject mpData = new SFSObject();
                     mpData.PutSFSObject("reward", reward);
                     o.PutSFSObject("mp", mpData);
@@ -977,12 +982,12 @@ namespace GameServer
             }
 
             /// <summary>
-            /// Trophies that the winner of a PvP battle takes, as the client's MultiplayerBattle shows them
-            /// before the fight: 38 / (1 + 10^((winner - loser) / 400)) + 1.
+            /// Trophies that the winner of a PvP battle takes, as the client's MultiplayerBattle and reward menu
+            /// show them: the base 38 / (1 + 10^((winner - loser) / 400)) + 1, shown one higher.
             /// </summary>
             internal static int TrophiesAtStake(int winnerTrophies, int loserTrophies)
             {
-                return (int)(38f / (1f + (float)Math.Pow(10f, (winnerTrophies - loserTrophies) / 400f)) + 1f);
+                return (int)(38f / (1f + (float)Math.Pow(10f, (winnerTrophies - loserTrophies) / 400f)) + 1f) + 1;
             }
 
             /// <summary>Starts a PvP battle against an opponent that has no shield up.</summary>

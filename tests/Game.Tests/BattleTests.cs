@@ -49,13 +49,7 @@ public class BattleTests
 		Engine.Reset();
 		Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "battle-tests"));
 		Scenes.Install();
-		DownloadManager.reset();
-		foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
-		{
-			DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
-		}
-		DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
-		taldavio.Local.LocalSettings.requireConnectionInBattle = false;
+		SeedWorld.LoadBattleData();
 	}
 
 	/// <summary>

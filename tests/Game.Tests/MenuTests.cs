@@ -1,4 +1,4 @@
-// Menus of the hex world (jobs 5, 8-12 and the multiplayer team picker): after login the Player's HexWorld
+// Menus of the hex world (jobs 5, 8-12 and the multiplayer battle): after login the Player's HexWorld
 // scene is up, a hub button is tapped, the menu shows what the login reply and the game-server stand-in hold,
 // and one action of its own goes to the server and its answer is shown.
 using System;
@@ -142,8 +142,9 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void MultiplayerPicksATeamAndStartsTheBattleTheServerOpens()
+    public void MultiplayerBattleIsFoughtAgainstTheFoundOpponentAndTheServerKeepsItsResult()
     {
+        SeedWorld.LoadBattleData();
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
         Assert.Contains("\"Bronze league\"", Look());
@@ -153,6 +154,8 @@ public class MenuTests : IDisposable
         Assert.True(SeedWorld.RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
         MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
         Assert.Equal(2, found.nmyUnits.Count);
+        Assert.Equal(2, found.nmyLists[0].Count);
+        string shields = found.m_SpoilShields.Text;
         Do("tap \"multiBattle/buttFight\"");
         Assert.NotNull(GameObject.Find("prebattleselect menu"));
 
@@ -163,6 +166,20 @@ public class MenuTests : IDisposable
         Assert.True(SeedWorld.RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
+
+        // The opponent's defenders stand on a multiplayer map; the AI plays both sides to the end.
+        Assert.True(SeedWorld.RunUntil(() => GameObject.Find("autoPlayButton") != null, 30f), "scene: " + Engine.LoadedScene);
+        Assert.Contains("\"Snarl (team 1)", Look());
+        UnityEngine.Random.seed = 7;
+        Do("tap autoPlayButton");
+        Assert.True(SeedWorld.RunUntil(() => GameObject.Find("HexBattleReward menu") != null, 300f), "scene: " + Engine.LoadedScene);
+        Assert.Equal(1, BattleOverData.wasVictory);
+        // The coins and shields shown before the fight are won, and the server keeps them.
+        HexBattleRewardMenu reward = GameObject.Find("HexBattleReward menu").GetComponent<HexBattleRewardMenu>();
+        Assert.Equal(shields, reward.txtShield.Text);
+        Assert.Equal("108", reward.txtCoin.Text);
+        Assert.Equal(40 + 21, server.World.accounts[0].trophies);
+        Assert.Equal(2500 + 108, server.World.accounts[0].silver);
     }
 
     [Fact]
@@ -272,13 +289,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void HeroWhoFellInAWonBattleIsRevivingInTheHeroMenu()
     {
-        DownloadManager.reset();
-        foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
-        {
-            DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
-        }
-        DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
-        taldavio.Local.LocalSettings.requireConnectionInBattle = false;
+        SeedWorld.LoadBattleData();
         SeedWorld.ReachHexWorld();
         Play("tap Hex2", "tap buttFight", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
         Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);

@@ -66,6 +66,18 @@ static class SeedWorld
         return done();
     }
 
+    /// <summary>The battle's data files, as the start scene leaves them loaded; battles leave the connection alone.</summary>
+    public static void LoadBattleData()
+    {
+        DownloadManager.reset();
+        foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
+        {
+            DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
+        }
+        DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
+        taldavio.Local.LocalSettings.requireConnectionInBattle = false;
+    }
+
     /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
     public static void ReachHexWorld()
     {

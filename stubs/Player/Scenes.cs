@@ -106,12 +106,36 @@ public static class Scenes
             "buttDefenders=UIButton{methodToInvoke=DefenderSelectPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttLeaders=UIButton{methodToInvoke=normalLeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            // The PvP event's panel, shown while one runs: a tap opens the event's progress.
-            "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+            // The PvP event's panel, shown while one runs: it shows the player's kills; a tap opens the event's progress.
+            "panelEventCOH/txtKillCount=SpriteText",
+            "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}+event_COH_multiPanel{txtKillCount=@txtKillCount}",
+            "panelEventCOH/buttEventLeaders=UIButton{methodToInvoke=EventLeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            // The guild event's panel: without a guild its prompt opens the guild browser, with one its rewards and leaders.
+            "panelEvent_guildJoinPrompt/buttJoinGuild=UIButton{methodToInvoke=Guildevent_JoinPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEvent_guildbuttons/buttGEventRewards=UIButton{methodToInvoke=Guildevent_RewardPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEvent_guildbuttons/buttGEventLeaders=UIButton{methodToInvoke=Guildevent_LeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            // The player's own rank (leaderboard bits) opens the boards; the me and news tabs close the open sub menu.
+            "buttMyRank=UIButton{methodToInvoke=LeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttLeagueRewards=UIButton{methodToInvoke=LeagueRewardsPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttMe=UIButton{methodToInvoke=MePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttNews=UIButton{methodToInvoke=NewsPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "popupIcon=PopupIcon{popupID=3;xPerc=50;yPerc=50}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@popupIcon}");
+        // The leaderboard's tabs (division, world, event), the guild event's member list and its close button.
+        Engine.PrefabScripts["prefabs/Menus/Leaderboard Menu"] = new[] { "LeaderboardMenu" };
+        Engine.AddPrefab("prefabs/Menus/Leaderboard Menu", "m_Leaderboardbutton=UIRadioBtn{methodToInvoke=SortDiv;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "m_worldbutton=UIRadioBtn{methodToInvoke=SortWorld;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "m_eventbutton=UIRadioBtn{methodToInvoke=SortEvents;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "guildEventMembersObj/buttClose=UIButton{methodToInvoke=CancelPressedGEvent;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "popupIcon=PopupIcon{popupID=4;xPerc=50;yPerc=50}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@popupIcon}");
+        Engine.AddPrefab("prefabs/ListItems/LeaderboardItem", "guildJoinButt=UIButton{methodToInvoke=GuildJoinPressed;scriptWithMethodToInvoke=@LeaderboardItem}");
+        Engine.PrefabScripts["prefabs/ListItems/leaderboardGuildItem"] = new[] { "LeaderboardGuildItem" };
+        Engine.AddPrefab("prefabs/ListItems/leaderboardGuildItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@leaderboardGuildItem}");
+        Engine.PrefabScripts["prefabs/ListItems/GuildEventMemberLI"] = new[] { "GuildeventmemberLI" };
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
             "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
         Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");
-        Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}");
+        Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}",
+            "buttClose=UIButton{methodToInvoke=closePressed;scriptWithMethodToInvoke=@DefenderSelectMenu}");
         // Gacha, prize wheel and guild menus: the draw, spin, create, search and join buttons.
         Engine.PrefabScripts["menu/TrueGacha"] = new[] { "TrueGatcha" };
         Engine.AddPrefab("menu/TrueGacha", "purchaseButton=UIButton{methodToInvoke=Purchase;scriptWithMethodToInvoke=@TrueGacha}");
@@ -127,7 +151,34 @@ public static class Scenes
             "buttSearch=UIButton{methodToInvoke=GuildSearchPressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
             "joinConfirmBox=UIButton{methodToInvoke=JoinConfirm;scriptWithMethodToInvoke=@Guildmenu_browse}");
         Engine.AddPrefab("prefabs/ListItems/GuildBrowseListItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@GuildBrowseListItem}");
-        Engine.AddPrefab("menu/Guildmenu_create", "buttCreateGuild=UIButton{methodToInvoke=CreatePressed;scriptWithMethodToInvoke=@Guildmenu_create}");
+        Engine.AddPrefab("menu/Guildmenu_create", "buttCreateGuild=UIButton{methodToInvoke=CreatePressed;scriptWithMethodToInvoke=@Guildmenu_create}",
+            "txtGStatus=SpriteText{text=Open}", "buttStatus=UIButton{methodToInvoke=StatusPressed;scriptWithMethodToInvoke=@Guildmenu_create}",
+            "buttRank=UIButton{methodToInvoke=RankPressed;scriptWithMethodToInvoke=@Guildmenu_create}");
+        // A flag: a row of the flag picker picks it; the menus showing the guild's flag point its button at their flag picker.
+        Engine.AddPrefab("prefabs/ListItems/GuildFlagListItem", "GuildFlagListItem=UIButton{methodToInvoke=Clicked;scriptWithMethodToInvoke=@GuildFlagListItem}");
+        Engine.AddPrefab("menu/Guildmenu_browse_search", "buttFind=UIButton{methodToInvoke=SearchGuilds;scriptWithMethodToInvoke=@Guildmenu_browse_search}");
+        Engine.AddPrefab("prefabs/ListItems/GuildPendingInviteListItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@GuildPendingInviteListItem}",
+            "buttCancel=UIButton{methodToInvoke=CancelInvite;scriptWithMethodToInvoke=@GuildPendingInviteListItem}");
+        // The guild's main menu and its sub menus: options, invite, a member's promotion; a member row's promote and kick.
+        Engine.AddPrefab("menu/Guildmenu_main", "buttOptions=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttLeave=UIButton{methodToInvoke=LeaveGuildPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "quitConfirmBox=UIButton{methodToInvoke=LeaveGuildConfirm;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "quitConfirmBox/buttCancel=UIButton{methodToInvoke=LeaveGuildCancel;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttChat=UIButton{methodToInvoke=GuildChatPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttInfo=UIButton{methodToInvoke=InfoPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttGLeads=UIButton{methodToInvoke=GuildLeadPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttGevent=UIButton{methodToInvoke=GuildEventInfoPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttTopUnit=GuildBreakInfo+UIButton{methodToInvoke=InfoPressed;scriptWithMethodToInvoke=@buttTopUnit}",
+            "popupIcon=PopupIcon{popupID=2;xPerc=50;yPerc=50}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@popupIcon}");
+        Engine.AddPrefab("menu/Guildmenu_main_options", "buttSave=UIButton{methodToInvoke=SavePressed;scriptWithMethodToInvoke=@Guildmenu_main_options}",
+            "txtGStatus=SpriteText{text=Open}", "buttStatus=UIButton{methodToInvoke=StatusPressed;scriptWithMethodToInvoke=@Guildmenu_main_options}",
+            "buttRank=UIButton{methodToInvoke=RankPressed;scriptWithMethodToInvoke=@Guildmenu_main_options}");
+        Engine.AddPrefab("menu/Guildmenu_main_invite", "buttSearch=UIButton{methodToInvoke=SearchPressed;scriptWithMethodToInvoke=@Guildmenu_main_invite}");
+        Engine.AddPrefab("menu/Guildmenu_main_promotion", "buttRecruit=UIButton{methodToInvoke=SetRecruit;scriptWithMethodToInvoke=@Guildmenu_main_promotion}",
+            "buttNormal=UIButton{methodToInvoke=SetNormal;scriptWithMethodToInvoke=@Guildmenu_main_promotion}",
+            "buttLoo=UIButton{methodToInvoke=SetLoo;scriptWithMethodToInvoke=@Guildmenu_main_promotion}");
+        Engine.AddPrefab("prefabs/ListItems/GuildUserListItem", "gPromoteObj=UIButton{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@GuildUserListItem}",
+            "gKickobj=UIButton{methodToInvoke=KickPressed;scriptWithMethodToInvoke=@GuildUserListItem}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");

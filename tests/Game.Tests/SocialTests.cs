@@ -23,12 +23,15 @@ public class SocialTests : IDisposable
         statHold.chatRoom = 0;
         ChatData.currentScope = ChatData.CHAT_SCOPE.PUBLIC;
         GuildStathold.pendingInvites.Clear();
+        // The Player's screen: PreStart picks the tablet layouts, whose prefabs the Player's table wires.
+        statHold.RetinaQuality = statHold.Quality.RETINA;
         Engine.LogWritten += Logged;
     }
 
     public void Dispose()
     {
         Engine.LogWritten -= Logged;
+        statHold.RetinaQuality = statHold.Quality.NONE;
         SeedWorld.Stop();
     }
 
@@ -189,12 +192,10 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
         Do("tap buttCreate");
-        Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
-        create.SelectFlag();
-        GuildFlagListItem flag = UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 7);
-        flag.Clicked();
-        create.txtfield_GName.Text = "Lions of Aldric";
-        create.txtfield_GDesc.Text = "For the crown.";
+        Do("tap flagAnchor/GuildFlagListItem(Clone)");
+        Do("tap listitem/GuildFlagListItem(Clone)#7");
+        Do("type txtfield_GName Lions of Aldric");
+        Do("type txtfield_GDesc For the crown.");
         Do("tap buttCreateGuild");
 
         GuildState made = server.World.guilds.Find(g => g.guildName == "Lions of Aldric");
@@ -214,7 +215,7 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
         Do("tap buttCreate");
-        Menu<Guildmenu_create>("guildBrowse create menu").txtfield_GName.Text = "Paupers";
+        Do("type txtfield_GName Paupers");
         Do("tap buttCreateGuild");
 
         Assert.DoesNotContain(server.World.guilds, g => g.guildName == "Paupers");
@@ -232,8 +233,7 @@ public class SocialTests : IDisposable
         Guildmenu_browse_invited invited = UnityEngine.Object.FindObjectOfType<Guildmenu_browse_invited>();
         Assert.Equal(1, invited.inviteList.Count);
 
-        invited.inviteList.GetItem(0).gameObject.GetComponentInChildren<GuildPendingInviteListItem>().JoinPressed();
-        Engine.Settle();
+        Do("tap GuildPendingInviteListItem(Clone)/buttJoin");
         Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
         Assert.Empty(Me.guildInvites);
         Assert.Equal("Brighton Watch", Menu<Guildmenu_main>("guildmain menu").txtGName.Text);
@@ -248,14 +248,18 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
-        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
         Assert.Equal(1, statHold.userInfo.guildInfo.rank);
 
-        main.OpenPromoteOption(statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002));
-        UnityEngine.Object.FindObjectOfType<Guildmenu_main_promotion>().SetNormal();
-        Engine.Settle();
+        // The rows: the player's own (no buttons), Grimbold's, Elsa's.
+        Do("tap gPromoteObj#2");
+        Assert.Equal("Elsa's ", UnityEngine.Object.FindObjectOfType<Guildmenu_main_promotion>().txtName.Text);
+        Do("tap buttNormal");
         Assert.Equal(30, watch.ranks[2002]);
         Assert.Equal(30, statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002).rank);
+
+        Do("tap gKickobj#2");
+        Assert.False(watch.ranks.ContainsKey(2002));
+        Assert.DoesNotContain(statHold.userInfo.guildInfo.users, u => u.userID == 2002);
     }
 
     // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
@@ -457,6 +461,39 @@ public class SocialTests : IDisposable
         Assert.Equal(3000, statHold.userCurrency.coin);
     }
 
+    // Job 15: the league rewards tab lists each league's reward with the shields it needs.
+    [Fact]
+    public void LeagueRewardsListEachLeaguesReward()
+    {
+        LeagueRewardCollected();
+        SeedWorld.ReachHexWorld();
+        Do("tap MultiButton");
+        Do("tap buttLeagueRewards");
+        LeagueRewardMenu rewards = Menu<LeagueRewardMenu>("leaguerewards");
+        Assert.Equal(3, rewards.rewardList.Count);
+        LeagueRewListItem silver = rewards.rewardList.GetItem(1).gameObject.GetComponentInChildren<LeagueRewListItem>();
+        Assert.Equal("Silver", silver.txtSubname.Text);
+        Assert.Equal("500", silver.txtShields.Text);
+    }
+
+    // Job 15: while a guild event runs, the guild menu's event button opens the multiplayer menu's guild
+    // event panel; its rewards button lists the event's rewards with the points they need.
+    [Fact]
+    public void GuildEventRewardsOpenFromTheGuildMenu()
+    {
+        LeagueRewardCollected();
+        server.World.events.Add(new EventState { ID = 402, type = 12, name = "Guild War", text1 = "{\"pvpRew\":[{\"liID\":68,\"kills\":50,\"topReq\":0}]}", timeRemaining = 604800, timeElapsed = 0 });
+        server.World.guilds[0].ranks[1001] = 50;
+        Me.guildID = 100;
+        SeedWorld.ReachHexWorld();
+        Do("tap GuildButton");
+        Do("tap buttGevent");
+        Do("tap buttGEventRewards");
+        event_GPVP_progress progress = Menu<event_GPVP_progress>("eventProgressMenuGuild");
+        Assert.Equal(1, progress.rewardItemList.Count);
+        Assert.Equal("50", progress.rewardItemList.GetItem(0).gameObject.GetComponentInChildren<eventStoreListItem>().txtKillNeeded.Text);
+    }
+
     // Job 16: the division leaderboard lists its players with the player in trophy order; the guild board
     // lists the server's guilds.
     [Fact]
@@ -491,7 +528,8 @@ public class SocialTests : IDisposable
         server.World.accounts.Add(new PlayerState { dbid = 3001, displayName = "Bram", eventKills = { [401] = 5 } });
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
-        Menu<MultiplayerMenu>("multiplayer menu").EventLeaderPressed();
+        Assert.Equal("3", Menu<event_COH_multiPanel>("panelEventCOH").txtKillCount.Text);
+        Do("tap buttEventLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 2), log.ToString());
         LeaderboardItem first = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardItem>();
@@ -509,9 +547,8 @@ public class SocialTests : IDisposable
         Do("tap GuildButton");
         Do("tap buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
-        search.txtEntry.Text = "100-4242";
-        search.SearchGuilds();
-        Engine.Settle();
+        Do("type txtEntry 100-4242");
+        Do("tap buttFind");
         Assert.Equal(1, search.gList.Count);
         Assert.Equal("Brighton Watch", search.gList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>().txtName.Text);
     }
@@ -523,9 +560,8 @@ public class SocialTests : IDisposable
         Do("tap GuildButton");
         Do("tap buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
-        search.txtEntry.Text = "Brighton";
-        search.SearchGuilds();
-        Engine.Settle();
+        Do("type txtEntry Brighton");
+        Do("tap buttFind");
         Assert.Equal(0, search.gList.Count);
         Assert.Null(GameObject.Find("guildBrowse search menu"));
     }
@@ -540,15 +576,15 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
-        Menu<Guildmenu_main>("guildmain menu").OptionsPressed();
-        Guildmenu_main_options options = UnityEngine.Object.FindObjectOfType<Guildmenu_main_options>();
-        options.SelectFlag();
-        UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 4).Clicked();
-        options.txtfield_desc.Text = "Watchers of the north road.";
-        options.SavePressed();
-        Engine.Settle();
+        Do("tap buttOptions");
+        Do("tap flagAnchor/GuildFlagListItem(Clone)");
+        Do("tap listitem/GuildFlagListItem(Clone)#4");
+        Do("type txtfield_desc Watchers of the north road.");
+        Do("tap buttStatus");
+        Do("tap buttSave");
 
         Assert.Equal(4, watch.icon);
+        Assert.False(watch.isPublic);
         Assert.Equal("Watchers of the north road.", watch.desc);
         Assert.Equal("Watchers of the north road.", Menu<Guildmenu_main>("guildmain menu").txtGDesc.Text);
     }
@@ -563,11 +599,9 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         Do("tap GuildButton");
-        Menu<Guildmenu_main>("guildmain menu").InvitePressed();
-        Guildmenu_main_invite invite = UnityEngine.Object.FindObjectOfType<Guildmenu_main_invite>();
-        invite.txtEntry.Text = other.ID.ToString();
-        invite.SearchPressed();
-        Engine.Settle();
+        Do("tap GuildInviteListItem(Clone)");
+        Do("type txtEntry " + other.ID);
+        Do("tap buttSearch");
         Assert.Contains(100, server.World.accounts.Find(a => a.dbid == other.ID).guildInvites);
     }
 
@@ -579,10 +613,8 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
-        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
-        main.LeaveGuildPressed();
-        main.LeaveGuildConfirm();
-        Engine.Settle();
+        Do("tap buttLeave");
+        Do("tap quitConfirmBox");
         Assert.False(watch.ranks.ContainsKey(1001));
         Assert.Equal(0, Me.guildID);
         Assert.True(statHold.userInfo.guildInfo.guildID <= 0);

@@ -8,17 +8,17 @@ namespace Database{
 	/// </summary>
 	public class hexSoundsDB{
 		//Ref audio assets
-		public static AudioClip  hex_ui_main_click = (AudioClip)Resources.Load("HexMusic/hex_ui_main_click", typeof(AudioClip));
+		public static AudioClip  hex_ui_main_click = (AudioClip)Resources.Load("HexMusic/hex_ui_main_click");
 		/// <summary>
 		/// Each of these static fields calls Resources.Load once, when the class is first touched,
 		/// and keeps the clip for the rest of the session.
 		/// </summary>
-		public static AudioClip  hex_ui_main_click_back = (AudioClip)Resources.Load("HexMusic/hex_ui_main_click_back", typeof(AudioClip));
-		public static AudioClip  hex_ui_main_location = (AudioClip)Resources.Load("HexMusic/hex_ui_main_location", typeof(AudioClip));
-		public static AudioClip  hex_ui_subclick_1 = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_1", typeof(AudioClip));
-		public static AudioClip  hex_ui_subclick_2 = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_2", typeof(AudioClip));
-		public static AudioClip  hex_ui_subclick_3 = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_3", typeof(AudioClip));
-		public static AudioClip  hex_ui_subclick_back = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_back", typeof(AudioClip));
+		public static AudioClip  hex_ui_main_click_back = (AudioClip)Resources.Load("HexMusic/hex_ui_main_click_back");
+		public static AudioClip  hex_ui_main_location = (AudioClip)Resources.Load("HexMusic/hex_ui_main_location");
+		public static AudioClip  hex_ui_subclick_1 = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_1");
+		public static AudioClip  hex_ui_subclick_2 = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_2");
+		public static AudioClip  hex_ui_subclick_3 = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_3");
+		public static AudioClip  hex_ui_subclick_back = (AudioClip)Resources.Load("HexMusic/hex_ui_subclick_back");
 		
 		/// <summary>
 		/// Resource paths of the sounds, keyed by sound ID
@@ -124,7 +124,7 @@ namespace Database{
 			// The dictionary indexer throws KeyNotFoundException for an enum value that Init never
 			// mapped. If no asset exists at the path, Resources.Load returns null and so does this
 			// method.
-			AudioClip clip = (AudioClip)Resources.Load(resourceSounds[(int)aSound], typeof(AudioClip));
+			AudioClip clip = (AudioClip)Resources.Load(resourceSounds[(int)aSound]);
 			if(clip!=null){
 				return clip; //Return AudioClip
 			}

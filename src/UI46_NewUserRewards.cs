@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 /// Seven-day reward track for new players; every entry in rewList is a limited-item ID, and they
 /// are handed out in this order.
 /// </summary>
-[RequireComponent(typeof(RectTransform))]
 public class UI46_NewUserRewards : MonoBehaviour {
 
     public Text txt_NextTime;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 /// <summary>
 /// NOTE: "public" chat is synonynmous with "global" chat, both are terms used throughout the game.
 /// </summary>
-[RequireComponent(typeof(RectTransform))]
 public class UI46_ChatListItem : MonoBehaviour
 {
 	private UI46_ChatMenu myPar;
@@ -38,7 +37,6 @@ public class UI46_ChatListItem : MonoBehaviour
     }
 }
 
-[RequireComponent(typeof(RectTransform))]
 public class UI46_ChatMenu : MonoBehaviour
 {
     /// <summary>

@@ -14,13 +14,15 @@ public static class Scenes
         Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
         Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
         // The chat panel: its slider opens and closes it, the post button sends what txt_posting holds, the two
-        // tabs switch between global and guild chat.
-        Engine.AddPrefab("UI46/UI46_ChatMenu",
+        // tabs switch between global and guild chat. It, its rows and the new-user rewards are uGUI objects, placed
+        // by the RectTransform that the prefab's root carries.
+        Engine.AddPrefab("UI46/UI46_ChatMenu", "UI46_ChatMenu=RectTransform",
             "sliderObj=UIButton{methodToInvoke=ButtPress_OpenChat;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
-        Engine.AddPrefab("UI46/UI46_ChatListItem", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
+        Engine.AddPrefab("UI46/UI46_ChatListItem", "UI46_ChatListItem=RectTransform", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
+        Engine.AddPrefab("UI46/UI46_NewUserRewards", "UI46_NewUserRewards=RectTransform");
         // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
         Engine.AddPrefab("menu/ResetDungeonProgress",
             "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",

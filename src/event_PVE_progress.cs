@@ -34,8 +34,8 @@ public class event_PVE_progress : GameMenu {
 		// A running PVE event takes precedence over a dungeon event.
 		if(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR) > 0){
 			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR));
-		}else if(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR) > 0){
-			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.PVE_EVENTBEAR));
+		}else if(EventManager.GetEventID(EventManager.EVENT_TYPE.BLACKPOWDER_DUNGEON) > 0){
+			myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(EventManager.EVENT_TYPE.BLACKPOWDER_DUNGEON));
 		}
 		if(myEventObj == null){
 			//the event has ended

@@ -27,7 +27,7 @@ public class Hex : MonoBehaviour
 
 	public FlagType currFlagType = FlagType.none;
 	public int isConquered = 0;
-	public bool revealed = false;
+	public int revealed = 0;
 
 	public GameObject QuestIndicator;
 
@@ -99,7 +99,7 @@ public class Hex : MonoBehaviour
 
 	public void ZoneReveal()
 	{
-		revealed = true;
+		revealed = 1;
 		if (node != null)
 		{
 			node.Hide(false);
@@ -153,7 +153,7 @@ public class Hex : MonoBehaviour
 
 	public void TouchScreenTouched()
 	{
-		if (!revealed || statHold.TutorialOpen)
+		if (revealed == 0 || statHold.TutorialOpen)
 		{
 			return;
 		}

@@ -31,7 +31,7 @@ public class QuestListItem : MonoBehaviour
             statHold.SetLastClickedHex(HexWorldMainManager.Instance.GetHexByID(hexID));
 			BattleSFXManager.Instance.playClip(Database.hexSoundsDB.GetClip(Database.hexSoundsDB.SoundNames.hex_ui_button));
 			// An unrevealed hex (revealed == 0) only gets focus and a sound, with no battle menu.
-			if(HexWorldMainManager.Instance.GetHexByID(hexID).revealed)
+			if(HexWorldMainManager.Instance.GetHexByID(hexID).revealed != 0)
 			{
                 //use the last hex clicked on, as we might be on the quest screen, not the hex screen
                 HexworldMenuManager.Instance.OpenPreBattleSelectMenu(HexWorldMainManager.Instance.GetHexByID(hexID), questInfo ,true);

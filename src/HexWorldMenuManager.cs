@@ -746,7 +746,10 @@ public class HexworldMenuManager {
 	/// <summary>
 	/// Groups a load shield can be opened into.
 	/// </summary>
-	public static class preLoadShield { public const int MainMenu = 1; }
+	public static class preLoadShield
+	{
+		public const int MainMenu = 1;
+	}
 
 	public void OpenLoadShield(float xPercentOfScreen, float yPercentOfScreen, int whichGroup)
 	{

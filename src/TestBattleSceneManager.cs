@@ -393,7 +393,7 @@ public class TestBattleSceneManager : MonoBehaviour {
 			List<int> spawnClasses = DownloadAssetsManager.getClassIDsFromSkills(skills);
 			foreach(int spawnClassID in spawnClasses){
 				UnitStruct spawnData2 = statHold.makeUnitStructFromClassId(spawnClassID,"Summon");
-				ICharacter charData2 = statHold.genSpawnCharData(spawnData2, null);
+				ICharacter charData2 = statHold.genSpawnCharData(spawnData2);
 				BattleLoadData.importSpawns.Add(charData2);
 			}
 		}

@@ -38,6 +38,7 @@ public class GameKey{
 /// </summary>
 public class KeyManager{
 	
+	
 	public Dictionary<int,GameKey> keys;
 	
 	// Tutorial step keys: the first battle tutorial's (TutorialManager) from 100, the third's

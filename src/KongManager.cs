@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's access to the Sollenex portal on mobile: who is signed in, stats, the portal window
-/// and purchase tracking. The first use creates the "Sollenex" object whose SollenexGameObject
-/// starts the portal API and receives its events.
+/// The game's access to the portal SDK on mobile: who is signed in, stats, the portal window
+/// and purchase tracking. The first use creates the object that SollenexGameObject names as the
+/// API's event listener; that script on it starts the portal API and receives its events.
 /// </summary>
 public class KongManager
 {
@@ -69,7 +69,7 @@ public class KongManager
 
 	public void openWindow()
 	{
-		SollenexAPI.GetAPI().Mobile.OpenSollenex();
+		SollenexAPI.GetAPI().Mobile.OpenPortal();
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Sollenex portal SDK's web-player behaviour (SollenexWebApiBehavior). There is
+// Stand-in for the portal SDK's web-player behaviour (SollenexWebApiBehavior). There is
 // no portal page here: no portal user is signed in (kongUID 0, empty token) and the sign-in box
 // never signs anyone in.
 using System;
@@ -17,7 +17,7 @@ public class SollenexWebApiBehavior : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				GameObject go = new GameObject("SollenexWebApi");
+				GameObject go = new GameObject("PortalWebApi");
 				DontDestroyOnLoad(go);
 				instance = go.AddComponent<SollenexWebApiBehavior>();
 			}
@@ -28,6 +28,6 @@ public class SollenexWebApiBehavior : MonoBehaviour
 	/// <summary>The callback runs once a portal user signs in, which never happens here.</summary>
 	public void showLoginLightBox(Action onSignedIn)
 	{
-		Debug.Log("[sollenex] sign-in box requested (no portal here)");
+		Debug.Log("[portal] sign-in box requested (no portal here)");
 	}
 }

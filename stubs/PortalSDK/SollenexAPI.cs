@@ -1,4 +1,4 @@
-// Stand-in for the Sollenex portal SDK for Unity (mobile API). There is no portal here: the
+// Stand-in for the portal SDK for Unity (mobile API). There is no portal here: the
 // player is a guest (user id 0, no auth token), the portal button and window only log, and
 // stats and analytics are written to the log (see stubs/Analytics).
 using System.Collections.Generic;
@@ -24,10 +24,9 @@ public class SollenexAPI
 		public void ButtonSetY(int v) { y = v; }
 		public void ButtonSetSize(int v) { size = v; }
 		public void ButtonShow() { buttonShown = true; }
-		public void ButtonHide() { buttonShown = false; }
 
 		/// <summary>No portal window here: the request is logged.</summary>
-		public void OpenSollenex() { UnityEngine.Debug.Log("[sollenex] portal window requested (no portal here)"); }
+		public void OpenPortal() { UnityEngine.Debug.Log("[portal] portal window requested (no portal here)"); }
 	}
 
 	public class ServicesApi
@@ -45,7 +44,7 @@ public class SollenexAPI
 		public void Submit(string name, long value)
 		{
 			submitted[name] = value;
-			UnityEngine.Debug.Log("[sollenex] stat " + name + " = " + value);
+			UnityEngine.Debug.Log("[portal] stat " + name + " = " + value);
 		}
 	}
 
@@ -59,7 +58,7 @@ public class SollenexAPI
 	public MobileApi Mobile = new MobileApi();
 	public ServicesApi Services = new ServicesApi();
 	public StatsApi Stats = new StatsApi();
-	public SollenexAnalytics Analytics = new SollenexAnalytics();
+	public PortalAnalytics Analytics = new PortalAnalytics();
 
 	private string listenerObject;
 	private string listenerMethod;

@@ -1,21 +1,12 @@
-// Stand-in for the analytics back end of the Sollenex portal SDK (SollenexAPI.GetAPI().Analytics):
+// Stand-in for the analytics back end of the portal SDK (SollenexAPI.GetAPI().Analytics):
 // nothing is sent anywhere; each event is written to the log with the common properties that the
-// game's callback supplies, and kept in Sent.
+// game's callback supplies.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-public class SollenexAnalytics
+public class PortalAnalytics
 {
-	public class SentEvent
-	{
-		public string name;
-		public Dictionary<string, object> properties;
-	}
-
-	/// <summary>The events written so far, oldest first.</summary>
-	public readonly List<SentEvent> Sent = new List<SentEvent>();
-
 	private Func<Dictionary<string, object>> commonProps;
 
 	public void SetCommonPropsCallback(Func<Dictionary<string, object>> callback)
@@ -38,8 +29,7 @@ public class SollenexAnalytics
 		{
 			foreach (KeyValuePair<string, object> kv in props) all[kv.Key] = kv.Value;
 		}
-		Sent.Add(new SentEvent { name = eventName, properties = all });
-		UnityEngine.Debug.Log("[analytics] " + eventName + " " + JsonConvert.SerializeObject(props));
+		UnityEngine.Debug.Log("[analytics] " + eventName + " " + JsonConvert.SerializeObject(all));
 	}
 
 	public void StartPurchase(string sku, int quantity, Dictionary<string, object> props)

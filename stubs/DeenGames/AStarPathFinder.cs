@@ -45,18 +45,10 @@ namespace DeenGames.Utils.AStarPathFinder
 	{
 		private readonly byte[,] grid;
 
-		/// <summary>Also step to the four diagonal cells.</summary>
-		public bool Diagonals = false;
-		/// <summary>Diagonal steps cost 1.41 times the cell cost instead of the cell cost.</summary>
-		public bool HeavyDiagonals = false;
-		/// <summary>Weight of the distance estimate (Manhattan, or Chebyshev with diagonals).</summary>
+		/// <summary>Weight of the distance estimate (Manhattan).</summary>
 		public int HeuristicEstimate = 1;
 		/// <summary>Adds a cost to each change of direction, giving straighter paths.</summary>
 		public bool PunishChangeDirection = false;
-		/// <summary>Cells looked at before giving up.</summary>
-		public int SearchLimit = 100000;
-
-		private bool stop;
 
 		public PathFinderFast(byte[,] grid)
 		{
@@ -67,15 +59,9 @@ namespace DeenGames.Utils.AStarPathFinder
 			this.grid = grid;
 		}
 
-		public void FindPathStop()
-		{
-			stop = true;
-		}
-
 		/// <summary>The path from end (index 0) to start, or null when the end cannot be reached.</summary>
 		public List<PathFinderNode> FindPath(Point start, Point end)
 		{
-			stop = false;
 			int w = grid.GetLength(0);
 			int h = grid.GetLength(1);
 			if (!Inside(start, w, h) || !Inside(end, w, h) || grid[end.X, end.Y] == PathFinderHelper.BLOCKED_TILE)
@@ -103,13 +89,10 @@ namespace DeenGames.Utils.AStarPathFinder
 			open.Add((Estimate(start.X, start.Y, end), order++, start.X, start.Y));
 			state[start.X, start.Y] = 1;
 
-			int[][] steps = Diagonals
-				? new[] { new[] { 0, -1 }, new[] { 1, 0 }, new[] { 0, 1 }, new[] { -1, 0 }, new[] { 1, -1 }, new[] { 1, 1 }, new[] { -1, 1 }, new[] { -1, -1 } }
-				: new[] { new[] { 0, -1 }, new[] { 1, 0 }, new[] { 0, 1 }, new[] { -1, 0 } };
+			int[][] steps = new[] { new[] { 0, -1 }, new[] { 1, 0 }, new[] { 0, 1 }, new[] { -1, 0 } };
 
-			int closed = 0;
 			bool found = false;
-			while (open.Count > 0 && !stop)
+			while (open.Count > 0)
 			{
 				var cur = open.Min;
 				open.Remove(cur);
@@ -124,10 +107,6 @@ namespace DeenGames.Utils.AStarPathFinder
 					found = true;
 					break;
 				}
-				if (++closed > SearchLimit)
-				{
-					return null;
-				}
 				int px = parent[cx, cy] / h, py = parent[cx, cy] % h;
 				for (int i = 0; i < steps.Length; i++)
 				{
@@ -141,8 +120,7 @@ namespace DeenGames.Utils.AStarPathFinder
 					{
 						continue;
 					}
-					int step = (HeavyDiagonals && i > 3) ? (int)(cost * 2.41) : cost;
-					int ng = g[cx, cy] + step;
+					int ng = g[cx, cy] + cost;
 					if (PunishChangeDirection && !(cx == start.X && cy == start.Y))
 					{
 						bool wasHorizontal = cx - px != 0;
@@ -194,7 +172,7 @@ namespace DeenGames.Utils.AStarPathFinder
 		private int Estimate(int x, int y, Point end)
 		{
 			int dx = Math.Abs(x - end.X), dy = Math.Abs(y - end.Y);
-			return HeuristicEstimate * (Diagonals ? Math.Max(dx, dy) : dx + dy);
+			return HeuristicEstimate * (dx + dy);
 		}
 
 		private static bool Inside(Point p, int w, int h)

@@ -12,10 +12,8 @@ namespace Sfs2X.Entities.Data
         bool IsNull(string key);
         int Size();
         string[] GetKeys();
-        bool RemoveElement(string key);
         string GetDump();
 
-        void PutNull(string key);
         void PutBool(string key, bool val);
         void PutInt(string key, int val);
         void PutLong(string key, long val);
@@ -73,12 +71,6 @@ namespace Sfs2X.Entities.Data
             return order.ToArray();
         }
 
-        public bool RemoveElement(string key)
-        {
-            order.Remove(key);
-            return values.Remove(key);
-        }
-
         private void Put(string key, object val)
         {
             if (key == null)
@@ -92,7 +84,6 @@ namespace Sfs2X.Entities.Data
             values[key] = val;
         }
 
-        public void PutNull(string key) { Put(key, null); }
         public void PutBool(string key, bool val) { Put(key, val); }
         public void PutInt(string key, int val) { Put(key, val); }
         public void PutLong(string key, long val) { Put(key, val); }

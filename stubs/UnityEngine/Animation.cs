@@ -105,12 +105,6 @@ namespace UnityEngine
             return s != null ? s.clip : null;
         }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            RemoveClip(newName);
-            m_States.Add(new AnimationState(this, clip, newName));
-        }
-
         public void RemoveClip(string clipName)
         {
             m_States.RemoveAll(s => s.name == clipName);
@@ -125,13 +119,6 @@ namespace UnityEngine
                 foreach (var s in m_States) if (s.enabled) return true;
                 return false;
             }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            Advance();
-            var s = this[name];
-            return s != null && s.enabled;
         }
 
         public bool Play() { return clip != null && Play(clip.name); }
@@ -172,11 +159,6 @@ namespace UnityEngine
             if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
             else m_Queue.Add(state);
             return state;
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
-        {
-            return CrossFadeQueued(animation, 0f, queue, mode);
         }
 
         public void Stop()

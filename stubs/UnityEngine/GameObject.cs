@@ -108,7 +108,6 @@ namespace UnityEngine
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 

@@ -13,12 +13,10 @@ namespace UnityEngine
     {
         public static float time => Engine.Now;
         public static float deltaTime => Engine.DeltaTime;
-        public static float unscaledDeltaTime => Engine.FrameStep;
         public static float realtimeSinceStartup => Engine.RealNow;
         public static float timeSinceLevelLoad => Engine.Now - Engine.LevelLoadTime;
         public static int frameCount => Engine.FrameCount;
         public static float timeScale { get { return Engine.TimeScale; } set { Engine.TimeScale = value; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     public static partial class Application
@@ -49,7 +47,6 @@ namespace UnityEngine
             Console.WriteLine("[engine] ExternalCall " + functionName + "(" + string.Join(", ", args.Select(a => a?.ToString() ?? "null")) + ")");
         public static void ExternalEval(string script) => Console.WriteLine("[engine] ExternalEval " + script);
 
-        public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string persistentDataPath => Engine.PersistentDataPath;
         public static bool runInBackground { get; set; }
@@ -112,7 +109,6 @@ namespace UnityEngine
         public static bool GetKey(string name) => keysDown.Contains(Key(name));
         public static bool GetKeyUp(string name) => keysUp.Contains(Key(name));
         public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
-        public static bool GetMouseButton(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
         public static float GetAxis(string axisName) => 0f;
         static Touch[] touchList = new Touch[0];
@@ -175,7 +171,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 

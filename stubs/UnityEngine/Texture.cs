@@ -43,19 +43,6 @@ namespace UnityEngine
         public override int width { get { return m_Width; } set { throw new InvalidOperationException("Can't set the width of a Texture2D: use Resize"); } }
         public override int height { get { return m_Height; } set { throw new InvalidOperationException("Can't set the height of a Texture2D: use Resize"); } }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Wrap(x, m_Width);
-            y = Wrap(y, m_Height);
-            return m_Pixels[y * m_Width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-            m_Pixels[y * m_Width + x] = color;
-        }
-
         public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
@@ -64,13 +51,6 @@ namespace UnityEngine
             var result = new Color[blockWidth * blockHeight];
             for (int row = 0; row < blockHeight; row++)
                 Array.Copy(m_Pixels, (y + row) * m_Width + x, result, row * blockWidth, blockWidth);
-            return result;
-        }
-
-        public Color32[] GetPixels32()
-        {
-            var result = new Color32[m_Pixels.Length];
-            for (int i = 0; i < result.Length; i++) result[i] = m_Pixels[i];
             return result;
         }
 
@@ -112,13 +92,6 @@ namespace UnityEngine
         {
             if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > m_Width || y + h > m_Height)
                 throw new ArgumentException("Texture rectangle is out of bounds (" + x + " + " + w + " > " + m_Width + " or " + y + " + " + h + " > " + m_Height + ")");
-        }
-
-        private int Wrap(int v, int size)
-        {
-            if (wrapMode == TextureWrapMode.Clamp) return v < 0 ? 0 : (v >= size ? size - 1 : v);
-            v %= size;
-            return v < 0 ? v + size : v;
         }
 
         // ---- PNG ----

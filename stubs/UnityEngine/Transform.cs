@@ -64,7 +64,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
         public int GetChildCount() => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -74,20 +73,6 @@ namespace UnityEngine
                 if (ReferenceEquals(t, parent)) return true;
             return false;
         }
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
-        }
-        public int GetSiblingIndex() => ReferenceEquals(parentTransform, null) ? 0 : parentTransform.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (ReferenceEquals(parentTransform, null)) return;
-            List<Transform> list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         /// <summary>A child by name, or a path of names ("a/b"), inactive ones included.</summary>
         public Transform Find(string name)
@@ -194,8 +179,6 @@ namespace UnityEngine
             set { localPos = new Vector3(value.x, value.y, localPos.z); }
         }
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
     }
 }

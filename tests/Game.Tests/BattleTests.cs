@@ -15,7 +15,7 @@ using taldavio.Battle.Interfaces;
 using taldavio.Battle.Tile;
 using taldavio.Skills;
 
-[Collection("Engine")]
+[Collection("engine")]
 public class BattleTests
 {
 	// skills of the battle data: basic melee attack, critical strike, stun

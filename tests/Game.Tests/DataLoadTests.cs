@@ -11,7 +11,7 @@ namespace Game.Tests
     /// The start scene's data load (StartSceneManager, DownloadManager, the settings and the Database
     /// classes) and rules of the core classes that the game's callers rely on.
     /// </summary>
-    [Collection("Engine")]
+    [Collection("engine")]
     public class DataLoadTests
     {
         public DataLoadTests()

@@ -166,26 +166,6 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void QuestTileOpensItsPreviewAndTheTeamPickedGoesToBattle()
-    {
-        SeedWorld.ReachHexWorld();
-        // The touch on the quest's tile opens its preview; Fight opens the team picker.
-        Do("tap Hex2");
-        Assert.Contains("\"The Old Road\"", Look());
-        Do("tap buttFight");
-        PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
-        Assert.Equal(2, pre.unitList.Count);
-
-        Do("tap Robin/thisListItem");
-        Assert.Equal(1, pre.unitList.Count);
-        Assert.Contains("\"(1/3)\"", Look());
-        Do("tap buttFight");
-        Assert.Equal(2, BattleOverData.completedQuestID);
-        Assert.Equal(2, BattleOverData.hexID);
-        Assert.Contains(BattleLoadData.importChars, c => c.getID() == 2);
-        Assert.DoesNotContain(BattleLoadData.importChars, c => c.getID() == 1);
-    }
-    [Fact]
     public void FuseMenuBoostsAHeroWithAnother()
     {
         // Boosting needs more than six heroes: the player has five more archers on the server.

@@ -72,8 +72,8 @@ namespace UnityEngine
             Engine.LogWritten += (message, stackTrace, type) => logHandler?.Invoke(message, stackTrace, (LogType)type);
         }
 
-        /// <summary>The Player is a desktop program on Linux.</summary>
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>The Player is a desktop program on Linux; PLAYER_PLATFORM=Android plays an Android device.</summary>
+        public static RuntimePlatform platform => Environment.GetEnvironmentVariable("PLAYER_PLATFORM") == "Android" ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
     }
 
     public static partial class Debug

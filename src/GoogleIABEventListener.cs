@@ -1,8 +1,11 @@
-// Stands in for the Google billing plugin's event listener behaviour (the "googlelistener" scene object):
-// it logs the billing events and, on QueryInventoryCheck, asks again for the inventory last queried.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The Google billing events' listener (the "googlelistener" object of the hex world): a paid purchase is
+/// handed on to the server, which gives its crowns; the other events are logged. QueryInventoryCheck asks
+/// again for the inventory of the Google products.
+/// </summary>
 public class GoogleIABEventListener : MonoBehaviour
 {
 	void OnEnable()
@@ -21,12 +24,13 @@ public class GoogleIABEventListener : MonoBehaviour
 
 	public void QueryInventoryCheck()
 	{
-		GoogleIAB.queryInventory(GoogleIAB.lastQueriedSkus);
+		GoogleIAB.queryInventory(Database.itemDB.GetGoogleProductIDs());
 	}
 
 	void purchaseSucceededEvent(GooglePurchase purchase)
 	{
 		Debug.Log("purchaseSucceededEvent: " + purchase);
+		ServerManager.Instance.GoldPurchaseGoogle(purchase.developerPayload, Database.itemDB.GetGoogleStoreImportItem(purchase.productId));
 	}
 
 	void purchaseFailedEvent(string error)

@@ -164,10 +164,12 @@ namespace GameServer
                         return;
                     case "hexworld.goldPurchased":
                     case "hexworld.goldPurchasedGoogle":
-                        // No payment is ever confirmed here, so no crowns are granted.
+                        // Only Google packs that the billing stand-in holds as paid (a test's own call) give crowns.
                         {
-                            SFSObject o = WithCur(Fail(1));
-                            o.PutBool("successful", false);
+                            int gold = cmd == "hexworld.goldPurchasedGoogle" ? Server.PaidPackGold(Player.dbid) : 0;
+                            Player.gold += gold;
+                            SFSObject o = WithCur(gold > 0 ? Ok() : Fail(1));
+                            o.PutBool("successful", gold > 0);
                             Reply("hexworld.goldPurchasedResponse", o);
                             return;
                         }

@@ -77,6 +77,7 @@ namespace GameServer
             SfsServerRegistry.Register(Host, port, this);
             ServeWebPages();
             ServeAssetBundles();
+            ServeStore();
             lock (registerLock)
             {
                 instance = this;

@@ -1,6 +1,7 @@
 // Stands in for Prime31's Google Play in-app billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase):
 // there is no Play Store here, so every purchase fails as unpaid and the inventory holds nothing. Only a
-// test's own call to GoogleIAB.testSetPaid makes a product count as bought.
+// test's own call to GoogleIAB.testSetPaid makes a product count as bought (the game-server stand-in reads
+// the bought ones, as the game's store back end asks Google).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,8 +42,7 @@ public class GoogleIABManager
 public class GoogleIAB
 {
 	private static readonly HashSet<string> paidByTest = new HashSet<string>();
-	private static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
-	internal static string[] lastQueriedSkus = new string[0];
+	internal static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
 	/// <summary>For tests only: the next purchase of sku is answered as paid.</summary>
 	public static void testSetPaid(string sku)
@@ -57,9 +57,9 @@ public class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		lastQueriedSkus = skus ?? new string[0];
-		List<GooglePurchase> found = owned.FindAll(p => Array.IndexOf(lastQueriedSkus, p.productId) >= 0);
-		Debug.Log("[GoogleIAB] queryInventory of " + lastQueriedSkus.Length + " products: " + found.Count + " owned");
+		skus = skus ?? new string[0];
+		List<GooglePurchase> found = owned.FindAll(p => Array.IndexOf(skus, p.productId) >= 0);
+		Debug.Log("[GoogleIAB] queryInventory of " + skus.Length + " products: " + found.Count + " owned");
 		GoogleIABManager.queryInventorySucceeded(found);
 	}
 

@@ -43,6 +43,10 @@ public static class Scenes
         Engine.AddPrefab("IPhone/event/EventNoticeListItem_IPhone", "EventNoticeListItem_IPhone=EventNoticeListItem{myPar=@EventNoticeListItem_IPhone}");
         // A news row of the multiplayer menu: its icon starts the revenge battle.
         Engine.AddPrefab("prefabs/ListItems/newsListItem", "buttIcon=UIButton{methodToInvoke=StartRematch;scriptWithMethodToInvoke=@newsListItem}");
+        // The store's real-money rows (Android): a pack's buy button, and the new player pack's.
+        Engine.AddPrefab("prefabs/ListItems/StoreListItem2", "myButt=UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@block1}");
+        Engine.PrefabScripts["prefabs/ListItems/storeListItemNewPack"] = new[] { "StoreListItemSpecial" };
+        Engine.AddPrefab("prefabs/ListItems/storeListItemNewPack", "buyButt=UIButton{methodToInvoke=BuyPressed;scriptWithMethodToInvoke=@storeListItemNewPack}");
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.
         foreach (string model in new[] { "hero", "archer", "deathknight", "guardcat", "jackal" })
         {
@@ -161,6 +165,8 @@ public static class Scenes
             "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
             "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
             "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",
-            "HexWorld{UIcam=@UICamera}");
+            // The Google billing events' listener, which HexWorld asks again for the purchases; a pack's tile finds HexWorld as "hexworld".
+            "googlelistener=GoogleIABEventListener",
+            "hexworld=HexWorld{UIcam=@UICamera}");
     }
 }

@@ -122,6 +122,33 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void StoreRealMoneyPackGivesItsCrownsOnlyWhenPaid()
+    {
+        // On an Android device the vault lists the Google packs; the billing stand-in answers unpaid.
+        Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "Android");
+        try
+        {
+            SeedWorld.ReachHexWorld();
+            Do("tap VaultButton");
+            Assert.Contains("\"100 Crowns\"", Look());
+            Play("tap myButt", "wait 6");
+            Assert.Equal(120, statHold.userCurrency.gem);
+            Assert.Equal(120, server.World.accounts[0].gold);
+
+            // Paid by the test's own call: the server gives the pack's crowns.
+            GoogleIAB.testSetPaid("crowns_100");
+            Play("tap myButt", "wait 1");
+            Assert.Equal(220, statHold.userCurrency.gem);
+            Assert.Equal(220, server.World.accounts[0].gold);
+            Assert.Contains("\"You bought: 100 CROWNS.\"", Look());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAYER_PLATFORM", null);
+        }
+    }
+
+    [Fact]
     public void CraftingMenuShowsARecipeAndCraftsIt()
     {
         SeedWorld.ReachHexWorld();

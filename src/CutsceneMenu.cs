@@ -96,11 +96,11 @@ public class CutsceneMenu : MonoBehaviour
 
 		if (leftAvatar != null && convo.leftPose > 0)
 		{
-			leftAvatar.SetSprite(convo.leftPose);
+			leftAvatar.SetSprite(Database.questDB.AvatarPose[convo.leftPose]);
 		}
 		if (rightAvatar != null && convo.rightPose > 0)
 		{
-			rightAvatar.SetSprite(convo.rightPose);
+			rightAvatar.SetSprite(Database.questDB.AvatarPose[convo.rightPose]);
 		}
 	}
 

@@ -140,9 +140,9 @@ public static class Scenes
             // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
             "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
-            // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
-            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-3;y=-3;z=10}",
-            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=3;y=-3;z=10}",
+            // The weekly dungeons (DungeonInfo's reset list), closed until quest 4 is done.
+            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=-3;y=-3;z=10}",
+            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=3;y=-3;z=10}",
             // The black powder tower: the event dungeon that event type 14 opens (DungeonInfo's event list).
             "Hex238=Hex{id=238;nodeID=238;hexMap=1;zone=2;isRepeatableDungeon=true;eventType=14}+BoxCollider+Placed{x=6;y=-3;z=10}",
             "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297,@Hex238}",

@@ -238,7 +238,9 @@ namespace taldavio.Battle.Actions
 			}
 			CharStatus cs = new CharStatus();
 			cs.status = a.skillStatus;
-			cs.turnsLeft = a.val1;
+			// A status counts down at the start of its bearer's team turn, before the stunned are held
+			// (CharacterManager.doTurnStartingStuff): a disable lasts val1 turns of its bearer's team.
+			cs.turnsLeft = isDisable(a.skillStatus) ? a.val1 + 1 : a.val1;
 			cs.val1 = a.val1;
 			cs.val2 = a.val2;
 			cs.val3 = a.val3;

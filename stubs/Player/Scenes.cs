@@ -73,6 +73,8 @@ public static class Scenes
             "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+        // A unit's stats screen (a double tap on it), a canvas menu like the combat menu.
+        Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // After a won battle: the reward menu's collect button takes the spoils home.
@@ -82,7 +84,23 @@ public static class Scenes
         // otherwise than their menu's script carry it from the start, so the buttons can name it.
         Engine.AddPrefab("prefabs/Menus/ChoicePopup",
             "button1=UIRadioBtn{methodToInvoke=Button1Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
-            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}");
+            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
+            // The popup's art sits under its offset child, where a notice's added scripts put their labels.
+            "offset=Transform");
+        // The seasonal packs' menus: each buy button trades the event's tokens for a pack.
+        Engine.PrefabScripts["menu/HalloweenBuyMenu"] = new[] { "HalloweenBuy" };
+        foreach (string packMenu in new[] { "ChristmasBuyMenu", "HalloweenBuyMenu" })
+            Engine.AddPrefab("menu/" + packMenu, "buyStandardButt=UIButton{methodToInvoke=TestBuyPack;scriptWithMethodToInvoke=@" + packMenu + "}",
+                "buyGoldButt=UIButton{methodToInvoke=TestBuyPackGold;scriptWithMethodToInvoke=@" + packMenu + "}");
+        // The new-user rewards: the track's seven days (an earned mark each, six links between them), the
+        // gauntlet that points at the next day, and the close button that claims it.
+        var newUser = new System.Collections.Generic.List<string> { "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
+        var icons = new System.Collections.Generic.List<string>();
+        var links = new System.Collections.Generic.List<string>();
+        for (int day = 1; day <= 7; day++) { newUser.Add("rewEarnIcon" + day + "=RectTransform"); icons.Add("@rewEarnIcon" + day); }
+        for (int day = 1; day <= 6; day++) { newUser.Add("linkImg" + day + "=Transform"); links.Add("@linkImg" + day); }
+        newUser.Add("UI46_NewUserRewards=UI46_NewUserRewards{rewEarnIcon=" + string.Join(",", icons) + ";linkImgs=" + string.Join(",", links) + "}");
+        Engine.AddPrefab("UI46/UI46_NewUserRewards", newUser.ToArray());
         Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
         Engine.AddPrefab("prefabs/Menus/AllChars",
             "promoButt=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",

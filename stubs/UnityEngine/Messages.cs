@@ -155,8 +155,9 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Gives each unset GameObject or Component field of the object's scripts a blank object of that type
-        /// (a child GameObject, carrying that component), as a scene or prefab with missing art would; the blank
+        /// Gives each unset GameObject or Component field of the object's scripts, and of the [Serializable]
+        /// objects that their fields hold, a blank object of that type (a child GameObject, carrying that
+        /// component, named after the script's field), as a scene or prefab with missing art would; the blank
         /// scripts get their own blanks in turn, down to a few levels; below the last, a script field stays unset
         /// rather than get a script whose own fields are unset.
         /// </summary>
@@ -167,20 +168,24 @@ namespace StandIn
         static void FillBlanks(GameObject go, int depth)
         {
             foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour) FillBlanks(go, c, null, depth);
+        }
+
+        static void FillBlanks(GameObject go, object o, string holder, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(o.GetType()))
             {
-                if (!(c is MonoBehaviour)) continue;
-                foreach (FieldInfo f in SerializedFields(c.GetType()))
-                {
-                    Type t = f.FieldType;
-                    if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) || t.IsAbstract
-                        || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
-                    if (!ReferenceEquals(f.GetValue(c), null) || (depth + 1 >= BlankDepth && typeof(MonoBehaviour).IsAssignableFrom(t))) continue;
-                    var blank = new GameObject(f.Name, go.isAsset) { standIn = true };
-                    blank.transform.SetParent(go.transform, false);
-                    object value = t == typeof(GameObject) ? blank : t == typeof(Transform) ? (object)blank.transform : blank.AddComponent(t);
-                    f.SetValue(c, value);
-                    if (depth + 1 < BlankDepth && value is MonoBehaviour) FillBlanks(blank, depth + 1);
-                }
+                Type t = f.FieldType;
+                object held = f.GetValue(o);
+                if (holder == null && held != null && IsPlainClass(t)) { FillBlanks(go, held, f.Name, depth); continue; }
+                if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) || t.IsAbstract
+                    || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
+                if (!ReferenceEquals(held, null) || (depth + 1 >= BlankDepth && typeof(MonoBehaviour).IsAssignableFrom(t))) continue;
+                var blank = new GameObject(holder ?? f.Name, go.isAsset) { standIn = true };
+                blank.transform.SetParent(go.transform, false);
+                object value = t == typeof(GameObject) ? blank : t == typeof(Transform) ? (object)blank.transform : blank.AddComponent(t);
+                f.SetValue(o, value);
+                if (depth + 1 < BlankDepth && value is MonoBehaviour) FillBlanks(blank, depth + 1);
             }
         }
     }

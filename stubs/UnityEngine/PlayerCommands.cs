@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the Player's typed commands (a person's touches and keys), read between
-// frames: tap NAME (NAME#N: the N-th object of that name), type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
+// frames: tap NAME (NAME#N: the N-th object of that name; tap NAME twice: a double tap), type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,9 +35,16 @@ namespace StandIn
             {
                 case "tap":
                 {
-                    var target = Find<ITappable>(Unquote(rest), output, true);
-                    if (target != null) target.Tap();
-                    else TapOnScreen(Unquote(rest), output);
+                    // "tap NAME twice": a double tap, the second a fifth of a second after the first.
+                    bool twice = rest.EndsWith(" twice");
+                    string name = Unquote(twice ? rest.Substring(0, rest.Length - 6).Trim() : rest);
+                    for (int n = twice ? 2 : 1; n > 0; n--)
+                    {
+                        var target = Find<ITappable>(name, output, true);
+                        if (target != null) target.Tap();
+                        else TapOnScreen(name, output);
+                        if (n > 1) Engine.RunFor(0.2f);
+                    }
                     return true;
                 }
                 case "type":

@@ -182,6 +182,27 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ShieldBashStunHoldsItsTargetThroughItsNextTurn()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE, SHIELD_BASH);
+		Character b = fighter(101, 1, 6, 1, 200, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		Skill bash = Database.SkillDB.getData(SHIELD_BASH);
+		foreach (SkillAction action in bash.additionalActions)
+		{
+			SkillManager.Instance.applyStatusAction(a, bash, action, b);
+		}
+		BattleHelper.charManager.doTurnStartingStuff(b.getTeam());
+		Assert.True(b.turnDone);
+		Assert.True(b.attributes.statuses.ContainsKey(SkillStatus.PASSIVE_STUN));
+
+		b.turnDone = false;
+		BattleHelper.charManager.doTurnStartingStuff(b.getTeam());
+		Assert.False(b.turnDone);
+		Assert.False(b.attributes.statuses.ContainsKey(SkillStatus.PASSIVE_STUN));
+	}
+
+	[Fact]
 	public void MovementReachesAsFarAsRangeAndJumpHeightAllow()
 	{
 		// map 1: a ridge 1 high at x 3..4, z 1..3 around a peak 3 high at (4,2); the fighter jumps 1.5
@@ -289,6 +310,31 @@ public class BattleTests
 			Assert.Equal("Aldric", BattleHelper.mapManager.getTile(new TileID(0, 0)).charOnTile.getName());
 			Assert.Null(BattleHelper.mapManager.getTile(new TileID(0, 1)).charOnTile);
 			Assert.Equal(1, BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile.getTeam().getTeamID());
+		}
+		finally
+		{
+			SeedWorld.Stop();
+		}
+	}
+
+	[Fact]
+	public void DoubleTapOnAUnitInALaterQuestOpensItsCombatStats()
+	{
+		// Quests 2 and 3 are won: the quest tile offers quest 4.
+		LocalGameServer server = SeedWorld.Start("battle-tests");
+		foreach (int k in new[] { 1002, 1003, 2002, 2003 })
+		{
+			server.World.accounts[0].keys.Add(new ServerKey { k = k, q = 1 });
+		}
+		SeedWorld.ReachHexWorld();
+		try
+		{
+			enterQuestBattle();
+			Assert.Equal(4, BattleOverData.completedQuestID);
+			SeedWorld.Do("tap tile 7,1");
+			Assert.Null(GameObject.Find("combatStats"));
+			SeedWorld.Do("tap tile 7,1 twice");
+			Assert.Equal("A jackal of the realm.", GameObject.Find("combatStats").GetComponent<UI46_CombatStats>().txtDesc.Text);
 		}
 		finally
 		{

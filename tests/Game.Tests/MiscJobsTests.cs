@@ -380,4 +380,128 @@ public class MiscJobsTests : IDisposable
         Assert.False(CommandLine.Console.Instance.Run("spawn 3"));
         Assert.EndsWith("Unknown command: spawn\n", text.Text);
     }
+
+    /// <summary>The seed's player has won the quests up to <paramref name="last"/> (quest 1 is done in the seed).</summary>
+    private void QuestsDone(int last)
+    {
+        for (int q = 2; q <= last; q++)
+        {
+            server.World.accounts[0].completedQuests.Add(q);
+            server.World.accounts[0].keys.Add(new ServerKey { k = 1000 + q, q = 1 });
+            server.World.accounts[0].keys.Add(new ServerKey { k = 2000 + q, q = 1 });
+        }
+    }
+
+    [Fact]
+    public void NewUserRewardsOpenAfterQuestFiveAndClosingClaimsTheDay()
+    {
+        QuestsDone(5);
+        SeedWorld.ReachHexWorld();
+        UI46_NewUserRewards rewards = Find<UI46_NewUserRewards>("UI46_NewUserRewards");
+        Assert.NotNull(rewards);
+        Assert.Equal(7, rewards.rewEarnIcon.Count);
+        Assert.Equal(rewards.rewEarnIcon[0].transform.position, rewards.go_gauntlet.transform.position);
+
+        Do("tap buttClose");
+        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5260 && k.q == 1)));
+        Assert.Null(GameObject.Find("UI46_NewUserRewards"));
+    }
+
+    [Fact]
+    public void ReturningPlayerPastQuestSixIsWelcomedBack()
+    {
+        QuestsDone(6);
+        SeedWorld.ReachHexWorld();
+        statusPopup popup = Find<statusPopup>("statuspoppop");
+        Assert.NotNull(popup);
+        Assert.Equal("Welcome back!", popup.txtHead.Text);
+    }
+
+    [Fact]
+    public void SeasonalPackIsBoughtWithTokensAndRefusedForTooFew()
+    {
+        server.World.events.Add(new EventState
+        {
+            ID = 304, type = 16, name = "Harvest Festival", description = "Trade tokens for packs.", icon = "event_eventgen", text2 = "OpenHalloweenMenu",
+            text1 = "{\"halloItems\":{\"n\":[101,201],\"g\":[202]}}", timeRemaining = 86400, timeElapsed = 0
+        });
+        server.World.accounts[0].items.Add(new ServerItem { itemID = 3254, q = 4 });
+        SeedWorld.ReachHexWorld();
+        Assert.True(SeedWorld.RunUntil(() => Notice(304) != null));
+        TapNotice(304);
+        HalloweenBuy menu = Find<HalloweenBuy>("HalloweenBuyMenu");
+        Assert.Equal("Token: 4", menu.txtToken.Text);
+        Assert.Equal(2, menu.rewardList.Count);
+
+        Do("tap buyStandardButt");
+        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].items.Exists(i => i.itemID == 3254 && i.q == 1)));
+        Assert.Contains(server.World.accounts[0].keys, k => k.k == 5093 && k.q == 1);
+        Assert.Equal("Token: 1", menu.txtToken.Text);
+        // The buy buttons come back half a second after a purchase.
+        Engine.RunFor(1f);
+        Do("tap buyStandardButt");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<ErrorPopup>(), e => e.txtHead.Text == "Can't buy!");
+    }
+
+    [Fact]
+    public void WeeklyDungeonOpensAfterQuestFourWithItsFloors()
+    {
+        QuestsDone(4);
+        SeedWorld.ReachHexWorld();
+        Do("tap Hex181");
+        ResetDungeonProgress menu = Find<ResetDungeonProgress>("ResetDungeonProgress");
+        Assert.Equal("0/3", menu.txtBattlesDone.Text);
+        Assert.StartsWith("Resets in: ", menu.txtResetDate.Text);
+        Assert.Equal(3, menu.dungList.Count);
+        Do("tap nextBattButton");
+        Assert.Equal("Frosthelm Gate", Find<PreBattleSelectMenu>("prebattleselect menu").txtTitle.Text);
+    }
+
+    [Fact]
+    public void TalkAfterAWonQuestPagesByTapsAndReturnsToTheMap()
+    {
+        QuestsDone(4);
+        SeedWorld.ReachHexWorld();
+        BattleOverData.completedQuestID = 4;
+        BattleOverData.wasVictory = 1;
+        Assert.True(Engine.LoadScene("hexWorldLoader"));
+        Engine.Settle();
+        CutsceneMenu talk = Find<CutsceneMenu>("bcattleCutscene");
+        Assert.Equal("The pass is ours, Sire.", talk.txtLeft.Text);
+        Do("tap bcattleCutscene/nextButt");
+        Assert.Equal("And the road east lies open.", talk.txtRight.Text);
+        Do("tap bcattleCutscene/nextButt");
+        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "HexWorld"));
+    }
+
+    [Fact]
+    public void TimeLeftNoticeShowsItsLabelInThePopupUntilClosed()
+    {
+        var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
+        server.World.globalMessages.Insert(0, new NoticeState
+        {
+            id = 7,
+            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EventID = 303, Title = "Black Powder Tower", Message = "Climb it!", Button1Text = "OK", DisplayOnLogin = true,
+                ScriptsToAdd = new[] { "event_timeleft" }, AddTargets = new[] { "" }, qualities })
+        });
+        SeedWorld.ReachHexWorld();
+        event_timeleft timeLeft = Find<event_timeleft>("Choice menu");
+        Assert.Equal("offset", timeLeft.txtTimeleft.transform.parent.name);
+        Assert.Same(timeLeft.transform, timeLeft.txtTimeleft.transform.parent.parent);
+        Assert.StartsWith("02D", timeLeft.txtTimeleft.Text);
+        Do("tap button1");
+        Assert.True(timeLeft.txtTimeleft == null);
+    }
+
+    [Fact]
+    public void QuestPreviewRewardInfoOpensWithItsWindowParts()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap Hex2");
+        Do("tap simpleItemListItem(Clone)");
+        window frame = Find<window>("DirectionalInfoPopup(Clone)");
+        Assert.NotNull(frame);
+        Assert.NotNull(frame.m_Corner_TopLeft.m_PackedSprite);
+        Assert.Equal("Promotion Stone", Find<DirectionalInfoPopup>("DirectionalInfoPopup(Clone)").m_Title.Text);
+    }
 }

@@ -79,6 +79,8 @@ public static class Scenes
             "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+        // A unit's stats screen (a double tap on it), a canvas menu like the combat menu.
+        Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // After a won battle: the reward menu's collect button takes the spoils home.
@@ -88,7 +90,23 @@ public static class Scenes
         // otherwise than their menu's script carry it from the start, so the buttons can name it.
         Engine.AddPrefab("prefabs/Menus/ChoicePopup",
             "button1=UIRadioBtn{methodToInvoke=Button1Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
-            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}");
+            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
+            // The popup's art sits under its offset child, where a notice's added scripts put their labels.
+            "offset=Transform");
+        // The seasonal packs' menus: each buy button trades the event's tokens for a pack.
+        Engine.PrefabScripts["menu/HalloweenBuyMenu"] = new[] { "HalloweenBuy" };
+        foreach (string packMenu in new[] { "ChristmasBuyMenu", "HalloweenBuyMenu" })
+            Engine.AddPrefab("menu/" + packMenu, "buyStandardButt=UIButton{methodToInvoke=TestBuyPack;scriptWithMethodToInvoke=@" + packMenu + "}",
+                "buyGoldButt=UIButton{methodToInvoke=TestBuyPackGold;scriptWithMethodToInvoke=@" + packMenu + "}");
+        // The new-user rewards: the track's seven days (an earned mark each, six links between them), the
+        // gauntlet that points at the next day, and the close button that claims it.
+        var newUser = new System.Collections.Generic.List<string> { "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
+        var icons = new System.Collections.Generic.List<string>();
+        var links = new System.Collections.Generic.List<string>();
+        for (int day = 1; day <= 7; day++) { newUser.Add("rewEarnIcon" + day + "=RectTransform"); icons.Add("@rewEarnIcon" + day); }
+        for (int day = 1; day <= 6; day++) { newUser.Add("linkImg" + day + "=Transform"); links.Add("@linkImg" + day); }
+        newUser.Add("UI46_NewUserRewards=UI46_NewUserRewards{rewEarnIcon=" + string.Join(",", icons) + ";linkImgs=" + string.Join(",", links) + "}");
+        Engine.AddPrefab("UI46/UI46_NewUserRewards", newUser.ToArray());
         Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
         Engine.AddPrefab("prefabs/Menus/AllChars",
             "promoButt=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
@@ -200,9 +218,9 @@ public static class Scenes
             // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
             "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
-            // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
-            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-3;y=-3;z=10}",
-            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=3;y=-3;z=10}",
+            // The weekly dungeons (DungeonInfo's reset list), closed until quest 4 is done.
+            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=-3;y=-3;z=10}",
+            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=3;y=-3;z=10}",
             // The black powder tower: the event dungeon that event type 14 opens (DungeonInfo's event list).
             "Hex238=Hex{id=238;nodeID=238;hexMap=1;zone=2;isRepeatableDungeon=true;eventType=14}+BoxCollider+Placed{x=6;y=-3;z=10}",
             "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297,@Hex238}",

@@ -27,8 +27,11 @@ namespace GameServer
         /// <summary>Where the state is saved after each change; null keeps it in memory only.</summary>
         public string StateFile { get; set; }
 
-        /// <summary>The server's clock in Unix seconds (a test may set its own).</summary>
-        public Func<long> Clock = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        /// <summary>
+        /// The server's clock in Unix seconds: it goes on from the wall clock (or from where the saved state left
+        /// it, if later) by the game's time as the engine runs it, the clock of the game's own timers.
+        /// </summary>
+        public Func<long> Clock;
 
         /// <summary>The server that the game reaches at the host and port of its settings, once registered.</summary>
         public static LocalGameServer Instance { get { return instance; } }
@@ -36,6 +39,9 @@ namespace GameServer
         public LocalGameServer(WorldState world)
         {
             this.world = world;
+            long start = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), world.clock) - (long)Engine.RealNow;
+            Clock = () => start + (long)Engine.RealNow;
+            StartEvents();
         }
 
         public WorldState World { get { return world; } }
@@ -220,6 +226,7 @@ namespace GameServer
             }
             try
             {
+                world.clock = Now();
                 string dir = Path.GetDirectoryName(Path.GetFullPath(StateFile));
                 Directory.CreateDirectory(dir);
                 File.WriteAllText(StateFile, JsonConvert.SerializeObject(world, Formatting.Indented));

@@ -162,7 +162,7 @@ namespace GameServer
                 o.PutUtfString("json", g.json ?? string.Empty);
                 o.PutInt("silverCost", g.silverCost);
                 o.PutInt("goldCost", g.goldCost);
-                o.PutLong("tl", g.tl);
+                o.PutLong("tl", g.end - Now());
                 SFSArray arr = new SFSArray();
                 foreach (GachaPrize prize in g.arr)
                 {
@@ -274,9 +274,10 @@ namespace GameServer
             SFSArray arr = new SFSArray();
             foreach (EventState e in world.events)
             {
+                if (!Running(e)) continue;
                 SFSObject o = new SFSObject();
-                if (e.timeRemaining.HasValue) o.PutLong("timeRemaining", e.timeRemaining.Value);
-                if (e.timeElapsed.HasValue) o.PutLong("timeElapsed", e.timeElapsed.Value);
+                if (e.end > 0) o.PutLong("timeRemaining", e.end - Now());
+                if (e.start > 0) o.PutLong("timeElapsed", Now() - e.start);
                 SFSObject d = new SFSObject();
                 d.PutInt("ID", e.ID);
                 d.PutInt("type", e.type);

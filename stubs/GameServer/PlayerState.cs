@@ -129,7 +129,9 @@ namespace GameServer
         public string json;
         public int silverCost;
         public int goldCost;
+        /// <summary>Seconds left when the server first reads it; end: when it ends, fixed from tl at the server's clock.</summary>
         public long tl;
+        public long end;
         public List<GachaPrize> arr = new List<GachaPrize>();
     }
 
@@ -140,7 +142,7 @@ namespace GameServer
         public int itemID;
     }
 
-    /// <summary>A running event; text1 holds its details as JSON, as the game's EventManager reads them.</summary>
+    /// <summary>An event; text1 holds its details as JSON, as the game's EventManager reads them.</summary>
     public class EventState
     {
         public int ID;
@@ -151,8 +153,11 @@ namespace GameServer
         public string text1;
         public string text2;
         public string text3;
+        /// <summary>Seconds left and gone when the server first reads the event (the seed's way of giving them).</summary>
         public long? timeRemaining;
         public long? timeElapsed;
+        /// <summary>When it started and ends (Unix seconds), fixed from the two above at the server's clock; 0: not known.</summary>
+        public long start, end;
     }
 
     /// <summary>A notice shown after login; json is read by the game as its NotificationMessageJson.</summary>
@@ -176,5 +181,7 @@ namespace GameServer
         public int nextUnitID = 1000;
         public int nextBattleID = 1;
         public int nextGuildID = 100;
+        /// <summary>The server's clock when the state was last saved.</summary>
+        public long clock;
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the web pages of its backend that the guild browser and the leaderboards
-// read (the public guild list, the top guilds, the top killers of each PvP event), served at the hosts that
+// read (the public guild list, the top guilds, the top killers of each PvP event, the players' board by
+// division), served at the hosts that
 // the game's code names, from the guilds and players that the server keeps; and the price of a new guild
 // that the client asks for.
 using System;
@@ -128,6 +129,42 @@ namespace GameServer
                 boards.Add(new JObject { ["eventID"] = e.ID, ["topPlayers"] = top });
             }
             return new JObject { ["eventKills"] = boards };
+        }
+
+        /// <summary>
+        /// The players of each division (jsons/divisions.json) with the most trophies first, as multiplayerDB
+        /// reads userLeaderboard.json.
+        /// </summary>
+        private string UserLeaderboardPage()
+        {
+            lock (world)
+            {
+                List<JObject> players = new List<JObject>();
+                foreach (PlayerState a in world.accounts) players.Add(LeaderUser(a.dbid, a.trophies, a.displayName, a.guildID));
+                foreach (OtherPlayer o in world.others) players.Add(LeaderUser(o.userID, o.trophies, o.displayName, o.guildID));
+                players.Sort((a, b) => ((int)b["t"]).CompareTo((int)a["t"]));
+                JArray divisions = new JArray();
+                foreach (JObject d in GameData.Records("divisions.json"))
+                {
+                    int min = GameData.Int(d, "minTrophies"), max = GameData.Int(d, "maxTrophies");
+                    divisions.Add(new JObject
+                    {
+                        ["ID"] = GameData.Int(d, "ID"),
+                        ["mn"] = min,
+                        ["mx"] = max,
+                        ["n"] = GameData.Str(d, "name"),
+                        ["r"] = GameData.Str(d, "resource"),
+                        ["u"] = new JArray(players.FindAll(u => (int)u["t"] >= min && (int)u["t"] <= max))
+                    });
+                }
+                return divisions.ToString();
+            }
+        }
+
+        private JObject LeaderUser(int userID, int trophies, string name, int guildID)
+        {
+            GuildState g = FindGuild(guildID);
+            return new JObject { ["id"] = userID, ["t"] = trophies, ["gID"] = g == null ? 0 : g.guildID, ["n"] = name, ["gn"] = g == null ? string.Empty : g.guildName, ["jc"] = g == null ? 0 : g.joinCode };
         }
 
         internal partial class Session

@@ -9,6 +9,8 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Install();
+        // The game's server is up before the game starts: its content host serves the start scene's downloads.
+        GameServer.LocalGameServer.EnsureRegistered();
         if (!Engine.LoadScene(args.Length > 0 ? args[0] : "PreStart")) return 1;
         return Player.Run(Console.In, Console.Out, Console.IsInputRedirected);
     }

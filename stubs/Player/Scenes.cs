@@ -108,6 +108,9 @@ public static class Scenes
             "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             // The PvP event's panel, shown while one runs: a tap opens the event's progress.
             "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+        // The leaderboard's world tab: every division's players in one board.
+        Engine.PrefabScripts["prefabs/Menus/Leaderboard Menu"] = new[] { "LeaderboardMenu" };
+        Engine.AddPrefab("prefabs/Menus/Leaderboard Menu", "m_worldbutton=UIRadioBtn{methodToInvoke=SortWorld;scriptWithMethodToInvoke=@Leaderboard Menu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
             "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
         Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");

@@ -729,7 +729,11 @@ namespace GameServer
                 return WithCur(o);
             }
 
-            /// <summary>A draw: one of the gacha's prizes not yet won, or nothing (key 0) when all are won.</summary>
+            /// <summary>
+            /// A draw: one of the gacha's prizes not yet won. The last of them is answered with key 0, as the
+            /// client's TrueGatcha takes it: it credits the last key itself, then starts the collection over,
+            /// and so does the server. A collection already complete starts over at once.
+            /// </summary>
             private SFSObject BuyGacha(ISFSObject p, long now)
             {
                 GachaState g = World.gacha.Find(x => x.ID == p.GetInt("gID"));
@@ -738,20 +742,20 @@ namespace GameServer
                 Player.silver -= g.silverCost;
                 Player.gold -= g.goldCost;
                 List<GachaPrize> left = g.arr.FindAll(x => KeyQuantity(x.keyID) == 0);
+                if (left.Count == 0)
+                {
+                    foreach (GachaPrize x in g.arr) SetKey(x.keyID, 0);
+                    left = g.arr;
+                }
                 SFSObject o = Ok();
                 SFSArray units = new SFSArray();
                 SFSObject items = new SFSObject();
-                if (left.Count == 0)
-                {
-                    o.PutInt("giveKey", 0);
-                }
-                else
-                {
-                    GachaPrize prize = left[random.Next(left.Count)];
-                    SetKey(prize.keyID, 1);
-                    o.PutInt("giveKey", prize.keyID);
-                    Give(prize.itemID, 1, units, items);
-                }
+                GachaPrize prize = left[random.Next(left.Count)];
+                bool last = left.Count == 1;
+                SetKey(prize.keyID, 1);
+                if (last) foreach (GachaPrize x in g.arr) SetKey(x.keyID, 0);
+                o.PutInt("giveKey", last ? 0 : prize.keyID);
+                Give(prize.itemID, 1, units, items);
                 PutGifts(o, units, items);
                 return WithCur(o);
             }
@@ -836,7 +840,7 @@ namespace GameServer
                 return o;
             }
 
-            /// <summary>A quest's rewards (QuestList, questRewardUnits) the first time it is completed.</summary>
+            /// <summary>A quest's rewards (QuestList, questRewardUnits, questRewardItems) the first time it is completed.</summary>
             private SFSObject CompleteQuest(ISFSObject p, long now)
             {
                 int questID = p.GetInt("questID");
@@ -858,6 +862,10 @@ namespace GameServer
                             if (g > 0) AddItem(g, 1);
                         }
                         if (newUnitID == 0) newUnitID = u.ID;
+                    }
+                    foreach (JObject r in GameData.Records("questRewardItems.json"))
+                    {
+                        if (GameData.Int(r, "questID") == questID) AddItem(GameData.Int(r, "itemID"), GameData.Int(r, "quantity"));
                     }
                     int giveKey = GameData.Int(quest, "giveKey", -10);
                     if (giveKey > 0) SetKey(giveKey, Math.Max(1, KeyQuantity(giveKey)));

@@ -52,6 +52,7 @@ namespace GameServer
                 SFSObject wrap = new SFSObject();
                 wrap.PutSFSObject("guildInfo", GuildInfo(guild));
                 init.PutSFSObject("guildInfo", wrap);
+                init.PutSFSArray("guildEventInfo", GuildEventInfo(guild));
             }
 
             SFSArray items = new SFSArray();

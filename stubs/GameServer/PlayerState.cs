@@ -95,6 +95,9 @@ namespace GameServer
         public List<int> defaultUnits = new List<int>();
         public int guildID;
         public long shieldUntil;
+        /// <summary>Kills and points per event ID, as an account's.</summary>
+        public Dictionary<int, int> eventKills = new Dictionary<int, int>();
+        public Dictionary<int, int> eventPoints = new Dictionary<int, int>();
     }
 
     public class GuildMessageState

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the web pages of its backend that the guild browser and the leaderboards
-// read (the public guild list, the top guilds, the top killers of each PvP event, the players' board by
-// division), served at the hosts that
+// read (the public guild list, the top guilds, the top killers of each PvP event, the guilds in a guild
+// event, the players' board by division), served at the hosts that
 // the game's code names, from the guilds and players that the server keeps; and the price of a new guild
 // that the client asks for.
 using System;
@@ -38,6 +38,10 @@ namespace GameServer
                 if (path.StartsWith("/json/guildLeaderboards/"))
                 {
                     return GuildLeaderboardPage().ToString();
+                }
+                if (path.StartsWith("/json/guildEventLeaderboard/"))
+                {
+                    return GuildEventLeaderboardPage(int.Parse(System.Text.RegularExpressions.Regex.Match(url, "eventID=(\\d+)").Groups[1].Value)).ToString();
                 }
                 if (path.StartsWith("/json/EventKillLeaderboard"))
                 {
@@ -107,6 +111,44 @@ namespace GameServer
                 });
             }
             return new JObject { ["leaders"] = leaders };
+        }
+
+        /// <summary>The guilds with their members' kills and points in a guild event, as LeaderboardMenu.GuildEventInfo reads them.</summary>
+        private JObject GuildEventLeaderboardPage(int eventID)
+        {
+            JArray list = new JArray();
+            foreach (GuildState g in world.guilds)
+            {
+                JArray members = new JArray();
+                int sumKills = 0;
+                foreach (int userID in g.ranks.Keys)
+                {
+                    string name;
+                    int trophies, kills, points;
+                    bool online;
+                    if (!MemberInfo(userID, out name, out trophies, out online)) continue;
+                    EventScore(userID, eventID, out kills, out points);
+                    sumKills += kills;
+                    members.Add(new JObject { ["displayName"] = name, ["numKills"] = kills, ["points"] = points });
+                }
+                if (members.Count == 0) continue;
+                list.Add(new JObject
+                {
+                    ["guildID"] = g.guildID,
+                    ["points"] = GuildPoints(g),
+                    ["minTrophies"] = g.minT,
+                    ["iconID"] = g.icon,
+                    ["maxSize"] = g.maxSize,
+                    ["joinCode"] = g.joinCode,
+                    ["eventPoints"] = GuildEventPoints(g, eventID),
+                    ["eventKills"] = sumKills,
+                    ["name"] = g.guildName,
+                    ["description"] = g.desc ?? string.Empty,
+                    ["guildType"] = g.isPublic ? "public" : "private",
+                    ["members"] = members
+                });
+            }
+            return new JObject { ["guildList"] = list };
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ public class MenuTests : IDisposable
         Assert.NotNull(GameObject.Find("Choice menu"));
         Do("tap button1");
         Answered();
-        Assert.Equal(1, Held(601));
+        Assert.Equal(1, Held(2944));
         Assert.Contains("\"x1\"", Look());
     }
 
@@ -136,7 +136,7 @@ public class MenuTests : IDisposable
         Do("tap butt_crafting");
         Answered();
         Assert.Equal(1, Held(102));
-        Assert.Equal(0, Held(601));
+        Assert.Equal(0, Held(2944));
         Assert.Equal(2400, statHold.userCurrency.coin);
         Assert.NotNull(GameObject.Find("store rewardItem menu"));
     }

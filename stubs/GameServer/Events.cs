@@ -23,7 +23,10 @@ namespace GameServer
         /// <summary>EventManager.EVENT_TYPE.GUILD_EVENT.</summary>
         private const int GuildEventType = 12;
 
-        /// <summary>Fixes the start and end of the events and gachas that the state gives by their seconds left and gone.</summary>
+        /// <summary>
+        /// Fixes the start and end of the events and gachas that the state gives by their seconds left and gone,
+        /// at the server's clock when it first reads them (at its start, or an event added since at the next use).
+        /// </summary>
         private void StartEvents()
         {
             foreach (EventState e in world.events)
@@ -108,6 +111,7 @@ namespace GameServer
             {
                 ISFSArray killed = p.ContainsKey("killedEnemyClassIDs") ? p.GetSFSArray("killedEnemyClassIDs") : null;
                 if (killed == null) return;
+                Server.StartEvents();
                 foreach (EventState e in Server.world.events)
                 {
                     if (!Server.Running(e) || !(e.type == PvpEventType || (e.type == GuildEventType && Player.guildID > 0))) continue;

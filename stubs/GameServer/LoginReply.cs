@@ -11,6 +11,7 @@ namespace GameServer
         internal ISFSObject LoginReply(PlayerState p)
         {
             long now = Now();
+            StartEvents();
             SFSObject init = new SFSObject();
             init.PutInt("dbid", p.dbid);
             init.PutSFSObject("cur", Cur(p));
@@ -269,13 +270,12 @@ namespace GameServer
             return power;
         }
 
-        /// <summary>The running events: "data" with the event's texts, and the time left and gone when known.</summary>
+        /// <summary>The events: "data" with the event's texts, and the time left and gone by the server's clock when known.</summary>
         internal SFSArray EventList()
         {
             SFSArray arr = new SFSArray();
             foreach (EventState e in world.events)
             {
-                if (!Running(e)) continue;
                 SFSObject o = new SFSObject();
                 if (e.end > 0) o.PutLong("timeRemaining", e.end - Now());
                 if (e.start > 0) o.PutLong("timeElapsed", Now() - e.start);

@@ -49,9 +49,14 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void ConsumableMenuListsThePotionsAndUsesOne()
+    public void ConsumableMenuListsThePotionsAndUsesOneThatHealsTheHurtHeroes()
     {
+        // Aldric came home hurt from a battle.
+        ServerUnit aldric = server.World.accounts[0].units[0];
+        aldric.hp = 40;
+        aldric.hpSavedAt = server.Clock();
         SeedWorld.ReachHexWorld();
+        Assert.True(statHold.GetUnitInfoByID(1).GetCurrHP() < 100);
         Do("tap ConsumeButton");
         Assert.NotNull(GameObject.Find("consume menu"));
         Assert.Contains("\"x2\"", Look());
@@ -63,6 +68,8 @@ public class MenuTests : IDisposable
         Answered();
         Assert.Equal(1, Held(2944));
         Assert.Contains("\"x1\"", Look());
+        Assert.Equal(statHold.GetUnitInfoByID(1).GetStatsWithItems().maxHP, statHold.GetUnitInfoByID(1).GetCurrHP());
+        Assert.Null(aldric.hp);
     }
 
     [Fact]
@@ -85,6 +92,11 @@ public class MenuTests : IDisposable
         Assert.True(robin.isPromoting);
         Assert.Equal(82, robin.classID);
         Assert.Equal(0, Held(301));
+
+        // The promotion's hour passes on the game's clock, which the server's follows: it finishes on both.
+        Do("wait 3600");
+        Assert.False(statHold.GetUnitInfoByID(2).isPromoting);
+        Assert.Equal(0, server.World.accounts[0].units[1].promoteEndsAt);
     }
 
     [Fact]
@@ -226,6 +238,11 @@ public class MenuTests : IDisposable
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
+
+        // Its time passes on the game's clock, which the server's follows: the skill is learned on both.
+        Do("wait 130");
+        Assert.False(statHold.GetUnitInfoByID(1).isTraining);
+        Assert.Equal(0, server.World.accounts[0].units[0].trainingEndsAt);
     }
     [Fact]
     public void HeroInventoryEquipsACharmAndTheServerKeepsIt()

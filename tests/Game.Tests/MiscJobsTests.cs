@@ -131,6 +131,17 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("next: 25", progress.txtNextRewardTier.Text);
     }
 
+    // The events run down on the server's clock: the tower's event (2 days 1 hour left) has an hour less at a
+    // login an hour later.
+    [Fact]
+    public void EventsTimeLeftFallsByTheTimeGone()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("wait 3600");
+        SeedWorld.ReachHexWorld();
+        Assert.InRange(EventManager.GetEventInfo(DungeonEvent().ID).timeRemaining, 176400 - 3600 - 120, 176400 - 3600);
+    }
+
     [Fact]
     public void EventThatHasEndedIsDroppedAndItsHubButtonHidden()
     {
@@ -154,13 +165,14 @@ public class MiscJobsTests : IDisposable
         Assert.Equal(2, open.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
 
         // A won battle of quest 2 brings its key home and sends the completion; the server pays the quest's
-        // reward and the mark moves on to the quest that the key opens.
+        // reward (its two promotion stones too) and the mark moves on to the quest that the key opens.
         statHold.AddToUserKey(new KeyStruct(2002, 1));
         BattleOverData.completedQuestID = 2;
         ServerManager.Instance.CompleteQuest(2);
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 150), "coins: " + statHold.userCurrency.coin);
         Assert.Equal(120 + 5, statHold.userCurrency.gem);
         Assert.Contains(2, server.World.accounts[0].completedQuests);
+        Assert.Contains(server.World.accounts[0].items, i => i.itemID == 301 && i.q == 1 + 2);
         Assert.Contains(2, statHold.GetCompletedQuestIDList());
         Hex next = Find<Hex>("Hex3");
         Assert.NotNull(next.QuestIndicator);

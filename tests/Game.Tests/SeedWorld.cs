@@ -66,16 +66,16 @@ static class SeedWorld
         return done();
     }
 
-    /// <summary>The seed's returning player, past the tutorial battles, logs in and the map finishes its setup.</summary>
-    public static void ReachHexWorld()
+    /// <summary>The seed's returning player, past the tutorial battles, logs in (from SCENE on) and the map finishes its setup.</summary>
+    public static void ReachHexWorld(string scene = "ConnectingScene")
     {
         PlayerData.SetInt("userID", 1001);
         PlayerData.SetString("userPass", "seed-player-pass");
         PlayerData.SetInt("tutorial_batt_001", 1);
         PlayerData.SetInt("tutorial_batt_002", 1);
         PlayerData.SetInt("tutorial_batt_003", 1);
-        Assert.True(Engine.LoadScene("ConnectingScene"));
-        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver), "scene: " + Engine.LoadedScene);
+        Assert.True(Engine.LoadScene(scene));
+        Assert.True(RunUntil(() => Engine.LoadedScene == "HexWorld" && HexWorldMainManager.Instance.setupOver, 40f), "scene: " + Engine.LoadedScene);
         Engine.Settle();
     }
 }

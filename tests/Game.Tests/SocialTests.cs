@@ -261,23 +261,28 @@ public class SocialTests : IDisposable
     // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
     // item reach statHold and the menu counts it as collected.
     [Fact]
-    public void GachaDrawTakesItsCrownsAndGivesAPrizeNotYetWon()
+    public void GachaDrawTakesItsCrownsAndGivesAPrizeNotYetWonTheLastStartingTheCollectionOver()
     {
-        // Two of the three prizes are won already: the draw can only give the Lucky Charm (key 5002).
+        // One of the three prizes is won already: the draw gives one of the other two.
         Me.keys.Add(new ServerKey { k = 5001, q = 1 });
-        Me.keys.Add(new ServerKey { k = 5003, q = 1 });
         SeedWorld.ReachHexWorld();
         Do("tap myListItem");
         TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
         Assert.Equal("Armory Chest", gacha.title.Text);
-        Assert.Equal("2 / 3 collected", gacha.collected.Text);
+        Assert.Equal("1 / 3 collected", gacha.collected.Text);
         int charms = statHold.GetUserItem(202).quantity;
 
         Do("tap purchaseButton");
         Assert.Equal(100, Me.gold);
         Assert.Equal(100, statHold.userCurrency.gem);
-        Assert.True(statHold.UserHasKey(5002));
-        Assert.Equal("3 / 3 collected", gacha.collected.Text);
+        Assert.Equal("2 / 3 collected", gacha.collected.Text);
+        int won = statHold.UserHasKey(5002) ? 5002 : 5003;
+        Assert.Contains(Me.keys, k => k.k == won && k.q == 1);
+
+        // The last prize: the client credits it and the collection starts over, on the server too.
+        Do("tap purchaseButton");
+        Assert.Equal("0 / 3 collected", gacha.collected.Text);
+        Assert.DoesNotContain(Me.keys, k => k.k >= 5001 && k.k <= 5003 && k.q > 0);
         Assert.Equal(charms + 1, statHold.GetUserItem(202).quantity);
     }
 
@@ -457,20 +462,24 @@ public class SocialTests : IDisposable
         Assert.Equal(3000, statHold.userCurrency.coin);
     }
 
-    // Job 16: the division leaderboard lists its players with the player in trophy order; the guild board
-    // lists the server's guilds.
+    // Job 16: the division leaderboard lists the server's players of the division (served to the start scene)
+    // with the player in trophy order, the world tab every division's; the guild board lists the server's guilds.
     [Fact]
     public void LeaderboardsListTheDivisionAndTheGuilds()
     {
         LeagueRewardCollected();
-        SeedWorld.ReachHexWorld();
+        GameSettings.gameVersion = "1.0";
+        SeedWorld.ReachHexWorld("startScene");
         Do("tap MultiButton");
         Do("tap buttLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 3));
-        string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
-        Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
-        Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
+        Func<int, LeaderboardItem> row = i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>();
+        Assert.Equal(new[] { "Grimbold", "Sire Aldric", "Elsa" }, Enumerable.Range(0, 3).Select(i => row(i).txtName.Text).ToArray());
+        Assert.Equal("#2", row(1).txtRank.Text);
+        Do("tap m_worldbutton");
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 4));
+        Assert.Equal("Dame Elinor", row(0).txtName.Text);
 
         Do("tap buttGuildLeaders");
         board = Menu<LeaderboardMenu>("lead menu");
@@ -500,6 +509,36 @@ public class SocialTests : IDisposable
         Assert.Equal("5", first.txtTrophies.Text);
         Assert.Equal("Sire Aldric", second.txtName.Text);
         Assert.Equal("3", second.txtTrophies.Text);
+    }
+
+    // Job 16: during a guild event (type 12) the guild's points are its members' (the login's guildEventInfo),
+    // and the event's board lists the guilds, a guild's row its members with their points.
+    [Fact]
+    public void GuildEventShowsTheGuildsPointsAndItsMembersBoard()
+    {
+        LeagueRewardCollected();
+        server.World.events.Add(new EventState { ID = 401, type = 12, name = "Guild Clash", text1 = "", timeRemaining = 259200, timeElapsed = 3600 });
+        Me.guildID = 100;
+        server.World.guilds[0].ranks[1001] = 50;
+        OtherPlayer grimbold = server.World.others[0];
+        grimbold.eventKills[401] = 4;
+        grimbold.eventPoints[401] = 10;
+        server.World.others[1].eventPoints[401] = 5;
+        SeedWorld.ReachHexWorld();
+        Do("tap MultiButton");
+        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
+        Assert.Equal("15", multi.txtGEventPoints.Text);
+
+        multi.Guildevent_LeadPressed();
+        LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 1), log.ToString());
+        LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
+        Assert.Equal("15", guild.txtPoints.Text);
+        guild.JoinPressed();
+        Assert.Equal(3, board.guildEventUserList.Count);
+        GuildeventmemberLI first = board.guildEventUserList.GetItem(0).gameObject.GetComponentInChildren<GuildeventmemberLI>();
+        Assert.Equal("Grimbold", first.txtName.Text);
+        Assert.Equal("10", first.txtPoints.Text);
     }
 
     [Fact]

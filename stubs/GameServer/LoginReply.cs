@@ -11,6 +11,7 @@ namespace GameServer
         internal ISFSObject LoginReply(PlayerState p)
         {
             long now = Now();
+            StartEvents();
             SFSObject init = new SFSObject();
             init.PutInt("dbid", p.dbid);
             init.PutSFSObject("cur", Cur(p));
@@ -52,6 +53,7 @@ namespace GameServer
                 SFSObject wrap = new SFSObject();
                 wrap.PutSFSObject("guildInfo", GuildInfo(guild));
                 init.PutSFSObject("guildInfo", wrap);
+                init.PutSFSArray("guildEventInfo", GuildEventInfo(guild));
             }
 
             SFSArray items = new SFSArray();
@@ -162,7 +164,7 @@ namespace GameServer
                 o.PutUtfString("json", g.json ?? string.Empty);
                 o.PutInt("silverCost", g.silverCost);
                 o.PutInt("goldCost", g.goldCost);
-                o.PutLong("tl", g.tl);
+                o.PutLong("tl", g.end - Now());
                 SFSArray arr = new SFSArray();
                 foreach (GachaPrize prize in g.arr)
                 {
@@ -268,15 +270,15 @@ namespace GameServer
             return power;
         }
 
-        /// <summary>The running events: "data" with the event's texts, and the time left and gone when known.</summary>
+        /// <summary>The events: "data" with the event's texts, and the time left and gone by the server's clock when known.</summary>
         internal SFSArray EventList()
         {
             SFSArray arr = new SFSArray();
             foreach (EventState e in world.events)
             {
                 SFSObject o = new SFSObject();
-                if (e.timeRemaining.HasValue) o.PutLong("timeRemaining", e.timeRemaining.Value);
-                if (e.timeElapsed.HasValue) o.PutLong("timeElapsed", e.timeElapsed.Value);
+                if (e.end > 0) o.PutLong("timeRemaining", e.end - Now());
+                if (e.start > 0) o.PutLong("timeElapsed", Now() - e.start);
                 SFSObject d = new SFSObject();
                 d.PutInt("ID", e.ID);
                 d.PutInt("type", e.type);

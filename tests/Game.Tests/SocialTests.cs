@@ -567,12 +567,12 @@ public class SocialTests : IDisposable
         MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
         Assert.Equal("15", multi.txtGEventPoints.Text);
 
-        multi.Guildevent_LeadPressed();
+        Do("tap buttGEventLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 1), log.ToString());
         LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
         Assert.Equal("15", guild.txtPoints.Text);
-        guild.JoinPressed();
+        Do("tap buttJoin");
         Assert.Equal(3, board.guildEventUserList.Count);
         GuildeventmemberLI first = board.guildEventUserList.GetItem(0).gameObject.GetComponentInChildren<GuildeventmemberLI>();
         Assert.Equal("Grimbold", first.txtName.Text);

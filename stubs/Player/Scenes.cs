@@ -31,7 +31,13 @@ public static class Scenes
         Engine.AddPrefab("prefabs/Menus/OptionMenu",
             "buttMusic=UIButton{methodToInvoke=ToggleMusic;scriptWithMethodToInvoke=@OptionMenu}",
             "buttGC=UIButton{methodToInvoke=gamecenterPressed;scriptWithMethodToInvoke=@OptionMenu}",
-            "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}");
+            "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            // Credits, the studio's pages (the engine stand-in logs the page opened) and clear.
+            "buttCredits=UIButton{methodToInvoke=CreditsPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttFB=UIButton{methodToInvoke=FBPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttTwit=UIButton{methodToInvoke=TwitPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttWebsite=UIButton{methodToInvoke=WebsitePressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttClear=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@OptionMenu}");
         // The new player pack's banner in the hub's event list: a tap opens the store at the pack.
         foreach (string pack in new[] { "newplayerpack_notif", "newplayerpack_notif_nonret", "newplayerpack_notif_IPhone" })
         {
@@ -56,7 +62,12 @@ public static class Scenes
         // The login path: connect, log in, and the scenes a failed or lost connection leads to. The
         // SFSManager of these scenes does not check the connection on waking: each handles a missing one.
         Engine.AddScene("ConnectingScene", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "ConnectionManager{sfsManager=@SFSManager}");
-        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}");
+        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}",
+            "ClearButton=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@loginAlt}");
+        // The login choice menu (the portal's login): its No button closes the overwrite question.
+        Engine.AddPrefab("menu/LoginChoiceMenu", "yesNoSection/butt_no=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@LoginChoiceMenu}");
+        // A client older than the settings' minClientVersion: the update scene, whose button opens the store page.
+        Engine.AddScene("RequestUpdateScene", "UICamera=Camera", "UpdateOkButton=UpdateOkButton+UIButton{methodToInvoke=UpdatePressed;scriptWithMethodToInvoke=@UpdateOkButton}");
         Engine.AddScene("betweenConnect", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "connectionCheck{sfsManager=@SFSManager}");
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
@@ -72,7 +83,16 @@ public static class Scenes
             "skillButt0=UIButton{methodToInvoke=Attack0Selected;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
-            "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+            "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "endTurnAllButt=UIButton{methodToInvoke=EndTurnAllPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "chatButton=UIButton{methodToInvoke=OpenChatPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "statsButt=UIButton{methodToInvoke=OpenStatsMenu;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "moreInfoButt=UIButton{methodToInvoke=MoreInfoPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            // The options button slides the option section in: flee, music and clear data.
+            "optionsButt=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "optionSection/fleeButt=UIButton{methodToInvoke=FleePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "optionSection/musicButt=UIButton{methodToInvoke=MusicPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "optionSection/clearDataButt=UIButton{methodToInvoke=ClearDataPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // After a won battle: the reward menu's collect button takes the spoils home.
@@ -86,20 +106,54 @@ public static class Scenes
         Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
         Engine.AddPrefab("prefabs/Menus/AllChars",
             "promoButt=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
-            "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}");
+            "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
+            "trainButt=UIRadioBtn{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@AllChars}",
+            // The timer panel of a hero in training, promotion or revival: finish now for crowns.
+            "speedBlockSection/buttSpeedup=UIButton{methodToInvoke=SpeedupPressed;scriptWithMethodToInvoke=@speedBlockSection}",
+            "helpButt=PopupIcon{popupID=1}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
         Engine.AddPrefab("prefabs/Menus/CharacterInfo",
             "buttSlotW=UIButton{methodToInvoke=EquipWPressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotArm=UIButton{methodToInvoke=EquipArmPressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotA1=UIButton{methodToInvoke=EquipA1Pressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotA2=UIButton{methodToInvoke=EquipA2Pressed;scriptWithMethodToInvoke=@CharacterInfo}");
         Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
-        Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}");
-        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}");
+        Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}",
+            "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}");
+        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
+            "myEffect/buttSkip=UIButton{methodToInvoke=EndEffectPressed;scriptWithMethodToInvoke=@myEffect}");
         Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };
         Engine.AddPrefab("menu/TrainPopup", "trainButton=UIButton{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@TrainPopup}");
         Engine.AddPrefab("menu/FullInventoryMenu",
             "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
-            "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
+            "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabWep=UIButton{methodToInvoke=SortWep;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabArmor=UIButton{methodToInvoke=SortArmor;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabHelmet=UIButton{methodToInvoke=SortHelmet;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabStone=UIButton{methodToInvoke=SortStone;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabCraft=UIButton{methodToInvoke=SortCraft;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            // Sell all asks first: yes sells the stack less the copies heroes wear.
+            "buttSellAll=UIButton{methodToInvoke=SellAllPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "confirmSellAll/buttYes=UIButton{methodToInvoke=SellAllPressedInner;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "confirmSellAll/buttNo=UIButton{methodToInvoke=NoSellAllPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "helpButt=PopupIcon{popupID=3}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
+        // The store's tabs and help, and its reward popups: view the new hero or item, leave to the store, buy again.
+        Engine.AddPrefab("prefabs/Menus/StoreMenu",
+            "bHero=UIRadioBtn{methodToInvoke=StoreHeroesSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "bVault=UIRadioBtn{methodToInvoke=StoreVaultSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "bItem=UIRadioBtn{methodToInvoke=StoreItemsSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "bStone=UIRadioBtn{methodToInvoke=StoreStoneSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "helpButt=PopupIcon{popupID=2}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
+        foreach (string popup in new[] { "StoreRewardPopup", "StoreRewardItemPopup" })
+            Engine.AddPrefab("prefabs/Menus/" + popup, "buttView=UIButton{methodToInvoke=ViewPressed;scriptWithMethodToInvoke=@" + popup + "}",
+                "buttLeave=UIButton{methodToInvoke=LeavePressed;scriptWithMethodToInvoke=@" + popup + "}",
+                "buyButt=UIButton{methodToInvoke=AgainPressed;scriptWithMethodToInvoke=@" + popup + "}");
+        // The store's error popup: its okay button opens the store's tab (or, on a full roster, the hero cap's menu).
+        Engine.AddPrefab("prefabs/Menus/ErrorPopup", "buttonOkay=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@ErrorPopup}");
+        // The help popups' texts come from jsons/infoPopup.json.
+        Engine.PrefabScripts["prefabs/Menus/InfoPopup"] = new[] { "PopupInfo" };
+        // The castle's gold: the note over the castle once a quarter is stored, and the popup with its collect button.
+        Engine.AddPrefab("prefabs/Menus/CastleCollectNotifButton", "CastleCollectNotifButton=CastleCollectNotif+UIButton{methodToInvoke=SpawnPopup}");
+        Engine.AddPrefab("prefabs/Menus/CastleCollectPopup", "m_CollectButton=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@CastleCollectPopup}");
         // The crafting menu's (uGUI) craft button starts the chosen recipe.
         Engine.AddPrefab("UI46/UI46_CraftingMenu", "butt_crafting=UIButton{methodToInvoke=StartCrafting;scriptWithMethodToInvoke=@UI46_CraftingMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
@@ -139,12 +193,16 @@ public static class Scenes
         Engine.AddScene("HexWorld",
             // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
             "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
-            "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
+            "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10;holds=CastleCollectButton}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
             // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
             "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-3;y=-3;z=10}",
             "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=3;y=-3;z=10}",
             // The black powder tower: the event dungeon that event type 14 opens (DungeonInfo's event list).
             "Hex238=Hex{id=238;nodeID=238;hexMap=1;zone=2;isRepeatableDungeon=true;eventType=14}+BoxCollider+Placed{x=6;y=-3;z=10}",
+            // The player's castle on its hex (Hex1 holds it): a tap collects the gold stored (or shows the time to wait).
+            "CastleCollectButton=CastleCollect+UIButton{methodToInvoke=SpawnPopup;scriptWithMethodToInvoke=@CastleCollectButton}",
+            // The object that the server's notices name for their choice buttons (open heroes, open gacha).
+            "GlobMessListener",
             "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297,@Hex238}",
             "uiL=EZScreenPlacement",
             "UI=UIControl{uiL=@uiL;UICam=@UICamera}",
@@ -161,6 +219,11 @@ public static class Scenes
             "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
             "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
             "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",
+            "MapButton=UIButton{methodToInvoke=MapPressed;scriptWithMethodToInvoke=@UI}",
+            "RecruitButton=UIButton{methodToInvoke=RecruitPressed;scriptWithMethodToInvoke=@UI}",
+            "HeroItemsButton=UIButton{methodToInvoke=ItemsPressed;scriptWithMethodToInvoke=@UI}",
+            "MultiRewardsButton=UIButton{methodToInvoke=MultiplayerRewardsPressed;scriptWithMethodToInvoke=@UI}",
+            "HelpButton=PopupIcon{popupID=4}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@HelpButton}",
             "HexWorld{UIcam=@UICamera}");
     }
 }

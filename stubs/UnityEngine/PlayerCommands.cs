@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the Player's typed commands (a person's touches and keys), read between
-// frames: tap NAME (NAME#N: the N-th object of that name), type NAME TEXT, key KEYCODE, wait SECONDS, look, quit.
+// frames: tap NAME (NAME#N: the N-th object of that name), type NAME TEXT, key KEYCODE, wait SECONDS, look, quit,
+// and drop (the network fails: the game-server stand-in drops the connection).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,11 +59,14 @@ namespace StandIn
                 case "look":
                     Look(output);
                     return true;
+                case "drop":
+                    GameServer.LocalGameServer.Instance?.DropAll("network fault");
+                    return true;
                 case "quit":
                     Application.Quit();
                     return false;
                 default:
-                    output.WriteLine("commands: tap NAME | type NAME TEXT | key KEYCODE | wait SECONDS | look | quit");
+                    output.WriteLine("commands: tap NAME | type NAME TEXT | key KEYCODE | wait SECONDS | look | drop | quit");
                     return true;
             }
         }

@@ -356,7 +356,7 @@ public class MiscJobsTests : IDisposable
         Assert.NotNull(popup);
         Assert.Equal(string.Empty, popup.txtLoading.Text);
 
-        Do("tap button2");
+        Do("tap \"Rate Popup/button2\"");
         Assert.Equal(1, UserPrefKeys.GetInt("disableratemenotif", 0));
         Assert.Null(GameObject.Find("Rate Popup"));
 

@@ -291,6 +291,14 @@ namespace taldavio.Battle.menus
 		
 		public void endAllTurns()
 		{
+			// With a unit selected, its action ends with the turns of all its team's units; with none, as
+			// the end turn button, which then ends them all.
+			if(BattleHelper.stateMachine.getCurrentChar() != null)
+			{
+				BattleHelper.stateMachine.getCurrentChar().actionDone(true);
+				return;
+			}
+			endTurn();
 		}
 		
 		public bool limitBreakPressed()

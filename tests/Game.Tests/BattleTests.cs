@@ -297,6 +297,29 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void EndTurnAllHandsTheTurnToTheEnemyAndFleeingLeavesForTheHexWorld()
+	{
+		SeedWorld.Start("battle-tests");
+		SeedWorld.ReachHexWorld();
+		try
+		{
+			enterQuestBattle();
+			SeedWorld.Play("tap tile 0,0", "tap endTurnAllButt");
+			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 1));
+			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 0));
+			SeedWorld.Play("tap optionsButt", "tap fleeButt");
+			Assert.Contains("Flee Battle", GameObject.Find("Choice menu").GetComponent<ChoicePopup>().txtHead.Text);
+			SeedWorld.Play("tap button1");
+			Assert.True(runUntil(() => Engine.LoadedScene == "HexWorld"), "scene: " + Engine.LoadedScene);
+			Assert.Equal(0, BattleOverData.wasVictory);
+		}
+		finally
+		{
+			SeedWorld.Stop();
+		}
+	}
+
+	[Fact]
 	public void WonBattleIsSentToTheServerAndItsRewardCollected()
 	{
 		LocalGameServer server = SeedWorld.Start("battle-tests");

@@ -51,6 +51,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClientOlderThanTheSettingsMinimumOpensTheUpdateScene()
+        {
+            // The settings kept from an earlier download ask for version 9.0.
+            File.WriteAllText(Path.Combine(Engine.PersistentDataPath, "settings.json"),
+                File.ReadAllText(Path.Combine(Engine.ResourcesPath, "Battle/Files/settings.json.txt")).Replace("\"0.0\"", "\"9.0\""));
+            Scenes.Install();
+            Assert.True(Engine.LoadScene("startScene"));
+            Engine.RunFor(2f);
+            Assert.Equal("RequestUpdateScene", Engine.LoadedScene);
+            var said = new StringWriter();
+            StandIn.Player.Command("tap UpdateOkButton", said);
+            Assert.Equal("", said.ToString());
+        }
+
+        [Fact]
         public void AFailedDownloadWithNoCopyIsDoneButNotDownloaded()
         {
             DownloadManager.Instance.downloadFile("https://cdn.game-host.example/json/nothing.json", "nothing", 3, "nothing.json");

@@ -104,7 +104,7 @@ public class LoginTests : IDisposable
 
         Assert.True(Engine.LoadScene("loginScreenTest"));
         Engine.Frame();
-        server.DropAll("test");
+        StandIn.Player.Command("drop", Said);
         Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
         Assert.Equal("Connection Lost (#808)", DisconnectManager.failConnectReason);
     }
@@ -117,10 +117,11 @@ public class LoginTests : IDisposable
         Assert.True(Engine.LoadScene("loginScreenTest"));
         Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
 
-        server.DropAll("test");
+        StandIn.Player.Command("drop", Said);
         Assert.True(RunUntil(() => Engine.LoadedScene == DisconnectManager.FAIL_CONNECT_SCENE), "scene: " + Engine.LoadedScene);
         Assert.Equal("Connection Lost (#804)", DisconnectManager.failConnectReason);
-        // The fail scene tries once on its own, then starts the game over.
+        // The fail scene tries once on its own, then starts the game over and logs in again.
         Assert.True(RunUntil(() => Engine.LoadedScene == "startScene"), "scene: " + Engine.LoadedScene);
+        Assert.True(RunUntil(() => Engine.LoadedScene == "hexWorldLoader"), "scene: " + Engine.LoadedScene);
     }
 }

@@ -122,6 +122,69 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void StoreStonesTabListsTheStonesAndBuysOne()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap ShopButton");
+        Do("tap bStone");
+        string seen = Look();
+        Assert.Contains("\"Stones\"", seen);
+        Assert.Contains("\"Promotion Stone\"", seen);
+
+        Do("tap myButt#4");
+        Answered();
+        Assert.Equal(2, Held(301));
+        Assert.Equal(2300, statHold.userCurrency.coin);
+        // The reward popup's leave goes back to the stones tab.
+        Do("tap buttLeave");
+        Assert.Contains("\"Stones\"", Look());
+    }
+
+    [Fact]
+    public void FullRosterErrorPopupOpensTheHeroCapMenu()
+    {
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        for (int id = 11; id <= 38; id++)
+        {
+            me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
+        }
+        SeedWorld.ReachHexWorld();
+        Do("tap ShopButton");
+        Do("tap myButt");
+        Assert.Contains("\"Cannot recruit!\"", Look());
+
+        Do("tap buttonOkay");
+        Assert.NotNull(GameObject.Find("addUnitCap menu"));
+        Assert.Contains("\"40\"", Look());
+    }
+
+    [Fact]
+    public void InventoryWeaponTabSellsAllButTheWornSword()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap ItemsButton");
+        Do("tap tabWep");
+        Do("wait 1");
+        Do("tap myLI");
+        Do("tap buttSellAll");
+        Assert.Contains("Iron Sword", GameObject.Find("txtSellAllInfo").GetComponent<SpriteText>().Text);
+
+        Do("tap buttYes");
+        Answered();
+        Assert.Equal(1, Held(101));
+        Assert.Equal(2700, statHold.userCurrency.coin);
+    }
+
+    [Fact]
+    public void HelpButtonShowsItsInfoText()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap ShopButton");
+        Do("tap \"store menu/helpButt\"");
+        Assert.Contains("\"Heroes, gear, stones and crowns for your kingdom.\"", Look());
+    }
+
+    [Fact]
     public void CraftingMenuShowsARecipeAndCraftsIt()
     {
         SeedWorld.ReachHexWorld();
@@ -226,6 +289,32 @@ public class MenuTests : IDisposable
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
+    }
+    [Fact]
+    public void TrainingIsFinishedAtOnceWithCrowns()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap HeroesButton");
+        Do("tap sktier1/listItem1");
+        Do("tap trainButton");
+        Answered();
+        Assert.True(statHold.GetUnitInfoByID(1).isTraining);
+
+        Do("tap buttSpeedup");
+        Answered();
+        Assert.False(statHold.GetUnitInfoByID(1).isTraining);
+        Assert.Equal(119, statHold.userCurrency.gem);
+    }
+    [Fact]
+    public void HeroInventoryTakesTheSwordOffAHero()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap HeroesButton");
+        Do("tap buttSlotW");
+        Assert.True(SeedWorld.RunUntil(() => Look().Contains("\"Iron Sword\""), 5f));
+        Do("tap allItemListItem(Clone)");
+        Do("tap buttUnequip");
+        Assert.False(statHold.GetUnitInfoByID(1).HasItem(101));
     }
     [Fact]
     public void HeroInventoryEquipsACharmAndTheServerKeepsIt()

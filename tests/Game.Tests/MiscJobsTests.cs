@@ -315,6 +315,50 @@ public class MiscJobsTests : IDisposable
         Assert.Equal(1, PlayerData.GetInt("LatestBattleID", 0));
     }
 
+    /// <summary>The seed's player past quest 6 (the store's quest, after which the castle stores gold), last collecting so long ago.</summary>
+    private PlayerState CastleOpen(long secondsAgo)
+    {
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        me.completedQuests.Add(6);
+        me.keys.Add(new ServerKey { k = 2006, q = 1 });
+        me.lastCollectAt = server.Clock() - secondsAgo;
+        return me;
+    }
+
+    [Fact]
+    public void FullCastleShowsItsNoteWhoseTapCollectsTheGold()
+    {
+        PlayerState me = CastleOpen(100000);
+        SeedWorld.ReachHexWorld();
+        Do("wait 2");
+        Do("tap \"CastleCollectNotifButton(Clone)\"");
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2890, 5f), "coins: " + statHold.userCurrency.coin);
+        Assert.Equal(2890, me.silver);
+    }
+
+    [Fact]
+    public void CastleWithLessThanAQuarterOpensThePopupThatCollectsIt()
+    {
+        PlayerState me = CastleOpen(1800);
+        SeedWorld.ReachHexWorld();
+        Do("tap CastleCollectButton");
+        Assert.NotNull(GameObject.Find("CastleCollectPopup"));
+        Do("tap m_CollectButton");
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin > 2500, 5f));
+        Assert.Equal(me.silver, statHold.userCurrency.coin);
+        Assert.True(me.silver < 2500 + 390 / 4);
+    }
+
+    [Fact]
+    public void LoginNoticesHeroesButtonOpensTheHeroMenu()
+    {
+        SeedWorld.ReachHexWorld();
+        HexworldMenuManager.Instance.currentMenu = null;
+        Do("tap button2");
+        Assert.Null(GameObject.Find("Choice menu"));
+        Assert.Equal("AllCharMenu", HexworldMenuManager.Instance.currentMenu);
+    }
+
     [Fact]
     public void NoticeMarkedForLoginOpensOnReachingTheMapOnce()
     {

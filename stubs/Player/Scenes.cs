@@ -93,6 +93,8 @@ public static class Scenes
             "optionSection/fleeButt=UIButton{methodToInvoke=FleePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "optionSection/musicButt=UIButton{methodToInvoke=MusicPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "optionSection/clearDataButt=UIButton{methodToInvoke=ClearDataPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+        // The picked unit's stats (uGUI): its root is a rect on the canvas.
+        Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // After a won battle: the reward menu's collect button takes the spoils home.

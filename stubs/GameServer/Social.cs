@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the web pages of its backend that the guild browser and the leaderboards
-// read (the public guild list, the top guilds, the top killers of each PvP event), served at the hosts that
+// read (the public guild list, the top guilds, the top killers of each PvP event, the guilds in a guild
+// event, the players' board by division), served at the hosts that
 // the game's code names, from the guilds and players that the server keeps; and the price of a new guild
 // that the client asks for.
 using System;
@@ -37,6 +38,10 @@ namespace GameServer
                 if (path.StartsWith("/json/guildLeaderboards/"))
                 {
                     return GuildLeaderboardPage().ToString();
+                }
+                if (path.StartsWith("/json/guildEventLeaderboard/"))
+                {
+                    return GuildEventLeaderboardPage(int.Parse(System.Text.RegularExpressions.Regex.Match(url, "eventID=(\\d+)").Groups[1].Value)).ToString();
                 }
                 if (path.StartsWith("/json/EventKillLeaderboard"))
                 {
@@ -108,6 +113,44 @@ namespace GameServer
             return new JObject { ["leaders"] = leaders };
         }
 
+        /// <summary>The guilds with their members' kills and points in a guild event, as LeaderboardMenu.GuildEventInfo reads them.</summary>
+        private JObject GuildEventLeaderboardPage(int eventID)
+        {
+            JArray list = new JArray();
+            foreach (GuildState g in world.guilds)
+            {
+                JArray members = new JArray();
+                int sumKills = 0;
+                foreach (int userID in g.ranks.Keys)
+                {
+                    string name;
+                    int trophies, kills, points;
+                    bool online;
+                    if (!MemberInfo(userID, out name, out trophies, out online)) continue;
+                    EventScore(userID, eventID, out kills, out points);
+                    sumKills += kills;
+                    members.Add(new JObject { ["displayName"] = name, ["numKills"] = kills, ["points"] = points });
+                }
+                if (members.Count == 0) continue;
+                list.Add(new JObject
+                {
+                    ["guildID"] = g.guildID,
+                    ["points"] = GuildPoints(g),
+                    ["minTrophies"] = g.minT,
+                    ["iconID"] = g.icon,
+                    ["maxSize"] = g.maxSize,
+                    ["joinCode"] = g.joinCode,
+                    ["eventPoints"] = GuildEventPoints(g, eventID),
+                    ["eventKills"] = sumKills,
+                    ["name"] = g.guildName,
+                    ["description"] = g.desc ?? string.Empty,
+                    ["guildType"] = g.isPublic ? "public" : "private",
+                    ["members"] = members
+                });
+            }
+            return new JObject { ["guildList"] = list };
+        }
+
         /// <summary>
         /// Each PvP event's players with the most kills first, as LeaderboardMenu.etest reads them (numbers as
         /// text), from the kills that the server counts to the event.
@@ -128,6 +171,42 @@ namespace GameServer
                 boards.Add(new JObject { ["eventID"] = e.ID, ["topPlayers"] = top });
             }
             return new JObject { ["eventKills"] = boards };
+        }
+
+        /// <summary>
+        /// The players of each division (jsons/divisions.json) with the most trophies first, as multiplayerDB
+        /// reads userLeaderboard.json.
+        /// </summary>
+        private string UserLeaderboardPage()
+        {
+            lock (world)
+            {
+                List<JObject> players = new List<JObject>();
+                foreach (PlayerState a in world.accounts) players.Add(LeaderUser(a.dbid, a.trophies, a.displayName, a.guildID));
+                foreach (OtherPlayer o in world.others) players.Add(LeaderUser(o.userID, o.trophies, o.displayName, o.guildID));
+                players.Sort((a, b) => ((int)b["t"]).CompareTo((int)a["t"]));
+                JArray divisions = new JArray();
+                foreach (JObject d in GameData.Records("divisions.json"))
+                {
+                    int min = GameData.Int(d, "minTrophies"), max = GameData.Int(d, "maxTrophies");
+                    divisions.Add(new JObject
+                    {
+                        ["ID"] = GameData.Int(d, "ID"),
+                        ["mn"] = min,
+                        ["mx"] = max,
+                        ["n"] = GameData.Str(d, "name"),
+                        ["r"] = GameData.Str(d, "resource"),
+                        ["u"] = new JArray(players.FindAll(u => (int)u["t"] >= min && (int)u["t"] <= max))
+                    });
+                }
+                return divisions.ToString();
+            }
+        }
+
+        private JObject LeaderUser(int userID, int trophies, string name, int guildID)
+        {
+            GuildState g = FindGuild(guildID);
+            return new JObject { ["id"] = userID, ["t"] = trophies, ["gID"] = g == null ? 0 : g.guildID, ["n"] = name, ["gn"] = g == null ? string.Empty : g.guildName, ["jc"] = g == null ? 0 : g.joinCode };
         }
 
         internal partial class Session

@@ -14,13 +14,15 @@ public static class Scenes
         Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
         Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
         // The chat panel: its slider opens and closes it, the post button sends what txt_posting holds, the two
-        // tabs switch between global and guild chat.
-        Engine.AddPrefab("UI46/UI46_ChatMenu",
+        // tabs switch between global and guild chat. It, its rows and the new-user rewards are uGUI objects, placed
+        // by the RectTransform that the prefab's root carries.
+        Engine.AddPrefab("UI46/UI46_ChatMenu", "UI46_ChatMenu=RectTransform",
             "sliderObj=UIButton{methodToInvoke=ButtPress_OpenChat;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
-        Engine.AddPrefab("UI46/UI46_ChatListItem", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
+        Engine.AddPrefab("UI46/UI46_ChatListItem", "UI46_ChatListItem=RectTransform", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
+        Engine.AddPrefab("UI46/UI46_NewUserRewards", "UI46_NewUserRewards=RectTransform");
         // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
         Engine.AddPrefab("menu/ResetDungeonProgress",
             "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",
@@ -31,7 +33,13 @@ public static class Scenes
         Engine.AddPrefab("prefabs/Menus/OptionMenu",
             "buttMusic=UIButton{methodToInvoke=ToggleMusic;scriptWithMethodToInvoke=@OptionMenu}",
             "buttGC=UIButton{methodToInvoke=gamecenterPressed;scriptWithMethodToInvoke=@OptionMenu}",
-            "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}");
+            "buttGP=UIButton{methodToInvoke=googlePlayPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            // Credits, the studio's pages (the engine stand-in logs the page opened) and clear.
+            "buttCredits=UIButton{methodToInvoke=CreditsPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttFB=UIButton{methodToInvoke=FBPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttTwit=UIButton{methodToInvoke=TwitPressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttWebsite=UIButton{methodToInvoke=WebsitePressed;scriptWithMethodToInvoke=@OptionMenu}",
+            "buttClear=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@OptionMenu}");
         // The new player pack's banner in the hub's event list: a tap opens the store at the pack.
         foreach (string pack in new[] { "newplayerpack_notif", "newplayerpack_notif_nonret", "newplayerpack_notif_IPhone" })
         {
@@ -43,6 +51,10 @@ public static class Scenes
         Engine.AddPrefab("IPhone/event/EventNoticeListItem_IPhone", "EventNoticeListItem_IPhone=EventNoticeListItem{myPar=@EventNoticeListItem_IPhone}");
         // A news row of the multiplayer menu: its icon starts the revenge battle.
         Engine.AddPrefab("prefabs/ListItems/newsListItem", "buttIcon=UIButton{methodToInvoke=StartRematch;scriptWithMethodToInvoke=@newsListItem}");
+        // The store's real-money rows (Android): a pack's buy button, and the new player pack's.
+        Engine.AddPrefab("prefabs/ListItems/StoreListItem2", "myButt=UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@block1}");
+        Engine.PrefabScripts["prefabs/ListItems/storeListItemNewPack"] = new[] { "StoreListItemSpecial" };
+        Engine.AddPrefab("prefabs/ListItems/storeListItemNewPack", "buyButt=UIButton{methodToInvoke=BuyPressed;scriptWithMethodToInvoke=@storeListItemNewPack}");
         // The units' models (downloaded bundles, or the characters folder): each carries its controller.
         foreach (string model in new[] { "hero", "archer", "deathknight", "guardcat", "jackal" })
         {
@@ -56,7 +68,12 @@ public static class Scenes
         // The login path: connect, log in, and the scenes a failed or lost connection leads to. The
         // SFSManager of these scenes does not check the connection on waking: each handles a missing one.
         Engine.AddScene("ConnectingScene", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "ConnectionManager{sfsManager=@SFSManager}");
-        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}");
+        Engine.AddScene("loginScreenTest", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "loginAlt{sfsManager=@SFSManager}",
+            "ClearButton=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@loginAlt}");
+        // The login choice menu (the portal's login): its No button closes the overwrite question.
+        Engine.AddPrefab("menu/LoginChoiceMenu", "yesNoSection/butt_no=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@LoginChoiceMenu}");
+        // A client older than the settings' minClientVersion: the update scene, whose button opens the store page.
+        Engine.AddScene("RequestUpdateScene", "UICamera=Camera", "UpdateOkButton=UpdateOkButton+UIButton{methodToInvoke=UpdatePressed;scriptWithMethodToInvoke=@UpdateOkButton}");
         Engine.AddScene("betweenConnect", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "connectionCheck{sfsManager=@SFSManager}");
         Engine.AddScene("BattleOverError", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "UICamera=Camera", "BattleOverHelper");
         Engine.AddScene("connFail", "SFSManager=SFSManager{checkIfConnectedOnAwake=false}", "RetryButton=connFailButt+UIButton{methodToInvoke=RetryPressed;scriptWithMethodToInvoke=@RetryButton}");
@@ -102,7 +119,18 @@ public static class Scenes
             "skillButt0=UIButton{methodToInvoke=Attack0Selected;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "skillButtLimit=UIButton{methodToInvoke=LimitBreakPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
             "endTurnButt=UIButton{methodToInvoke=EndTurnPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
-            "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+            "autoPlayButton=UIButton{methodToInvoke=AutoBattlePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "endTurnAllButt=UIButton{methodToInvoke=EndTurnAllPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "chatButton=UIButton{methodToInvoke=OpenChatPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "statsButt=UIButton{methodToInvoke=OpenStatsMenu;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "moreInfoButt=UIButton{methodToInvoke=MoreInfoPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            // The options button slides the option section in: flee, music and clear data.
+            "optionsButt=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "optionSection/fleeButt=UIButton{methodToInvoke=FleePressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "optionSection/musicButt=UIButton{methodToInvoke=MusicPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}",
+            "optionSection/clearDataButt=UIButton{methodToInvoke=ClearDataPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
+        // A unit's stats screen (a double tap on it), a canvas menu like the combat menu.
+        Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
         // A quest tile's preview: its fight button opens the pre-battle select menu.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         // After a won battle: the reward menu's collect button takes the spoils home (the first battle's tutorial
@@ -113,36 +141,113 @@ public static class Scenes
         // otherwise than their menu's script carry it from the start, so the buttons can name it.
         Engine.AddPrefab("prefabs/Menus/ChoicePopup",
             "button1=UIRadioBtn{methodToInvoke=Button1Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
-            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}");
+            "button2=UIRadioBtn{methodToInvoke=Button2Pressed;scriptWithMethodToInvoke=@ChoicePopup}",
+            // The popup's art sits under its offset child, where a notice's added scripts put their labels.
+            "offset=Transform");
+        // The seasonal packs' menus: each buy button trades the event's tokens for a pack.
+        Engine.PrefabScripts["menu/HalloweenBuyMenu"] = new[] { "HalloweenBuy" };
+        foreach (string packMenu in new[] { "ChristmasBuyMenu", "HalloweenBuyMenu" })
+            Engine.AddPrefab("menu/" + packMenu, "buyStandardButt=UIButton{methodToInvoke=TestBuyPack;scriptWithMethodToInvoke=@" + packMenu + "}",
+                "buyGoldButt=UIButton{methodToInvoke=TestBuyPackGold;scriptWithMethodToInvoke=@" + packMenu + "}");
+        // The new-user rewards: the track's seven days (an earned mark each, six links between them), the
+        // gauntlet that points at the next day, and the close button that claims it.
+        var newUser = new System.Collections.Generic.List<string> { "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
+        var icons = new System.Collections.Generic.List<string>();
+        var links = new System.Collections.Generic.List<string>();
+        for (int day = 1; day <= 7; day++) { newUser.Add("rewEarnIcon" + day + "=RectTransform"); icons.Add("@rewEarnIcon" + day); }
+        for (int day = 1; day <= 6; day++) { newUser.Add("linkImg" + day + "=Transform"); links.Add("@linkImg" + day); }
+        newUser.Add("UI46_NewUserRewards=UI46_NewUserRewards{rewEarnIcon=" + string.Join(",", icons) + ";linkImgs=" + string.Join(",", links) + "}");
+        Engine.AddPrefab("UI46/UI46_NewUserRewards", newUser.ToArray());
         Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
         Engine.AddPrefab("prefabs/Menus/AllChars",
             "promoButt=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
-            "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}");
+            "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
+            "trainButt=UIRadioBtn{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@AllChars}",
+            // The timer panel of a hero in training, promotion or revival: finish now for crowns.
+            "speedBlockSection/buttSpeedup=UIButton{methodToInvoke=SpeedupPressed;scriptWithMethodToInvoke=@speedBlockSection}",
+            "helpButt=PopupIcon{popupID=1}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
         Engine.AddPrefab("prefabs/Menus/CharacterInfo",
             "buttSlotW=UIButton{methodToInvoke=EquipWPressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotArm=UIButton{methodToInvoke=EquipArmPressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotA1=UIButton{methodToInvoke=EquipA1Pressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotA2=UIButton{methodToInvoke=EquipA2Pressed;scriptWithMethodToInvoke=@CharacterInfo}");
         Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
-        Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}");
-        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}");
+        Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}",
+            "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}");
+        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
+            "myEffect/buttSkip=UIButton{methodToInvoke=EndEffectPressed;scriptWithMethodToInvoke=@myEffect}");
         Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };
         Engine.AddPrefab("menu/TrainPopup", "trainButton=UIButton{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@TrainPopup}");
         Engine.AddPrefab("menu/FullInventoryMenu",
             "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
-            "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}");
+            "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabWep=UIButton{methodToInvoke=SortWep;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabArmor=UIButton{methodToInvoke=SortArmor;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabHelmet=UIButton{methodToInvoke=SortHelmet;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabStone=UIButton{methodToInvoke=SortStone;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "tabCraft=UIButton{methodToInvoke=SortCraft;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            // Sell all asks first: yes sells the stack less the copies heroes wear.
+            "buttSellAll=UIButton{methodToInvoke=SellAllPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "confirmSellAll/buttYes=UIButton{methodToInvoke=SellAllPressedInner;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "confirmSellAll/buttNo=UIButton{methodToInvoke=NoSellAllPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
+            "helpButt=PopupIcon{popupID=6}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
+        // The store's tabs and help, and its reward popups: view the new hero or item, leave to the store, buy again.
+        Engine.AddPrefab("prefabs/Menus/StoreMenu",
+            "bHero=UIRadioBtn{methodToInvoke=StoreHeroesSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "bVault=UIRadioBtn{methodToInvoke=StoreVaultSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "bItem=UIRadioBtn{methodToInvoke=StoreItemsSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "bStone=UIRadioBtn{methodToInvoke=StoreStoneSort;scriptWithMethodToInvoke=@StoreMenu}",
+            "helpButt=PopupIcon{popupID=5}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
+        foreach (string popup in new[] { "StoreRewardPopup", "StoreRewardItemPopup" })
+            Engine.AddPrefab("prefabs/Menus/" + popup, "buttView=UIButton{methodToInvoke=ViewPressed;scriptWithMethodToInvoke=@" + popup + "}",
+                "buttLeave=UIButton{methodToInvoke=LeavePressed;scriptWithMethodToInvoke=@" + popup + "}",
+                "buyButt=UIButton{methodToInvoke=AgainPressed;scriptWithMethodToInvoke=@" + popup + "}");
+        // The store's error popup: its okay button opens the store's tab (or, on a full roster, the hero cap's menu).
+        Engine.AddPrefab("prefabs/Menus/ErrorPopup", "buttonOkay=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@ErrorPopup}");
+        // The help popups' texts come from jsons/infoPopup.json.
+        Engine.PrefabScripts["prefabs/Menus/InfoPopup"] = new[] { "PopupInfo" };
+        // The castle's gold: the note over the castle once a quarter is stored, and the popup with its collect button.
+        Engine.AddPrefab("prefabs/Menus/CastleCollectNotifButton", "CastleCollectNotifButton=CastleCollectNotif+UIButton{methodToInvoke=SpawnPopup}");
+        Engine.AddPrefab("prefabs/Menus/CastleCollectPopup", "m_CollectButton=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@CastleCollectPopup}");
         // The crafting menu's (uGUI) craft button starts the chosen recipe.
         Engine.AddPrefab("UI46/UI46_CraftingMenu", "butt_crafting=UIButton{methodToInvoke=StartCrafting;scriptWithMethodToInvoke=@UI46_CraftingMenu}");
         Engine.AddPrefab("prefabs/Menus/MultiplayerMenu", "buttBattle=UIButton{methodToInvoke=BattlePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttDefenders=UIButton{methodToInvoke=DefenderSelectPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttLeaders=UIButton{methodToInvoke=normalLeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttGuildLeaders=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            // The PvP event's panel, shown while one runs: a tap opens the event's progress.
-            "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}");
+            // The PvP event's panel, shown while one runs: it shows the player's kills; a tap opens the event's progress.
+            "panelEventCOH/txtKillCount=SpriteText",
+            "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}+event_COH_multiPanel{txtKillCount=@txtKillCount}",
+            "panelEventCOH/buttEventLeaders=UIButton{methodToInvoke=EventLeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            // The guild event's panel: without a guild its prompt opens the guild browser, with one its rewards and leaders.
+            "panelEvent_guildJoinPrompt/buttJoinGuild=UIButton{methodToInvoke=Guildevent_JoinPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEvent_guildbuttons/buttGEventRewards=UIButton{methodToInvoke=Guildevent_RewardPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEvent_guildbuttons/buttGEventLeaders=UIButton{methodToInvoke=Guildevent_LeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            // The player's own rank (leaderboard bits) opens the boards; the me and news tabs close the open sub menu.
+            "buttMyRank=UIButton{methodToInvoke=LeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttLeagueRewards=UIButton{methodToInvoke=LeagueRewardsPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttMe=UIButton{methodToInvoke=MePressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "buttNews=UIButton{methodToInvoke=NewsPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "popupIcon=PopupIcon{popupID=3;xPerc=50;yPerc=50}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@popupIcon}");
+        // The leaderboard's tabs (division, world, event), the guild event's member list and its close button.
+        Engine.PrefabScripts["prefabs/Menus/Leaderboard Menu"] = new[] { "LeaderboardMenu" };
+        Engine.AddPrefab("prefabs/Menus/Leaderboard Menu", "m_Leaderboardbutton=UIRadioBtn{methodToInvoke=SortDiv;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "m_worldbutton=UIRadioBtn{methodToInvoke=SortWorld;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "m_eventbutton=UIRadioBtn{methodToInvoke=SortEvents;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "guildEventMembersObj/buttClose=UIButton{methodToInvoke=CancelPressedGEvent;scriptWithMethodToInvoke=@Leaderboard Menu}",
+            "popupIcon=PopupIcon{popupID=4;xPerc=50;yPerc=50}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@popupIcon}");
+        Engine.AddPrefab("prefabs/ListItems/LeaderboardItem", "guildJoinButt=UIButton{methodToInvoke=GuildJoinPressed;scriptWithMethodToInvoke=@LeaderboardItem}");
+        Engine.PrefabScripts["prefabs/ListItems/leaderboardGuildItem"] = new[] { "LeaderboardGuildItem" };
+        Engine.AddPrefab("prefabs/ListItems/leaderboardGuildItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@leaderboardGuildItem}");
+        Engine.PrefabScripts["prefabs/ListItems/GuildEventMemberLI"] = new[] { "GuildeventmemberLI" };
         Engine.AddPrefab("prefabs/Menus/MultiplayerBattle", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
-            "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}");
+            "buttRefresh=UIButton{methodToInvoke=RefreshPressed;scriptWithMethodToInvoke=@MultiplayerBattle}",
+            // The opponent's unit rows: three lists of two (nmyList_Max), six defenders at most.
+            "nmyList1=UIScrollList", "nmyList2=UIScrollList", "nmyList3=UIScrollList",
+            "MultiplayerBattle=MultiplayerBattle{nmyLists=@nmyList1,@nmyList2,@nmyList3}");
         Engine.AddPrefab("menu/LeagueCollectRewardMenu", "buttCollect=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@LeagueCollectRewardMenu}");
-        Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}");
+        Engine.AddPrefab("prefabs/Menus/DefenderSelectMenu", "buttSetDef=UIButton{methodToInvoke=defenderSelected;scriptWithMethodToInvoke=@DefenderSelectMenu}",
+            "buttClose=UIButton{methodToInvoke=closePressed;scriptWithMethodToInvoke=@DefenderSelectMenu}");
         // Gacha, prize wheel and guild menus: the draw, spin, create, search and join buttons.
         Engine.PrefabScripts["menu/TrueGacha"] = new[] { "TrueGatcha" };
         Engine.AddPrefab("menu/TrueGacha", "purchaseButton=UIButton{methodToInvoke=Purchase;scriptWithMethodToInvoke=@TrueGacha}");
@@ -158,7 +263,34 @@ public static class Scenes
             "buttSearch=UIButton{methodToInvoke=GuildSearchPressed;scriptWithMethodToInvoke=@Guildmenu_browse}",
             "joinConfirmBox=UIButton{methodToInvoke=JoinConfirm;scriptWithMethodToInvoke=@Guildmenu_browse}");
         Engine.AddPrefab("prefabs/ListItems/GuildBrowseListItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@GuildBrowseListItem}");
-        Engine.AddPrefab("menu/Guildmenu_create", "buttCreateGuild=UIButton{methodToInvoke=CreatePressed;scriptWithMethodToInvoke=@Guildmenu_create}");
+        Engine.AddPrefab("menu/Guildmenu_create", "buttCreateGuild=UIButton{methodToInvoke=CreatePressed;scriptWithMethodToInvoke=@Guildmenu_create}",
+            "txtGStatus=SpriteText{text=Open}", "buttStatus=UIButton{methodToInvoke=StatusPressed;scriptWithMethodToInvoke=@Guildmenu_create}",
+            "buttRank=UIButton{methodToInvoke=RankPressed;scriptWithMethodToInvoke=@Guildmenu_create}");
+        // A flag: a row of the flag picker picks it; the menus showing the guild's flag point its button at their flag picker.
+        Engine.AddPrefab("prefabs/ListItems/GuildFlagListItem", "GuildFlagListItem=UIButton{methodToInvoke=Clicked;scriptWithMethodToInvoke=@GuildFlagListItem}");
+        Engine.AddPrefab("menu/Guildmenu_browse_search", "buttFind=UIButton{methodToInvoke=SearchGuilds;scriptWithMethodToInvoke=@Guildmenu_browse_search}");
+        Engine.AddPrefab("prefabs/ListItems/GuildPendingInviteListItem", "buttJoin=UIButton{methodToInvoke=JoinPressed;scriptWithMethodToInvoke=@GuildPendingInviteListItem}",
+            "buttCancel=UIButton{methodToInvoke=CancelInvite;scriptWithMethodToInvoke=@GuildPendingInviteListItem}");
+        // The guild's main menu and its sub menus: options, invite, a member's promotion; a member row's promote and kick.
+        Engine.AddPrefab("menu/Guildmenu_main", "buttOptions=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttLeave=UIButton{methodToInvoke=LeaveGuildPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "quitConfirmBox=UIButton{methodToInvoke=LeaveGuildConfirm;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "quitConfirmBox/buttCancel=UIButton{methodToInvoke=LeaveGuildCancel;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttChat=UIButton{methodToInvoke=GuildChatPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttInfo=UIButton{methodToInvoke=InfoPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttGLeads=UIButton{methodToInvoke=GuildLeadPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttGevent=UIButton{methodToInvoke=GuildEventInfoPressed;scriptWithMethodToInvoke=@Guildmenu_main}",
+            "buttTopUnit=GuildBreakInfo+UIButton{methodToInvoke=InfoPressed;scriptWithMethodToInvoke=@buttTopUnit}",
+            "popupIcon=PopupIcon{popupID=2;xPerc=50;yPerc=50}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@popupIcon}");
+        Engine.AddPrefab("menu/Guildmenu_main_options", "buttSave=UIButton{methodToInvoke=SavePressed;scriptWithMethodToInvoke=@Guildmenu_main_options}",
+            "txtGStatus=SpriteText{text=Open}", "buttStatus=UIButton{methodToInvoke=StatusPressed;scriptWithMethodToInvoke=@Guildmenu_main_options}",
+            "buttRank=UIButton{methodToInvoke=RankPressed;scriptWithMethodToInvoke=@Guildmenu_main_options}");
+        Engine.AddPrefab("menu/Guildmenu_main_invite", "buttSearch=UIButton{methodToInvoke=SearchPressed;scriptWithMethodToInvoke=@Guildmenu_main_invite}");
+        Engine.AddPrefab("menu/Guildmenu_main_promotion", "buttRecruit=UIButton{methodToInvoke=SetRecruit;scriptWithMethodToInvoke=@Guildmenu_main_promotion}",
+            "buttNormal=UIButton{methodToInvoke=SetNormal;scriptWithMethodToInvoke=@Guildmenu_main_promotion}",
+            "buttLoo=UIButton{methodToInvoke=SetLoo;scriptWithMethodToInvoke=@Guildmenu_main_promotion}");
+        Engine.AddPrefab("prefabs/ListItems/GuildUserListItem", "gPromoteObj=UIButton{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@GuildUserListItem}",
+            "gKickobj=UIButton{methodToInvoke=KickPressed;scriptWithMethodToInvoke=@GuildUserListItem}");
         // Before each battle: the battle's data and assets are loaded, then battleScene opens.
         Engine.AddScene("downloadAssets", "DownloadAssetsManager", "UICamera=Camera");
         Engine.AddScene("BattleReward", "BattleRewardManager", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas");
@@ -170,13 +302,19 @@ public static class Scenes
         Engine.AddScene("HexWorld",
             // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
             "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
-            "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
-            // The weekly dungeons (DungeonInfo's reset list), closed until their quest is done.
-            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=-3;y=-3;z=10}",
-            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true}+BoxCollider+Placed{x=3;y=-3;z=10}",
+            "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10;holds=CastleCollectButton}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
+            // The church and the tavern (quests 4 and 5), named as the map tutorials' pages find them.
+            "Summerlands #2 - Church=Hex{id=169;nodeID=169;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;y=3;z=10}", "Summerlands #3 - Tavern=Hex{id=89;nodeID=89;hexMap=1;zone=1}+BoxCollider+Placed{x=0;y=3;z=10}",
+            // The weekly dungeons (DungeonInfo's reset list), closed until quest 4 is done.
+            "Hex181=Hex{id=181;nodeID=181;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=-6;y=-3;z=10}", "Hex185=Hex{id=185;nodeID=185;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=-3;y=-3;z=10}",
+            "Hex247=Hex{id=247;nodeID=247;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=0;y=-3;z=10}", "Hex297=Hex{id=297;nodeID=297;hexMap=1;zone=2;isRepeatableDungeon=true;repeatDungeonQUnlock=4}+BoxCollider+Placed{x=3;y=-3;z=10}",
             // The black powder tower: the event dungeon that event type 14 opens (DungeonInfo's event list).
             "Hex238=Hex{id=238;nodeID=238;hexMap=1;zone=2;isRepeatableDungeon=true;eventType=14}+BoxCollider+Placed{x=6;y=-3;z=10}",
-            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Hex181,@Hex185,@Hex247,@Hex297,@Hex238}",
+            // The player's castle on its hex (Hex1 holds it): a tap collects the gold stored (or shows the time to wait).
+            "CastleCollectButton=CastleCollect+UIButton{methodToInvoke=SpawnPopup;scriptWithMethodToInvoke=@CastleCollectButton}",
+            // The object that the server's notices name for their choice buttons (open heroes, open gacha).
+            "GlobMessListener",
+            "Map3=HexWorldMap{hexArray=@Hex1,@Hex2,@Hex3,@Summerlands #2 - Church,@Summerlands #3 - Tavern,@Hex181,@Hex185,@Hex247,@Hex297,@Hex238}",
             "uiL=EZScreenPlacement",
             "UI=UIControl{uiL=@uiL;UICam=@UICamera}",
             "HeroesButton=UIButton{methodToInvoke=HeroesPressed;scriptWithMethodToInvoke=@UI}",
@@ -192,9 +330,16 @@ public static class Scenes
             "PrizeButton=UIButton{methodToInvoke=PrizePressed;scriptWithMethodToInvoke=@UI}",
             "OptionsButton=UIButton{methodToInvoke=OptionsPressed;scriptWithMethodToInvoke=@UI}",
             "BackButton=UIButton{methodToInvoke=BackButtPressed;scriptWithMethodToInvoke=@UI}",
+            "MapButton=UIButton{methodToInvoke=MapPressed;scriptWithMethodToInvoke=@UI}",
+            "RecruitButton=UIButton{methodToInvoke=RecruitPressed;scriptWithMethodToInvoke=@UI}",
+            "HeroItemsButton=UIButton{methodToInvoke=ItemsPressed;scriptWithMethodToInvoke=@UI}",
+            "MultiRewardsButton=UIButton{methodToInvoke=MultiplayerRewardsPressed;scriptWithMethodToInvoke=@UI}",
+            "HelpButton=PopupIcon{popupID=7}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@HelpButton}",
             // The tutorials' guardian: the map's setup asks it to mend the tutorial quests and flags and to open a quest's tutorial box.
             "tutGuard=TutorialGuardian",
-            "HexWorld{UIcam=@UICamera}");
+            // The Google billing events' listener, which HexWorld asks again for the purchases; a pack's tile finds HexWorld as "hexworld".
+            "googlelistener=GoogleIABEventListener",
+            "hexworld=HexWorld{UIcam=@UICamera}");
         // A quest's tutorial box: a portrait and a line on either side, its button over the page's target, the No buttons.
         Engine.AddPrefab("tutorial/TutorialBox", "placerL/iconL=PackedSpriteSelector", "placerR/iconR=PackedSpriteSelector",
             "butt_noL=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@TutorialBox}", "butt_noR=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@TutorialBox}");

@@ -1,6 +1,7 @@
 // Tests of the battle: one battle played through BattleManager, then the rules it rests on.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer;
 using StandIn;
 using UnityEngine;
@@ -15,7 +16,7 @@ using taldavio.Battle.Interfaces;
 using taldavio.Battle.Tile;
 using taldavio.Skills;
 
-[Collection("Engine")]
+[Collection("engine")]
 public class BattleTests
 {
 	// skills of the battle data: basic melee attack, critical strike, stun
@@ -49,13 +50,7 @@ public class BattleTests
 		Engine.Reset();
 		Engine.UseDataFolder(Path.Combine(Path.GetTempPath(), "battle-tests"));
 		Scenes.Install();
-		DownloadManager.reset();
-		foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
-		{
-			DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
-		}
-		DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
-		taldavio.Local.LocalSettings.requireConnectionInBattle = false;
+		SeedWorld.LoadBattleData();
 	}
 
 	/// <summary>
@@ -182,6 +177,27 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ShieldBashStunHoldsItsTargetThroughItsNextTurn()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE, SHIELD_BASH);
+		Character b = fighter(101, 1, 6, 1, 200, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		Skill bash = Database.SkillDB.getData(SHIELD_BASH);
+		foreach (SkillAction action in bash.additionalActions)
+		{
+			SkillManager.Instance.applyStatusAction(a, bash, action, b);
+		}
+		BattleHelper.charManager.doTurnStartingStuff(b.getTeam());
+		Assert.True(b.turnDone);
+		Assert.True(b.attributes.statuses.ContainsKey(SkillStatus.PASSIVE_STUN));
+
+		b.turnDone = false;
+		BattleHelper.charManager.doTurnStartingStuff(b.getTeam());
+		Assert.False(b.turnDone);
+		Assert.False(b.attributes.statuses.ContainsKey(SkillStatus.PASSIVE_STUN));
+	}
+
+	[Fact]
 	public void MovementReachesAsFarAsRangeAndJumpHeightAllow()
 	{
 		// map 1: a ridge 1 high at x 3..4, z 1..3 around a peak 3 high at (4,2); the fighter jumps 1.5
@@ -290,6 +306,53 @@ public class BattleTests
 			Assert.Equal("Aldric", BattleHelper.mapManager.getTile(new TileID(0, 0)).charOnTile.getName());
 			Assert.Null(BattleHelper.mapManager.getTile(new TileID(0, 1)).charOnTile);
 			Assert.Equal(1, BattleHelper.mapManager.getTile(new TileID(7, 0)).charOnTile.getTeam().getTeamID());
+		}
+		finally
+		{
+			SeedWorld.Stop();
+		}
+	}
+
+	[Fact]
+	public void DoubleTapOnAUnitInALaterQuestOpensItsCombatStats()
+	{
+		// Quests 4-6 not yet won: the map's tutorial box points at quest 4's tile (the church), its button opens the preview.
+		LocalGameServer server = SeedWorld.Start("battle-tests");
+		server.World.accounts[0].keys.RemoveAll(k => new[] { 1004, 1005, 1006, 2004, 2005, 2006 }.Contains(k.k));
+		SeedWorld.ReachHexWorld();
+		try
+		{
+			SeedWorld.Play("tap myButton", "tap buttFight", "tap Aldric/thisListItem", "tap buttFight");
+			Assert.True(runUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
+			Engine.RunFor(2f);
+			Assert.Equal(4, BattleOverData.completedQuestID);
+			SeedWorld.Do("tap tile 7,1");
+			Assert.Null(GameObject.Find("combatStats"));
+			SeedWorld.Do("tap tile 7,1 twice");
+			Assert.Equal("A jackal of the realm.", GameObject.Find("combatStats").GetComponent<UI46_CombatStats>().txtDesc.Text);
+		}
+		finally
+		{
+			SeedWorld.Stop();
+		}
+	}
+
+	[Fact]
+	public void EndTurnAllHandsTheTurnToTheEnemyAndFleeingLeavesForTheHexWorld()
+	{
+		SeedWorld.Start("battle-tests");
+		SeedWorld.ReachHexWorld();
+		try
+		{
+			enterQuestBattle();
+			SeedWorld.Play("tap tile 0,0", "tap endTurnAllButt");
+			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 1));
+			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 0));
+			SeedWorld.Play("tap optionsButt", "tap fleeButt");
+			Assert.Contains("Flee Battle", GameObject.Find("Choice menu").GetComponent<ChoicePopup>().txtHead.Text);
+			SeedWorld.Play("tap button1");
+			Assert.True(runUntil(() => Engine.LoadedScene == "HexWorld"), "scene: " + Engine.LoadedScene);
+			Assert.Equal(0, BattleOverData.wasVictory);
 		}
 		finally
 		{

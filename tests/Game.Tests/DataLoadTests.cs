@@ -11,7 +11,7 @@ namespace Game.Tests
     /// The start scene's data load (StartSceneManager, DownloadManager, the settings and the Database
     /// classes) and rules of the core classes that the game's callers rely on.
     /// </summary>
-    [Collection("Engine")]
+    [Collection("engine")]
     public class DataLoadTests
     {
         public DataLoadTests()
@@ -48,6 +48,21 @@ namespace Game.Tests
             Assert.Equal("Summer Fields", MapDB.getData(58).name);
             Assert.Equal("Hero", Unit_ClassDB.getData(ClassIds.HERO).name);
             Assert.NotNull(SkillDB.getData(1));
+        }
+
+        [Fact]
+        public void ClientOlderThanTheSettingsMinimumOpensTheUpdateScene()
+        {
+            // The settings kept from an earlier download ask for version 9.0.
+            File.WriteAllText(Path.Combine(Engine.PersistentDataPath, "settings.json"),
+                File.ReadAllText(Path.Combine(Engine.ResourcesPath, "Battle/Files/settings.json.txt")).Replace("\"0.0\"", "\"9.0\""));
+            Scenes.Install();
+            Assert.True(Engine.LoadScene("startScene"));
+            Engine.RunFor(2f);
+            Assert.Equal("RequestUpdateScene", Engine.LoadedScene);
+            var said = new StringWriter();
+            StandIn.Player.Command("tap UpdateOkButton", said);
+            Assert.Equal("", said.ToString());
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Menus of the hex world (jobs 5, 8-12 and the multiplayer team picker): after login the Player's HexWorld
+// Menus of the hex world (jobs 5, 8-12 and the multiplayer battle): after login the Player's HexWorld
 // scene is up, a hub button is tapped, the menu shows what the login reply and the game-server stand-in hold,
 // and one action of its own goes to the server and its answer is shown.
 using System;
@@ -49,9 +49,14 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void ConsumableMenuListsThePotionsAndUsesOne()
+    public void ConsumableMenuListsThePotionsAndUsesOneThatHealsTheHurtHeroes()
     {
+        // Aldric came home hurt from a battle.
+        ServerUnit aldric = server.World.accounts[0].units[0];
+        aldric.hp = 40;
+        aldric.hpSavedAt = server.Clock();
         SeedWorld.ReachHexWorld();
+        Assert.True(statHold.GetUnitInfoByID(1).GetCurrHP() < 100);
         Do("tap ConsumeButton");
         Assert.NotNull(GameObject.Find("consume menu"));
         Assert.Contains("\"x2\"", Look());
@@ -61,8 +66,10 @@ public class MenuTests : IDisposable
         Assert.NotNull(GameObject.Find("Choice menu"));
         Do("tap button1");
         Answered();
-        Assert.Equal(1, Held(601));
+        Assert.Equal(1, Held(2944));
         Assert.Contains("\"x1\"", Look());
+        Assert.Equal(statHold.GetUnitInfoByID(1).GetStatsWithItems().maxHP, statHold.GetUnitInfoByID(1).GetCurrHP());
+        Assert.Null(aldric.hp);
     }
 
     [Fact]
@@ -85,6 +92,11 @@ public class MenuTests : IDisposable
         Assert.True(robin.isPromoting);
         Assert.Equal(82, robin.classID);
         Assert.Equal(0, Held(301));
+
+        // The promotion's hour passes on the game's clock, which the server's follows: it finishes on both.
+        Do("wait 3600");
+        Assert.False(statHold.GetUnitInfoByID(2).isPromoting);
+        Assert.Equal(0, server.World.accounts[0].units[1].promoteEndsAt);
     }
 
     [Fact]
@@ -122,6 +134,96 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void StoreRealMoneyPackGivesItsCrownsOnlyWhenPaid()
+    {
+        // On an Android device the vault lists the Google packs; the billing stand-in answers unpaid.
+        Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "Android");
+        try
+        {
+            SeedWorld.ReachHexWorld();
+            Do("tap VaultButton");
+            Assert.Contains("\"100 Crowns\"", Look());
+            Play("tap myButt", "wait 6");
+            Assert.Equal(120, statHold.userCurrency.gem);
+            Assert.Equal(120, server.World.accounts[0].gold);
+
+            // Paid by the test's own call: the server gives the pack's crowns.
+            GoogleIAB.testSetPaid("crowns_100");
+            Play("tap myButt", "wait 1");
+            Assert.Equal(220, statHold.userCurrency.gem);
+            Assert.Equal(220, server.World.accounts[0].gold);
+            Assert.Contains("\"You bought: 100 CROWNS.\"", Look());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAYER_PLATFORM", null);
+        }
+    }
+
+    [Fact]
+    public void StoreStonesTabListsTheStonesAndBuysOne()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap ShopButton");
+        Do("tap bStone");
+        string seen = Look();
+        Assert.Contains("\"Stones\"", seen);
+        Assert.Contains("\"Promotion Stone\"", seen);
+
+        Do("tap myButt#4");
+        Answered();
+        Assert.Equal(2, Held(301));
+        Assert.Equal(2300, statHold.userCurrency.coin);
+        // The reward popup's leave goes back to the stones tab.
+        Do("tap buttLeave");
+        Assert.Contains("\"Stones\"", Look());
+    }
+
+    [Fact]
+    public void FullRosterErrorPopupOpensTheHeroCapMenu()
+    {
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        for (int id = 11; id <= 38; id++)
+        {
+            me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
+        }
+        SeedWorld.ReachHexWorld();
+        Do("tap ShopButton");
+        Do("tap myButt");
+        Assert.Contains("\"Cannot recruit!\"", Look());
+
+        Do("tap buttonOkay");
+        Assert.NotNull(GameObject.Find("addUnitCap menu"));
+        Assert.Contains("\"40\"", Look());
+    }
+
+    [Fact]
+    public void InventoryWeaponTabSellsAllButTheWornSword()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap ItemsButton");
+        Do("tap tabWep");
+        Do("wait 1");
+        Do("tap myLI");
+        Do("tap buttSellAll");
+        Assert.Contains("Iron Sword", GameObject.Find("txtSellAllInfo").GetComponent<SpriteText>().Text);
+
+        Do("tap buttYes");
+        Answered();
+        Assert.Equal(1, Held(101));
+        Assert.Equal(2700, statHold.userCurrency.coin);
+    }
+
+    [Fact]
+    public void HelpButtonShowsItsInfoText()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap ShopButton");
+        Do("tap \"store menu/helpButt\"");
+        Assert.Contains("\"Heroes, gear, stones and crowns for your kingdom.\"", Look());
+    }
+
+    [Fact]
     public void CraftingMenuShowsARecipeAndCraftsIt()
     {
         SeedWorld.ReachHexWorld();
@@ -136,14 +238,15 @@ public class MenuTests : IDisposable
         Do("tap butt_crafting");
         Answered();
         Assert.Equal(1, Held(102));
-        Assert.Equal(0, Held(601));
+        Assert.Equal(0, Held(2944));
         Assert.Equal(2400, statHold.userCurrency.coin);
         Assert.NotNull(GameObject.Find("store rewardItem menu"));
     }
 
     [Fact]
-    public void MultiplayerPicksATeamAndStartsTheBattleTheServerOpens()
+    public void MultiplayerBattleIsFoughtAgainstTheFoundOpponentAndTheServerKeepsItsResult()
     {
+        SeedWorld.LoadBattleData();
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
         Assert.Contains("\"Bronze league\"", Look());
@@ -153,6 +256,8 @@ public class MenuTests : IDisposable
         Assert.True(SeedWorld.RunUntil(() => GameObject.Find("multiBattle") != null && GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>().oppID > 0, 5f));
         MultiplayerBattle found = GameObject.Find("multiBattle").GetComponent<MultiplayerBattle>();
         Assert.Equal(2, found.nmyUnits.Count);
+        Assert.Equal(2, found.nmyLists[0].Count);
+        string shields = found.m_SpoilShields.Text;
         Do("tap \"multiBattle/buttFight\"");
         Assert.NotNull(GameObject.Find("prebattleselect menu"));
 
@@ -163,29 +268,22 @@ public class MenuTests : IDisposable
         Assert.True(SeedWorld.RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
+
+        // The opponent's defenders stand on a multiplayer map; the AI plays both sides to the end.
+        Assert.True(SeedWorld.RunUntil(() => GameObject.Find("autoPlayButton") != null, 30f), "scene: " + Engine.LoadedScene);
+        Assert.Contains("\"Snarl (team 1)", Look());
+        UnityEngine.Random.seed = 7;
+        Do("tap autoPlayButton");
+        Assert.True(SeedWorld.RunUntil(() => GameObject.Find("HexBattleReward menu") != null, 300f), "scene: " + Engine.LoadedScene);
+        Assert.Equal(1, BattleOverData.wasVictory);
+        // The coins and shields shown before the fight are won, and the server keeps them.
+        HexBattleRewardMenu reward = GameObject.Find("HexBattleReward menu").GetComponent<HexBattleRewardMenu>();
+        Assert.Equal(shields, reward.txtShield.Text);
+        Assert.Equal("108", reward.txtCoin.Text);
+        Assert.Equal(40 + 21, server.World.accounts[0].trophies);
+        Assert.Equal(2500 + 108, server.World.accounts[0].silver);
     }
 
-    [Fact]
-    public void QuestTileOpensItsPreviewAndItsTeamPicker()
-    {
-        // A player on quest 2: the map's tutorial guardian completes quests 2 and 3 on the server, which brings
-        // their reward heroes (Mordred, Whiskers), while the map, going by the battles' keys, still offers it.
-        // (The picked team's way into battle: BattleTests.)
-        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
-        me.completedQuests.RemoveAll(q => q > 1);
-        me.keys.RemoveAll(k => new[] { 1002, 1003, 2002, 2003 }.Contains(k.k));
-        SeedWorld.ReachHexWorld();
-        // The touch on the quest's tile opens its preview; Fight opens the team picker.
-        Do("tap Hex2");
-        Assert.Contains("\"The Old Road\"", Look());
-        Do("tap buttFight");
-        PreBattleSelectMenu pre = GameObject.Find("prebattleselect menu").GetComponent<PreBattleSelectMenu>();
-        Assert.Equal(4, pre.unitList.Count);
-
-        Do("tap Robin/thisListItem");
-        Assert.Equal(3, pre.unitList.Count);
-        Assert.Contains("\"(1/3)\"", Look());
-    }
     [Fact]
     public void FuseMenuBoostsAHeroWithAnother()
     {
@@ -229,6 +327,37 @@ public class MenuTests : IDisposable
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
+
+        // Its time passes on the game's clock, which the server's follows: the skill is learned on both.
+        Do("wait 130");
+        Assert.False(statHold.GetUnitInfoByID(1).isTraining);
+        Assert.Equal(0, server.World.accounts[0].units[0].trainingEndsAt);
+    }
+    [Fact]
+    public void TrainingIsFinishedAtOnceWithCrowns()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap HeroesButton");
+        Do("tap sktier1/listItem1");
+        Do("tap trainButton");
+        Answered();
+        Assert.True(statHold.GetUnitInfoByID(1).isTraining);
+
+        Do("tap buttSpeedup");
+        Answered();
+        Assert.False(statHold.GetUnitInfoByID(1).isTraining);
+        Assert.Equal(119, statHold.userCurrency.gem);
+    }
+    [Fact]
+    public void HeroInventoryTakesTheSwordOffAHero()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("tap HeroesButton");
+        Do("tap buttSlotW");
+        Assert.True(SeedWorld.RunUntil(() => Look().Contains("\"Iron Sword\""), 5f));
+        Do("tap allItemListItem(Clone)");
+        Do("tap buttUnequip");
+        Assert.False(statHold.GetUnitInfoByID(1).HasItem(101));
     }
     [Fact]
     public void HeroInventoryEquipsACharmAndTheServerKeepsIt()
@@ -275,13 +404,7 @@ public class MenuTests : IDisposable
     [Fact]
     public void HeroWhoFellInAWonBattleIsRevivingInTheHeroMenu()
     {
-        DownloadManager.reset();
-        foreach (string file in new[] { "skillData", "skillActionData", "mapData", "blockedTiles", "unitExternalData", "unitClass" })
-        {
-            DownloadManager.loadResourceFile("Battle/Files/" + file + ".json", file);
-        }
-        DownloadManager.loadResourceFile("Battle/Files/map1.json", "map_1_tiles");
-        taldavio.Local.LocalSettings.requireConnectionInBattle = false;
+        SeedWorld.LoadBattleData();
         SeedWorld.ReachHexWorld();
         Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
         Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);

@@ -131,6 +131,17 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("next: 25", progress.txtNextRewardTier.Text);
     }
 
+    // The events run down on the server's clock: the tower's event (2 days 1 hour left) has an hour less at a
+    // login an hour later.
+    [Fact]
+    public void EventsTimeLeftFallsByTheTimeGone()
+    {
+        SeedWorld.ReachHexWorld();
+        Do("wait 3600");
+        SeedWorld.ReachHexWorld();
+        Assert.InRange(EventManager.GetEventInfo(DungeonEvent().ID).timeRemaining, 176400 - 3600 - 120, 176400 - 3600);
+    }
+
     [Fact]
     public void EventThatHasEndedIsDroppedAndItsHubButtonHidden()
     {
@@ -141,6 +152,39 @@ public class MiscJobsTests : IDisposable
         Assert.Equal(0, EventManager.GetEventID(EventManager.EVENT_TYPE.PRIZEWHEEL));
         Assert.DoesNotContain(EventManager.GetActiveEvents(), e => e.ID == 901);
         Assert.False(HexWorldMainManager.Instance.UIref.prizewheelButton.activeSelf);
+    }
+
+    /// <summary>The seed's player before quest 4 (the church): quests 4-6 not won, so the map's tutorial box leads there.</summary>
+    private void OnQuestFour()
+    {
+        server.World.accounts[0].completedQuests.RemoveAll(q => q > 3);
+        server.World.accounts[0].keys.RemoveAll(k => new[] { 1004, 1005, 1006, 2004, 2005, 2006 }.Contains(k.k));
+    }
+
+    [Fact]
+    public void QuestMarkStandsOnTheActiveQuestAndCompletingItPaysItsReward()
+    {
+        OnQuestFour();
+        SeedWorld.ReachHexWorld();
+        Hex done = Find<Hex>("Hex3");
+        Hex open = Find<Hex>("Summerlands #2 - Church");
+        Assert.Null(done.QuestIndicator);
+        Assert.NotNull(open.QuestIndicator);
+        Assert.Equal(4, open.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
+
+        // A won battle of quest 4 brings its key home and sends the completion; the server pays the quest's
+        // reward (its two promotion stones too) and the mark moves on to the quest that the key opens.
+        statHold.AddToUserKey(new KeyStruct(2004, 1));
+        BattleOverData.completedQuestID = 4;
+        ServerManager.Instance.CompleteQuest(4);
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 250), "coins: " + statHold.userCurrency.coin);
+        Assert.Equal(120 + 10, statHold.userCurrency.gem);
+        Assert.Contains(4, server.World.accounts[0].completedQuests);
+        Assert.Contains(server.World.accounts[0].items, i => i.itemID == 301 && i.q == 1 + 2);
+        Assert.Contains(4, statHold.GetCompletedQuestIDList());
+        Hex next = Find<Hex>("Summerlands #3 - Tavern");
+        Assert.NotNull(next.QuestIndicator);
+        Assert.Equal(5, next.QuestIndicator.GetComponent<QuestIndicators>().questInfo.id);
     }
 
     [Fact]
@@ -266,9 +310,9 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("Black Powder Tower", popup.txtHead.Text);
         Assert.Equal("Climb the tower before it closes!", popup.txtBody.Text);
 
-        // Leaving the game schedules the reminders: the tutorial battles are done, the church (quest 4) is not.
+        // Leaving the game schedules the reminders: quests 1-6 are done, quest 17 is not.
         Do("quit");
-        Assert.Contains(ELANManager.pending, n => n.message == "Sire! We must free the church to unlock the priest!" && n.delay == 6 * 3600);
+        Assert.Contains(ELANManager.pending, n => n.message == "Trouble ahead, Sir! I don't like the look of this..." && n.delay == 6 * 3600);
     }
 
     [Fact]
@@ -287,6 +331,48 @@ public class MiscJobsTests : IDisposable
         Assert.False(news.isRev);
         // The battle counts as seen.
         Assert.Equal(1, PlayerData.GetInt("LatestBattleID", 0));
+    }
+
+    /// <summary>The seed's player (past quest 6, the store's quest, after which the castle stores gold), last collecting so long ago.</summary>
+    private PlayerState CastleOpen(long secondsAgo)
+    {
+        PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
+        me.lastCollectAt = server.Clock() - secondsAgo;
+        return me;
+    }
+
+    [Fact]
+    public void FullCastleShowsItsNoteWhoseTapCollectsTheGold()
+    {
+        PlayerState me = CastleOpen(100000);
+        SeedWorld.ReachHexWorld();
+        Do("wait 2");
+        Do("tap \"CastleCollectNotifButton(Clone)\"");
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2930, 5f), "coins: " + statHold.userCurrency.coin);
+        Assert.Equal(2930, me.silver);
+    }
+
+    [Fact]
+    public void CastleWithLessThanAQuarterOpensThePopupThatCollectsIt()
+    {
+        PlayerState me = CastleOpen(1800);
+        SeedWorld.ReachHexWorld();
+        Do("tap CastleCollectButton");
+        Assert.NotNull(GameObject.Find("CastleCollectPopup"));
+        Do("tap m_CollectButton");
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin > 2500, 5f));
+        Assert.Equal(me.silver, statHold.userCurrency.coin);
+        Assert.True(me.silver < 2500 + 430 / 4);
+    }
+
+    [Fact]
+    public void LoginNoticesHeroesButtonOpensTheHeroMenu()
+    {
+        SeedWorld.ReachHexWorld();
+        HexworldMenuManager.Instance.currentMenu = null;
+        Do("tap button2");
+        Assert.Null(GameObject.Find("Choice menu"));
+        Assert.Equal("AllCharMenu", HexworldMenuManager.Instance.currentMenu);
     }
 
     [Fact]
@@ -311,7 +397,7 @@ public class MiscJobsTests : IDisposable
         Assert.False(Social.localUser.authenticated);
         Assert.False(UserData.connectedToGameCenter);
         Assert.Contains(1, achievementHelper.completedIDs);
-        Assert.DoesNotContain(2, achievementHelper.completedIDs);
+        Assert.DoesNotContain((int)achievementHelper.confirmCodes.e_contender, achievementHelper.completedIDs);
 
         // The options' Game Center button asks to sign in and show the achievements: no platform answers.
         Do("tap OptionsButton");
@@ -330,7 +416,7 @@ public class MiscJobsTests : IDisposable
         Assert.NotNull(popup);
         Assert.Equal(string.Empty, popup.txtLoading.Text);
 
-        Do("tap button2");
+        Do("tap \"Rate Popup/button2\"");
         Assert.Equal(1, UserPrefKeys.GetInt("disableratemenotif", 0));
         Assert.Null(GameObject.Find("Rate Popup"));
 
@@ -353,5 +439,122 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("help\nThe following commands are available:\n", text.Text);
         Assert.False(CommandLine.Console.Instance.Run("spawn 3"));
         Assert.EndsWith("Unknown command: spawn\n", text.Text);
+    }
+
+    [Fact]
+    public void NewUserRewardsOpenAfterQuestFiveAndClosingClaimsTheDay()
+    {
+        // The seed's player is past quest 5; the track of the new-user rewards is not yet over (its last day's key).
+        server.World.accounts[0].keys.RemoveAll(k => k.k == 5266);
+        SeedWorld.ReachHexWorld();
+        UI46_NewUserRewards rewards = Find<UI46_NewUserRewards>("UI46_NewUserRewards");
+        Assert.NotNull(rewards);
+        Assert.Equal(7, rewards.rewEarnIcon.Count);
+        Assert.Equal(rewards.rewEarnIcon[0].transform.position, rewards.go_gauntlet.transform.position);
+
+        Do("tap buttClose");
+        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5260 && k.q == 1)));
+        Assert.Null(GameObject.Find("UI46_NewUserRewards"));
+    }
+
+    [Fact]
+    public void ReturningPlayerPastQuestSixIsWelcomedBack()
+    {
+        // The seed's player is past quest 6.
+        SeedWorld.ReachHexWorld();
+        statusPopup popup = Find<statusPopup>("statuspoppop");
+        Assert.NotNull(popup);
+        Assert.Equal("Welcome back!", popup.txtHead.Text);
+    }
+
+    [Fact]
+    public void SeasonalPackIsBoughtWithTokensAndRefusedForTooFew()
+    {
+        server.World.events.Add(new EventState
+        {
+            ID = 304, type = 16, name = "Harvest Festival", description = "Trade tokens for packs.", icon = "event_eventgen", text2 = "OpenHalloweenMenu",
+            text1 = "{\"halloItems\":{\"n\":[101,201],\"g\":[202]}}", timeRemaining = 86400, timeElapsed = 0
+        });
+        server.World.accounts[0].items.Add(new ServerItem { itemID = 3254, q = 4 });
+        SeedWorld.ReachHexWorld();
+        Assert.True(SeedWorld.RunUntil(() => Notice(304) != null));
+        TapNotice(304);
+        HalloweenBuy menu = Find<HalloweenBuy>("HalloweenBuyMenu");
+        Assert.Equal("Token: 4", menu.txtToken.Text);
+        Assert.Equal(2, menu.rewardList.Count);
+
+        Do("tap buyStandardButt");
+        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].items.Exists(i => i.itemID == 3254 && i.q == 1)));
+        Assert.Contains(server.World.accounts[0].keys, k => k.k == 5093 && k.q == 1);
+        Assert.Equal("Token: 1", menu.txtToken.Text);
+        // The buy buttons come back half a second after a purchase.
+        Engine.RunFor(1f);
+        Do("tap buyStandardButt");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<ErrorPopup>(), e => e.txtHead.Text == "Can't buy!");
+    }
+
+    [Fact]
+    public void WeeklyDungeonOpensAfterQuestFourWithItsFloors()
+    {
+        // The seed's player is past quest 4.
+        SeedWorld.ReachHexWorld();
+        Do("tap Hex181");
+        ResetDungeonProgress menu = Find<ResetDungeonProgress>("ResetDungeonProgress");
+        Assert.Equal("0/3", menu.txtBattlesDone.Text);
+        Assert.StartsWith("Resets in: ", menu.txtResetDate.Text);
+        Assert.Equal(3, menu.dungList.Count);
+        Do("tap nextBattButton");
+        Assert.Equal("Frosthelm Gate", Find<PreBattleSelectMenu>("prebattleselect menu").txtTitle.Text);
+    }
+
+    [Fact]
+    public void TalkAfterAWonQuestPagesByTapsAndReturnsToTheMap()
+    {
+        // The seed's player is past quest 4.
+        SeedWorld.ReachHexWorld();
+        BattleOverData.completedQuestID = 4;
+        BattleOverData.wasVictory = 1;
+        Assert.True(Engine.LoadScene("hexWorldLoader"));
+        Engine.Settle();
+        CutsceneMenu talk = Find<CutsceneMenu>("bcattleCutscene");
+        Assert.Equal("The pass is ours, Sire.", talk.txtLeft.Text);
+        Do("tap bcattleCutscene/nextButt");
+        Assert.Equal("And the road east lies open.", talk.txtRight.Text);
+        Do("tap bcattleCutscene/nextButt");
+        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "HexWorld"));
+    }
+
+    [Fact]
+    public void TimeLeftNoticeShowsItsLabelInThePopupUntilClosed()
+    {
+        var qualities = Enum.GetNames(typeof(statHold.Quality)).Select(q => new { Quality = q }).ToArray();
+        server.World.globalMessages.Insert(0, new NoticeState
+        {
+            id = 7,
+            json = Newtonsoft.Json.JsonConvert.SerializeObject(new { EventID = 303, Title = "Black Powder Tower", Message = "Climb it!", Button1Text = "OK", DisplayOnLogin = true,
+                ScriptsToAdd = new[] { "event_timeleft" }, AddTargets = new[] { "" }, qualities })
+        });
+        SeedWorld.ReachHexWorld();
+        event_timeleft timeLeft = Find<event_timeleft>("Choice menu");
+        Assert.Equal("offset", timeLeft.txtTimeleft.transform.parent.name);
+        Assert.Same(timeLeft.transform, timeLeft.txtTimeleft.transform.parent.parent);
+        Assert.StartsWith("02D", timeLeft.txtTimeleft.Text);
+        Do("tap button1");
+        Assert.True(timeLeft.txtTimeleft == null);
+    }
+
+    [Fact]
+    public void QuestPreviewRewardInfoOpensWithItsWindowParts()
+    {
+        // The map's tutorial box points at the church: its button opens quest 4's preview.
+        OnQuestFour();
+        SeedWorld.ReachHexWorld();
+        Assert.Equal("marked the next battle on your map, my lord!", Find<SpriteText>("txtL").Text);
+        Do("tap myButton");
+        Do("tap simpleItemListItem(Clone)");
+        window frame = Find<window>("DirectionalInfoPopup(Clone)");
+        Assert.NotNull(frame);
+        Assert.NotNull(frame.m_Corner_TopLeft.m_PackedSprite);
+        Assert.Equal("Promotion Stone", Find<DirectionalInfoPopup>("DirectionalInfoPopup(Clone)").m_Title.Text);
     }
 }

@@ -23,12 +23,15 @@ public class SocialTests : IDisposable
         statHold.chatRoom = 0;
         ChatData.currentScope = ChatData.CHAT_SCOPE.PUBLIC;
         GuildStathold.pendingInvites.Clear();
+        // The Player's screen: PreStart picks the tablet layouts, whose prefabs the Player's table wires.
+        statHold.RetinaQuality = statHold.Quality.RETINA;
         Engine.LogWritten += Logged;
     }
 
     public void Dispose()
     {
         Engine.LogWritten -= Logged;
+        statHold.RetinaQuality = statHold.Quality.NONE;
         SeedWorld.Stop();
     }
 
@@ -189,12 +192,10 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
         Do("tap buttCreate");
-        Guildmenu_create create = Menu<Guildmenu_create>("guildBrowse create menu");
-        create.SelectFlag();
-        GuildFlagListItem flag = UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 7);
-        flag.Clicked();
-        create.txtfield_GName.Text = "Lions of Aldric";
-        create.txtfield_GDesc.Text = "For the crown.";
+        Do("tap flagAnchor/GuildFlagListItem(Clone)");
+        Do("tap listitem/GuildFlagListItem(Clone)#7");
+        Do("type txtfield_GName Lions of Aldric");
+        Do("type txtfield_GDesc For the crown.");
         Do("tap buttCreateGuild");
 
         GuildState made = server.World.guilds.Find(g => g.guildName == "Lions of Aldric");
@@ -214,7 +215,7 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
         Do("tap buttCreate");
-        Menu<Guildmenu_create>("guildBrowse create menu").txtfield_GName.Text = "Paupers";
+        Do("type txtfield_GName Paupers");
         Do("tap buttCreateGuild");
 
         Assert.DoesNotContain(server.World.guilds, g => g.guildName == "Paupers");
@@ -232,8 +233,7 @@ public class SocialTests : IDisposable
         Guildmenu_browse_invited invited = UnityEngine.Object.FindObjectOfType<Guildmenu_browse_invited>();
         Assert.Equal(1, invited.inviteList.Count);
 
-        invited.inviteList.GetItem(0).gameObject.GetComponentInChildren<GuildPendingInviteListItem>().JoinPressed();
-        Engine.Settle();
+        Do("tap GuildPendingInviteListItem(Clone)/buttJoin");
         Assert.Equal(100, statHold.userInfo.guildInfo.guildID);
         Assert.Empty(Me.guildInvites);
         Assert.Equal("Brighton Watch", Menu<Guildmenu_main>("guildmain menu").txtGName.Text);
@@ -248,36 +248,45 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
-        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
         Assert.Equal(1, statHold.userInfo.guildInfo.rank);
 
-        main.OpenPromoteOption(statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002));
-        UnityEngine.Object.FindObjectOfType<Guildmenu_main_promotion>().SetNormal();
-        Engine.Settle();
+        // The rows: the player's own (no buttons), Grimbold's, Elsa's.
+        Do("tap gPromoteObj#2");
+        Assert.Equal("Elsa's ", UnityEngine.Object.FindObjectOfType<Guildmenu_main_promotion>().txtName.Text);
+        Do("tap buttNormal");
         Assert.Equal(30, watch.ranks[2002]);
         Assert.Equal(30, statHold.userInfo.guildInfo.users.Find(u => u.userID == 2002).rank);
+
+        Do("tap gKickobj#2");
+        Assert.False(watch.ranks.ContainsKey(2002));
+        Assert.DoesNotContain(statHold.userInfo.guildInfo.users, u => u.userID == 2002);
     }
 
     // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
     // item reach statHold and the menu counts it as collected.
     [Fact]
-    public void GachaDrawTakesItsCrownsAndGivesAPrizeNotYetWon()
+    public void GachaDrawTakesItsCrownsAndGivesAPrizeNotYetWonTheLastStartingTheCollectionOver()
     {
-        // Two of the three prizes are won already: the draw can only give the Lucky Charm (key 5002).
+        // One of the three prizes is won already: the draw gives one of the other two.
         Me.keys.Add(new ServerKey { k = 5001, q = 1 });
-        Me.keys.Add(new ServerKey { k = 5003, q = 1 });
         SeedWorld.ReachHexWorld();
         Do("tap myListItem");
         TrueGatcha gacha = Menu<TrueGatcha>("TrueGacha");
         Assert.Equal("Armory Chest", gacha.title.Text);
-        Assert.Equal("2 / 3 collected", gacha.collected.Text);
+        Assert.Equal("1 / 3 collected", gacha.collected.Text);
         int charms = statHold.GetUserItem(202).quantity;
 
         Do("tap purchaseButton");
         Assert.Equal(100, Me.gold);
         Assert.Equal(100, statHold.userCurrency.gem);
-        Assert.True(statHold.UserHasKey(5002));
-        Assert.Equal("3 / 3 collected", gacha.collected.Text);
+        Assert.Equal("2 / 3 collected", gacha.collected.Text);
+        int won = statHold.UserHasKey(5002) ? 5002 : 5003;
+        Assert.Contains(Me.keys, k => k.k == won && k.q == 1);
+
+        // The last prize: the client credits it and the collection starts over, on the server too.
+        Do("tap purchaseButton");
+        Assert.Equal("0 / 3 collected", gacha.collected.Text);
+        Assert.DoesNotContain(Me.keys, k => k.k >= 5001 && k.k <= 5003 && k.q > 0);
         Assert.Equal(charms + 1, statHold.GetUserItem(202).quantity);
     }
 
@@ -426,6 +435,8 @@ public class SocialTests : IDisposable
             Me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
         }
         Me.defaultUnits.AddRange(new[] { 11, 12, 13 });
+        // Quest 5 not yet won (its battle key): the map does not yet check the defenders against the army.
+        Me.keys.RemoveAll(k => k.k == 2005);
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
         Do("tap buttDefenders");
@@ -457,20 +468,57 @@ public class SocialTests : IDisposable
         Assert.Equal(3000, statHold.userCurrency.coin);
     }
 
-    // Job 16: the division leaderboard lists its players with the player in trophy order; the guild board
-    // lists the server's guilds.
+    // Job 15: the league rewards tab lists each league's reward with the shields it needs.
     [Fact]
-    public void LeaderboardsListTheDivisionAndTheGuilds()
+    public void LeagueRewardsListEachLeaguesReward()
     {
         LeagueRewardCollected();
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
+        Do("tap buttLeagueRewards");
+        LeagueRewardMenu rewards = Menu<LeagueRewardMenu>("leaguerewards");
+        Assert.Equal(3, rewards.rewardList.Count);
+        LeagueRewListItem silver = rewards.rewardList.GetItem(1).gameObject.GetComponentInChildren<LeagueRewListItem>();
+        Assert.Equal("Silver", silver.txtSubname.Text);
+        Assert.Equal("500", silver.txtShields.Text);
+    }
+
+    // Job 15: while a guild event runs, the guild menu's event button opens the multiplayer menu's guild
+    // event panel; its rewards button lists the event's rewards with the points they need.
+    [Fact]
+    public void GuildEventRewardsOpenFromTheGuildMenu()
+    {
+        LeagueRewardCollected();
+        server.World.events.Add(new EventState { ID = 402, type = 12, name = "Guild War", text1 = "{\"pvpRew\":[{\"liID\":68,\"kills\":50,\"topReq\":0}]}", timeRemaining = 604800, timeElapsed = 0 });
+        server.World.guilds[0].ranks[1001] = 50;
+        Me.guildID = 100;
+        SeedWorld.ReachHexWorld();
+        Do("tap GuildButton");
+        Do("tap buttGevent");
+        Do("tap buttGEventRewards");
+        event_GPVP_progress progress = Menu<event_GPVP_progress>("eventProgressMenuGuild");
+        Assert.Equal(1, progress.rewardItemList.Count);
+        Assert.Equal("50", progress.rewardItemList.GetItem(0).gameObject.GetComponentInChildren<eventStoreListItem>().txtKillNeeded.Text);
+    }
+
+    // Job 16: the division leaderboard lists the server's players of the division (served to the start scene)
+    // with the player in trophy order, the world tab every division's; the guild board lists the server's guilds.
+    [Fact]
+    public void LeaderboardsListTheDivisionAndTheGuilds()
+    {
+        LeagueRewardCollected();
+        GameSettings.gameVersion = "1.0";
+        SeedWorld.ReachHexWorld("startScene");
+        Do("tap MultiButton");
         Do("tap buttLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 3));
-        string[] names = Enumerable.Range(0, 3).Select(i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>().txtName.Text).ToArray();
-        Assert.Equal(new[] { "Ser Tomas", "Mira", "Sire Aldric" }, names);
-        Assert.Equal("#3", board.leaderList.GetItem(2).gameObject.GetComponentInChildren<LeaderboardItem>().txtRank.Text);
+        Func<int, LeaderboardItem> row = i => board.leaderList.GetItem(i).gameObject.GetComponentInChildren<LeaderboardItem>();
+        Assert.Equal(new[] { "Grimbold", "Sire Aldric", "Elsa" }, Enumerable.Range(0, 3).Select(i => row(i).txtName.Text).ToArray());
+        Assert.Equal("#2", row(1).txtRank.Text);
+        Do("tap m_worldbutton");
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 4));
+        Assert.Equal("Dame Elinor", row(0).txtName.Text);
 
         Do("tap buttGuildLeaders");
         board = Menu<LeaderboardMenu>("lead menu");
@@ -491,7 +539,8 @@ public class SocialTests : IDisposable
         server.World.accounts.Add(new PlayerState { dbid = 3001, displayName = "Bram", eventKills = { [401] = 5 } });
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
-        Menu<MultiplayerMenu>("multiplayer menu").EventLeaderPressed();
+        Assert.Equal("3", Menu<event_COH_multiPanel>("panelEventCOH").txtKillCount.Text);
+        Do("tap buttEventLeaders");
         LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 2), log.ToString());
         LeaderboardItem first = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardItem>();
@@ -502,6 +551,36 @@ public class SocialTests : IDisposable
         Assert.Equal("3", second.txtTrophies.Text);
     }
 
+    // Job 16: during a guild event (type 12) the guild's points are its members' (the login's guildEventInfo),
+    // and the event's board lists the guilds, a guild's row its members with their points.
+    [Fact]
+    public void GuildEventShowsTheGuildsPointsAndItsMembersBoard()
+    {
+        LeagueRewardCollected();
+        server.World.events.Add(new EventState { ID = 401, type = 12, name = "Guild Clash", text1 = "", timeRemaining = 259200, timeElapsed = 3600 });
+        Me.guildID = 100;
+        server.World.guilds[0].ranks[1001] = 50;
+        OtherPlayer grimbold = server.World.others[0];
+        grimbold.eventKills[401] = 4;
+        grimbold.eventPoints[401] = 10;
+        server.World.others[1].eventPoints[401] = 5;
+        SeedWorld.ReachHexWorld();
+        Do("tap MultiButton");
+        MultiplayerMenu multi = Menu<MultiplayerMenu>("multiplayer menu");
+        Assert.Equal("15", multi.txtGEventPoints.Text);
+
+        Do("tap buttGEventLeaders");
+        LeaderboardMenu board = Menu<LeaderboardMenu>("lead menu");
+        Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 1), log.ToString());
+        LeaderboardGuildItem guild = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardGuildItem>();
+        Assert.Equal("15", guild.txtPoints.Text);
+        Do("tap buttJoin");
+        Assert.Equal(3, board.guildEventUserList.Count);
+        GuildeventmemberLI first = board.guildEventUserList.GetItem(0).gameObject.GetComponentInChildren<GuildeventmemberLI>();
+        Assert.Equal("Grimbold", first.txtName.Text);
+        Assert.Equal("10", first.txtPoints.Text);
+    }
+
     [Fact]
     public void GuildSearchFindsAGuildByItsNumber()
     {
@@ -509,9 +588,8 @@ public class SocialTests : IDisposable
         Do("tap GuildButton");
         Do("tap buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
-        search.txtEntry.Text = "100-4242";
-        search.SearchGuilds();
-        Engine.Settle();
+        Do("type txtEntry 100-4242");
+        Do("tap buttFind");
         Assert.Equal(1, search.gList.Count);
         Assert.Equal("Brighton Watch", search.gList.GetItem(0).gameObject.GetComponentInChildren<GuildBrowseListItem>().txtName.Text);
     }
@@ -523,9 +601,8 @@ public class SocialTests : IDisposable
         Do("tap GuildButton");
         Do("tap buttSearch");
         Guildmenu_browse_search search = Menu<Guildmenu_browse_search>("guildBrowse search menu");
-        search.txtEntry.Text = "Brighton";
-        search.SearchGuilds();
-        Engine.Settle();
+        Do("type txtEntry Brighton");
+        Do("tap buttFind");
         Assert.Equal(0, search.gList.Count);
         Assert.Null(GameObject.Find("guildBrowse search menu"));
     }
@@ -540,15 +617,15 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
-        Menu<Guildmenu_main>("guildmain menu").OptionsPressed();
-        Guildmenu_main_options options = UnityEngine.Object.FindObjectOfType<Guildmenu_main_options>();
-        options.SelectFlag();
-        UnityEngine.Object.FindObjectsOfType<GuildFlagListItem>().First(f => f.img.CurAnimIndex == 4).Clicked();
-        options.txtfield_desc.Text = "Watchers of the north road.";
-        options.SavePressed();
-        Engine.Settle();
+        Do("tap buttOptions");
+        Do("tap flagAnchor/GuildFlagListItem(Clone)");
+        Do("tap listitem/GuildFlagListItem(Clone)#4");
+        Do("type txtfield_desc Watchers of the north road.");
+        Do("tap buttStatus");
+        Do("tap buttSave");
 
         Assert.Equal(4, watch.icon);
+        Assert.False(watch.isPublic);
         Assert.Equal("Watchers of the north road.", watch.desc);
         Assert.Equal("Watchers of the north road.", Menu<Guildmenu_main>("guildmain menu").txtGDesc.Text);
     }
@@ -563,11 +640,9 @@ public class SocialTests : IDisposable
         SeedWorld.ReachHexWorld();
         OtherClient other = new OtherClient(HostInfo.getHostData().port);
         Do("tap GuildButton");
-        Menu<Guildmenu_main>("guildmain menu").InvitePressed();
-        Guildmenu_main_invite invite = UnityEngine.Object.FindObjectOfType<Guildmenu_main_invite>();
-        invite.txtEntry.Text = other.ID.ToString();
-        invite.SearchPressed();
-        Engine.Settle();
+        Do("tap GuildInviteListItem(Clone)");
+        Do("type txtEntry " + other.ID);
+        Do("tap buttSearch");
         Assert.Contains(100, server.World.accounts.Find(a => a.dbid == other.ID).guildInvites);
     }
 
@@ -579,10 +654,8 @@ public class SocialTests : IDisposable
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
-        Guildmenu_main main = Menu<Guildmenu_main>("guildmain menu");
-        main.LeaveGuildPressed();
-        main.LeaveGuildConfirm();
-        Engine.Settle();
+        Do("tap buttLeave");
+        Do("tap quitConfirmBox");
         Assert.False(watch.ranks.ContainsKey(1001));
         Assert.Equal(0, Me.guildID);
         Assert.True(statHold.userInfo.guildInfo.guildID <= 0);

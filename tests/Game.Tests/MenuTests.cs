@@ -94,7 +94,7 @@ public class MenuTests : IDisposable
         Assert.Equal(0, Held(301));
 
         // The promotion's hour passes on the game's clock, which the server's follows: it finishes on both.
-        Do("wait 3600");
+        SeedWorld.WaitLong(3600);
         Assert.False(statHold.GetUnitInfoByID(2).isPromoting);
         Assert.Equal(0, server.World.accounts[0].units[1].promoteEndsAt);
     }

@@ -137,7 +137,7 @@ public class MiscJobsTests : IDisposable
     public void EventsTimeLeftFallsByTheTimeGone()
     {
         SeedWorld.ReachHexWorld();
-        Do("wait 3600");
+        SeedWorld.WaitLong(3600);
         SeedWorld.ReachHexWorld();
         Assert.InRange(EventManager.GetEventInfo(DungeonEvent().ID).timeRemaining, 176400 - 3600 - 120, 176400 - 3600);
     }

@@ -46,6 +46,14 @@ static class SeedWorld
         Engine.Settle();
     }
 
+    /// <summary>`wait SECONDS` for a long wait (an hour), in frames of a second each so that it runs in seconds.</summary>
+    public static void WaitLong(float seconds)
+    {
+        float step = Engine.FrameStep;
+        Engine.FrameStep = 1f;
+        try { Do("wait " + seconds); } finally { Engine.FrameStep = step; }
+    }
+
     /// <summary>Commands a second apart, as a person taps.</summary>
     public static void Play(params string[] commands)
     {

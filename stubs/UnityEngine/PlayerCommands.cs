@@ -19,7 +19,9 @@ namespace StandIn
             while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
             {
                 if (echo && line.Trim().Length > 0) output.WriteLine("> " + line);
-                if (!Command(line, output)) break;
+                // A touch's handler that throws is logged and the game goes on, as the engine does.
+                try { if (!Command(line, output)) break; }
+                catch (Exception e) { Debug.LogException(e); }
                 Engine.Settle();
             }
             if (!Engine.QuitRequested) Application.Quit();

@@ -131,8 +131,10 @@ public static class Scenes
             "optionSection/clearDataButt=UIButton{methodToInvoke=ClearDataPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
         // A unit's stats screen (a double tap on it), a canvas menu like the combat menu.
         Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
-        // A quest tile's preview: its fight button opens the pre-battle select menu.
-        Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
+        // A quest tile's preview: its fight button opens the pre-battle select menu. The pre-battle menu's fight button
+        // and its heal-all art (no handler in the code) carry the names that the map tutorials' pages find them by.
+        Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight>button_fight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
+        Engine.AddPrefab("prefabs/Menus/PreBattleSelectMenu", "buttFight>preBatFightButt=", "healAllButt=");
         // After a won battle: the reward menu's collect button takes the spoils home (the first battle's tutorial
         // presses it by its name, collectButtEE, and the menu bloops it).
         Engine.AddPrefab("prefabs/Menus/HexBattleRewardMenu", "collectButt/collectButtEE=UIButton{methodToInvoke=CollectLoot;scriptWithMethodToInvoke=@HexBattleRewardMenu}+MouseBloop");
@@ -164,20 +166,23 @@ public static class Scenes
             "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
             "trainButt=UIRadioBtn{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@AllChars}",
             // The timer panel of a hero in training, promotion or revival: finish now for crowns.
-            "speedBlockSection/buttSpeedup=UIButton{methodToInvoke=SpeedupPressed;scriptWithMethodToInvoke=@speedBlockSection}",
+            "speedBlockSection/speedButt=UIButton{methodToInvoke=SpeedupPressed;scriptWithMethodToInvoke=@speedBlockSection}",
             "helpButt=PopupIcon{popupID=1}+UIButton{methodToInvoke=buttPressed;scriptWithMethodToInvoke=@helpButt}");
         Engine.AddPrefab("prefabs/Menus/CharacterInfo",
             "buttSlotW=UIButton{methodToInvoke=EquipWPressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotArm=UIButton{methodToInvoke=EquipArmPressed;scriptWithMethodToInvoke=@CharacterInfo}",
             "buttSlotA1=UIButton{methodToInvoke=EquipA1Pressed;scriptWithMethodToInvoke=@CharacterInfo}",
-            "buttSlotA2=UIButton{methodToInvoke=EquipA2Pressed;scriptWithMethodToInvoke=@CharacterInfo}");
+            "buttSlotA2=UIButton{methodToInvoke=EquipA2Pressed;scriptWithMethodToInvoke=@CharacterInfo}",
+            // Each skill row's button, named as the training tutorial's page finds it.
+            "sktier1/listItem1>skillListItem1=", "sktier2/listItem1>skillListItem1=", "sktier3/listItem1>skillListItem1=", "sktier4/listItem1>skillListItem1=",
+            "sktier5/listItem1>skillListItem1=", "sktier6/listItem1>skillListItem1=", "sktier7/listItem1>skillListItem1=", "sktier8/listItem1>skillListItem1=");
         Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
         Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}",
             "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}");
         Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
             "myEffect/buttSkip=UIButton{methodToInvoke=EndEffectPressed;scriptWithMethodToInvoke=@myEffect}");
         Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };
-        Engine.AddPrefab("menu/TrainPopup", "trainButton=UIButton{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@TrainPopup}");
+        Engine.AddPrefab("menu/TrainPopup", "skillTrain=UIButton{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@TrainPopup}");
         Engine.AddPrefab("menu/FullInventoryMenu",
             "tabItems=UIButton{methodToInvoke=SortItem;scriptWithMethodToInvoke=@FullInventoryMenu}",
             "buttSell=UIButton{methodToInvoke=SellPressed;scriptWithMethodToInvoke=@FullInventoryMenu}",
@@ -340,8 +345,9 @@ public static class Scenes
             // The Google billing events' listener, which HexWorld asks again for the purchases; a pack's tile finds HexWorld as "hexworld".
             "googlelistener=GoogleIABEventListener",
             "hexworld=HexWorld{UIcam=@UICamera}");
-        // A quest's tutorial box: a portrait and a line on either side, its button over the page's target, the No buttons.
-        Engine.AddPrefab("tutorial/TutorialBox", "placerL/iconL=PackedSpriteSelector", "placerR/iconR=PackedSpriteSelector",
+        // A quest's tutorial box: a portrait and a line on either side, its button over the page's target (it carries
+        // a page's script only while the page adds one), the No buttons.
+        Engine.AddPrefab("tutorial/TutorialBox", "placerL/iconL=PackedSpriteSelector", "placerR/iconR=PackedSpriteSelector", "holderObj/myButton!=",
             "butt_noL=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@TutorialBox}", "butt_noR=UIButton{methodToInvoke=NoPressed;scriptWithMethodToInvoke=@TutorialBox}");
     }
 }

@@ -120,7 +120,8 @@ namespace UnityEngine
 
         /// <summary>The prefab's parts as the Player's prefab table gives them: "Part=Type{field=value;ref=@Name}"
         /// adds the scripts to the part of that name (made if missing, under "Parent/" when the name has one); @Name
-        /// is a part of the prefab or its root.</summary>
+        /// is a part of the prefab or its root; "Part>Name=..." gives the part (a field's blank) the name the art gives it; "Part!=..." is a part whose
+        /// scripts are all named (one asked of it that it lacks is not there).</summary>
         static void Wire(GameObject prefab, string[] parts)
         {
             List<GameObject> tree = prefab.Tree().ToList();
@@ -138,8 +139,11 @@ namespace UnityEngine
             };
             foreach (string entry in parts)
             {
-                int eq = entry.IndexOf('=');
-                GameObject part = made(entry.Substring(0, eq).Trim());
+                int eq = entry.IndexOf('='), to = entry.IndexOf('>');
+                bool whole = entry[eq - 1] == '!';
+                GameObject part = made(entry.Substring(0, to > 0 && to < eq ? to : eq - (whole ? 1 : 0)).Trim());
+                if (to > 0 && to < eq) part.name = entry.Substring(to + 1, eq - to - 1).Trim();
+                if (whole) part.standIn = false;
                 foreach (string typeSpec in entry.Substring(eq + 1).Split('+'))
                 {
                     Type t = Engine.FindType(InspectorValues.TypeName(typeSpec), typeof(Component));

@@ -288,7 +288,7 @@ public class BattleTests
 	/// </summary>
 	static void enterQuestBattle()
 	{
-		SeedWorld.Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap buttFight");
+		SeedWorld.Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap preBatFightButt");
 		Assert.True(runUntil(() => Engine.LoadedScene == "battleScene" && BattleHelper.stateMachine != null
 			&& BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
 		Engine.RunFor(2f);
@@ -322,7 +322,7 @@ public class BattleTests
 		SeedWorld.ReachHexWorld();
 		try
 		{
-			SeedWorld.Play("tap myButton", "tap buttFight", "tap Aldric/thisListItem", "tap buttFight");
+			SeedWorld.Play("tap myButton", "tap button_fight", "tap Aldric/thisListItem", "tap preBatFightButt");
 			Assert.True(runUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
 			Engine.RunFor(2f);
 			Assert.Equal(4, BattleOverData.completedQuestID);

@@ -264,7 +264,7 @@ public class MenuTests : IDisposable
         Do("tap Aldric/thisListItem");
         Do("tap Robin/thisListItem");
         Assert.Contains("\"(2/", Look());
-        Do("tap \"prebattleselect menu/buttFight\"");
+        Do("tap \"prebattleselect menu/preBatFightButt\"");
         Assert.True(SeedWorld.RunUntil(() => BattleLoadData.mutliplayerBattleID > 0, 5f));
         Assert.Equal(found.oppID, BattleLoadData.multiOppID);
         Assert.Equal(4, BattleLoadData.importChars.Count);
@@ -316,14 +316,14 @@ public class MenuTests : IDisposable
         SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
         // The first skill slot of Aldric's info opens the train popup with the next rank's cost.
-        Do("tap sktier1/listItem1");
+        Do("tap sktier1/skillListItem1");
         Assert.NotNull(GameObject.Find("popupTrain menu"));
         string seen = Look();
         Assert.Contains("\"Toughness\"", seen);
         Assert.Contains("\"100\"", seen);
 
         // Train: the server takes the cost and the hero goes into training.
-        Do("tap trainButton");
+        Do("tap skillTrain");
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(2400, statHold.userCurrency.coin);
@@ -338,12 +338,12 @@ public class MenuTests : IDisposable
     {
         SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
-        Do("tap sktier1/listItem1");
-        Do("tap trainButton");
+        Do("tap sktier1/skillListItem1");
+        Do("tap skillTrain");
         Answered();
         Assert.True(statHold.GetUnitInfoByID(1).isTraining);
 
-        Do("tap buttSpeedup");
+        Do("tap speedButt");
         Answered();
         Assert.False(statHold.GetUnitInfoByID(1).isTraining);
         Assert.Equal(119, statHold.userCurrency.gem);
@@ -406,7 +406,7 @@ public class MenuTests : IDisposable
     {
         SeedWorld.LoadBattleData();
         SeedWorld.ReachHexWorld();
-        Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap buttFight");
+        Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap Robin/thisListItem", "tap preBatFightButt");
         Assert.True(SeedWorld.RunUntil(() => BattleHelper.stateMachine != null && BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
         Engine.RunFor(2f);
         // Robin falls; Aldric strikes down the jackal left with one hit point.

@@ -188,6 +188,21 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void ChurchTutorialBoxPlaysThroughByTapsToQuestFourBattle()
+    {
+        // The church's box: its tile, the preview's fight button, two heal pages that pick the strongest heroes,
+        // the guard's page (no guard cat in the roster: it turns by itself), the pre-battle fight button.
+        OnQuestFour();
+        SeedWorld.ReachHexWorld();
+        Play("tap myButton", "tap myButton", "tap myButton", "tap myButton");
+        Assert.True(SeedWorld.RunUntil(() => Find<SpriteText>("txtL").Text == "at your command, lord!", 3f), Find<SpriteText>("txtL").Text);
+        Assert.Equal(2, Find<PreBattleSelectMenu>("prebattleselect menu").pickedList.Count);
+        Do("tap myButton");
+        Assert.True(SeedWorld.RunUntil(() => Engine.LoadedScene == "battleScene"), "scene: " + Engine.LoadedScene);
+        Assert.Equal(4, BattleOverData.completedQuestID);
+    }
+
+    [Fact]
     public void TutorialQuestsLeftOpenAreCompletedOnReachingTheMapAndPaid()
     {
         // The server holds only quest 1 done: on the map the tutorials' guardian completes quests 2 and 3,

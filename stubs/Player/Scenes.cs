@@ -133,6 +133,8 @@ public static class Scenes
         Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
         // A quest tile's preview: its fight button opens the pre-battle select menu. The pre-battle menu's fight button
         // and its heal-all art (no handler in the code) carry the names that the map tutorials' pages find them by.
+        // The promote menu's agree button, named as the promotion's tutorial page finds it.
+        Engine.AddPrefab("prefabs/Menus/PromoteMenu", "buttPromote>PromoButtonInnerAgree=");
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight>button_fight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         Engine.AddPrefab("prefabs/Menus/PreBattleSelectMenu", "buttFight>preBatFightButt=", "healAllButt=");
         // After a won battle: the reward menu's collect button takes the spoils home (the first battle's tutorial
@@ -162,8 +164,8 @@ public static class Scenes
         Engine.AddPrefab("UI46/UI46_NewUserRewards", newUser.ToArray());
         Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
         Engine.AddPrefab("prefabs/Menus/AllChars",
-            "promoButt=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
-            "fuseButt=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
+            "promoButt>PromoteButtonMain=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
+            "fuseButt>FuseButtonMain=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
             "trainButt=UIRadioBtn{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@AllChars}",
             // The timer panel of a hero in training, promotion or revival: finish now for crowns.
             "speedBlockSection/speedButt=UIButton{methodToInvoke=SpeedupPressed;scriptWithMethodToInvoke=@speedBlockSection}",
@@ -206,7 +208,7 @@ public static class Scenes
         foreach (string popup in new[] { "StoreRewardPopup", "StoreRewardItemPopup" })
             Engine.AddPrefab("prefabs/Menus/" + popup, "buttView=UIButton{methodToInvoke=ViewPressed;scriptWithMethodToInvoke=@" + popup + "}",
                 "buttLeave=UIButton{methodToInvoke=LeavePressed;scriptWithMethodToInvoke=@" + popup + "}",
-                "buyButt=UIButton{methodToInvoke=AgainPressed;scriptWithMethodToInvoke=@" + popup + "}");
+                "buyButt>button_Again=UIButton{methodToInvoke=AgainPressed;scriptWithMethodToInvoke=@" + popup + "}");
         // The store's error popup: its okay button opens the store's tab (or, on a full roster, the hero cap's menu).
         Engine.AddPrefab("prefabs/Menus/ErrorPopup", "buttonOkay=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@ErrorPopup}");
         // The help popups' texts come from jsons/infoPopup.json.
@@ -326,7 +328,7 @@ public static class Scenes
             "ItemsButton=UIButton{methodToInvoke=FullInvPressed;scriptWithMethodToInvoke=@UI}",
             "ConsumeButton=UIButton{methodToInvoke=ConsumePressed;scriptWithMethodToInvoke=@UI}",
             "CraftButton=UIButton{methodToInvoke=CraftTest;scriptWithMethodToInvoke=@UI}",
-            "ShopButton=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@UI}",
+            "ShopButtonMain=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@UI}",
             "VaultButton=UIButton{methodToInvoke=AddCrownPressed;scriptWithMethodToInvoke=@UI}",
             "MultiButton=UIButton{methodToInvoke=MultiPressed;scriptWithMethodToInvoke=@UI}",
             "GuildButton=UIButton{methodToInvoke=GuildPressed;scriptWithMethodToInvoke=@UI}",

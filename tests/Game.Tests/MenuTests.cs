@@ -84,9 +84,9 @@ public class MenuTests : IDisposable
 
         // Robin's promote panel: the class he becomes and the stone it costs, which the player holds.
         Do("tap unitListItem(Clone)/thisListItem#2");
-        Do("tap promoButt");
+        Do("tap PromoteButtonMain");
         Assert.NotNull(GameObject.Find("Promote menu"));
-        Do("tap buttPromote");
+        Do("tap PromoButtonInnerAgree");
         Answered();
         UnitStruct robin = statHold.GetUnitInfoByID(2);
         Assert.True(robin.isPromoting);
@@ -121,7 +121,7 @@ public class MenuTests : IDisposable
     public void StoreSellsAHeroForCrowns()
     {
         SeedWorld.ReachHexWorld();
-        Do("tap ShopButton");
+        Do("tap ShopButtonMain");
         Assert.Contains("\"Archer Recruit\"", Look());
 
         Do("tap myButt");
@@ -164,7 +164,7 @@ public class MenuTests : IDisposable
     public void StoreStonesTabListsTheStonesAndBuysOne()
     {
         SeedWorld.ReachHexWorld();
-        Do("tap ShopButton");
+        Do("tap ShopButtonMain");
         Do("tap bStone");
         string seen = Look();
         Assert.Contains("\"Stones\"", seen);
@@ -188,7 +188,7 @@ public class MenuTests : IDisposable
             me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
         }
         SeedWorld.ReachHexWorld();
-        Do("tap ShopButton");
+        Do("tap ShopButtonMain");
         Do("tap myButt");
         Assert.Contains("\"Cannot recruit!\"", Look());
 
@@ -218,7 +218,7 @@ public class MenuTests : IDisposable
     public void HelpButtonShowsItsInfoText()
     {
         SeedWorld.ReachHexWorld();
-        Do("tap ShopButton");
+        Do("tap ShopButtonMain");
         Do("tap \"store menu/helpButt\"");
         Assert.Contains("\"Heroes, gear, stones and crowns for your kingdom.\"", Look());
     }
@@ -296,7 +296,7 @@ public class MenuTests : IDisposable
         SeedWorld.ReachHexWorld();
         Do("tap HeroesButton");
         int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
-        Do("tap fuseButt");
+        Do("tap FuseButtonMain");
         FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
         Assert.True(SeedWorld.RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
 

@@ -124,7 +124,7 @@ public class MenuTests : IDisposable
         Do("tap ShopButtonMain");
         Assert.Contains("\"Archer Recruit\"", Look());
 
-        Do("tap myButt");
+        Do("tap tutBuyWoodHeroButton");
         Answered();
         Assert.Equal(3, statHold.userUnits.Count);
         Assert.Equal(70, statHold.userCurrency.gem);
@@ -189,7 +189,7 @@ public class MenuTests : IDisposable
         }
         SeedWorld.ReachHexWorld();
         Do("tap ShopButtonMain");
-        Do("tap myButt");
+        Do("tap tutBuyWoodHeroButton");
         Assert.Contains("\"Cannot recruit!\"", Look());
 
         Do("tap buttonOkay");

@@ -164,8 +164,8 @@ public static class Scenes
         Engine.AddPrefab("UI46/UI46_NewUserRewards", newUser.ToArray());
         Engine.PrefabScripts["prefabs/Menus/AllChars"] = new[] { "AllCharMenu" };
         Engine.AddPrefab("prefabs/Menus/AllChars",
-            "promoButt>PromoteButtonMain=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
-            "fuseButt>FuseButtonMain=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
+            "promoButt>PromoteButtonMain!=UIRadioBtn{methodToInvoke=PromotePressed;scriptWithMethodToInvoke=@AllChars}",
+            "fuseButt>FuseButtonMain!=UIRadioBtn{methodToInvoke=FusePressed;scriptWithMethodToInvoke=@AllChars}",
             "trainButt=UIRadioBtn{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@AllChars}",
             // The timer panel of a hero in training, promotion or revival: finish now for crowns.
             "speedBlockSection/speedButt=UIButton{methodToInvoke=SpeedupPressed;scriptWithMethodToInvoke=@speedBlockSection}",
@@ -181,7 +181,7 @@ public static class Scenes
         Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
         Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}",
             "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}");
-        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
+        Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse>fuse_buttonInner=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
             "myEffect/buttSkip=UIButton{methodToInvoke=EndEffectPressed;scriptWithMethodToInvoke=@myEffect}");
         Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };
         Engine.AddPrefab("menu/TrainPopup", "skillTrain=UIButton{methodToInvoke=TrainPressed;scriptWithMethodToInvoke=@TrainPopup}");

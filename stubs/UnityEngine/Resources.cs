@@ -142,7 +142,7 @@ namespace UnityEngine
                 int eq = entry.IndexOf('='), to = entry.IndexOf('>');
                 bool whole = entry[eq - 1] == '!';
                 GameObject part = made(entry.Substring(0, to > 0 && to < eq ? to : eq - (whole ? 1 : 0)).Trim());
-                if (to > 0 && to < eq) part.name = entry.Substring(to + 1, eq - to - 1).Trim();
+                if (to > 0 && to < eq) part.name = entry.Substring(to + 1, eq - to - 1).TrimEnd('!').Trim();
                 if (whole) part.standIn = false;
                 foreach (string typeSpec in entry.Substring(eq + 1).Split('+'))
                 {

@@ -303,7 +303,7 @@ public class MenuTests : IDisposable
         // The first archer of the list is given to Aldric: with six heroes or more the shop tutorial counts as
         // done, so the first boost asks first.
         Do("tap mylistItem");
-        Do("tap buttFuse");
+        Do("tap fuse_buttonInner");
         Do("tap \"Choice menu/button1\"");
         Answered();
         Assert.Equal(6, statHold.userUnits.Count);

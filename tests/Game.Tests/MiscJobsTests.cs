@@ -203,6 +203,22 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
+    public void ShopTutorialBoxBuysTheHeroPackTwiceAndOpensTheBoost()
+    {
+        // Before quest 6 the shop's box: the store, its hero pack, buy again, the heroes, their boost.
+        PlayerState me = server.World.accounts[0];
+        me.completedQuests.Remove(6);
+        me.keys.RemoveAll(k => k.k == 1006 || k.k == 2006);
+        SeedWorld.ReachHexWorld();
+        Play("tap myButton", "tap myButton", "tap myButton", "tap myButton");
+        Assert.Equal(4, me.units.Count);
+        Assert.Equal(120 - 2 * 50, me.gold);
+        Assert.Equal("sacrifice one archer to power up a hero!", Find<SpriteText>("txtL").Text);
+        Play("tap myButton");
+        Assert.NotNull(GameObject.Find("fuse menu"));
+    }
+
+    [Fact]
     public void TutorialQuestsLeftOpenAreCompletedOnReachingTheMapAndPaid()
     {
         // The server holds only quest 1 done: on the map the tutorials' guardian completes quests 2 and 3,

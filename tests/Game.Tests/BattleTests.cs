@@ -318,7 +318,7 @@ public class BattleTests
 	{
 		// Quests 4-6 not yet won: the map's tutorial box points at quest 4's tile (the church), its button opens the preview.
 		LocalGameServer server = SeedWorld.Start("battle-tests");
-		server.World.accounts[0].keys.RemoveAll(k => new[] { 1004, 1005, 1006, 2004, 2005, 2006 }.Contains(k.k));
+		SeedWorld.WonQuestsUpTo(server.World.accounts[0], 3);
 		SeedWorld.ReachHexWorld();
 		try
 		{

@@ -155,11 +155,7 @@ public class MiscJobsTests : IDisposable
     }
 
     /// <summary>The seed's player before quest 4 (the church): quests 4-6 not won, so the map's tutorial box leads there.</summary>
-    private void OnQuestFour()
-    {
-        server.World.accounts[0].completedQuests.RemoveAll(q => q > 3);
-        server.World.accounts[0].keys.RemoveAll(k => new[] { 1004, 1005, 1006, 2004, 2005, 2006 }.Contains(k.k));
-    }
+    private void OnQuestFour() => SeedWorld.WonQuestsUpTo(server.World.accounts[0], 3);
 
     [Fact]
     public void QuestMarkStandsOnTheActiveQuestAndCompletingItPaysItsReward()
@@ -207,8 +203,7 @@ public class MiscJobsTests : IDisposable
     {
         // Before quest 6 the shop's box: the store, its hero pack, buy again, the heroes, their boost.
         PlayerState me = server.World.accounts[0];
-        me.completedQuests.Remove(6);
-        me.keys.RemoveAll(k => k.k == 1006 || k.k == 2006);
+        SeedWorld.WonQuestsUpTo(me, 5);
         SeedWorld.ReachHexWorld();
         Play("tap myButton", "tap myButton", "tap myButton", "tap myButton");
         Assert.Equal(4, me.units.Count);
@@ -224,8 +219,7 @@ public class MiscJobsTests : IDisposable
         // The server holds only quest 1 done: on the map the tutorials' guardian completes quests 2 and 3,
         // and the server pays them: coins, crowns, their keys and their reward heroes.
         PlayerState me = server.World.accounts[0];
-        me.completedQuests.RemoveAll(q => q > 1);
-        me.keys.RemoveAll(k => new[] { 1002, 1003, 2002, 2003 }.Contains(k.k));
+        SeedWorld.WonQuestsUpTo(me, 1);
         SeedWorld.ReachHexWorld();
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 150 + 200), "coins: " + statHold.userCurrency.coin);
         Assert.Equal(120 + 5 + 10, statHold.userCurrency.gem);

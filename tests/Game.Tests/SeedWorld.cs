@@ -74,6 +74,14 @@ static class SeedWorld
         return done();
     }
 
+    /// <summary>The seed's account as if it had won quests 1 to <paramref name="n"/> only: a quest counts as won by
+    /// its key 2000+N, and its give key 1000+N opens the next (the seed is past quest 6).</summary>
+    public static void WonQuestsUpTo(PlayerState account, int n)
+    {
+        account.completedQuests.RemoveAll(q => q > n);
+        account.keys.RemoveAll(k => (k.k > 1000 + n && k.k <= 1006) || (k.k > 2000 + n && k.k <= 2006));
+    }
+
     /// <summary>The battle's data files, as the start scene leaves them loaded; battles leave the connection alone.</summary>
     public static void LoadBattleData()
     {

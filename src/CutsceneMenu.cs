@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The story talk before or after a quest battle: two portraits, left and right, and the line of
 /// whichever side is talking. Next goes on along the conversation's nextID chain; at its end the
-/// menu closes and tells the hex world loader or the battle, whichever opened it, that the cutscene is over.
+/// menu closes and tells the hex world loader or the battle, whichever opened it, that the cutscene
+/// is over.
 /// </summary>
 public class CutsceneMenu : MonoBehaviour
 {

@@ -33,12 +33,11 @@ public class FingerGestures
 	public static event RotationMoveEventHandler OnRotationMove;
 	public static event RotationEndEventHandler OnRotationEnd;
 
-	/// <summary>One finger down and up at pos: finger down, then tap (or double tap on the second of two).</summary>
-	public static void SimulateTap(Vector2 pos, bool doubleTap = false)
+	/// <summary>One finger down and up at pos: finger down, then tap.</summary>
+	public static void SimulateTap(Vector2 pos)
 	{
 		if (OnFingerDown != null) OnFingerDown(0, pos);
 		if (OnTap != null) OnTap(pos);
-		if (doubleTap && OnDoubleTap != null) OnDoubleTap(pos);
 	}
 
 	/// <summary>A one-finger drag from start to end in one move step.</summary>

@@ -34,7 +34,7 @@ namespace GameServer
                 throw new WebException("The requested URL was not found: " + url);
             }
             int userID = 0;
-            string form = post == null ? string.Empty : System.Text.Encoding.UTF8.GetString(post);
+            string form = System.Text.Encoding.UTF8.GetString(post);
             foreach (string field in form.Split('&'))
             {
                 if (field.StartsWith("userID=")) int.TryParse(field.Substring(7), out userID);
@@ -55,7 +55,7 @@ namespace GameServer
             foreach (GooglePurchase purchase in GoogleIAB.owned)
             {
                 int owner;
-                if (purchase.developerPayload == null || !payloads.TryGetValue(purchase.developerPayload, out owner) || owner != userID) continue;
+                if (!payloads.TryGetValue(purchase.developerPayload, out owner) || owner != userID) continue;
                 payloads.Remove(purchase.developerPayload);
                 foreach (JObject pack in GameData.Records("googleIAB.json"))
                 {

@@ -131,10 +131,10 @@ public static class Scenes
             "optionSection/clearDataButt=UIButton{methodToInvoke=ClearDataPressed;scriptWithMethodToInvoke=@UI46_CombatMenu}");
         // A unit's stats screen (a double tap on it), a canvas menu like the combat menu.
         Engine.AddPrefab("UI46/UI46_CombatStats", "UI46_CombatStats=RectTransform");
-        // A quest tile's preview: its fight button opens the pre-battle select menu. The pre-battle menu's fight button
-        // and its heal-all art (no handler in the code) carry the names that the map tutorials' pages find them by.
         // The promote menu's agree button, named as the promotion's tutorial page finds it.
         Engine.AddPrefab("prefabs/Menus/PromoteMenu", "buttPromote>PromoButtonInnerAgree=");
+        // A quest tile's preview: its fight button opens the pre-battle select menu. The pre-battle menu's fight button
+        // and its heal-all art (no handler in the code) carry the names that the map tutorials' pages find them by.
         Engine.AddPrefab("prefabs/Menus/TilePreview", "buttFight>button_fight=UIButton{methodToInvoke=FightPressed;scriptWithMethodToInvoke=@TilePreview}");
         Engine.AddPrefab("prefabs/Menus/PreBattleSelectMenu", "buttFight>preBatFightButt=", "healAllButt=");
         // After a won battle: the reward menu's collect button takes the spoils home (the first battle's tutorial

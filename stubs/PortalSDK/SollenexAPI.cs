@@ -1,7 +1,6 @@
 // Stand-in for the portal SDK for Unity (mobile API). There is no portal here: the
 // player is a guest (user id 0, no auth token), the portal button and window only log, and
 // stats and analytics are written to the log (see stubs/Analytics).
-using System.Collections.Generic;
 using UnityEngine;
 
 public class SollenexAPI
@@ -39,11 +38,8 @@ public class SollenexAPI
 
 	public class StatsApi
 	{
-		public readonly Dictionary<string, long> submitted = new Dictionary<string, long>();
-
 		public void Submit(string name, long value)
 		{
-			submitted[name] = value;
 			UnityEngine.Debug.Log("[portal] stat " + name + " = " + value);
 		}
 	}

@@ -120,8 +120,8 @@ namespace UnityEngine
 
         /// <summary>The prefab's parts as the Player's prefab table gives them: "Part=Type{field=value;ref=@Name}"
         /// adds the scripts to the part of that name (made if missing, under "Parent/" when the name has one); @Name
-        /// is a part of the prefab or its root; "Part>Name=..." gives the part (a field's blank) the name the art gives it; "Part!=..." is a part whose
-        /// scripts are all named (one asked of it that it lacks is not there).</summary>
+        /// is a part of the prefab or its root; "Part>Name=..." gives the part (a field's blank) the name the art
+        /// gives it; "Part!=..." is a part whose scripts are all named (one asked of it that it lacks is not there).</summary>
         static void Wire(GameObject prefab, string[] parts)
         {
             List<GameObject> tree = prefab.Tree().ToList();

@@ -286,9 +286,11 @@ public class BattleTests
 	/// pre-battle select menu with one hero picked, and the fight: the battle opens on the quest's map with
 	/// both teams placed, the player's turn first.
 	/// </summary>
-	static void enterQuestBattle()
+	static void enterQuestBattle(params string[] moreHeroes)
 	{
-		SeedWorld.Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem", "tap preBatFightButt");
+		SeedWorld.Play("tap Hex238", "tap nextBattButton", "tap Aldric/thisListItem");
+		foreach (string hero in moreHeroes) SeedWorld.Play("tap " + hero + "/thisListItem");
+		SeedWorld.Play("tap preBatFightButt");
 		Assert.True(runUntil(() => Engine.LoadedScene == "battleScene" && BattleHelper.stateMachine != null
 			&& BattleHelper.stateMachine.currentTeamTurn == 0), "scene: " + Engine.LoadedScene);
 		Engine.RunFor(2f);
@@ -344,9 +346,13 @@ public class BattleTests
 		SeedWorld.ReachHexWorld();
 		try
 		{
-			enterQuestBattle();
+			// Two heroes: ending all turns with the hero selected ends the archer's too, who never acts.
+			enterQuestBattle("Robin");
+			Character robin = (Character)BattleHelper.charManager.getAllCharsInBattle().Find(c => c.getName() == "Robin");
+			string robinTile = robin.getCurrentTile().ToString();
 			SeedWorld.Play("tap tile 0,0", "tap endTurnAllButt");
 			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 1));
+			Assert.Equal(robinTile, robin.getCurrentTile().ToString());
 			Assert.True(runUntil(() => BattleHelper.stateMachine.currentTeamTurn == 0));
 			SeedWorld.Play("tap optionsButt", "tap fleeButt");
 			Assert.Contains("Flee Battle", GameObject.Find("Choice menu").GetComponent<ChoicePopup>().txtHead.Text);

@@ -1,4 +1,4 @@
-// The boot (job 1): PreStart as the Player's first scene, for a returning player with old PlayerPrefs.
+// The boot: PreStart as the Player's first scene, for a returning player with old PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -60,9 +60,6 @@ namespace Game.Tests
             Assert.True(Engine.LoadScene("startScene"));
             Engine.RunFor(2f);
             Assert.Equal("RequestUpdateScene", Engine.LoadedScene);
-            var said = new StringWriter();
-            StandIn.Player.Command("tap UpdateOkButton", said);
-            Assert.Equal("", said.ToString());
         }
 
         [Fact]

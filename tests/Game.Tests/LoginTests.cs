@@ -1,4 +1,4 @@
-// Login and connection (job 3): loginAlt with SFSManager and ServerManager against the game-server stand-in,
+// Login and connection: loginAlt with SFSManager and ServerManager against the game-server stand-in,
 // in the Player's scenes, and the branches the login rests on (failed connection, login error, lost connection).
 using System;
 using System.IO;

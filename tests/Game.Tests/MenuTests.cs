@@ -1,6 +1,7 @@
-// Menus of the hex world (jobs 5, 8-12 and the multiplayer battle): after login the Player's HexWorld
-// scene is up, a hub button is tapped, the menu shows what the login reply and the game-server stand-in hold,
-// and one action of its own goes to the server and its answer is shown.
+// Menus of the hex world (battle set-up, army, train, promote, fuse, inventory, store, the multiplayer
+// battle): after login the Player's HexWorld scene is up, a hub button is tapped, the menu shows what the
+// login reply and the game-server stand-in hold, and one action of its own goes to the server and its answer
+// is shown.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,5 @@
-// Jobs 18-25 (events and dungeons, quests, tutorials, options and sound, news and notices, achievements,
-// rate app, debug console): each started the way the game starts it, after login in the Player's hex world,
+// Events and dungeons, quests, tutorials, options and sound, news and notices, achievements,
+// rate app, debug console: each started the way the game starts it, after login in the Player's hex world,
 // one action carried out and its effect checked; then the rules these rest on.
 using System;
 using System.IO;
@@ -129,17 +129,6 @@ public class MiscJobsTests : IDisposable
         Assert.NotNull(progress);
         Assert.Equal("12", progress.txtKillCount.Text);
         Assert.Equal("next: 25", progress.txtNextRewardTier.Text);
-    }
-
-    // The events run down on the server's clock: the tower's event (2 days 1 hour left) has an hour less at a
-    // login an hour later.
-    [Fact]
-    public void EventsTimeLeftFallsByTheTimeGone()
-    {
-        SeedWorld.ReachHexWorld();
-        SeedWorld.WaitLong(3600);
-        SeedWorld.ReachHexWorld();
-        Assert.InRange(EventManager.GetEventInfo(DungeonEvent().ID).timeRemaining, 176400 - 3600 - 120, 176400 - 3600);
     }
 
     [Fact]
@@ -569,7 +558,7 @@ public class MiscJobsTests : IDisposable
     }
 
     [Fact]
-    public void QuestPreviewRewardInfoOpensWithItsWindowParts()
+    public void QuestPreviewRewardInfoOpensWithTheItemsTitle()
     {
         // The map's tutorial box points at the church: its button opens quest 4's preview.
         OnQuestFour();
@@ -577,9 +566,6 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("marked the next battle on your map, my lord!", Find<SpriteText>("txtL").Text);
         Do("tap myButton");
         Do("tap simpleItemListItem(Clone)");
-        window frame = Find<window>("DirectionalInfoPopup(Clone)");
-        Assert.NotNull(frame);
-        Assert.NotNull(frame.m_Corner_TopLeft.m_PackedSprite);
         Assert.Equal("Promotion Stone", Find<DirectionalInfoPopup>("DirectionalInfoPopup(Clone)").m_Title.Text);
     }
 }

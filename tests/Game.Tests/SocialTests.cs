@@ -1,4 +1,4 @@
-// Gacha and prize spinner, guild, multiplayer and leagues, leaderboards and chat (jobs 13-17): after login
+// Gacha and prize spinner, guild, multiplayer and leagues, leaderboards and chat: after login
 // the Player's hex world is up, HexworldMenuManager opens the menu as the game does, one action of its own
 // goes to the game-server stand-in, and its answer reaches the menu and statHold.
 using System;
@@ -90,7 +90,7 @@ public class SocialTests : IDisposable
         }
     }
 
-    // Job 17: the chat menu that the hex world opens joins the public room; a post goes out to the room
+    // The chat menu that the hex world opens joins the public room; a post goes out to the room
     // and another player's post shows in the menu.
     [Fact]
     public void ChatPostGoesToTheRoomAndAnotherPlayersPostShows()
@@ -155,7 +155,7 @@ public class SocialTests : IDisposable
         }
     }
 
-    // Job 14: the hub's guild button opens the browser with the open guilds of the server's list; joining
+    // The hub's guild button opens the browser with the open guilds of the server's list; joining
     // one opens the guild's main menu with its members and message board; a post reaches the board.
     [Fact]
     public void GuildBrowserJoinsAGuildAndPostsOnItsBoard()
@@ -183,7 +183,7 @@ public class SocialTests : IDisposable
         Assert.Equal("Glad to serve", server.World.guilds[0].messages[1].message);
     }
 
-    // Job 14: a guild is created with the flag picked in the flag menu; the server takes its price and the
+    // A guild is created with the flag picked in the flag menu; the server takes its price and the
     // guild's main menu opens with the player as its leader.
     [Fact]
     public void GuildIsCreatedWithThePickedFlag()
@@ -262,7 +262,7 @@ public class SocialTests : IDisposable
         Assert.DoesNotContain(statHold.userInfo.guildInfo.users, u => u.userID == 2002);
     }
 
-    // Job 13: the gacha of the running event draws a prize not yet won for its crowns; the prize's key and
+    // The gacha of the running event draws a prize not yet won for its crowns; the prize's key and
     // item reach statHold and the menu counts it as collected.
     [Fact]
     public void GachaDrawTakesItsCrownsAndGivesAPrizeNotYetWonTheLastStartingTheCollectionOver()
@@ -303,7 +303,7 @@ public class SocialTests : IDisposable
         Assert.Equal(5, statHold.userCurrency.gem);
     }
 
-    // Job 13: the event's gacha menu lists its prizes from the gacha store and buys the one it draws.
+    // The event's gacha menu lists its prizes from the gacha store and buys the one it draws.
     [Fact]
     public void EventGachaBuysThePrizeItDraws()
     {
@@ -323,7 +323,7 @@ public class SocialTests : IDisposable
         Assert.True(statHold.GetUserItem(202).quantity > 1 || Me.silver == 3000);
     }
 
-    // Job 13: the hub's prize button opens the wheel of the prize wheel event; the day's free spin wins a
+    // The hub's prize button opens the wheel of the prize wheel event; the day's free spin wins a
     // prize of the wheel from the server, shown when the wheel stops.
     [Fact]
     public void PrizeSpinnerFreeSpinWinsAPrizeOfTheWheel()
@@ -379,7 +379,7 @@ public class SocialTests : IDisposable
         Assert.Equal("0", spinner.txtSpins.Text);
     }
 
-    // Job 15: the hub's multiplayer button opens the menu with the player's league; a battle search gets
+    // The hub's multiplayer button opens the menu with the player's league; a battle search gets
     // the opponent nearest in trophies from the server, shown with the shields at stake.
     [Fact]
     public void MultiplayerBattleFindsTheOpponentNearestInTrophies()
@@ -423,7 +423,7 @@ public class SocialTests : IDisposable
         Assert.Equal(10, Me.silver);
     }
 
-    // Job 15: the defender menu starts with the defending team; once six are picked, Save makes them the
+    // The defender menu starts with the defending team; once six are picked, Save makes them the
     // player's defending team on the server.
     [Fact]
     public void DefendersPickedAreSavedOnTheServer()
@@ -450,7 +450,7 @@ public class SocialTests : IDisposable
         Assert.Contains(Me.keys, k => k.k == 2043);
     }
 
-    // Job 15: a league reached whose reward is not yet collected opens its reward menu on the map;
+    // A league reached whose reward is not yet collected opens its reward menu on the map;
     // collecting it gets the reward from the server.
     [Fact]
     public void LeagueRewardIsCollected()
@@ -468,7 +468,7 @@ public class SocialTests : IDisposable
         Assert.Equal(3000, statHold.userCurrency.coin);
     }
 
-    // Job 15: the league rewards tab lists each league's reward with the shields it needs.
+    // The league rewards tab lists each league's reward with the shields it needs.
     [Fact]
     public void LeagueRewardsListEachLeaguesReward()
     {
@@ -483,7 +483,7 @@ public class SocialTests : IDisposable
         Assert.Equal("500", silver.txtShields.Text);
     }
 
-    // Job 15: while a guild event runs, the guild menu's event button opens the multiplayer menu's guild
+    // While a guild event runs, the guild menu's event button opens the multiplayer menu's guild
     // event panel; its rewards button lists the event's rewards with the points they need.
     [Fact]
     public void GuildEventRewardsOpenFromTheGuildMenu()
@@ -501,7 +501,7 @@ public class SocialTests : IDisposable
         Assert.Equal("50", progress.rewardItemList.GetItem(0).gameObject.GetComponentInChildren<eventStoreListItem>().txtKillNeeded.Text);
     }
 
-    // Job 16: the division leaderboard lists the server's players of the division (served to the start scene)
+    // The division leaderboard lists the server's players of the division (served to the start scene)
     // with the player in trophy order, the world tab every division's; the guild board lists the server's guilds.
     [Fact]
     public void LeaderboardsListTheDivisionAndTheGuilds()
@@ -528,7 +528,7 @@ public class SocialTests : IDisposable
         Assert.Equal("75", guild.txtPoints.Text);
     }
 
-    // Job 16: the PvP event's board lists the event's top killers from the server, with the player placed
+    // The PvP event's board lists the event's top killers from the server, with the player placed
     // by the kills counted on this device.
     [Fact]
     public void EventLeaderboardListsTheEventsKillers()
@@ -551,7 +551,7 @@ public class SocialTests : IDisposable
         Assert.Equal("3", second.txtTrophies.Text);
     }
 
-    // Job 16: during a guild event (type 12) the guild's points are its members' (the login's guildEventInfo),
+    // During a guild event (type 12) the guild's points are its members' (the login's guildEventInfo),
     // and the event's board lists the guilds, a guild's row its members with their points.
     [Fact]
     public void GuildEventShowsTheGuildsPointsAndItsMembersBoard()
@@ -607,7 +607,7 @@ public class SocialTests : IDisposable
         Assert.Null(GameObject.Find("guildBrowse search menu"));
     }
 
-    // Job 14: the leader's options change the guild's flag and description on the server.
+    // The leader's options change the guild's flag and description on the server.
     [Fact]
     public void GuildOptionsChangeTheFlagAndDescription()
     {
@@ -630,7 +630,7 @@ public class SocialTests : IDisposable
         Assert.Equal("Watchers of the north road.", Menu<Guildmenu_main>("guildmain menu").txtGDesc.Text);
     }
 
-    // Job 14: a member invites a player by number; the invite waits on that player's account.
+    // A member invites a player by number; the invite waits on that player's account.
     [Fact]
     public void GuildMemberInvitesAPlayer()
     {

@@ -292,10 +292,11 @@ namespace taldavio.Battle.menus
 		public void endAllTurns()
 		{
 			// With a unit selected, its action ends with the turns of all its team's units; with none, as
-			// the end turn button, which then ends them all.
+			// the end turn button, which then ends them all. Both pass the map events' end turn check.
 			if(BattleHelper.stateMachine.getCurrentChar() != null)
 			{
-				BattleHelper.stateMachine.getCurrentChar().actionDone(true);
+				if(CustomMapEventManager.endTurnPressed(0))
+					BattleHelper.stateMachine.getCurrentChar().actionDone(true);
 				return;
 			}
 			endTurn();

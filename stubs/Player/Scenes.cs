@@ -227,9 +227,10 @@ public static class Scenes
             "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}+event_COH_multiPanel{txtKillCount=@txtKillCount}",
             "panelEventCOH/buttEventLeaders=UIButton{methodToInvoke=EventLeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             // The guild event's panel: without a guild its prompt opens the guild browser, with one its rewards and leaders.
-            "panelEvent_guildJoinPrompt/buttJoinGuild=UIButton{methodToInvoke=Guildevent_JoinPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            "panelEvent_guildbuttons/buttGEventRewards=UIButton{methodToInvoke=Guildevent_RewardPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            "panelEvent_guildbuttons/buttGEventLeaders=UIButton{methodToInvoke=Guildevent_LeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/panelEvent_guildJoinPrompt/buttJoinGuild=UIButton{methodToInvoke=Guildevent_JoinPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/panelEvent_guildbuttons/buttGEventRewards=UIButton{methodToInvoke=Guildevent_RewardPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/panelEvent_guildbuttons/buttGEventLeaders=UIButton{methodToInvoke=Guildevent_LeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/txtGEventPoints=SpriteText",
             // The player's own rank (leaderboard bits) opens the boards; the me and news tabs close the open sub menu.
             "buttMyRank=UIButton{methodToInvoke=LeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttLeagueRewards=UIButton{methodToInvoke=LeagueRewardsPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",

@@ -119,7 +119,7 @@ namespace UnityEngine
         }
 
         /// <summary>The prefab's parts as the Player's prefab table gives them: "Part=Type{field=value;ref=@Name}"
-        /// adds the scripts to the part of that name (made if missing, under "Parent/" when the name has one); @Name
+        /// adds the scripts to the part of that name (made if missing; under "Parent/" when the name has one); @Name
         /// is a part of the prefab or its root; "Part>Name=..." gives the part (a field's blank) the name the art gives it; "Part!=..." is a part whose
         /// scripts are all named (one asked of it that it lacks is not there).</summary>
         static void Wire(GameObject prefab, string[] parts)
@@ -131,6 +131,7 @@ namespace UnityEngine
             {
                 int slash = path.LastIndexOf('/');
                 GameObject part = find(path.Substring(slash + 1));
+                if (part != null && slash > 0) part.transform.SetParent(made(path.Substring(0, slash)).transform, false);
                 if (part != null) return part;
                 part = new GameObject(path.Substring(slash + 1), true) { standIn = true };
                 part.transform.SetParent((slash > 0 ? made(path.Substring(0, slash)) : prefab).transform, false);

@@ -581,6 +581,18 @@ public class SocialTests : IDisposable
         Assert.Equal("10", first.txtPoints.Text);
     }
 
+    // Job 16: with no guild event running, its panel's parts stay hidden in the multiplayer menu.
+    [Fact]
+    public void GuildEventPartsHideWhileNoGuildEventRuns()
+    {
+        LeagueRewardCollected();
+        SeedWorld.ReachHexWorld();
+        Do("tap MultiButton");
+        Assert.NotNull(Menu<MultiplayerMenu>("multiplayer menu"));
+        Assert.Null(GameObject.Find("buttJoinGuild"));
+        Assert.Null(GameObject.Find("buttGEventLeaders"));
+    }
+
     [Fact]
     public void GuildSearchFindsAGuildByItsNumber()
     {

@@ -14,15 +14,14 @@ public static class Scenes
         Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
         Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
         // The chat panel: its slider opens and closes it, the post button sends what txt_posting holds, the two
-        // tabs switch between global and guild chat. It, its rows and the new-user rewards are uGUI objects, placed
-        // by the RectTransform that the prefab's root carries.
+        // tabs switch between global and guild chat. It and its rows are uGUI objects, placed by the RectTransform
+        // that the prefab's root carries.
         Engine.AddPrefab("UI46/UI46_ChatMenu", "UI46_ChatMenu=RectTransform",
             "sliderObj=UIButton{methodToInvoke=ButtPress_OpenChat;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
         Engine.AddPrefab("UI46/UI46_ChatListItem", "UI46_ChatListItem=RectTransform", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
-        Engine.AddPrefab("UI46/UI46_NewUserRewards", "UI46_NewUserRewards=RectTransform");
         // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
         Engine.AddPrefab("menu/ResetDungeonProgress",
             "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",
@@ -153,9 +152,9 @@ public static class Scenes
         foreach (string packMenu in new[] { "ChristmasBuyMenu", "HalloweenBuyMenu" })
             Engine.AddPrefab("menu/" + packMenu, "buyStandardButt=UIButton{methodToInvoke=TestBuyPack;scriptWithMethodToInvoke=@" + packMenu + "}",
                 "buyGoldButt=UIButton{methodToInvoke=TestBuyPackGold;scriptWithMethodToInvoke=@" + packMenu + "}");
-        // The new-user rewards: the track's seven days (an earned mark each, six links between them), the
-        // gauntlet that points at the next day, and the close button that claims it.
-        var newUser = new System.Collections.Generic.List<string> { "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
+        // The new-user rewards, a uGUI object like the chat panel: the track's seven days (an earned mark each, six
+        // links between them), the gauntlet that points at the next day, and the close button that claims it.
+        var newUser = new System.Collections.Generic.List<string> { "UI46_NewUserRewards=RectTransform", "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
         var icons = new System.Collections.Generic.List<string>();
         var links = new System.Collections.Generic.List<string>();
         for (int day = 1; day <= 7; day++) { newUser.Add("rewEarnIcon" + day + "=RectTransform"); icons.Add("@rewEarnIcon" + day); }

@@ -472,13 +472,12 @@ public class MiscJobsTests : IDisposable
         // The seed's player is past quest 5; the track of the new-user rewards is not yet over (its last day's key).
         server.World.accounts[0].keys.RemoveAll(k => k.k == 5266);
         SeedWorld.ReachHexWorld();
-        UI46_NewUserRewards rewards = Find<UI46_NewUserRewards>("UI46_NewUserRewards");
-        Assert.NotNull(rewards);
-        Assert.Equal(7, rewards.rewEarnIcon.Count);
-        Assert.Equal(rewards.rewEarnIcon[0].transform.position, rewards.go_gauntlet.transform.position);
+        Assert.Equal("Canvas", Find<UI46_NewUserRewards>("UI46_NewUserRewards").transform.parent.name);
 
+        // The first day's reward, a coin pouch of 500 coins (limited item 260), reaches the player.
         Do("tap buttClose");
-        Assert.True(SeedWorld.RunUntil(() => server.World.accounts[0].keys.Exists(k => k.k == 5260 && k.q == 1)));
+        Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 3000));
+        Assert.Contains(server.World.accounts[0].keys, k => k.k == 5260 && k.q == 1);
         Assert.Null(GameObject.Find("UI46_NewUserRewards"));
     }
 

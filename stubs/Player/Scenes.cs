@@ -210,6 +210,10 @@ public static class Scenes
                 "buyButt>button_Again=UIButton{methodToInvoke=AgainPressed;scriptWithMethodToInvoke=@" + popup + "}");
         // The store's error popup: its okay button opens the store's tab (or, on a full roster, the hero cap's menu).
         Engine.AddPrefab("prefabs/Menus/ErrorPopup", "buttonOkay=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@ErrorPopup}");
+        // The hero cap's menu: the next cap bought with crowns or gold, or closed.
+        Engine.AddPrefab("menu/AddUnitCapMenu", "butt_buyCrown=UIButton{methodToInvoke=BuyPressedCrown;scriptWithMethodToInvoke=@AddUnitCapMenu}",
+            "butt_buyGold=UIButton{methodToInvoke=BuyPressedGold;scriptWithMethodToInvoke=@AddUnitCapMenu}",
+            "buttCancel=UIButton{methodToInvoke=CancelPressed;scriptWithMethodToInvoke=@AddUnitCapMenu}");
         // The help popups' texts come from jsons/infoPopup.json.
         Engine.PrefabScripts["prefabs/Menus/InfoPopup"] = new[] { "PopupInfo" };
         // The castle's gold: the note over the castle once a quarter is stored, and the popup with its collect button.

@@ -180,7 +180,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void FullRosterErrorPopupOpensTheHeroCapMenu()
+    public void FullRosterBuysTheHeroCapWithCrownsAndThenRecruits()
     {
         PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
         for (int id = 11; id <= 38; id++)
@@ -195,6 +195,16 @@ public class MenuTests : IDisposable
         Do("tap buttonOkay");
         Assert.NotNull(GameObject.Find("addUnitCap menu"));
         Assert.Contains("\"40\"", Look());
+
+        // The next cap (item 1201) costs 50 crowns: 30 heroes become 40, and the hero pack recruits again.
+        Do("tap butt_buyCrown");
+        Answered();
+        Assert.Equal(40, statHold.limitUnits);
+        Assert.Equal(70, me.gold);
+        Do("tap ShopButtonMain");
+        Do("tap tutBuyWoodHeroButton");
+        Answered();
+        Assert.Equal(31, me.units.Count);
     }
 
     [Fact]

@@ -214,8 +214,12 @@ public static class Scenes
         Engine.AddPrefab("menu/AddUnitCapMenu", "butt_buyCrown=UIButton{methodToInvoke=BuyPressedCrown;scriptWithMethodToInvoke=@AddUnitCapMenu}",
             "butt_buyGold=UIButton{methodToInvoke=BuyPressedGold;scriptWithMethodToInvoke=@AddUnitCapMenu}",
             "buttCancel=UIButton{methodToInvoke=CancelPressed;scriptWithMethodToInvoke=@AddUnitCapMenu}");
-        // The help popups' texts come from jsons/infoPopup.json.
+        // The help popups' texts come from jsons/infoPopup.json; a menu's first-time info popup pages on or closes.
+        Engine.AddPrefab("Tutorial/Tutorials_IPhone/tempInfoPopup", "buttDone=UIButton{methodToInvoke=Done;scriptWithMethodToInvoke=@tempInfoPopup}");
         Engine.PrefabScripts["prefabs/Menus/InfoPopup"] = new[] { "PopupInfo" };
+        // The name menu (the multiplayer menu's first-time popup opens it): save sends the typed name, cancel goes back.
+        Engine.AddPrefab("menu/KongNameMenu", "buttSave=UIButton{methodToInvoke=SavePressed;scriptWithMethodToInvoke=@KongNameMenu}",
+            "buttCancel=UIButton{methodToInvoke=CancelPressed;scriptWithMethodToInvoke=@KongNameMenu}");
         // The castle's gold: the note over the castle once a quarter is stored, and the popup with its collect button.
         Engine.AddPrefab("prefabs/Menus/CastleCollectNotifButton", "CastleCollectNotifButton=CastleCollectNotif+UIButton{methodToInvoke=SpawnPopup}");
         Engine.AddPrefab("prefabs/Menus/CastleCollectPopup", "m_CollectButton=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@CastleCollectPopup}");

@@ -179,7 +179,8 @@ public static class Scenes
             "sktier5/listItem1>skillListItem1=", "sktier6/listItem1>skillListItem1=", "sktier7/listItem1>skillListItem1=", "sktier8/listItem1>skillListItem1=");
         Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
         Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}",
-            "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}");
+            "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}",
+            "cancelButt=UIButton{methodToInvoke=BackPressed;scriptWithMethodToInvoke=@AllItemMenu}");
         Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse>fuse_buttonInner=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
             "myEffect/buttSkip=UIButton{methodToInvoke=EndEffectPressed;scriptWithMethodToInvoke=@myEffect}");
         Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };

@@ -25,6 +25,7 @@ public static class Scenes
         // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
         Engine.AddPrefab("menu/ResetDungeonProgress",
             "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttNormalMode=UIButton{methodToInvoke=SetDifficultyNormal;scriptWithMethodToInvoke=@ResetDungeonProgress}",
             "buttHardMode=UIButton{methodToInvoke=SetDifficultyHard;scriptWithMethodToInvoke=@ResetDungeonProgress}",
             "buttHellMode=UIButton{methodToInvoke=SetDifficultyHell;scriptWithMethodToInvoke=@ResetDungeonProgress}",
             "buttRewards=UIButton{methodToInvoke=OpenRewards;scriptWithMethodToInvoke=@ResetDungeonProgress}");

@@ -39,7 +39,7 @@ public static class Scenes
             "buttFB=UIButton{methodToInvoke=FBPressed;scriptWithMethodToInvoke=@OptionMenu}",
             "buttTwit=UIButton{methodToInvoke=TwitPressed;scriptWithMethodToInvoke=@OptionMenu}",
             "buttWebsite=UIButton{methodToInvoke=WebsitePressed;scriptWithMethodToInvoke=@OptionMenu}",
-            "buttClear=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@OptionMenu}");
+            "cleardata=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@OptionMenu}");
         // The new player pack's banner in the hub's event list: a tap opens the store at the pack.
         foreach (string pack in new[] { "newplayerpack_notif", "newplayerpack_notif_nonret", "newplayerpack_notif_IPhone" })
         {

@@ -318,7 +318,7 @@ public static class Scenes
         Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager{manageDisconnection=true}", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
         Engine.AddScene("HexWorld",
             // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
-            "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
+            "SFSManager", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10;holds=CastleCollectButton}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
             // The church and the tavern (quests 4 and 5), named as the map tutorials' pages find them.
             "Summerlands #2 - Church=Hex{id=169;nodeID=169;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;y=3;z=10}", "Summerlands #3 - Tavern=Hex{id=89;nodeID=89;hexMap=1;zone=1}+BoxCollider+Placed{x=0;y=3;z=10}",

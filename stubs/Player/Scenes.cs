@@ -14,18 +14,18 @@ public static class Scenes
         Engine.PrefabScripts["menu/turnStartingMenu"] = new[] { "TurnStartingMenu" };
         Engine.PrefabScripts["menu/ScrollingText"] = new[] { "ScrollingTextScript1" };
         // The chat panel: its slider opens and closes it, the post button sends what txt_posting holds, the two
-        // tabs switch between global and guild chat. It, its rows and the new-user rewards are uGUI objects, placed
-        // by the RectTransform that the prefab's root carries.
+        // tabs switch between global and guild chat. It and its rows are uGUI objects, placed by the RectTransform
+        // that the prefab's root carries.
         Engine.AddPrefab("UI46/UI46_ChatMenu", "UI46_ChatMenu=RectTransform",
             "sliderObj=UIButton{methodToInvoke=ButtPress_OpenChat;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttPost=UIButton{methodToInvoke=PostMessage;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_global=UIButton{methodToInvoke=ButtPress_TogglePublic;scriptWithMethodToInvoke=@UI46_ChatMenu}",
             "buttImg_guild=UIButton{methodToInvoke=ButtPress_ToggleGuild;scriptWithMethodToInvoke=@UI46_ChatMenu}");
         Engine.AddPrefab("UI46/UI46_ChatListItem", "UI46_ChatListItem=RectTransform", "blockButt=UIButton{methodToInvoke=BlockPressed;scriptWithMethodToInvoke=@UI46_ChatListItem}");
-        Engine.AddPrefab("UI46/UI46_NewUserRewards", "UI46_NewUserRewards=RectTransform");
         // A dungeon's progress menu: the next battle, the harder modes and the list of its rewards.
         Engine.AddPrefab("menu/ResetDungeonProgress",
             "nextBattButton=UIButton{methodToInvoke=NextBattlePressed;scriptWithMethodToInvoke=@ResetDungeonProgress}",
+            "buttNormalMode=UIButton{methodToInvoke=SetDifficultyNormal;scriptWithMethodToInvoke=@ResetDungeonProgress}",
             "buttHardMode=UIButton{methodToInvoke=SetDifficultyHard;scriptWithMethodToInvoke=@ResetDungeonProgress}",
             "buttHellMode=UIButton{methodToInvoke=SetDifficultyHell;scriptWithMethodToInvoke=@ResetDungeonProgress}",
             "buttRewards=UIButton{methodToInvoke=OpenRewards;scriptWithMethodToInvoke=@ResetDungeonProgress}");
@@ -39,7 +39,7 @@ public static class Scenes
             "buttFB=UIButton{methodToInvoke=FBPressed;scriptWithMethodToInvoke=@OptionMenu}",
             "buttTwit=UIButton{methodToInvoke=TwitPressed;scriptWithMethodToInvoke=@OptionMenu}",
             "buttWebsite=UIButton{methodToInvoke=WebsitePressed;scriptWithMethodToInvoke=@OptionMenu}",
-            "buttClear=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@OptionMenu}");
+            "cleardata=UIButton{methodToInvoke=ClearPressed;scriptWithMethodToInvoke=@OptionMenu}");
         // The new player pack's banner in the hub's event list: a tap opens the store at the pack.
         foreach (string pack in new[] { "newplayerpack_notif", "newplayerpack_notif_nonret", "newplayerpack_notif_IPhone" })
         {
@@ -153,9 +153,9 @@ public static class Scenes
         foreach (string packMenu in new[] { "ChristmasBuyMenu", "HalloweenBuyMenu" })
             Engine.AddPrefab("menu/" + packMenu, "buyStandardButt=UIButton{methodToInvoke=TestBuyPack;scriptWithMethodToInvoke=@" + packMenu + "}",
                 "buyGoldButt=UIButton{methodToInvoke=TestBuyPackGold;scriptWithMethodToInvoke=@" + packMenu + "}");
-        // The new-user rewards: the track's seven days (an earned mark each, six links between them), the
-        // gauntlet that points at the next day, and the close button that claims it.
-        var newUser = new System.Collections.Generic.List<string> { "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
+        // The new-user rewards, a uGUI object like the chat panel: the track's seven days (an earned mark each, six
+        // links between them), the gauntlet that points at the next day, and the close button that claims it.
+        var newUser = new System.Collections.Generic.List<string> { "UI46_NewUserRewards=RectTransform", "go_gauntlet=RectTransform", "buttClose=UIButton{methodToInvoke=CloseMenu;scriptWithMethodToInvoke=@UI46_NewUserRewards}" };
         var icons = new System.Collections.Generic.List<string>();
         var links = new System.Collections.Generic.List<string>();
         for (int day = 1; day <= 7; day++) { newUser.Add("rewEarnIcon" + day + "=RectTransform"); icons.Add("@rewEarnIcon" + day); }
@@ -180,7 +180,8 @@ public static class Scenes
             "sktier5/listItem1>skillListItem1=", "sktier6/listItem1>skillListItem1=", "sktier7/listItem1>skillListItem1=", "sktier8/listItem1>skillListItem1=");
         Engine.PrefabScripts["prefabs/Menus/AllItemMenu"] = new[] { "AllItem" };
         Engine.AddPrefab("prefabs/Menus/AllItemMenu", "buttEquip=UIButton{methodToInvoke=EquipPressed;scriptWithMethodToInvoke=@AllItemMenu}",
-            "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}");
+            "buttUnequip=UIButton{methodToInvoke=RemovePressed;scriptWithMethodToInvoke=@AllItemMenu}",
+            "cancelButt=UIButton{methodToInvoke=BackPressed;scriptWithMethodToInvoke=@AllItemMenu}");
         Engine.AddPrefab("prefabs/Menus/FuseMenu", "buttFuse>fuse_buttonInner=UIButton{methodToInvoke=Fuse;scriptWithMethodToInvoke=@FuseMenu}",
             "myEffect/buttSkip=UIButton{methodToInvoke=EndEffectPressed;scriptWithMethodToInvoke=@myEffect}");
         Engine.PrefabScripts["menu/TrainPopup"] = new[] { "CharacterTrainPopup" };
@@ -211,8 +212,16 @@ public static class Scenes
                 "buyButt>button_Again=UIButton{methodToInvoke=AgainPressed;scriptWithMethodToInvoke=@" + popup + "}");
         // The store's error popup: its okay button opens the store's tab (or, on a full roster, the hero cap's menu).
         Engine.AddPrefab("prefabs/Menus/ErrorPopup", "buttonOkay=UIButton{methodToInvoke=ShopPressed;scriptWithMethodToInvoke=@ErrorPopup}");
-        // The help popups' texts come from jsons/infoPopup.json.
+        // The hero cap's menu: the next cap bought with crowns or gold, or closed.
+        Engine.AddPrefab("menu/AddUnitCapMenu", "butt_buyCrown=UIButton{methodToInvoke=BuyPressedCrown;scriptWithMethodToInvoke=@AddUnitCapMenu}",
+            "butt_buyGold=UIButton{methodToInvoke=BuyPressedGold;scriptWithMethodToInvoke=@AddUnitCapMenu}",
+            "buttCancel=UIButton{methodToInvoke=CancelPressed;scriptWithMethodToInvoke=@AddUnitCapMenu}");
+        // The help popups' texts come from jsons/infoPopup.json; a menu's first-time info popup pages on or closes.
+        Engine.AddPrefab("Tutorial/Tutorials_IPhone/tempInfoPopup", "buttDone=UIButton{methodToInvoke=Done;scriptWithMethodToInvoke=@tempInfoPopup}");
         Engine.PrefabScripts["prefabs/Menus/InfoPopup"] = new[] { "PopupInfo" };
+        // The name menu (the multiplayer menu's first-time popup opens it): save sends the typed name, cancel goes back.
+        Engine.AddPrefab("menu/KongNameMenu", "buttSave=UIButton{methodToInvoke=SavePressed;scriptWithMethodToInvoke=@KongNameMenu}",
+            "buttCancel=UIButton{methodToInvoke=CancelPressed;scriptWithMethodToInvoke=@KongNameMenu}");
         // The castle's gold: the note over the castle once a quarter is stored, and the popup with its collect button.
         Engine.AddPrefab("prefabs/Menus/CastleCollectNotifButton", "CastleCollectNotifButton=CastleCollectNotif+UIButton{methodToInvoke=SpawnPopup}");
         Engine.AddPrefab("prefabs/Menus/CastleCollectPopup", "m_CollectButton=UIButton{methodToInvoke=CollectPressed;scriptWithMethodToInvoke=@CastleCollectPopup}");
@@ -227,9 +236,10 @@ public static class Scenes
             "panelEventCOH=UIButton{methodToInvoke=EventInfoPressed;scriptWithMethodToInvoke=@MultiplayerMenu}+event_COH_multiPanel{txtKillCount=@txtKillCount}",
             "panelEventCOH/buttEventLeaders=UIButton{methodToInvoke=EventLeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             // The guild event's panel: without a guild its prompt opens the guild browser, with one its rewards and leaders.
-            "panelEvent_guildJoinPrompt/buttJoinGuild=UIButton{methodToInvoke=Guildevent_JoinPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            "panelEvent_guildbuttons/buttGEventRewards=UIButton{methodToInvoke=Guildevent_RewardPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
-            "panelEvent_guildbuttons/buttGEventLeaders=UIButton{methodToInvoke=Guildevent_LeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/panelEvent_guildJoinPrompt/buttJoinGuild=UIButton{methodToInvoke=Guildevent_JoinPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/panelEvent_guildbuttons/buttGEventRewards=UIButton{methodToInvoke=Guildevent_RewardPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/panelEvent_guildbuttons/buttGEventLeaders=UIButton{methodToInvoke=Guildevent_LeadPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
+            "panelEventGuild/txtGEventPoints=SpriteText",
             // The player's own rank (leaderboard bits) opens the boards; the me and news tabs close the open sub menu.
             "buttMyRank=UIButton{methodToInvoke=LeaderPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
             "buttLeagueRewards=UIButton{methodToInvoke=LeagueRewardsPressed;scriptWithMethodToInvoke=@MultiplayerMenu}",
@@ -308,7 +318,7 @@ public static class Scenes
         Engine.AddScene("hexWorldLoader", "SFSManager=SFSManager{manageDisconnection=true}", "UICamera=Camera", "UImanager=UIManager", "HexWorldLoader{sfs=@SFSManager;UIcamera=@UICamera;UImanagerGO=@UImanager}");
         Engine.AddScene("HexWorld",
             // The main camera carries the map camera's script switched off: its pan, zoom and clamp keep to the map art's rectangle, which the placeholder hexes do not fill.
-            "SFSManager=SFSManager{manageDisconnection=true}", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
+            "SFSManager", "Main Camera=Camera+CameraScroll{isEnabled=false}", "UICamera=Camera", "UImanager=UIManager", "Canvas=Canvas",
             "Hex1=Hex{id=1;nodeID=1;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;z=10;holds=CastleCollectButton}", "Hex2=Hex{id=2;nodeID=2;hexMap=1;zone=1}+BoxCollider+Placed{x=0;z=10}", "Hex3=Hex{id=3;nodeID=3;hexMap=1;zone=1}+BoxCollider+Placed{x=4;z=10}",
             // The church and the tavern (quests 4 and 5), named as the map tutorials' pages find them.
             "Summerlands #2 - Church=Hex{id=169;nodeID=169;hexMap=1;zone=1}+BoxCollider+Placed{x=-4;y=3;z=10}", "Summerlands #3 - Tavern=Hex{id=89;nodeID=89;hexMap=1;zone=1}+BoxCollider+Placed{x=0;y=3;z=10}",

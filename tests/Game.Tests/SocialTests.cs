@@ -581,7 +581,7 @@ public class SocialTests : IDisposable
         Assert.Equal("10", first.txtPoints.Text);
     }
 
-    // Job 16: with no guild event running, its panel's parts stay hidden in the multiplayer menu.
+    // With no guild event running, its panel's parts stay hidden in the multiplayer menu.
     [Fact]
     public void GuildEventPartsHideWhileNoGuildEventRuns()
     {

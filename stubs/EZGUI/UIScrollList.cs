@@ -1,7 +1,8 @@
 // Stand-in for the EZ GUI-style sprite library: UIScrollList, a scrolling list of items, and its items
 // (IUIListObject, UIListItem, UIListItemContainer). The list really holds its items in order: it makes them
-// from a prefab, adds, inserts, removes and clears them, parents them under itself and lays them out top to
-// bottom by their heights; the scroll position runs from 0 (top) to 1 (end), and items wholly outside the
+// from a prefab, adds, inserts, removes and clears them, parents them under itself (active) and lays them out top to
+// bottom by their heights; a row taken out without being destroyed leaves the list's object, deactivated. The
+// scroll position runs from 0 (top) to 1 (end), and items wholly outside the
 // viewable area are clipped (not drawn; they can still be tapped, as a person
 // would scroll to them first). A tap on an item, or on a control inside an item, makes it the last clicked
 // control and the selected item.
@@ -166,6 +167,7 @@ public class UIScrollList : MonoBehaviour
 		items.Insert(index, item);
 		item.List = this;
 		item.transform.parent = transform;
+		item.gameObject.SetActive(true);
 		LayoutItems();
 		if (!moved)
 			UpdateContentExtents(ItemExtent(item));
@@ -183,8 +185,7 @@ public class UIScrollList : MonoBehaviour
 		if (item == null)
 			return;
 		Forget(item);
-		if (destroy)
-			Destroy(item.gameObject);
+		Drop(item, destroy);
 		LayoutItems();
 		UpdateContentExtents(-ItemExtent(item));
 		ClipItems();
@@ -195,8 +196,7 @@ public class UIScrollList : MonoBehaviour
 		foreach (IUIListObject item in items.ToArray())
 		{
 			Forget(item);
-			if (destroy)
-				Destroy(item.gameObject);
+			Drop(item, destroy);
 		}
 		m_lastClicked = null;
 		m_selectedItem = null;
@@ -308,6 +308,18 @@ public class UIScrollList : MonoBehaviour
 			m_selectedItem = null;
 		if (m_lastClicked != null && (ReferenceEquals(m_lastClicked, item) || IsUnder(m_lastClicked.transform, item.transform)))
 			m_lastClicked = null;
+	}
+
+	/// <summary>A row taken out is destroyed, or else taken out of the list's object and deactivated.</summary>
+	void Drop(IUIListObject item, bool destroy)
+	{
+		if (destroy)
+		{
+			Destroy(item.gameObject);
+			return;
+		}
+		item.transform.parent = null;
+		item.gameObject.SetActive(false);
 	}
 
 	static bool IsUnder(Transform t, Transform root)

@@ -105,7 +105,7 @@ namespace GameServer
                         Reply(cmd + "Response", ConsumeItem(p, now));
                         return;
                     case "hexworld.collectFreeCoins":
-                        Reply(cmd + "Response", CollectFreeCoins(now));
+                        Reply(cmd + "Response", CollectFreeCoins(DeviceNow()));
                         return;
                     case "hexworld.buyAttackShield":
                         Reply(cmd + "Response", BuyAttackShield(p, now));

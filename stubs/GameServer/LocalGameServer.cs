@@ -219,6 +219,12 @@ namespace GameServer
             return Clock();
         }
 
+        /// <summary>The device's clock in Unix seconds (the wall clock), by which the game counts the castle's gold.</summary>
+        internal static long DeviceNow()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
         internal void Save()
         {
             if (string.IsNullOrEmpty(StateFile))
@@ -259,7 +265,7 @@ namespace GameServer
             p.dbid = dbid;
             p.password = password;
             p.displayName = "User_" + dbid;
-            p.lastCollectAt = Now();
+            p.lastCollectAt = DeviceNow();
             foreach (ServerUnit u in p.units)
             {
                 u.ID = world.nextUnitID++;

@@ -15,7 +15,7 @@ namespace GameServer
             SFSObject init = new SFSObject();
             init.PutInt("dbid", p.dbid);
             init.PutSFSObject("cur", Cur(p));
-            init.PutLong("goldCollectTime", now - p.lastCollectAt);
+            init.PutLong("goldCollectTime", DeviceNow() - p.lastCollectAt);
             init.PutInt("completedQuests", p.completedQuests.Count);
             init.PutSFSArray("eventKills", EventKills(p));
             SFSObject currentEvents = new SFSObject();

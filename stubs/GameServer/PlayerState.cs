@@ -68,7 +68,7 @@ namespace GameServer
         public int silver;
         public int gold;
         public int trophies;
-        /// <summary>When the castle's gold was last collected.</summary>
+        /// <summary>When the castle's gold was last collected, on the device's clock (the game counts the gold by it).</summary>
         public long lastCollectAt;
         public long shieldUntil;
         public List<int> completedQuests = new List<int>();

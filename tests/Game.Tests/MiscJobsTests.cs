@@ -358,11 +358,12 @@ public class MiscJobsTests : IDisposable
         Assert.Equal(1, PlayerData.GetInt("LatestBattleID", 0));
     }
 
-    /// <summary>The seed's player (past quest 6, the store's quest, after which the castle stores gold), last collecting so long ago.</summary>
+    /// <summary>The seed's player (past quest 6, the store's quest, after which the castle stores gold), last collecting so long ago
+    /// on the device's clock, by which the game counts the castle.</summary>
     private PlayerState CastleOpen(long secondsAgo)
     {
         PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
-        me.lastCollectAt = server.Clock() - secondsAgo;
+        me.lastCollectAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - secondsAgo;
         return me;
     }
 
@@ -382,12 +383,14 @@ public class MiscJobsTests : IDisposable
     {
         PlayerState me = CastleOpen(1800);
         SeedWorld.ReachHexWorld();
+        // Game time does not fill the castle: the server pays what the popup shows (its clock and the game's read a second apart at most).
+        Do("wait 600");
         Do("tap CastleCollectButton");
-        Assert.NotNull(GameObject.Find("CastleCollectPopup"));
+        int shown = int.Parse(GameObject.Find("CastleCollectPopup").GetComponent<CastleCollectPopup>().m_CoinCount.Text);
         Do("tap m_CollectButton");
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin > 2500, 5f));
         Assert.Equal(me.silver, statHold.userCurrency.coin);
-        Assert.True(me.silver < 2500 + 430 / 4);
+        Assert.InRange(me.silver - 2500, shown - 1, shown + 1);
     }
 
     [Fact]

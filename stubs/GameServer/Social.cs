@@ -152,8 +152,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Each PvP event's players with the most kills first, as LeaderboardMenu.etest reads them (numbers as
-        /// text), from the kills that the server counts to the event.
+        /// Each PvP event's players (the accounts and the others) with the most kills first, as LeaderboardMenu.etest
+        /// reads them (numbers as text), from the kills that the server counts to the event.
         /// </summary>
         private JObject EventKillLeaderboardPage()
         {
@@ -161,14 +161,20 @@ namespace GameServer
             foreach (EventState e in world.events)
             {
                 if (e.type != PvpEventType) continue;
-                List<PlayerState> killers = world.accounts.FindAll(a => a.eventKills.ContainsKey(e.ID) && a.eventKills[e.ID] > 0);
-                killers.Sort((a, b) => b.eventKills[e.ID].CompareTo(a.eventKills[e.ID]));
-                JArray top = new JArray();
-                foreach (PlayerState a in killers)
+                List<int> players = world.accounts.ConvertAll(a => a.dbid);
+                players.AddRange(world.others.ConvertAll(o => o.userID));
+                List<JObject> top = new List<JObject>();
+                foreach (int userID in players)
                 {
-                    top.Add(new JObject { ["u"] = a.dbid.ToString(), ["k"] = a.eventKills[e.ID].ToString(), ["n"] = a.displayName });
+                    string name;
+                    int trophies, kills, points;
+                    bool online;
+                    EventScore(userID, e.ID, out kills, out points);
+                    if (kills > 0 && MemberInfo(userID, out name, out trophies, out online))
+                        top.Add(new JObject { ["u"] = userID.ToString(), ["k"] = kills.ToString(), ["n"] = name });
                 }
-                boards.Add(new JObject { ["eventID"] = e.ID, ["topPlayers"] = top });
+                top.Sort((a, b) => ((int)b["k"]).CompareTo((int)a["k"]));
+                boards.Add(new JObject { ["eventID"] = e.ID, ["topPlayers"] = new JArray(top) });
             }
             return new JObject { ["eventKills"] = boards };
         }

@@ -528,15 +528,15 @@ public class SocialTests : IDisposable
         Assert.Equal("75", guild.txtPoints.Text);
     }
 
-    // Job 16: the PvP event's board lists the event's top killers from the server, with the player placed
-    // by the kills counted on this device.
+    // Job 16: the PvP event's board lists the event's top killers from the server (every player's), with the
+    // player placed by the kills counted on this device.
     [Fact]
     public void EventLeaderboardListsTheEventsKillers()
     {
         LeagueRewardCollected();
         server.World.events.Add(new EventState { ID = 401, type = 2, name = "Clash of Heroes", text1 = "", timeRemaining = 604800, timeElapsed = 0 });
         Me.eventKills[401] = 3;
-        server.World.accounts.Add(new PlayerState { dbid = 3001, displayName = "Bram", eventKills = { [401] = 5 } });
+        server.World.others[0].eventKills[401] = 5;
         SeedWorld.ReachHexWorld();
         Do("tap MultiButton");
         Assert.Equal("3", Menu<event_COH_multiPanel>("panelEventCOH").txtKillCount.Text);
@@ -545,7 +545,7 @@ public class SocialTests : IDisposable
         Assert.True(SeedWorld.RunUntil(() => board.leaderList.Count == 2), log.ToString());
         LeaderboardItem first = board.leaderList.GetItem(0).gameObject.GetComponentInChildren<LeaderboardItem>();
         LeaderboardItem second = board.leaderList.GetItem(1).gameObject.GetComponentInChildren<LeaderboardItem>();
-        Assert.Equal("Bram", first.txtName.Text);
+        Assert.Equal("Grimbold", first.txtName.Text);
         Assert.Equal("5", first.txtTrophies.Text);
         Assert.Equal("Sire Aldric", second.txtName.Text);
         Assert.Equal("3", second.txtTrophies.Text);

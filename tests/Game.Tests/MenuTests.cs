@@ -287,9 +287,9 @@ public class MenuTests : IDisposable
     [Fact]
     public void FuseMenuBoostsAHeroWithAnother()
     {
-        // Boosting needs more than six heroes: the player has five more archers on the server.
+        // Boosting needs more than six heroes: the player has six more archers on the server.
         PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
-        for (int id = 11; id <= 15; id++)
+        for (int id = 11; id <= 16; id++)
         {
             me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
         }
@@ -298,17 +298,20 @@ public class MenuTests : IDisposable
         int aldricAtt = statHold.GetUnitInfoByID(1).GetStatsWithItems().att;
         Do("tap FuseButtonMain");
         FuseMenu fuse = GameObject.Find("fuse menu").GetComponent<FuseMenu>();
-        Assert.True(SeedWorld.RunUntil(() => fuse.fuseList.Count == 6, 5f), "fuse list: " + fuse.fuseList.Count);
+        Assert.True(SeedWorld.RunUntil(() => fuse.fuseList.Count == 7, 5f), "fuse list: " + fuse.fuseList.Count);
 
         // The first archer of the list is given to Aldric: with six heroes or more the shop tutorial counts as
         // done, so the first boost asks first.
+        string lost = fuse.fuseList.GetItem(0).gameObject.GetComponentInChildren<fuseListItem>().block1.myUnit.name;
         Do("tap mylistItem");
         Do("tap fuse_buttonInner");
         Do("tap \"Choice menu/button1\"");
         Answered();
-        Assert.Equal(6, statHold.userUnits.Count);
+        Assert.Equal(7, statHold.userUnits.Count);
         Assert.True(statHold.GetUnitInfoByID(1).GetStatsWithItems().att > aldricAtt);
-        Assert.Equal(6, me.units.Count);
+        Assert.Equal(7, me.units.Count);
+        // The lost hero's row is gone from the list.
+        Assert.DoesNotContain("\"" + lost + "\"", Look());
     }
     [Fact]
     public void HeroInfoTrainsASkill()

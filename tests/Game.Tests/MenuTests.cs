@@ -170,7 +170,7 @@ public class MenuTests : IDisposable
         Assert.Contains("\"Stones\"", seen);
         Assert.Contains("\"Promotion Stone\"", seen);
 
-        Do("tap myButt#4");
+        Do("tap myButt#2");
         Answered();
         Assert.Equal(2, Held(301));
         Assert.Equal(2300, statHold.userCurrency.coin);

@@ -91,7 +91,7 @@ public class MenuTests : IDisposable
         UnitStruct robin = statHold.GetUnitInfoByID(2);
         Assert.True(robin.isPromoting);
         Assert.Equal(82, robin.classID);
-        Assert.Equal(0, Held(301));
+        Assert.Equal(0, Held(1));
 
         // The promotion's hour passes on the game's clock, which the server's follows: it finishes on both.
         SeedWorld.WaitLong(3600);
@@ -172,7 +172,7 @@ public class MenuTests : IDisposable
 
         Do("tap myButt#2");
         Answered();
-        Assert.Equal(2, Held(301));
+        Assert.Equal(2, Held(1));
         Assert.Equal(2300, statHold.userCurrency.coin);
         // The reward popup's leave goes back to the stones tab.
         Do("tap buttLeave");

@@ -176,7 +176,7 @@ public class MiscJobsTests : IDisposable
         Assert.True(SeedWorld.RunUntil(() => statHold.userCurrency.coin == 2500 + 250), "coins: " + statHold.userCurrency.coin);
         Assert.Equal(120 + 10, statHold.userCurrency.gem);
         Assert.Contains(4, server.World.accounts[0].completedQuests);
-        Assert.Contains(server.World.accounts[0].items, i => i.itemID == 301 && i.q == 1 + 2);
+        Assert.Contains(server.World.accounts[0].items, i => i.itemID == 1 && i.q == 1 + 2);
         Assert.Contains(4, statHold.GetCompletedQuestIDList());
         Hex next = Find<Hex>("Summerlands #3 - Tavern");
         Assert.NotNull(next.QuestIndicator);
@@ -211,6 +211,22 @@ public class MiscJobsTests : IDisposable
         Assert.Equal("sacrifice one archer to power up a hero!", Find<SpriteText>("txtL").Text);
         Play("tap myButton");
         Assert.NotNull(GameObject.Find("fuse menu"));
+    }
+
+    [Fact]
+    public void PromotionTutorialBoxOpensWithThreeStonesAndPlaysToThePromotion()
+    {
+        // Three promotion stones (item 1) and an idle class-51 hero: the box's heroes, promote, agree, then the
+        // crowns' speed-up finishes Aldric's promotion.
+        PlayerState me = server.World.accounts[0];
+        me.items.Find(i => i.itemID == 1).q = 3;
+        SeedWorld.ReachHexWorld();
+        Assert.Equal("looks like it’s time to rank up, sir!", Find<SpriteText>("txtL").Text);
+        Play("tap myButton", "tap myButton", "tap myButton");
+        Assert.True(SeedWorld.RunUntil(() => Find<SpriteText>("txtR").Text.StartsWith("aw, I can’t wait!"), 5f), Find<SpriteText>("txtR").Text);
+        Play("tap myButton");
+        Assert.Equal(52, me.units[0].classID);
+        Assert.Equal(1, me.items.Find(i => i.itemID == 1).q);
     }
 
     [Fact]

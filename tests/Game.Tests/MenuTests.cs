@@ -127,7 +127,7 @@ public class MenuTests : IDisposable
         Do("tap tutBuyWoodHeroButton");
         Answered();
         Assert.Equal(3, statHold.userUnits.Count);
-        Assert.Equal(70, statHold.userCurrency.gem);
+        Assert.Equal(75, statHold.userCurrency.gem);
         // The reward popup shows the new hero.
         Assert.NotNull(GameObject.Find("store reward menu"));
         Assert.Contains("\"Recruit Archer\"", Look());

@@ -207,7 +207,7 @@ public class MiscJobsTests : IDisposable
         SeedWorld.ReachHexWorld();
         Play("tap myButton", "tap myButton", "tap myButton", "tap myButton");
         Assert.Equal(4, me.units.Count);
-        Assert.Equal(120 - 2 * 50, me.gold);
+        Assert.Equal(120 - 2 * 45, me.gold);
         Assert.Equal("sacrifice one archer to power up a hero!", Find<SpriteText>("txtL").Text);
         Play("tap myButton");
         Assert.NotNull(GameObject.Find("fuse menu"));

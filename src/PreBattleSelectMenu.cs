@@ -249,6 +249,7 @@ public class PreBattleSelectMenu : GameMenu, ICharacterSelectMenu
 		pickedList.RemoveItem(i);
 		Destroy(row);
 		picked.RemoveAll(u => u.id == unitId);
+		txtWarn.Text = string.Empty;
 		if (RosterIndex(unitId) < 0)
 		{
 			AddToRoster(statHold.GetUnitInfoByID(unitId), -1);

@@ -92,7 +92,7 @@ public class MenuTests : IDisposable
         UnitStruct robin = statHold.GetUnitInfoByID(2);
         Assert.True(robin.isPromoting);
         Assert.Equal(82, robin.classID);
-        Assert.Equal(0, Held(301));
+        Assert.Equal(0, Held(1));
 
         // The promotion's hour passes on the game's clock, which the server's follows: it finishes on both.
         SeedWorld.WaitLong(3600);
@@ -128,7 +128,7 @@ public class MenuTests : IDisposable
         Do("tap tutBuyWoodHeroButton");
         Answered();
         Assert.Equal(3, statHold.userUnits.Count);
-        Assert.Equal(70, statHold.userCurrency.gem);
+        Assert.Equal(75, statHold.userCurrency.gem);
         // The reward popup shows the new hero.
         Assert.NotNull(GameObject.Find("store reward menu"));
         Assert.Contains("\"Recruit Archer\"", Look());
@@ -171,9 +171,9 @@ public class MenuTests : IDisposable
         Assert.Contains("\"Stones\"", seen);
         Assert.Contains("\"Promotion Stone\"", seen);
 
-        Do("tap myButt#4");
+        Do("tap myButt#2");
         Answered();
-        Assert.Equal(2, Held(301));
+        Assert.Equal(2, Held(1));
         Assert.Equal(2300, statHold.userCurrency.coin);
         // The reward popup's leave goes back to the stones tab.
         Do("tap buttLeave");

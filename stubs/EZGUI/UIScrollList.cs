@@ -1,11 +1,10 @@
 // Stand-in for the EZ GUI-style sprite library: UIScrollList, a scrolling list of items, and its items
 // (IUIListObject, UIListItem, UIListItemContainer). The list really holds its items in order: it makes them
-// from a prefab, adds, inserts, removes and clears them, parents them under itself (active) and lays them out top to
-// bottom by their heights; a row taken out without being destroyed leaves the list's object, deactivated. The
-// scroll position runs from 0 (top) to 1 (end), and items wholly outside the
-// viewable area are clipped (not drawn; they can still be tapped, as a person
-// would scroll to them first). A tap on an item, or on a control inside an item, makes it the last clicked
-// control and the selected item.
+// from a prefab, adds, inserts, removes and clears them, parents them under itself (active) and lays them out
+// top to bottom by their heights; a row taken out without being destroyed leaves the list's object,
+// deactivated. The scroll position runs from 0 (top) to 1 (end), and items wholly outside the viewable area
+// are clipped (not drawn; they can still be tapped, as a person would scroll to them first). A tap on an
+// item, or on a control inside an item, makes it the last clicked control and the selected item.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -39,7 +39,7 @@ namespace GameServer
         public LocalGameServer(WorldState world)
         {
             this.world = world;
-            long start = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), world.clock) - (long)Engine.RealNow;
+            long start = Math.Max(DeviceNow(), world.clock) - (long)Engine.RealNow;
             Clock = () => start + (long)Engine.RealNow;
             StartEvents();
         }

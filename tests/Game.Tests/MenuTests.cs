@@ -181,13 +181,14 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void FullRosterBuysTheHeroCapWithCrownsAndThenRecruits()
+    public void FullRosterLacksTheCoinsForTheHeroCapBuysItWithCrownsAndThenRecruits()
     {
         PlayerState me = server.World.accounts.Find(a => a.dbid == 1001);
         for (int id = 11; id <= 38; id++)
         {
             me.units.Add(new ServerUnit { ID = id, name = "Archer" + id, classID = 81, level = 1 });
         }
+        me.silver = 100;
         SeedWorld.ReachHexWorld();
         Do("tap ShopButtonMain");
         Do("tap tutBuyWoodHeroButton");
@@ -196,6 +197,16 @@ public class MenuTests : IDisposable
         Do("tap buttonOkay");
         Assert.NotNull(GameObject.Find("addUnitCap menu"));
         Assert.Contains("\"40\"", Look());
+
+        // Its coin price (2000) is more than the 100 coins held: the popup offers the store and nothing is taken.
+        Do("tap butt_buyGold");
+        Assert.Contains("\"You need 1900 more GOLD. Visit the store?\"", Look());
+        Assert.Null(GameObject.Find("addUnitCap menu"));
+        Assert.Equal(100, me.silver);
+        Do("tap buttonOkay");
+        Do("tap bHero");
+        Do("tap tutBuyWoodHeroButton");
+        Do("tap buttonOkay");
 
         // The next cap (item 1201) costs 50 crowns: 30 heroes become 40, and the hero pack recruits again.
         Do("tap butt_buyCrown");

@@ -289,8 +289,7 @@ public class AllCharMenu : GameMenu {
 		
 		statPanel.ClearDisplayBonus();
 		
-		// Adds at most one missing unit per reopen because of the break below; a gap of two or
-		// more units leaves the list short until the next reopen.
+		// Adds each missing unit, stopping once the list has as many rows as the roster has units.
 		if(statHold.userUnits.Count > unitList.Count){
 			foreach(UnitStruct u in statHold.userUnits){
 				bool flag = true;
@@ -306,7 +305,9 @@ public class AllCharMenu : GameMenu {
 					GameObject obj = Instantiate(unitlistitem_prefab) as GameObject;
 					obj.GetComponentsInChildren<UnitListItem>(true)[0].Setup(u, true, this);
 					unitList.AddItem(obj);
-					break;
+					if(statHold.userUnits.Count <= unitList.Count){
+						break;
+					}
 				}
 			}
 		}

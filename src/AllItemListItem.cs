@@ -34,7 +34,7 @@ public class AllItemListItem : MonoBehaviour
 	/// <summary>
 	/// Shows the sell button only when asked, the item can be sold, it is not equipped and the
 	/// button is not already at its stored spot; otherwise it is pushed 9000 units back along z.
-	/// The push only happens when an equipped button is assigned, and it stacks on every call.
+	/// The push only happens when a sell button is assigned, and it stacks on every call.
 	/// </summary>
 	public bool TryToEnableSellButt(bool b)
 	{
@@ -46,7 +46,7 @@ public class AllItemListItem : MonoBehaviour
 		}
 		else
 		{
-			if (equippedbutt)
+			if (sellbutt != null)
 			{
 				sellbutt.transform.Translate(new Vector3(0, 0,-9000));
 				sellButtOn = false;

@@ -55,6 +55,8 @@ public class AvatarJsonHandler
     /// </summary>
     public static void AddInfo(string texPath, Shader_TransScaleUpdater.UnitFrame frame)
     {
+        if (avatarInfoList.Count <= 0)
+            LoadFromJson();
         foreach (avatarObj av in avatarInfoList)
         {
             if (av.texturePath == texPath)

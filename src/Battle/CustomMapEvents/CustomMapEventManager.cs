@@ -142,12 +142,11 @@ namespace Battle.CustomMapEvents
 		}
 		
 		/// <summary>
-		/// Answers from the handler's isCritAllowed, so a map that blocks crits also gets false
-		/// here.
+		/// Answers from the handler's canMiss.
 		/// </summary>
 		public static bool canMiss(){
 			if (currentMapEvents == null) return true;
-			return currentMapEvents.isCritAllowed();
+			return currentMapEvents.canMiss();
 		}
 	}
 }

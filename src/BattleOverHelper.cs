@@ -201,8 +201,10 @@ public class BattleOverHelper : MonoBehaviour {
             loginData.PutUtfString("p", pass);
             loginData.PutUtfString("v", version);
             loginData.PutSFSObject("d", UserData.getSFSObject());
-            // This branch registers no LOGIN or LOGIN_ERROR listeners, so OnLogin and OnLoginError
-            // are not called for it.
+            // This branch registers the LOGIN and LOGIN_ERROR listeners, so OnLogin and OnLoginError
+            // are called for it.
+            sfRef.AddEventListener(SFSEvent.LOGIN, OnLogin);
+            sfRef.AddEventListener(SFSEvent.LOGIN_ERROR, OnLoginError);
             sfRef.Send(new Sfs2X.Requests.LoginRequest(PlayerData.GetString("userName", null), pass, zone, loginData));
         } else if (PlayerData.HasKey("userID")) {
             // normal relogin

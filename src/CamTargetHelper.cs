@@ -34,9 +34,9 @@ internal class CamTargetHelper
 		if( targets.Length == 2) {
 			Vector3 delta = targets[0] - targets[1];
 			delta.Normalize();
-			// (-dz/dx, 0, 1) is perpendicular to delta in the XZ plane, because its dot with delta
+			// (-dz*sign(dx), 0, |dx|) is perpendicular to delta in the XZ plane, because its dot with delta
 			// is zero.
-			Vector3 vec = new Vector3( -delta.z/ delta.x ,0f, 1f );
+			Vector3 vec = new Vector3( -delta.z * Mathf.Sign( delta.x ) ,0f, Mathf.Abs( delta.x ) );
 
 			vec.Normalize();
 			float result = vec2eulerY(-vec);

@@ -98,10 +98,10 @@ public class CameraScroll : MonoBehaviour
             // A zero targetPosition means there is no target. Each frame covers 5*deltaTime of the
             // remaining distance.
             transform.position = Vector3.Lerp(transform.position, targetPosition, 5*Time.deltaTime);
-            // Arrival means x and z are in the same whole unit after flooring. y is not compared
+            // Arrival means x and z are each within one unit of the target. y is not compared
             // because SetFocus keeps the current height.
-            if (Mathf.Floor(transform.position.x) == Mathf.Floor(targetPosition.x) &&
-                Mathf.Floor(transform.position.z) == Mathf.Floor(targetPosition.z))
+            if (Mathf.Abs(transform.position.x - targetPosition.x) < 1f &&
+                Mathf.Abs(transform.position.z - targetPosition.z) < 1f)
             {
                 velocity = Vector3.zero;
                 targetPosition = new Vector3(0, 0, 0);

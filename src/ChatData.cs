@@ -155,7 +155,8 @@ public class ChatData
         cl.username = string.Empty;
         cl.message = msg;
         cl.timestamp = DateTime.Now.ToTimeStamp();
-        currentChatMenu.ReceiveGuildMessage(cl.username, cl.message, statHold.userID);
+        if (currentChatMenu != null)
+            currentChatMenu.ReceiveGuildMessage(cl.username, cl.message, statHold.userID);
     }
 
 	public static void AutoSendTaggedMessage(AUTO_MSG_TYPE t, string msg)
@@ -171,7 +172,8 @@ public class ChatData
 		cl.username = string.Empty;
 		cl.message = msg;
 		cl.timestamp = DateTime.Now.ToTimeStamp();
-        currentChatMenu.ReceivePublicMessage(cl.username, cl.message, statHold.userID);
+        if (currentChatMenu != null)
+            currentChatMenu.ReceivePublicMessage(cl.username, cl.message, statHold.userID);
 	}
 	
 	public static bool ChatIsDisabled()

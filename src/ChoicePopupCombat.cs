@@ -90,7 +90,7 @@ public class ChoicePopupCombat : GameMenu
 			DestroyImmediate(generated_texture);
 			
 			generated_texture = packed_texture;
-			// Atlases are kept in generated_textures; nothing in this class destroys them.
+			// Atlases are kept in generated_textures and destroyed in OnDestroy.
 			generated_textures.Add(generated_texture);
 			
 			//Check for cameras//
@@ -132,6 +132,18 @@ public class ChoicePopupCombat : GameMenu
 			}
 			bg_sprite.SetUVs(new_uvs[0]);
 		}
+	}
+
+	void OnDestroy()
+	{
+		foreach(Texture2D tex in generated_textures)
+		{
+			if(tex != null)
+			{
+				Destroy(tex);
+			}
+		}
+		generated_textures.Clear();
 	}
 
 	public void ClosePressed()

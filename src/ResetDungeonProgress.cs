@@ -341,6 +341,18 @@ public class ResetDungeonProgress: GameMenu
 		Destroy(this.gameObject);
 
 	}
+
+	void OnDestroy()
+	{
+		foreach(Texture2D tex in generated_textures)
+		{
+			if(tex != null)
+			{
+				Destroy(tex);
+			}
+		}
+		generated_textures.Clear();
+	}
 	
 	//load background
 	IEnumerator LoadImageURL(string url, GameObject target)

@@ -336,6 +336,16 @@ public class TrueGatcha : GameMenu
 		
 		Destroy(this.gameObject);
 	}
+
+	void OnDestroy()
+	{
+		foreach (Texture2D tex in generated_textures)
+		{
+			if (tex != null)
+				Destroy(tex);
+		}
+		generated_textures.Clear();
+	}
 	
 	private void GiveItem(int itemID, Sfs2X.Entities.Data.ISFSObject sfsObject) 
 	{

@@ -559,7 +559,7 @@ public class CombatMenu : GameMenu
 
 	/// <summary>
 	/// UpdateCamera is broadcast before repositioning so that each EZScreenPlacement works from its
-	/// current camera. sideUR is dereferenced here without the null check that Awake uses.
+	/// current camera. sideUR is repositioned only when it is assigned, as in Awake.
 	/// </summary>
 	public void AlignGUI()
 	{
@@ -568,7 +568,10 @@ public class CombatMenu : GameMenu
 		sideL.GetComponent<EZScreenPlacement>().PositionOnScreen();
 		sideB.GetComponent<EZScreenPlacement>().PositionOnScreen();
 		sideR.GetComponent<EZScreenPlacement>().PositionOnScreen();
-		sideUR.GetComponent<EZScreenPlacement>().PositionOnScreen();
+		if(sideUR != null)
+		{
+			sideUR.GetComponent<EZScreenPlacement>().PositionOnScreen();
+		}
 	}
 	
 

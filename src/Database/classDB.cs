@@ -386,9 +386,11 @@ namespace Database
                 }
 
                 // This is the fraction of passive ranks unlocked, raised to the power 1.6 and
-                // scaled to 100. If the class has no passives, a3_1 is 0 and the float division
-                // gives NaN before the int cast.
-                a3 = (int)(100f * Mathf.Pow(((float)a3_2 / (float)a3_1), 1.6f));
+                // scaled to 100. If the class has no passives, a3_1 is 0 and a3 stays 0.
+                if (a3_1 > 0)
+                {
+                    a3 = (int)(100f * Mathf.Pow(((float)a3_2 / (float)a3_1), 1.6f));
+                }
                 
             }
 

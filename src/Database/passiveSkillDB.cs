@@ -97,9 +97,8 @@ namespace Database
 			string partyString = DownloadManager.getTextFromFile("skillGroup");
 			SkillGroup[] skillGroupArr = JsonReader.Deserialize<SkillGroup[]>(partyString);
 			
-			// The attack replacements are read from the same skillGroup.json file as the groups,
-			// only cached under a different name.
-			DownloadManager.loadResourceFile("jsons/skillGroup.json", "attackReplace");
+			// The attack replacements are read from their own json file.
+			DownloadManager.loadResourceFile("jsons/attackReplace.json", "attackReplace");
 			string attackString = DownloadManager.getTextFromFile("attackReplace");
 			replaceArr = JsonReader.Deserialize<attackReplace[]>(attackString);
 			

@@ -233,7 +233,7 @@ namespace Database
 			ResetDungeonRewards.Add(603, 318);
 			ResetDungeonRewards.Add(606, 292);
 			ResetDungeonRewards.Add(609, 293);
-			ResetDungeonRewards.Add(612, 295);
+			ResetDungeonRewards.Add(612, 294);
 			ResetDungeonRewards.Add(615, 319);
 			ResetDungeonRewards.Add(618, 320);
 			ResetDungeonRewards.Add(621, 295);

@@ -226,12 +226,11 @@ public class DownloadAssetsManager : MonoBehaviour {
 			if (www.isDone == false || string.IsNullOrEmpty(www.error) == false)
 			{
 				D.LogError("[ChoicePopup]: "+www.error);
-				// Ends the coroutine before LoadLevelAsync, so a slow or failed image means the
-				// battle scene is never loaded from here.
-				yield break;//something went really wrong
+				// Skips saving a slow or failed image; the battle scene still loads below.
+			} else {
+				D.Log("tut www loaded, saving to: "+filepath);
+				statHold.SaveWWWImageToLocal(www,filepath);
 			}
-			D.Log("tut www loaded, saving to: "+filepath);
-			statHold.SaveWWWImageToLocal(www,filepath);
 		}
 		
 		Application.LoadLevelAsync("battleScene");

@@ -340,6 +340,26 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void QuestBattleLoadsWhenItsTutorialPictureCannotBeFetched()
+	{
+		// Quest 4 shows a tutorial picture, which the loader fetches before the battle; its host is offline.
+		LocalGameServer server = SeedWorld.Start("battle-tests");
+		SeedWorld.WonQuestsUpTo(server.World.accounts[0], 3);
+		Engine.WebHosts.Remove(LocalGameServer.TutorialPictureHost);
+		SeedWorld.ReachHexWorld();
+		try
+		{
+			SeedWorld.Play("tap myButton", "tap button_fight", "tap Aldric/thisListItem", "tap preBatFightButt");
+			Assert.True(runUntil(() => Engine.LoadedScene == "battleScene"), "scene: " + Engine.LoadedScene);
+			Assert.Equal(4, BattleOverData.completedQuestID);
+		}
+		finally
+		{
+			SeedWorld.Stop();
+		}
+	}
+
+	[Fact]
 	public void EndTurnAllHandsTheTurnToTheEnemyAndFleeingLeavesForTheHexWorld()
 	{
 		SeedWorld.Start("battle-tests");

@@ -70,6 +70,7 @@ public class DownloadProgressMenu : GameMenu
 			gameScrollItem.GetComponentInChildren<dlmPiece>().percentage.Text = percentInt.ToString() + "%";
 			
 			gameList.CreateItem(gameScrollItem);
+			MonoBehaviour.Destroy(gameScrollItem);
 		}
 		else if(holdIndex >= 0)
 		{

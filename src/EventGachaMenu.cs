@@ -229,6 +229,10 @@ public class EventGachaMenu : GameMenu
 			return;
 		}
 		this.holdItem = storeDB.GetStoreItem(randomItemValue, 3);
+		if (this.holdItem == null)
+		{
+			return;
+		}
 		this.buybutton.SetActive(false);
 		this.disableButtTime = 2.3f;
 		if (itemDB.GetItemInfoByID(this.holdItem.itemID).category == 9)

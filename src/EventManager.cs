@@ -1080,7 +1080,7 @@ public class EventManager
      }
 
 	/// <summary>
-	/// now is used on both sides, so this always equals the stored timeRemaining; -10 when the ID
+	/// Time left is counted from login time, so it shrinks as the session runs; -10 when the ID
 	/// is not found or not positive.
 	/// </summary>
 	public static double GetTimeRemainingByID(int id)
@@ -1091,8 +1091,9 @@ public class EventManager
 			{
 				if (activeEvents[i].ID == id)
 				{
+					DateTime currTime = statHold.ConvertEpochTime(statHold.loginTime);
 					DateTime now = statHold.ConvertEpochTime(statHold.loginTime + (long)Time.realtimeSinceStartup);
-					DateTime tTime = now.AddSeconds(activeEvents[i].timeRemaining);
+					DateTime tTime = currTime.AddSeconds(activeEvents[i].timeRemaining);
 					return (tTime - now).TotalSeconds;
 				}
 			}

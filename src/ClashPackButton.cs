@@ -54,6 +54,8 @@ public class ClashPackButton : MonoBehaviour
 			}
 			else if (timerStringPeices.hour > 0)
 			{
+				this.txtD.Text = string.Empty;
+				this.txtD1.Text = string.Empty;
 				this.txtH.Text = timerStringPeices.hour.ToString();
 				this.txtH1.Text = "H";
 				if (timerStringPeices.min >= 0)
@@ -64,6 +66,8 @@ public class ClashPackButton : MonoBehaviour
 			}
 			else if (timerStringPeices.min > 0)
 			{
+				this.txtH.Text = string.Empty;
+				this.txtH1.Text = string.Empty;
 				this.txtM.Text = timerStringPeices.min.ToString();
 				this.txtM1.Text = "M";
 				if (timerStringPeices.sec >= 0)

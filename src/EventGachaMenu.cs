@@ -144,10 +144,20 @@ public class EventGachaMenu : GameMenu
 				this.txtD.Text = timerStringPeices.day.ToString();
 				this.txtD1.Text = "D";
 			}
+			else
+			{
+				this.txtD.Text = string.Empty;
+				this.txtD1.Text = string.Empty;
+			}
 			if (timerStringPeices.hour > 0)
 			{
 				this.txtH.Text = timerStringPeices.hour.ToString();
 				this.txtH1.Text = "H";
+			}
+			else
+			{
+				this.txtH.Text = string.Empty;
+				this.txtH1.Text = string.Empty;
 			}
 			if (timerStringPeices.min > 0)
 			{

@@ -398,6 +398,8 @@ public class EventNoticeListItem : MonoBehaviour
 			}
 			else if (time_left.TotalHours >= 1)
 			{
+				m_Days.Text = string.Empty;
+				m_Days_txt.Text = string.Empty;
 				m_Hours.Text = ((int)time_left.TotalHours).ToString();
 				m_Hours_txt.Text = "H";
 				m_Minutes.Text = time_left.Minutes.ToString();
@@ -407,6 +409,8 @@ public class EventNoticeListItem : MonoBehaviour
 			}
 			else if (time_left.TotalMinutes > 0)
 			{
+				m_Hours.Text = string.Empty;
+				m_Hours_txt.Text = string.Empty;
 				m_Minutes.Text = ((int)time_left.TotalMinutes).ToString();
 				m_Minutes_txt.Text = "M";
 				m_Seconds.Text = time_left.Seconds.ToString();

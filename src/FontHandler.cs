@@ -73,7 +73,7 @@ public class FontHandler : MonoBehaviour
 		// access internal dict
 		if (_internal_dict == null)
 		{
-			TextAsset data = Resources.LoadAssetAtPath("Assets/Resources/jsons/FontHandler.json.txt", typeof(TextAsset)) as TextAsset;
+			TextAsset data = Resources.Load("jsons/FontHandler.json", typeof(TextAsset)) as TextAsset;
 			if (data != null)
 			{
 				_internal_dict = FontResJsonHandler.ReadJSONFromString(data.text);

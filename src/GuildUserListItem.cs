@@ -47,9 +47,8 @@ public class GuildUserListItem : MonoBehaviour {
 		if (gus.gDefender == default(UnitStruct)) {
 			gDefenderAvatar.gameObject.SetActive(false);
 		} else {			
-			// The guard compares against unitAvatars but indexes unitAvatarsSmall, so both lists
-			// must be at least as long as the class IDs used.
-			if (Database.classDB.unitAvatars != null && gus.gDefender.classID <= Database.classDB.unitAvatars.Count) {
+			// The avatars are keyed by class ID; the key is looked up in unitAvatarsSmall, the table read.
+			if (Database.classDB.unitAvatarsSmall != null && Database.classDB.unitAvatarsSmall.ContainsKey(gus.gDefender.classID)) {
 				gDefenderAvatar.SetSprite(Database.classDB.unitAvatarsSmall[gus.gDefender.classID]);
 			}
 		}

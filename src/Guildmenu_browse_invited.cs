@@ -50,9 +50,9 @@ public class Guildmenu_browse_invited : GameMenu {
             }
         }
 
-        // myindex is the index at Setup; earlier removals shift rows, so it can point at a
-        // different row later.
-        inviteList.RemoveItem(myindex, true);
+        // Rows are rebuilt so each one gets its current index, since removals shift rows.
+        inviteList.ClearList(true);
+        Setup();
     }
 	
 	public void InviteAccepted(int gID)

@@ -239,6 +239,25 @@ public class SocialTests : IDisposable
         Assert.Equal("Brighton Watch", Menu<Guildmenu_main>("guildmain menu").txtGName.Text);
     }
 
+    // Two invites refused one after the other: each refusal takes its own row off the list.
+    [Fact]
+    public void GuildInvitesRefusedOneAfterTheOtherLeaveTheInvitedListEmpty()
+    {
+        server.World.guilds.Add(new GuildState { guildID = 101, guildName = "Iron Pact", maxSize = 25 });
+        Me.guildInvites.Add(100);
+        Me.guildInvites.Add(101);
+        SeedWorld.ReachHexWorld();
+        Do("tap GuildButton");
+        Guildmenu_browse_invited invited = UnityEngine.Object.FindObjectOfType<Guildmenu_browse_invited>();
+        Assert.Equal(2, invited.inviteList.Count);
+
+        Do("tap GuildPendingInviteListItem(Clone)/buttCancel");
+        Assert.Equal(1, invited.inviteList.Count);
+        Do("tap GuildPendingInviteListItem(Clone)/buttCancel");
+        Assert.Equal(0, invited.inviteList.Count);
+        Assert.Empty(Me.guildInvites);
+    }
+
     [Fact]
     public void GuildLeaderPromotesAMember()
     {

@@ -203,11 +203,12 @@ public class Guildmenu_main : GameMenu
 	}
 	
 	/// <summary>
-	/// Only the member list is cleared before Setup rebuilds it; Setup also re-adds the flag object
-	/// and requests messages again.
+	/// The member and news lists are cleared before Setup rebuilds them; Setup also re-adds the flag
+	/// object and requests messages again.
 	/// </summary>
 	public void RefreshInfo(){
 		guildList.ClearList(true);
+		newsList.ClearList(true);
 		Setup();	
 	}
 	

@@ -279,6 +279,8 @@ public class SocialTests : IDisposable
         Do("tap gKickobj#2");
         Assert.False(watch.ranks.ContainsKey(2002));
         Assert.DoesNotContain(statHold.userInfo.guildInfo.users, u => u.userID == 2002);
+        // The menu rebuilt after the kick shows the board's one post once.
+        Assert.Equal(1, Menu<Guildmenu_main>("guildmain menu").newsList.Count);
     }
 
     // The gacha of the running event draws a prize not yet won for its crowns; the prize's key and

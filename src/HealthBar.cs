@@ -65,6 +65,9 @@ public class HealthBar : GameMenu
 		// All Active
 		else if( hp > 0.1f )
 		{
+			theBar.SetActive(true);
+			theEnd.SetActive(true);
+			theStart.SetActive(true);
 			// The End Moves
 			float pos = (48*hp) - 24;
 			theEnd.transform.localPosition = new Vector3(pos, 0, -2);

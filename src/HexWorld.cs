@@ -185,6 +185,7 @@ public class HexWorld : MonoBehaviour
 					RaycastHit raycastHit1;
 					if (Physics.Raycast(vector31, out raycastHit1))
 					{
+						this.touchTimer = 0f;
 						// Looks for a Hex on the hit object, then in its parent's children, then
 						// in its grandparent's children.
 						Hex component = raycastHit1.transform.GetComponent<Hex>();

@@ -342,7 +342,7 @@ public class HexWorldMainManager
         int minDefenderPower = 0;
         for (int i = 0;i < 6;++i) // determine min acceptable power
         {
-            if ( statHold.userUnits.Count < (i +i)){break;}
+            if ( statHold.userUnits.Count <= i){break;}
             totalPower += statHold.userUnits[i].GetOvrValue();
         }
         minDefenderPower = (int)Mathf.Floor(totalPower*.7f);

@@ -38,7 +38,9 @@ public class HexworldMenuManager {
 	{
 		// otherHit is a short, so after 32767 hits it wraps to -32768 in an unchecked context. The
 		// delegate is static and always writes to whichever manager Instance holds.
-		instance.otherHit += 1;
+		if (instance != null) {
+			instance.otherHit += 1;
+		}
 	}
 	//just tells other sc4ripts that we currently have a reset that they can call.. cross script resetting is bad I know, but we usually focus on speed over anything else on this game
 	public static bool CanReset()
@@ -198,7 +200,7 @@ public class HexworldMenuManager {
 		}
 		menuLocker = false;
 		
-		for (int i = 0; i <= groupDictionary.Count; i++) {
+		foreach (int i in new List<int>(groupDictionary.Keys)) {
 			if (groupDictionary.ContainsKey(i)) {
 				ArrayList aList = groupDictionary[i];
 				for (int j = 0; j < aList.Count; j++) {
@@ -222,7 +224,7 @@ public class HexworldMenuManager {
 	/// </summary>
 	public void RefreshMenus()
 	{
-		for (int i = 0; i <= groupDictionary.Count; i++) {
+		foreach (int i in new List<int>(groupDictionary.Keys)) {
 			if (groupDictionary.ContainsKey(i)) {
 				ArrayList aList = groupDictionary[i];
 				for (int j = 0; j < aList.Count; j++) {

@@ -76,7 +76,7 @@ public class InputOnFocusSelectAll : MonoBehaviour
 	{
 		if ( m_TextField.MaxLengthExceeded )
 		{
-			m_TextField.Text.Remove(m_TextField.maxLength - 1);
+			m_TextField.Text = m_TextField.Text.Remove(m_TextField.maxLength - 1);
 		}
 	}
 
@@ -86,6 +86,10 @@ public class InputOnFocusSelectAll : MonoBehaviour
 		if (m_TextField.Text.Length > 0)
 		{
 			OriginalText = m_TextField.Text;
+		}
+		else
+		{
+			m_TextField.Text = OriginalText;
 		}
 
 		if (m_SpriteTextGhost != null)

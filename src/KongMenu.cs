@@ -88,10 +88,10 @@ public class KongMenu : GameMenu
 		}	
 		D.Log("dllll 4");
 		
-		// Success is judged by the key being present, not by its value. On success the saved
+		// Success is judged by the value of the success key. On success the saved
 		// password is replaced (the new one if given), the game state and SmartFox session are
 		// reset, and the start scene is reloaded to log in again.
-		if(data.ContainsKey("success")){
+		if(obL.success){
 			
 			D.Log("dllll SUCC ");
 			//sets the re-login thing to respond as the Hexworld username

@@ -23,9 +23,13 @@ public class LimitBreakBar : GameMenu
 				ipercent = 100;
 			}
 
-			// Maps 0 to 100 percent onto 13 frames; 0 percent gives index -1, 100 percent gives
+			// Maps 0 to 100 percent onto 13 frames; 0 percent gives index 0, 100 percent gives
 			// 12.
 			float newIndex = Mathf.RoundToInt(13 * (ipercent/100f));
+			if(newIndex == 0)
+			{
+				newIndex = 1;
+			}
 			theBar.PlayAnim((int)newIndex- 1);
 
 			// The break button is enabled only when the percent reaches zero.

@@ -24,9 +24,9 @@ public class MapHelper : MonoBehaviour {
 				Debug.DrawRay(Camera.main.transform.position,getDirection(Camera.main.transform.position,c.getCharController().transform.position,false),Color.magenta);
 				int layerMask = 1 << 18;
 				RaycastHit hit;
-				// Only the first hit within 1000 units counts, so a second object behind it stays
-				// visible.
-				if (Physics.Raycast(ray,out hit,1000,layerMask)){
+				// Only the first hit between the camera and the unit (within 1000 units) counts, so a
+				// second object behind it stays visible.
+				if (Physics.Raycast(ray,out hit,Mathf.Min(1000f,Vector3.Distance(Camera.main.transform.position,c.getCharController().transform.position)),layerMask)){
 					counter += 1;
 					MapHideObject mapObj = hit.transform.GetComponent<MapHideObject>();
 					if (mapObj == null) continue;

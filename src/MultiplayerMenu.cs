@@ -685,6 +685,11 @@ public class MultiplayerMenu : GameMenu {
     public void BattlePressed()
     {
         EventManager.ValentineMultiSelectionOn = false;
+        if (isrev)
+        {
+            isrev = false;
+            forcednmyID = -10;
+        }
         SetSubMenu(subMenuType.battle);
     }
 

@@ -424,6 +424,26 @@ public class SocialTests : IDisposable
         Assert.Equal(2001, statHold.userJson.pvpLUID);
     }
 
+    // During the revenge event a news row's icon finds the attacker for revenge; the battle tab
+    // pressed after it searches as usual, and its Fight opens a plain battle, not a revenge.
+    [Fact]
+    public void BattleTabAfterARevengeSearchOpensAPlainBattle()
+    {
+        LeagueRewardCollected();
+        server.World.events.Add(new EventState { ID = 403, type = 24, name = "Double Revenge", text1 = "", timeRemaining = 604800, timeElapsed = 0 });
+        SeedWorld.ReachHexWorld();
+        Do("tap MultiButton");
+        Assert.True(SeedWorld.RunUntil(() => UnityEngine.Object.FindObjectsOfType<newsListItem>().Length > 0), log.ToString());
+        Assert.True(UnityEngine.Object.FindObjectsOfType<newsListItem>().Single().isRev);
+        Do("tap buttIcon");
+        Assert.Equal(2001, Menu<MultiplayerBattle>("multiBattle").oppID);
+
+        Do("tap buttBattle");
+        Assert.Equal(2001, Menu<MultiplayerBattle>("multiBattle").oppID);
+        Do("tap \"multiBattle/buttFight\"");
+        Assert.Equal("Battle", Menu<PreBattleSelectMenu>("prebattleselect menu").txtTitle.Text);
+    }
+
     [Fact]
     public void MultiplayerRefreshWithTooFewCoinsIsRefused()
     {

@@ -100,7 +100,7 @@ public class OnlineChatMenu : GameMenu
 		{
 			D.LogWarning("There should not be more than one chat menu open at once!");
 			// The previous panel is destroyed before this one takes over as _instance.
-			Destroy(_instance);
+			Destroy(_instance.gameObject);
 		}
 		_instance = this;
 
@@ -178,6 +178,7 @@ public class OnlineChatMenu : GameMenu
 	//can't add messages during startup frame
 	private void DelayedStart() {
 		if( statHold.userInfo.guildInfo.guildID > 0 ) {
+			currentScope = CHAT_SCOPE.NONE;
 			EnableGuildChat();
 		}
 	}
@@ -186,7 +187,7 @@ public class OnlineChatMenu : GameMenu
 	public void ToggleOpen()
 	{
 		// The panel only opens for guild members; closing is always allowed.
-		if(moveDirection == 0 && statHold.userInfo.guildInfo.guildID <= 0){
+		if(moveDirection == 1 && statHold.userInfo.guildInfo.guildID <= 0){
 			HexworldMenuManager.Instance.OpenErrorPopup("Not in a guild!", "Join a guild to chat with friends.", 50f, 50f, 1, 0);
 			return;
 		}
@@ -231,8 +232,12 @@ public class OnlineChatMenu : GameMenu
 			}
 			
 			if( scope == currentScope ) {
-				// Inserted at index 0, so the list runs newest first.
-				messageScrollList.InsertItem( newText.GetComponentInChildren<UIListItemContainer>(), 0 );
+				// Inserted at the end, so the list runs oldest first.
+				messageScrollList.InsertItem( newText.GetComponentInChildren<UIListItemContainer>(), messageScrollList.Count );
+			}
+			else
+			{
+				Destroy(newText);
 			}
 		}
 	}
@@ -434,9 +439,12 @@ public class OnlineChatMenu : GameMenu
 	{
 		if(currentScope != CHAT_SCOPE.PUBLIC) 
 		{
-			messageScrollList.ClearList(true);
+			if(statHold.chatRoom > 0)
+			{
+				messageScrollList.ClearList(true);
+			}
 			// With no room assigned yet, one is requested and the scope stays unchanged, so the
-			// list is left cleared.
+			// list is left as it is.
 			if(statHold.chatRoom <= 0)
 			{
 				ServerManager.Instance.RequestChatRoom();

@@ -48,7 +48,7 @@ public class ParticleEffectController : MonoBehaviour {
 		}
 		if(!recycleable) {
 			yield return new WaitForSeconds(fadeOutTime);
-			Destroy(this);
+			Destroy(gameObject);
 		}
 	}
 }

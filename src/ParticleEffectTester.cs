@@ -15,9 +15,9 @@ public class ParticleEffectTester : MonoBehaviour {
 	}
 
 	void OnGUI(){
-		// Looked up on every OnGUI call, so a destroyed controller shows up as null on the next
-		// click.
-		ParticleEffectController p_controller = particleGameObject.GetComponent<ParticleEffectController>();
+		// Looked up on every OnGUI call, so a destroyed particle object shows up as null on the
+		// next click.
+		ParticleEffectController p_controller = particleGameObject == null ? null : particleGameObject.GetComponent<ParticleEffectController>();
 
 
 		if(GUI.Button(new Rect (50f, 50f, 70f, 30f), "fade in")){

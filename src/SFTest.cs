@@ -75,6 +75,7 @@ public class SFTest : MonoBehaviour {
 			  // The login listener is registered only once connected, just before the login
 			  // request goes out.
 			  smartfox.AddEventListener(SFSEvent.LOGIN, OnLogin);
+			  smartfox.AddEventListener(SFSEvent.LOGIN_ERROR, OnLoginError);
 			  ISFSObject data = new SFSObject();
 				data.PutInt("lt", 4);
 				data.PutInt("userID", 0);

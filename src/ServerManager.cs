@@ -3201,7 +3201,7 @@ public class ServerManager : MonoBehaviour
 				return;
 			}
 		}
-		else if (itemDB.GetItemInfoByID(storeItemID).category == 7 && storeItemID != 876 && statHold.userInventory.Count >= 200)
+		else if (itemDB.GetItemInfoByID(storeDB.GetItemID(storeItemID)).category == 7 && storeItemID != 876 && statHold.userInventory.Count >= 200)
 		{
 			HexworldMenuManager.Instance.OpenErrorPopup("Cannot buy!", "Your inventory is full! Sell some stuff first.", 50f, 50f, 1, 0, true);
 			return;

@@ -57,12 +57,10 @@ public class StartSceneManager : MonoBehaviour {
 
     string strMinClientVer = common.Settings.getSettingsValue("minClientVersion");
     // Parsed with the invariant culture so that "1.5" is read the same way on every locale. A
-    // missing setting makes float.Parse throw. Comparing as floats means "1.10" counts as lower
-    // than "1.9".
-    float minClientVer = float.Parse(strMinClientVer, CultureInfo.InvariantCulture.NumberFormat);
-    float clientVersion = float.Parse(GameSettings.gameVersion ?? "0.0", CultureInfo.InvariantCulture.NumberFormat);
+    // missing setting makes the comparison throw. The versions are compared part by part, so "1.10"
+    // counts as higher than "1.9".
     // Clients older than the minimum are sent to RequestUpdateScene and nothing further is loaded.
-    if (minClientVer > clientVersion) {
+    if (compareVersions(strMinClientVer, GameSettings.gameVersion ?? "0.0") > 0) {
       Application.LoadLevel("RequestUpdateScene");
       yield break;
     }
@@ -107,6 +105,19 @@ public class StartSceneManager : MonoBehaviour {
     }
 
     Application.LoadLevelAsync(loadTestScene ? "loadChoice" : "ConnectingScene");
+  }
+
+  private static int compareVersions(string a, string b) {
+    string[] pa = a.Split('.');
+    string[] pb = b.Split('.');
+    for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++) {
+      int x = i < pa.Length ? int.Parse(pa[i], NumberStyles.Integer, CultureInfo.InvariantCulture) : 0;
+      int y = i < pb.Length ? int.Parse(pb[i], NumberStyles.Integer, CultureInfo.InvariantCulture) : 0;
+      if (x != y) {
+        return x.CompareTo(y);
+      }
+    }
+    return 0;
   }
 
   private void startDownload(string url, string resourceName, long version, string fn) {

@@ -63,6 +63,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClientNewerThanTheSettingsMinimumByItsMinorPartIsNotSentToTheUpdateScene()
+        {
+            // Client 1.10 is newer than the minimum 1.9 (minor part 10 against 9).
+            File.WriteAllText(Path.Combine(Engine.PersistentDataPath, "settings.json"),
+                File.ReadAllText(Path.Combine(Engine.ResourcesPath, "Battle/Files/settings.json.txt")).Replace("\"0.0\"", "\"1.9\""));
+            string version = GameSettings.gameVersion;
+            GameSettings.gameVersion = "1.10";
+            try
+            {
+                Scenes.Install();
+                Assert.True(Engine.LoadScene("startScene"));
+                Engine.RunFor(2f);
+                // It logs in as a new player, who is shown the story intro.
+                Assert.Equal("storyIntro", Engine.LoadedScene);
+            }
+            finally
+            {
+                GameSettings.gameVersion = version;
+            }
+        }
+
+        [Fact]
         public void AFailedDownloadWithNoCopyIsDoneButNotDownloaded()
         {
             DownloadManager.Instance.downloadFile("https://cdn.game-host.example/json/nothing.json", "nothing", 3, "nothing.json");

@@ -75,7 +75,7 @@ public class StoreRewardItemPopup : GameMenu
 		}
 
 		// forceTitle replaces the item-type text set above.
-		if(!string.IsNullOrEmpty(forceTitle))
+		if(!string.IsNullOrEmpty(forceTitle) && txtItemType != null)
 		{
 			txtItemType.Text = forceTitle;
 		}

@@ -232,11 +232,12 @@ public class TestBattleSceneManager : MonoBehaviour {
 			
 			string postfix = "";
 			
-			// The ContainsKey check means a character whose bundle is already listed is skipped
-			// entirely, including its skill classes; it relies on an earlier character with the
-			// same bundle having added them.
-			if(taldavio.Battle.Helpers.BattleHelper.downloadChars && !reqFiles.ContainsKey(Unit_ExternalDataDB.getData(exID).fileName+postfix)){
-				reqFiles.Add(Unit_ExternalDataDB.getData(exID).fileName+postfix, Unit_ExternalDataDB.getData(exID));
+			// A character whose bundle is already listed does not add it again, but its skill
+			// classes are still checked.
+			if(taldavio.Battle.Helpers.BattleHelper.downloadChars){
+				if(!reqFiles.ContainsKey(Unit_ExternalDataDB.getData(exID).fileName+postfix)){
+					reqFiles.Add(Unit_ExternalDataDB.getData(exID).fileName+postfix, Unit_ExternalDataDB.getData(exID));
+				}
 				
 				//check skills for classes that have to be loaded
 				List<taldavio.Skills.Skill> skills = new List<taldavio.Skills.Skill>();
@@ -305,9 +306,9 @@ public class TestBattleSceneManager : MonoBehaviour {
 			int critSkillId = tu[i].critSkillNum;
 			int initialSP = 1;
 			List<taldavio.Skills.Skill> skills = new List<taldavio.Skills.Skill>();
-			// Unlike getReqFilesFromChars there is no null check, so a character without a
-			// "skills" array throws here. Unknown ids add null entries.
-			for(int j = 0; j < skillIDs.Length; j++){
+			// A character without a "skills" array gets no skills here. Unknown ids add null
+			// entries.
+			for(int j = 0; skillIDs != null && j < skillIDs.Length; j++){
 				int skillID = skillIDs[j];
 				taldavio.Skills.Skill skill = SkillDB.getData(skillID);	
 				 skills.Add(skill);

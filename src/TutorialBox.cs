@@ -136,9 +136,8 @@ public class TutorialBox : MonoBehaviour {
 	
 	void GotoPage(int i)
 	{
-		// Removes the special script that the page being left added. Page 0's script is not
-		// removed here.
-		if(currPage > 0)
+		// Removes the special script that the page being left added.
+		if(currPage >= 0)
 		{
 			if(myEntry.pages[currPage] != null)
 			{

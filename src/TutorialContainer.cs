@@ -121,9 +121,9 @@ public class TutorialContainer : MonoBehaviour
 	/// </summary>
 	protected void Update()
 	{   
-        // Touch only counts while the finger is held still, while the mouse counts on the press
-        // frame, so a held touch can fire again each frame.
-        if( (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Stationary) || Input.GetMouseButtonDown(0) )
+        // Touch counts on the frame the finger goes down, and the mouse counts on the press
+        // frame, so a held touch fires only once.
+        if( (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0) )
         {
 			Ray ray = ( Input.touchCount > 0 ) ? Camera.main.ScreenPointToRay( Input.GetTouch(0).position ) : Camera.main.ScreenPointToRay ( Input.mousePosition );
             

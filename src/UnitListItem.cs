@@ -89,8 +89,8 @@ public class UnitListItem : MonoBehaviour
 		SetDark( false );
 		DisableAboveBar();
 		holdPar = par;
-		// The check allows classID equal to Count, but the index goes into unitAvatarsSmall.
-		if( classDB.unitAvatars != null && aUnit.classID <= classDB.unitAvatars.Count )
+		// The avatars are keyed by class ID, so the key is looked up in unitAvatarsSmall, the table read.
+		if( classDB.unitAvatarsSmall != null && classDB.unitAvatarsSmall.ContainsKey( aUnit.classID ) )
 		{
 			avatar.SetSprite( classDB.unitAvatarsSmall[aUnit.classID] );
 		}

@@ -327,12 +327,13 @@ public class achievementHelper
 		//halfway there
 		if(confirmCode == (int)confirmCodes.e_halfWayThere && !completedIDs.Contains((int)confirmCodes.e_halfWayThere))
 		{
-			// Game Center accepts partial progress, so forcePerc is sent as is, but the id is
-			// recorded after the first report; later calls with higher percentages are ignored
-			// until restart.
+			// Game Center accepts partial progress, so forcePerc is sent as is; the id is
+			// recorded only once it reaches 100, so later calls with higher percentages are
+			// still reported.
 			D.Log("[ACHIEVMENT] half way there perc: " + forcePerc);
 			GameCenter.Instance.reportAchievement("6", (float)forcePerc);
-			completedIDs.Add((int)confirmCodes.e_halfWayThere);
+			if (forcePerc == 100)
+				completedIDs.Add((int)confirmCodes.e_halfWayThere);
 		}
 
 		//the elitist
@@ -435,10 +436,11 @@ public class achievementHelper
         if (confirmCode == 17 && !completedIDs.Contains(17))
         {
             D.Log("[ACHIEVMENT] half way there DONE");
-            // Progress uses forcePerc like the pvp ones, yet the id is still recorded on the first
-            // call whatever the percentage.
+            // Progress uses forcePerc like the pvp ones; the id is recorded only once it reaches
+            // 100.
             GameCenter.Instance.reportAchievement("17", (float)forcePerc);
-            completedIDs.Add(17);
+            if (forcePerc == 100)
+                completedIDs.Add(17);
         }
 
         //rocko ska
@@ -446,7 +448,8 @@ public class achievementHelper
         {
             D.Log("[ACHIEVMENT] pvp 5: " + forcePerc);
             GameCenter.Instance.reportAchievement("18", (float)forcePerc);
-            completedIDs.Add(18);
+            if (forcePerc == 100)
+                completedIDs.Add(18);
         }
 
         //operation pvp
@@ -454,7 +457,8 @@ public class achievementHelper
         {
             D.Log("[ACHIEVMENT]  pvp 50: " + forcePerc);
             GameCenter.Instance.reportAchievement("19", (float)forcePerc);
-            completedIDs.Add(19);
+            if (forcePerc == 100)
+                completedIDs.Add(19);
         }
 
         //the pvp master
@@ -462,7 +466,8 @@ public class achievementHelper
         {
             D.Log("[ACHIEVMENT]  pvp 250: " + forcePerc);
             GameCenter.Instance.reportAchievement("20", (float)forcePerc);
-            completedIDs.Add(20);
+            if (forcePerc == 100)
+                completedIDs.Add(20);
         }
 
         //for the throne

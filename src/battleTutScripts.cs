@@ -27,7 +27,7 @@ public class WebRotateTut : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.Mouse0))
+        if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.Mouse0))
         {
             D.LogWarning("rotation 1 complete");
             rotate1 = true;

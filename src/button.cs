@@ -123,7 +123,7 @@ public class button : MonoBehaviour
 			m_Side_Top.m_Button.SetCamera( m_Camera );
 			m_Backdrop.m_Button.SetCamera( m_Camera );
 			
-			m_Button.SetCamera( m_Camera );
+			if( null != m_Button ){ m_Button.SetCamera( m_Camera ); }
 			
 		}
 		
@@ -392,7 +392,7 @@ public class button : MonoBehaviour
 				m_Side_Right.m_Button.SetCamera( m_Camera );
 				m_Side_Top.m_Button.SetCamera( m_Camera );
 				m_Backdrop.m_Button.SetCamera( m_Camera );				
-				m_Button.SetCamera( m_Camera );
+				if( null != m_Button ){ m_Button.SetCamera( m_Camera ); }
 
 				RemoveBoxCollider( m_Corner_TopLeft.m_Button );
 				RemoveBoxCollider( m_Corner_TopRight.m_Button );
@@ -422,7 +422,7 @@ public class button : MonoBehaviour
 				m_Side_Top.m_Button.UpdateCamera();
 					
 				m_Backdrop.m_Button.UpdateCamera();
-				m_Button.SetCamera( m_Camera );
+				if( null != m_Button ){ m_Button.SetCamera( m_Camera ); }
 				
 				
 				
@@ -439,7 +439,7 @@ public class button : MonoBehaviour
 				m_Side_Top.m_Button.UpdateCamera();
 					
 				m_Backdrop.m_Button.UpdateCamera();
-				m_Button.SetCamera( m_Camera );
+				if( null != m_Button ){ m_Button.SetCamera( m_Camera ); }
 			}
 			
 		}

@@ -64,6 +64,8 @@ public class event_PVE_progress : GameMenu {
 
 		txtInstructions.Text = "Conquer event flags to earn bonus rewards. New flags unlock over time!";
 
+		CalculateNextBattleTime();
+
 
 
 

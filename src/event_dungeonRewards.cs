@@ -21,7 +21,7 @@ public class event_dungeonRewards : GameMenu {
 		myEventObj = EventManager.GetEventInfo(EventManager.GetEventID(11));
 		
 		// With no dungeon nodes the list stays empty.
-		if (myEventObj.dungNodes != null) {
+		if (myEventObj != null && myEventObj.dungNodes != null) {
 			foreach (EventManager.DungeonNode node in myEventObj.dungNodes) {
 				GameObject go = (GameObject)Instantiate(rewardItemPrefab);
 				go.GetComponentInChildren<PVERewListItem>().Setup(node);

@@ -92,7 +92,8 @@ public class fuseBlock : MonoBehaviour {
 		// white.
 		if(!isFusable && txtPanelMsg!=null){
 			txtPanelMsg.SetColor(Color.white);
-			blockPanel.transform.localPosition = panelPos;
+			if(blockPanel!=null)
+				blockPanel.transform.localPosition = panelPos;
 			txtPanelMsg.Text="Cannot boost with higher ranks";
 		}
 

@@ -31,6 +31,7 @@ public class imageGrabber : MonoBehaviour
 			yield return new WaitForSeconds(1.5f);
 			yield return www;
 			www.LoadImageIntoTexture(renderer.material.mainTexture as Texture2D);
+			www.Dispose();
 		}
 	}
 }

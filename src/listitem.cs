@@ -132,7 +132,7 @@ public class listitem : MonoBehaviour
 			
 			m_Backdrop.m_PackedSprite.SetCamera(m_Camera);
 			
-			m_ListItem.SetCamera(m_Camera);
+			if(m_ListItem != null) m_ListItem.SetCamera(m_Camera);
 		}
 		
 	}
@@ -490,7 +490,7 @@ public class listitem : MonoBehaviour
 				
 				m_Backdrop.m_PackedSprite.SetCamera(m_Camera);
 				
-				m_ListItem.SetCamera(m_Camera);
+				if(m_ListItem != null) m_ListItem.SetCamera(m_Camera);
 
 				// The box colliders are removed from the pieces so that only the list item itself
 				// takes input.
@@ -525,7 +525,7 @@ public class listitem : MonoBehaviour
 				m_Side_Top.m_PackedSprite.UpdateCamera();
 				
 				m_Backdrop.m_PackedSprite.UpdateCamera();			
-				m_ListItem.SetCamera(m_Camera);
+				if(m_ListItem != null) m_ListItem.SetCamera(m_Camera);
 				
 				Arrange();
 				
@@ -540,7 +540,7 @@ public class listitem : MonoBehaviour
 				m_Side_Top.m_PackedSprite.UpdateCamera();
 				
 				m_Backdrop.m_PackedSprite.UpdateCamera();			
-				m_ListItem.SetCamera(m_Camera);
+				if(m_ListItem != null) m_ListItem.SetCamera(m_Camera);
 			}
 		}
 		else

@@ -537,8 +537,8 @@ public class loginAlt : MonoBehaviour
 		}
 
 
-		// This branch runs whenever the "success" key is present, whatever its value.
-		if(responseData.ContainsKey("success"))
+		// This branch runs only when the server reports success.
+		if(newKongLinkObj.success)
 		{
 			KongLogChecker.kongLHUser = ""+newKongLinkObj.user_id;
 			KongLogChecker.kongLHPass = newKongLinkObj.newpass;
@@ -602,7 +602,7 @@ public class loginAlt : MonoBehaviour
 			newKongLinkObj.user_id = (int)responseData["user_id"];	
 		}
 	
-		if(responseData.ContainsKey("success"))
+		if(newKongLinkObj.success)
 		{
 			KongLogChecker.kongLHUser = ""+newKongLinkObj.user_id;
 			KongLogChecker.kongLHPass = newKongLinkObj.newpass;

@@ -128,7 +128,10 @@ public class radiobutton : MonoBehaviour
             this.m_Side_Right.m_PackedSprite.SetCamera(this.m_Camera);
             this.m_Side_Top.m_PackedSprite.SetCamera(this.m_Camera);
             this.m_Backdrop.m_PackedSprite.SetCamera(this.m_Camera);
-			this.m_Button.SetCamera(this.m_Camera);
+			if (this.m_Button != null)
+			{
+				this.m_Button.SetCamera(this.m_Camera);
+			}
 		}
 		// The delegate is added on each Start, so it registers only once per component lifetime.
 		if (this.m_Button != null)
@@ -425,7 +428,10 @@ public class radiobutton : MonoBehaviour
                 this.m_Side_Right.m_PackedSprite.SetCamera(this.m_Camera);
                 this.m_Side_Top.m_PackedSprite.SetCamera(this.m_Camera);
                 this.m_Backdrop.m_PackedSprite.SetCamera(this.m_Camera);
-				this.m_Button.SetCamera(this.m_Camera);
+				if (this.m_Button != null)
+				{
+					this.m_Button.SetCamera(this.m_Camera);
+				}
                 // Collisions on individual pieces are removed, so only the button receives input.
                 // DestroyImmediate is used because this can also run under ExecuteInEditMode.
                 this.RemoveBoxCollider(this.m_Corner_TopLeft.m_PackedSprite);
@@ -452,7 +458,10 @@ public class radiobutton : MonoBehaviour
                 this.m_Side_Right.m_PackedSprite.UpdateCamera();
                 this.m_Side_Top.m_PackedSprite.UpdateCamera();
                 this.m_Backdrop.m_PackedSprite.UpdateCamera();
-				this.m_Button.SetCamera(this.m_Camera);
+				if (this.m_Button != null)
+				{
+					this.m_Button.SetCamera(this.m_Camera);
+				}
 				this.Arrange();
                 this.m_Corner_TopLeft.m_PackedSprite.UpdateCamera();
                 this.m_Corner_TopRight.m_PackedSprite.UpdateCamera();
@@ -463,7 +472,10 @@ public class radiobutton : MonoBehaviour
                 this.m_Side_Right.m_PackedSprite.UpdateCamera();
                 this.m_Side_Top.m_PackedSprite.UpdateCamera();
                 this.m_Backdrop.m_PackedSprite.UpdateCamera();
-				this.m_Button.SetCamera(this.m_Camera);
+				if (this.m_Button != null)
+				{
+					this.m_Button.SetCamera(this.m_Camera);
+				}
 			}
 		}
 		else

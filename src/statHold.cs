@@ -183,6 +183,8 @@ public class statHold{
 			if(!System.IO.File.Exists(filepath)){
 				System.IO.File.WriteAllBytes(filepath,altTex.EncodeToPNG());
 			}
+			UnityEngine.Object.Destroy(tex);
+			UnityEngine.Object.Destroy(altTex);
 	}
 	
 	public static bool UI46_InputHitUI()

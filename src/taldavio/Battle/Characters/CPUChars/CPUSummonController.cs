@@ -330,7 +330,7 @@ namespace taldavio.Battle.Characters.CPUChars {
                                                 * AttackManager.getCombinedChanceToHit(c, c2));
             // theirLoss is subtracted only if the target can reach us from our current tile.
             // ourLoss is tripled in total when it exceeds the target's HP, which favours kills.
-            int theirLoss = (int)Mathf.Round(AttackManager.getBasicAttackDamage(c, c2, c2.getAttackSkill().properties.Contains(Skill.PROPERTIES_AOE))
+            int theirLoss = (int)Mathf.Round(AttackManager.getBasicAttackDamage(c2, c, c2.getAttackSkill().properties.Contains(Skill.PROPERTIES_AOE))
                                                 * AttackManager.getCombinedChanceToHit(c2, c));
 
             points += ourLoss;

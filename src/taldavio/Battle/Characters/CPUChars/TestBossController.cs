@@ -329,7 +329,7 @@ namespace taldavio.Battle.Characters.CPUChars
             // minus the expected return damage when the target is in its own attack range.
             int ourLoss = (int)Mathf.Round(AttackManager.getBasicAttackDamage(c, c2, c.getAttackSkill().properties.Contains(Skill.PROPERTIES_AOE))
                                                 * AttackManager.getCombinedChanceToHit(c, c2));
-            int theirLoss = (int)Mathf.Round(AttackManager.getBasicAttackDamage(c, c2, c2.getAttackSkill().properties.Contains(Skill.PROPERTIES_AOE))
+            int theirLoss = (int)Mathf.Round(AttackManager.getBasicAttackDamage(c2, c, c2.getAttackSkill().properties.Contains(Skill.PROPERTIES_AOE))
                                                 * AttackManager.getCombinedChanceToHit(c2, c));
 
             points += ourLoss;

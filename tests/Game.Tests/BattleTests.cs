@@ -141,14 +141,14 @@ public class BattleTests
 		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 79, 0, 4, STRIKE);
 		Character b = fighter(101, 1, 6, 1, 100, 30, 10, 100, 24, 4, STRIKE);
 		startBattle(a, b);
-		// aim 0.80 and dodge 0.25 (each stat counts one point more than stored)
-		Assert.Equal(0.6f, AttackManager.getCombinedChanceToHit(a, b), 3);
+		// aim 0.79 and dodge 0.24, as stored: 0.79 * (1 - 0.24)
+		Assert.Equal(0.6004f, AttackManager.getCombinedChanceToHit(a, b), 4);
 		// a stunned target does not dodge
 		CharStatus stun = new CharStatus();
 		stun.status = SkillStatus.PASSIVE_STUN;
 		stun.turnsLeft = 1;
 		PassiveManager.addStatusEffect(b, stun);
-		Assert.Equal(0.8f, AttackManager.getCombinedChanceToHit(a, b), 3);
+		Assert.Equal(0.79f, AttackManager.getCombinedChanceToHit(a, b), 3);
 	}
 
 	[Fact]

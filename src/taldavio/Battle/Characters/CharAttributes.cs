@@ -84,6 +84,7 @@ namespace taldavio.Battle.Characters
             jumpHeight = clone.jumpHeight;
             level = clone.level;
             movePriority = clone.movePriority;
+            sizeInTiles = clone.sizeInTiles;
         }
 
         /// <summary>
@@ -369,7 +370,7 @@ namespace taldavio.Battle.Characters
                 float temp = aim;
 
                 // Temporary stat adjust from auras
-                temp += ((1 + PassiveManager.getAuraStatBoost(c as Character, 3)) / 100.0f);
+                temp *= (1 + PassiveManager.getAuraStatBoost(c as Character, 3) / 100.0f);
                 
                 // Assume the passive that adjusts stats has a result of 1 or more for increases and lower for debuffs
                 temp *= PassiveManager.getPassiveStatAdjustPct(c as Character, 3);
@@ -400,7 +401,7 @@ namespace taldavio.Battle.Characters
                 float temp = dodge;
 
                 // Temporary stat adjust from auras
-                temp += ((1 + PassiveManager.getAuraStatBoost(c as Character, 1)) / 100.0f);
+                temp *= (1 + PassiveManager.getAuraStatBoost(c as Character, 1) / 100.0f);
                 
                 // Assume the passive that adjusts stats has a result of 1 or more for increases and lower for debuffs
                 temp *= PassiveManager.getPassiveStatAdjustPct(c as Character, 1);
@@ -432,7 +433,7 @@ namespace taldavio.Battle.Characters
                 float temp = crit;
 
                 // Temporary stat adjust from auras
-                temp += ((1 + PassiveManager.getAuraStatBoost(c as Character, 4)) / 100.0f);
+                temp *= (1 + PassiveManager.getAuraStatBoost(c as Character, 4) / 100.0f);
                 
                 // Assume the passive that adjusts stats has a result of 1 or more for increases and lower for debuffs
                 temp *= PassiveManager.getPassiveStatAdjustPct(c as Character, 4);

@@ -11,6 +11,7 @@ namespace taldavio.Battle.Characters.CharTileProjector
         private static Color32[] emptyColorArray;
 
         private bool highlightToggle;
+        private Texture2D lastBGTexture;
 
         private readonly Character c;
         private readonly Projector p;
@@ -85,7 +86,12 @@ namespace taldavio.Battle.Characters.CharTileProjector
 
         private Texture2D getNewEmptyBGTexture()
         {
+            if (lastBGTexture != null)
+            {
+                UnityEngine.Object.Destroy(lastBGTexture);
+            }
             var newText = new Texture2D(BG_TEXTURE_SIZE, BG_TEXTURE_SIZE, TextureFormat.ARGB32, false);
+            lastBGTexture = newText;
             newText.filterMode = FilterMode.Point;
             var bgTexture = newText;
             // The clear pixel array is built once and shared by every instance, since every new

@@ -198,6 +198,26 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ShieldBashDoesNotStunATargetImmuneToDisables()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE, SHIELD_BASH);
+		Character b = fighter(101, 1, 6, 1, 200, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		// immune to disables at every roll
+		CharStatus immunity = new CharStatus();
+		immunity.status = SkillStatus.PASSIVE_DISABLE_IMMUNITY;
+		immunity.turnsLeft = 2;
+		immunity.val1 = 100;
+		PassiveManager.addStatusEffect(b, immunity);
+		Skill bash = Database.SkillDB.getData(SHIELD_BASH);
+		foreach (SkillAction action in bash.additionalActions)
+		{
+			SkillManager.Instance.applyStatusAction(a, bash, action, b);
+		}
+		Assert.False(b.attributes.statuses.ContainsKey(SkillStatus.PASSIVE_STUN));
+	}
+
+	[Fact]
 	public void MovementReachesAsFarAsRangeAndJumpHeightAllow()
 	{
 		// map 1: a ridge 1 high at x 3..4, z 1..3 around a peak 3 high at (4,2); the fighter jumps 1.5

@@ -1934,9 +1934,9 @@ namespace taldavio.Battle.Characters
 			foreach(CharStatus c in ret) {
 				if(c.val1 > 0) {
 					D.LogWarning("DISABLE IMMUNE TEST: VAL1 " + c.val1, null);
-					// Range(1,100) with integers rolls 1 to 99. The immunity applies when val1 is
-					// at most the roll. For example, val1 30 succeeds on rolls 30 to 99.
-					if(c.val1 <= UnityEngine.Random.Range(1,100)) {
+					// Range(1,100) with integers rolls 1 to 99. The immunity applies when the roll
+					// is at most val1. For example, val1 30 succeeds on rolls 1 to 30.
+					if(UnityEngine.Random.Range(1,100) <= c.val1) {
 						D.LogWarning("DISABLE IMMUNE TEST: WORKED ", null);
 						return true;
 					}

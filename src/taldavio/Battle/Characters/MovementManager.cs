@@ -657,7 +657,7 @@ namespace taldavio.Battle.Characters
                         {
                             continue;
                         }
-                        if (!isHeightOK(BattleHelper.mapManager.getTile(cur), bt, s)){
+                        if (!isHeightOK(BattleHelper.mapManager.getTile(start), bt, s)){
                             continue;
                         }
                         if (bt.isCharOnTile())

@@ -299,7 +299,6 @@ namespace taldavio.Battle.Input
 			case DRAG_MODE_PAN:
 				break;
 			}
-			onPanMove(fingerPos, delta);
 		}
 
 		private void onDragEnd (Vector2 fingerPos)

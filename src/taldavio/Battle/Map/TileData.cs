@@ -20,7 +20,7 @@ namespace taldavio.Battle.Map
             public decimal h;
             public int x;
             public int z;
-            public int st;
+            public int? st;
             public int sp;
             public int d;
         }
@@ -60,11 +60,11 @@ namespace taldavio.Battle.Map
                 int newZ = ti[j].z;
                 decimal height = new decimal(0);
                 height = ti[j].h;
-                bool hasStartingTile = true;
+                bool hasStartingTile = ti[j].st.HasValue;
                 int startingTeam = 0;
                 try
                 {
-                    startingTeam = ti[j].st;
+                    startingTeam = ti[j].st ?? 0;
                 }
                 catch (KeyNotFoundException)
                 {

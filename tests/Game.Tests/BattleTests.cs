@@ -177,6 +177,23 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void PoisonMarshPoisonsWhoStandsInItUntilTheyStepOut()
+	{
+		// map 1: the marsh at (3,5) casts its poison on whoever stands there when the battle starts
+		Character a = fighter(1, 0, 3, 5, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 7, 0, 100, 30, 10, 100, 0, 4, STRIKE);
+		BattleManager bm = startBattle(a, b);
+		Assert.True(a.attributes.statuses.ContainsKey(SkillStatus.ACTION_PASSIVE_POISON));
+
+		tapChar(bm, a);
+		tapTile(bm, 3, 3);
+		Assert.Equal(new TileID(3, 3), a.currentTile);
+		menu().endTurn();
+		Engine.RunFor(2f);
+		Assert.False(a.attributes.statuses.ContainsKey(SkillStatus.ACTION_PASSIVE_POISON));
+	}
+
+	[Fact]
 	public void ShieldBashStunHoldsItsTargetThroughItsNextTurn()
 	{
 		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE, SHIELD_BASH);

@@ -86,7 +86,7 @@ namespace taldavio.Battle.Map
                 // Removal runs for every status on the tile, with no team check, unlike entering.
                 foreach (TileStatus ts in tsl.tsl)
                 {
-                    removeRelatedCharStatusFromChar(c, ts.status);
+                    removeRelatedCharStatusFromChar(c, ts.cs.status);
                     ts.onCharLeave(c);
                 }
             }

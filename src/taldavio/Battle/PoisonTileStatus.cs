@@ -12,6 +12,7 @@ namespace taldavio.Battle{
 		{
 			GameObject go = null;
 			go = Instantiate( Resources.Load("prefabs/Poison_cloud") ) as GameObject;
+			fxGO = go;
 		}
 		
 		

@@ -114,7 +114,6 @@ public class statHold{
 	public statHold(){}
 	
 	
-	//fixing 2050 issue
 	public static void TextfieldClearOnSelect(UITextField field)
 	{
 		field.Clear();

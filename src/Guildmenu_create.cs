@@ -172,9 +172,9 @@ public class Guildmenu_create : GameMenu {
         }
         // Creating a guild needs at least 10000 coins; the popup shows the shortfall, e.g. 7500
         // coins gives 2500.
-        if (statHold.userCurrency.coin < 10000)
+        if (statHold.userCurrency.coin < GuildStathold.GuildCreateCost)
         {
-            int diff = 10000 - statHold.userCurrency.coin;
+            int diff = GuildStathold.GuildCreateCost - statHold.userCurrency.coin;
             HexworldMenuManager.Instance.OpenErrorPopupWithStore("Cannot create guild!", "You need "+diff+" more coins! Visit the store?", "vault", 50, 50);
             
             CloseMenu();

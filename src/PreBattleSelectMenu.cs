@@ -39,7 +39,7 @@ public class PreBattleSelectMenu : GameMenu, ICharacterSelectMenu
 	private bool isrev;
 	private bool isValentine;
 
-	private int pickMax = 6;
+	private int pickMax = defaultMaxUnits;
 	private List<UnitStruct> picked = new List<UnitStruct>();
 	private bool fightSent;
 

@@ -315,7 +315,7 @@ public class PrizeSpinner : MonoBehaviour {
     //Tween to final angle position
     public void StartEndTween()
     {
-        iTween.RotateTo(go_spin, iTween.Hash("rotation", new Vector3(go_spin.transform.eulerAngles.x, go_spin.transform.eulerAngles.y, rotation_goalZ - (6.0f) * 360.0f), "easetype", iTween.EaseType.easeOutCubic, "time", 7.0f, "oncomplete", "StopSpin", "oncompletetarget", this.gameObject));
+        iTween.RotateTo(go_spin, iTween.Hash("rotation", new Vector3(go_spin.transform.eulerAngles.x, go_spin.transform.eulerAngles.y, rotation_goalZ - (6.0f) * 360.0f), "easetype", iTween.EaseType.easeOutCubic, "time", spinTime, "oncomplete", "StopSpin", "oncompletetarget", this.gameObject));
     }
 
 }

@@ -92,7 +92,7 @@ public class TutorialBox : MonoBehaviour {
 	{
 		currAnimTime = animMaxTime;
 		if(placerL.gameObject.activeInHierarchy)
-			innerL.transform.Translate(new Vector3(-1300f,0f,0f));
+			innerL.transform.Translate(new Vector3(-animShiftDistance,0f,0f));
 		else if(placerR.gameObject.activeInHierarchy)
 			innerR.transform.Translate(new Vector3(animShiftDistance,0f,0f));
 	}

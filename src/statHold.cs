@@ -1708,7 +1708,7 @@ public class statHold{
 					{
 						// The borrow lasts 172800 seconds, which is 48 hours, counted from the
 						// login time plus the time since startup.
-						long end = loginTime+(long)Time.realtimeSinceStartup+172800;
+						long end = loginTime+(long)Time.realtimeSinceStartup+GuildStathold.borrowTimeAmount;
 						GuildStathold.lastGuildUnitCombatUsed = u;
 						GuildStathold.AddGuildUserBorrowed(gu.userID, end);
 						

@@ -50,7 +50,7 @@ public class Tutorial3 : CustomMapEventBase
 		}
 
 		// guard harpy selected for moving
-		if (!KeyManager.Instance.hasKey(KeyManager.key_tut3_guard_cat_selected_for_move) && ic.getClassID() == 0x3F)
+		if (!KeyManager.Instance.hasKey(KeyManager.key_tut3_guard_cat_selected_for_move) && ic.getClassID() == 63)
 		{
 			// The old effect is cleared first, then the arrow and the effect go to the same next
 			// position.
@@ -78,7 +78,7 @@ public class Tutorial3 : CustomMapEventBase
 		}
 
 		// archer selected for moving
-		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_guard_cat_on_valid_tile) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_archer_selected_for_move) && ic.getClassID() == 0x51)
+		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_guard_cat_on_valid_tile) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_archer_selected_for_move) && ic.getClassID() == ClassIds.RANGER)
 		{
 			TutorialSelector.DisableEffect ();
 			TutorialSelector.EnableArrow (new Vector3 (-3f, 1f, 1f));
@@ -102,7 +102,7 @@ public class Tutorial3 : CustomMapEventBase
 		}
 
 		// Hero selected for moving
-		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_archer_on_valid_tile) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_hero_selected_for_move) && ic.getClassID() == 0x33)
+		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_archer_on_valid_tile) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_hero_selected_for_move) && ic.getClassID() == ClassIds.HERO)
 		{
 			TutorialSelector.DisableEffect ();
 			TutorialSelector.EnableArrow (new Vector3 (-1f, 1f, -5f));
@@ -126,7 +126,7 @@ public class Tutorial3 : CustomMapEventBase
 		}
 
 		// Hero 2nd selected for moving
-		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_auto_give_limit) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_move_arrow_shown) && ic.getClassID() == 0x33)
+		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_auto_give_limit) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_move_arrow_shown) && ic.getClassID() == ClassIds.HERO)
 		{
 			TutorialSelector.DisableEffect ();
 			TutorialSelector.CleanUp ();
@@ -149,7 +149,7 @@ public class Tutorial3 : CustomMapEventBase
 		}
 
 		// character selected for limit break
-		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_lions_roar_selected) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_hero_selected_for_limit_break) && ic.getClassID() == 0xB)
+		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_lions_roar_selected) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_hero_selected_for_limit_break) && ic.getClassID() == 11)
 		{
 			TutorialSelector.DisableEffect ();
 			TutorialSelector.CleanUp ();
@@ -342,7 +342,7 @@ public class Tutorial3 : CustomMapEventBase
 	public override bool skillSelected(ICharacter ic, int skillID)
 	{
 		// limit break selected
-		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_move_arrow_shown) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_lions_roar_selected) && skillID == 0x3)
+		if (KeyManager.Instance.hasKey(KeyManager.key_tut3_move_arrow_shown) && !KeyManager.Instance.hasKey(KeyManager.key_tut3_lions_roar_selected) && skillID == 3)
 		{
 			TutorialSelector.CurrentTutorialIndex = 18;
 			TutorialSelector.CleanUp ();

@@ -36,7 +36,7 @@ public class ConsumableMenu : GameMenu
 		int count = 0;
 		foreach (InvItemStruct iis in statHold.userInventory)
 		{
-			if (iis.item.category != 11 || iis.quantity <= 0)
+			if (iis.item.category != (int)shopCategories.healing || iis.quantity <= 0)
 			{
 				continue;
 			}

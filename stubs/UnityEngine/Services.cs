@@ -177,12 +177,12 @@ namespace UnityEngine
     /// <summary>Debug: messages to the console (errors marked), and to the callbacks that Application registers.</summary>
     public static partial class Debug
     {
-        public static void Log(object message) => Write(3, message);
-        public static void Log(object message, Object context) => Write(3, message);
-        public static void LogWarning(object message) => Write(2, message);
-        public static void LogWarning(object message, Object context) => Write(2, message);
-        public static void LogError(object message) => Write(0, message);
-        public static void LogError(object message, Object context) => Write(0, message);
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception)
         {
             string message = exception.GetType().FullName + ": " + exception.Message;
@@ -190,27 +190,26 @@ namespace UnityEngine
                 message += " ---> " + inner.GetType().FullName + ": " + inner.Message;
             Exception innermost = exception;
             while (innermost.InnerException != null) innermost = innermost.InnerException;
-            Write(4, message, innermost == exception ? exception.StackTrace : innermost.StackTrace + Environment.NewLine + "  (rethrown)" + Environment.NewLine + exception.StackTrace);
+            Write(LogType.Exception, message, innermost == exception ? exception.StackTrace : innermost.StackTrace + Environment.NewLine + "  (rethrown)" + Environment.NewLine + exception.StackTrace);
         }
         public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
 
-        static void Write(int type, object message) => Write(type, message?.ToString() ?? "Null", null);
+        static void Write(LogType type, object message) => Write(type, message?.ToString() ?? "Null", null);
 
-        // type: 0 error, 2 warning, 3 log, 4 exception (the engine's LogType numbers).
-        static void Write(int type, string message, string stackTrace)
+        static void Write(LogType type, string message, string stackTrace)
         {
             string condition = message;
-            string mark = type == 0 ? "ERROR " : type == 2 ? "WARNING " : type == 4 ? "EXCEPTION " : "";
-            if (type == 4 && stackTrace != null)
+            string mark = type == LogType.Error ? "ERROR " : type == LogType.Warning ? "WARNING " : type == LogType.Exception ? "EXCEPTION " : "";
+            if (type == LogType.Exception && stackTrace != null)
             {
                 // The frames of the reflection call that ran the message say nothing about the fault.
                 var frames = stackTrace.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => !l.TrimStart().StartsWith("at System.Reflection."));
                 message += Environment.NewLine + string.Join(Environment.NewLine, frames);
             }
             Console.WriteLine(mark + message);
-            Engine.LogWritten?.Invoke(condition, stackTrace ?? "", type);
+            Engine.LogWritten?.Invoke(condition, stackTrace ?? "", (int)type);
         }
     }
 

@@ -21,12 +21,12 @@ public class BattleRewardManager : MonoBehaviour
 			this.backgroundImage.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
 			this.backgroundImage.transform.localPosition = new Vector3(-9795f, 376f, this.backgroundImage.transform.localPosition.z);
 		}
-		float num = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / (float)Screen.height;
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
 			this.uicamera.orthographicSize = 320f;
 		}
-		else if (Mathf.Abs(num - AspectSize.NORMAL_ASPECT) < AspectSize.EPSILON)
+		else if (Mathf.Abs(aspect - AspectSize.NORMAL_ASPECT) < AspectSize.EPSILON)
 		{
 			this.uicamera.orthographicSize = 768f;
 		}
@@ -53,65 +53,65 @@ public class BattleRewardManager : MonoBehaviour
 
 	public void OpenBattleRewardMenu()
 	{
-		GameObject gameObject;
+		GameObject menu;
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
-			gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/HexBattleRew_IPhone"));
+			menu = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/HexBattleRew_IPhone"));
 		}
 		else
 		{
-			gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/Menus/HexBattleRewardMenu"));
+			menu = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/Menus/HexBattleRewardMenu"));
 		}
-		gameObject.name = "HexBattleReward menu";
-		gameObject.GetComponent<HexBattleRewardMenu>().Setup();
-		this.PlaceMenu(gameObject, 50f, 50f);
+		menu.name = "HexBattleReward menu";
+		menu.GetComponent<HexBattleRewardMenu>().Setup();
+		this.PlaceMenu(menu, 50f, 50f);
 		if (BattleOverData.completedQuestID == 1)
 		{
 			UserPrefKeys.SetInt("tutorial_batt_001", 0);
-			GameObject gameObject2;
+			GameObject tutorialManager;
 			if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 			{
-				gameObject2 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("Tutorial/Tutorials_IPhone/Battles/001/Tutorial Manager B001"));
+				tutorialManager = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("Tutorial/Tutorials_IPhone/Battles/001/Tutorial Manager B001"));
 			}
 			else
 			{
-				gameObject2 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("Tutorial/Tutorials/Battles/001/Tutorial Manager B001"));
+				tutorialManager = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("Tutorial/Tutorials/Battles/001/Tutorial Manager B001"));
 			}
-			gameObject2.GetComponent<TutorialSelector>().m_CurrentTutorial = 17;
+			tutorialManager.GetComponent<TutorialSelector>().m_CurrentTutorial = 17;
 			UserPrefKeys.SetInt("tutorial_batt_001", 1);
 		}
 	}
 
 	public void OpenBattleRewardMenu2()
 	{
-		GameObject gameObject;
+		GameObject menu;
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
-			gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/HexBattleRew_IPhone2"));
+			menu = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/HexBattleRew_IPhone2"));
 		}
 		else
 		{
-			gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/Menus/HexBattleRewardMenu2"));
+			menu = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/Menus/HexBattleRewardMenu2"));
 		}
-		gameObject.name = "HexBattleReward menu2";
-		gameObject.GetComponent<HexBattleRewardMenu2>().Setup();
-		this.PlaceMenu(gameObject, 50f, 50f);
+		menu.name = "HexBattleReward menu2";
+		menu.GetComponent<HexBattleRewardMenu2>().Setup();
+		this.PlaceMenu(menu, 50f, 50f);
 	}
 
 	public void OpenMultiBattleRewardMenu(int coinR, int shieldR, int itemR)
 	{
-		GameObject gameObject;
+		GameObject menu;
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
-			gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/HexBattleRew_IPhone"));
+			menu = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/HexBattleRew_IPhone"));
 		}
 		else
 		{
-			gameObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/Menus/HexBattleRewardMenu"));
+			menu = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/Menus/HexBattleRewardMenu"));
 		}
-		gameObject.name = "HexBattleReward menu";
-		gameObject.GetComponent<HexBattleRewardMenu>().MultiSetup(coinR, shieldR, itemR);
-		this.PlaceMenu(gameObject, 50f, 50f);
+		menu.name = "HexBattleReward menu";
+		menu.GetComponent<HexBattleRewardMenu>().MultiSetup(coinR, shieldR, itemR);
+		this.PlaceMenu(menu, 50f, 50f);
 	}
 
 	private void PlaceMenu(GameObject obj, float xPer, float yPer)
@@ -132,23 +132,23 @@ public class BattleRewardManager : MonoBehaviour
 		{
 			yPer = 100f;
 		}
-		float num = 0f;
-		float num2 = 0f;
+		float width = 0f;
+		float height = 0f;
 		if (obj.GetComponent<GameMenu>() != null)
 		{
-			num = obj.GetComponent<GameMenu>().getWidth() - obj.GetComponent<GameMenu>().getWidth() / 2f;
-			num2 = obj.GetComponent<GameMenu>().getHeight() - obj.GetComponent<GameMenu>().getHeight() / 2f;
+			width = obj.GetComponent<GameMenu>().getWidth() - obj.GetComponent<GameMenu>().getWidth() / 2f;
+			height = obj.GetComponent<GameMenu>().getHeight() - obj.GetComponent<GameMenu>().getHeight() / 2f;
 		}
-		float num3 = 2f * this.uicamera.orthographicSize;
-		float num4 = num3 * this.uicamera.aspect;
-		float num5 = this.uicamera.transform.position.x - num4 / 2f + num;
-		float num6 = this.uicamera.transform.position.x + num4 / 2f - num;
-		float num7 = num5 + Mathf.Abs(num5 - num6) * (xPer * 0.01f);
-		float num8 = this.uicamera.transform.position.y - this.uicamera.orthographicSize + num2;
-		float num9 = this.uicamera.transform.position.y + this.uicamera.orthographicSize - num2;
-		float num10 = num8 + Mathf.Abs(num8 - num9) * (yPer * 0.01f);
-		float z = 90f;
-		Vector3 position = new Vector3(num7, num10, z);
+		float maxHeight = 2f * this.uicamera.orthographicSize;
+		float maxWidth = maxHeight * this.uicamera.aspect;
+		float minX = this.uicamera.transform.position.x - maxWidth / 2f + width;
+		float maxX = this.uicamera.transform.position.x + maxWidth / 2f - width;
+		float finalX = minX + Mathf.Abs(minX - maxX) * (xPer * 0.01f);
+		float minY = this.uicamera.transform.position.y - this.uicamera.orthographicSize + height;
+		float maxY = this.uicamera.transform.position.y + this.uicamera.orthographicSize - height;
+		float finalY = minY + Mathf.Abs(minY - maxY) * (yPer * 0.01f);
+		float zDepth = 90f;
+		Vector3 position = new Vector3(finalX, finalY, zDepth);
 		obj.transform.position = position;
 	}
 }

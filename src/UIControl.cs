@@ -151,12 +151,12 @@ public class UIControl : MonoBehaviour
 		// Phone qualities always get a fixed size of 320. Otherwise 768 is used only when the
 		// aspect ratio is within EPSILON of the normal aspect; any other aspect keeps the size the
 		// camera already has.
-		float num = (float)Screen.width / (float)Screen.height;
+		float aspect = (float)Screen.width / (float)Screen.height;
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 		{
 			UICam.orthographicSize = 320f;
 		}
-		else if (Mathf.Abs(num - AspectSize.NORMAL_ASPECT) < AspectSize.EPSILON)
+		else if (Mathf.Abs(aspect - AspectSize.NORMAL_ASPECT) < AspectSize.EPSILON)
 		{
 			UICam.orthographicSize = 768f;
 		}
@@ -208,21 +208,21 @@ public class UIControl : MonoBehaviour
 		// the pack has not been bought.
 		if (PlayerData.HasKey("newaccount_promo") && !statHold.newPlayPackBought)
 		{
-			GameObject gameObject;
+			GameObject promo;
 			if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 			{
-				gameObject = (GameObject)Object.Instantiate(Resources.Load("prefabs/playerpacks/newplayerpack_notif_IPhone"));
+				promo = (GameObject)Object.Instantiate(Resources.Load("prefabs/playerpacks/newplayerpack_notif_IPhone"));
 			}
 			else if (statHold.RetinaQuality == statHold.Quality.NON_RETINA)
 			{
-				gameObject = (GameObject)Object.Instantiate(Resources.Load("prefabs/playerpacks/newplayerpack_notif_nonret"));
+				promo = (GameObject)Object.Instantiate(Resources.Load("prefabs/playerpacks/newplayerpack_notif_nonret"));
 			}
 			else
 			{
-				gameObject = (GameObject)Object.Instantiate(Resources.Load("prefabs/playerpacks/newplayerpack_notif"));
+				promo = (GameObject)Object.Instantiate(Resources.Load("prefabs/playerpacks/newplayerpack_notif"));
 			}
-			gameObject.GetComponentInChildren<PlayerPromo>().Setup(eventScrollList, eventScrollList.Count);
-			eventScrollList.AddItem(gameObject);
+			promo.GetComponentInChildren<PlayerPromo>().Setup(eventScrollList, eventScrollList.Count);
+			eventScrollList.AddItem(promo);
 		}
 		foreach (EventManager.EventObject current in EventManager.GetActiveEvents())
 		{
@@ -231,19 +231,19 @@ public class UIControl : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject gameObject2;
+			GameObject notice;
 			if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 			{
-				gameObject2 = (GameObject)Object.Instantiate(Resources.Load("IPhone/event/EventNoticeListItem_IPhone"));
+				notice = (GameObject)Object.Instantiate(Resources.Load("IPhone/event/EventNoticeListItem_IPhone"));
 			}
 			else
 			{
-				gameObject2 = (GameObject)Object.Instantiate(Resources.Load("menu/ListItems/EventNoticeListItem"));
+				notice = (GameObject)Object.Instantiate(Resources.Load("menu/ListItems/EventNoticeListItem"));
 			}
 			// Notice items are made far off screen, and this loop never adds them to the list
 			// itself.
-			gameObject2.transform.position = new Vector3(9999f, -9999f, 9999f);
-			gameObject2.GetComponentInChildren<EventNoticeListItem>().Setup(current);
+			notice.transform.position = new Vector3(9999f, -9999f, 9999f);
+			notice.GetComponentInChildren<EventNoticeListItem>().Setup(current);
 		}
 	}
 
@@ -255,10 +255,10 @@ public class UIControl : MonoBehaviour
 			// The fill is the fraction of the current division that is done. For example, 150
 			// trophies in a division from 100 to 200 gives 0.5. If max equals min, the division is
 			// by zero.
-			float num = (float)division.maxTrophies - (float)division.minTrophies;
-			float num2 = (float)(statHold.userInfo.trophies - division.minTrophies);
-			float num3 = num2 / num;
-			progressShields.Value = num3;
+			float divisionSpan = (float)division.maxTrophies - (float)division.minTrophies;
+			float trophiesIntoDivision = (float)(statHold.userInfo.trophies - division.minTrophies);
+			float divisionProgress = trophiesIntoDivision / divisionSpan;
+			progressShields.Value = divisionProgress;
 			// Divisions with a max of 99999 or more are treated as having no cap, so only the
 			// trophy count is shown.
 			if (division.maxTrophies < 99999)
@@ -279,10 +279,10 @@ public class UIControl : MonoBehaviour
 			}
 			// Story percent is completed quests over all quests, rounded down; for example, 37 of
 			// 120 shows 30%.
-			float num4 = (float)statHold.GetCompletedQuestIDList().Count / (float)questDB.quests.Length;
-			int num5 = (int)(num4 * 100f);
-			txtStoryProg.Text = num5 + "%";
-			progressStory.Value = num4;
+			float storyProgress = (float)statHold.GetCompletedQuestIDList().Count / (float)questDB.quests.Length;
+			int storyPercent = (int)(storyProgress * 100f);
+			txtStoryProg.Text = storyPercent + "%";
+			progressStory.Value = storyProgress;
 		}
 	}
 

@@ -208,8 +208,8 @@ public class radiobutton : MonoBehaviour
             this.UI_SetX(this.m_Side_Left, 0f);
             this.UI_SetX(this.m_Corner_BottomLeft, 0f);
             this.UI_SetY(this.m_Corner_TopRight, 0f);
-            float num = this.m_Corner_TopLeft.m_PackedSprite.width;
-            float num2 = this.m_Corner_TopLeft.m_PackedSprite.height;
+            float x = this.m_Corner_TopLeft.m_PackedSprite.width;
+            float y = this.m_Corner_TopLeft.m_PackedSprite.height;
             // Every stretched piece is clamped to zero, so a width or height smaller than the
             // corners collapses the middle and leaves the corners touching or overlapping rather
             // than flipping inward.
@@ -220,7 +220,7 @@ public class radiobutton : MonoBehaviour
 			}
             // The half-unit pullback overlaps the top edge onto the corner so that no seam shows
             // between them; the bottom edge at 216 has no such pullback.
-            this.UI_SetX(this.m_Side_Top, num - 0.5f);
+            this.UI_SetX(this.m_Side_Top, x - 0.5f);
             this.m_Backdrop.m_PackedSprite.width = this.m_Width - this.m_TotalCornerWidth;
             if (this.m_Backdrop.m_PackedSprite.width < 0f)
 			{
@@ -231,22 +231,22 @@ public class radiobutton : MonoBehaviour
 			{
                 this.m_Backdrop.m_PackedSprite.height = 0f;
 			}
-            // num3 and num4 are the left and top edges of the right and bottom bands. Example:
-            // width 40 with two 8-wide corners gives a backdrop 24 wide and num3 = 8 + 24 = 32;
+            // right and bottom are the left and top edges of the right and bottom bands. Example:
+            // width 40 with two 8-wide corners gives a backdrop 24 wide and right = 8 + 24 = 32;
             // the right pieces then sit at x 31.
-            float num3 = num + this.m_Backdrop.m_PackedSprite.width;
-            float num4 = num2 + this.m_Backdrop.m_PackedSprite.height;
-            this.UI_SetX(this.m_Backdrop, num - 0.5f);
-            this.UI_SetY(this.m_Backdrop, -(num2 - 0.5f));
+            float right = x + this.m_Backdrop.m_PackedSprite.width;
+            float bottom = y + this.m_Backdrop.m_PackedSprite.height;
+            this.UI_SetX(this.m_Backdrop, x - 0.5f);
+            this.UI_SetY(this.m_Backdrop, -(y - 0.5f));
             this.m_Side_Bottom.m_PackedSprite.width = this.m_Width - this.m_TotalCornerWidth;
             if (this.m_Side_Bottom.m_PackedSprite.width < 0f)
 			{
                 this.m_Side_Bottom.m_PackedSprite.width = 0f;
 			}
-            this.UI_SetX(this.m_Side_Bottom, num);
-            // Right and bottom pieces sit one unit inside num3/num4, so neighbouring sprites
+            this.UI_SetX(this.m_Side_Bottom, x);
+            // Right and bottom pieces sit one unit inside right/bottom, so neighbouring sprites
             // overlap by a pixel instead of leaving a gap after rounding.
-            this.UI_SetY(this.m_Side_Bottom, -(num4 - 1f));
+            this.UI_SetY(this.m_Side_Bottom, -(bottom - 1f));
             this.m_Side_Left.m_PackedSprite.height = this.m_Height - this.m_TotalCornerHeight;
             if (this.m_Side_Left.m_PackedSprite.height < 0f)
 			{
@@ -257,13 +257,13 @@ public class radiobutton : MonoBehaviour
 			{
                 this.m_Side_Right.m_PackedSprite.height = 0f;
 			}
-            this.UI_SetX(this.m_Side_Right, num3 - 1f);
-            this.UI_SetY(this.m_Side_Left, -(num2 - 0.5f));
-            this.UI_SetY(this.m_Side_Right, -(num2 - 0.5f));
-            this.UI_SetX(this.m_Corner_TopRight, num3 - 1f);
-            this.UI_SetX(this.m_Corner_BottomRight, num3 - 1f);
-            this.UI_SetY(this.m_Corner_BottomRight, -(num4 - 1f));
-            this.UI_SetY(this.m_Corner_BottomLeft, -(num4 - 1f));
+            this.UI_SetX(this.m_Side_Right, right - 1f);
+            this.UI_SetY(this.m_Side_Left, -(y - 0.5f));
+            this.UI_SetY(this.m_Side_Right, -(y - 0.5f));
+            this.UI_SetX(this.m_Corner_TopRight, right - 1f);
+            this.UI_SetX(this.m_Corner_BottomRight, right - 1f);
+            this.UI_SetY(this.m_Corner_BottomRight, -(bottom - 1f));
+            this.UI_SetY(this.m_Corner_BottomLeft, -(bottom - 1f));
 			// Left alone keeps the origin at the top-left, both left and right center the box
 			// horizontally, and right alone puts the origin at the right edge. Example: width 40
 			// with both set shifts every piece by -20.
@@ -379,9 +379,9 @@ public class radiobutton : MonoBehaviour
 			// Pixels per unit equal the screen height over the orthographic view height. Example:
 			// 768 px with size 384 gives 1 pixel per unit, so 10.4 becomes 10. Without a camera
 			// the value is returned unchanged.
-			float num = (float)Screen.height / (this.m_Camera.orthographicSize * 2f) * unityUnits;
-			num = Mathf.Round(num);
-			float result = num / ((float)Screen.height / (this.m_Camera.orthographicSize * 2f));
+			float valueInPixels = (float)Screen.height / (this.m_Camera.orthographicSize * 2f) * unityUnits;
+			valueInPixels = Mathf.Round(valueInPixels);
+			float result = valueInPixels / ((float)Screen.height / (this.m_Camera.orthographicSize * 2f));
 			return result;
 		}
 		return unityUnits;

@@ -122,59 +122,59 @@ public class TilePreview : GameMenu
 			// entries.
 			for (int j = 0; j < questRewards.rewardItems[i].quantity; j++)
 			{
-				GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("prefabs/ListItems/simpleItemListItem"));
-				SimpleItemListItem componentInChildren = gameObject.GetComponentInChildren<SimpleItemListItem>();
+				GameObject row = (GameObject)Object.Instantiate(Resources.Load("prefabs/ListItems/simpleItemListItem"));
+				SimpleItemListItem rowItem = row.GetComponentInChildren<SimpleItemListItem>();
 				InvItemStruct invItemStruct = questRewards.rewardItems[i];
-				componentInChildren.Setup(invItemStruct.item.id, this);
-				itemList.AddItem(gameObject);
+				rowItem.Setup(invItemStruct.item.id, this);
+				itemList.AddItem(row);
 			}
 		}
 		if (itemList.Count > 0)
 		{
 			itemList.ScrollListTo(-1f);
 		}
-		// num is the weighted enemy strength used for difficulty, num2 the raw total that is
-		// displayed, and num3 the enemy count.
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		// nmyPower is the weighted enemy strength used for difficulty, nmyOvrTotal the raw total
+		// that is displayed, and nmyCount the enemy count.
+		int nmyPower = 0;
+		int nmyOvrTotal = 0;
+		int nmyCount = 0;
 
 		if (qs.id > 0)
 		{
 			List<HexEnemyStruct> enemiesForQuest = enemyHexDB.GetEnemiesForQuest(qs.id);
-			num3 = enemiesForQuest.Count;
+			nmyCount = enemiesForQuest.Count;
 			for (int k = 0; k < enemiesForQuest.Count; k++)
 			{
 				int ovrValue = enemiesForQuest[k].GetOvrValue();
-				num2 += ovrValue;
+				nmyOvrTotal += ovrValue;
 				// Enemies from the eighth onward count for a third in the weighted total only;
-				// with nine enemies of 300 each, num2 is 2700 and num is 2100.
+				// with nine enemies of 300 each, nmyOvrTotal is 2700 and nmyPower is 2100.
 				if (k > 6)
 				{
 					ovrValue /= 3;
 				}
-				num += ovrValue;
+				nmyPower += ovrValue;
 			}
 		}
 		if (txtNmyRealOvr != null)
 		{
-			txtNmyRealOvr.Text = num2.ToString();
+			txtNmyRealOvr.Text = nmyOvrTotal.ToString();
 		}
 		int numberOfUnitsForEnemy = qs.maxUnits;
-		int num4 = 0;
-		int num5 = 0;
+		int myPower = 0;
+		int unitsCounted = 0;
 		// Only the first maxUnits player units count toward player strength, in list order. If
 		// maxUnits is zero or less the loop still counts the first unit before it stops.
 		for (int l = 0; l < statHold.userUnits.Count; l++)
 		{
-			num4 += statHold.userUnits[l].GetOvrValue();
-			num5++;
-			if (num5 >= numberOfUnitsForEnemy)
+			myPower += statHold.userUnits[l].GetOvrValue();
+			unitsCounted++;
+			if (unitsCounted >= numberOfUnitsForEnemy)
 			{
 				break;
 			}
 		}
-		txtDiff.Text = questDB.GetDifficultyRating(num4, num);
+		txtDiff.Text = questDB.GetDifficultyRating(myPower, nmyPower);
 		CalculateProgression();
 
 		if (aHex.IsEventNode())
@@ -187,16 +187,16 @@ public class TilePreview : GameMenu
 	{
 		if (!(txtProgression == null))
 		{
-			KeyValuePair<int, int> keyValuePair = questDB.GetRemainingHexQuests(ahex.id);
+			KeyValuePair<int, int> progress = questDB.GetRemainingHexQuests(ahex.id);
 			// Key is shifted by one so the number shown counts from 1; for example, Key 2 and
 			// Value 5 show "(3/5)".
-			int num = keyValuePair.Key + 1;
+			int shownIndex = progress.Key + 1;
 			txtProgression.Text = string.Concat(new object[]
 			{
 				"(",
-				num,
+				shownIndex,
 				"/",
-				keyValuePair.Value,
+				progress.Value,
 				")"
 			});
 		}

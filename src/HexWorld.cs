@@ -165,9 +165,8 @@ public class HexWorld : MonoBehaviour
 				this.ignoreEndCheck = true;
 			}
 			Ray ray = this.UIcam.ScreenPointToRay(Input.GetTouch(this.updI).position);
-			Ray vector3 = ray;
 			RaycastHit raycastHit;
-			if (Physics.Raycast(vector3, out raycastHit))
+			if (Physics.Raycast(ray, out raycastHit))
 			{
 				this.ignoreEndCheck = true;
 			}
@@ -180,39 +179,38 @@ public class HexWorld : MonoBehaviour
 			{
 				if (this.touchTimer < 0.2f && HexworldMenuManager.Instance.otherHit == 0)
 				{
-					Ray ray1 = Camera.main.ScreenPointToRay(Input.GetTouch(this.updI).position);
-					Ray vector31 = ray1;
-					RaycastHit raycastHit1;
-					if (Physics.Raycast(vector31, out raycastHit1))
+					Ray mapRay = Camera.main.ScreenPointToRay(Input.GetTouch(this.updI).position);
+					RaycastHit mapHit;
+					if (Physics.Raycast(mapRay, out mapHit))
 					{
 						this.touchTimer = 0f;
 						// Looks for a Hex on the hit object, then in its parent's children, then
 						// in its grandparent's children.
-						Hex component = raycastHit1.transform.GetComponent<Hex>();
-						if (component != null)
+						Hex hex = mapHit.transform.GetComponent<Hex>();
+						if (hex != null)
 						{
-							component.TouchScreenTouched();
+							hex.TouchScreenTouched();
 							return;
 						}
-						GameObject gameObject = null;
-						if (raycastHit1.transform != null && raycastHit1.transform.parent != null)
+						GameObject parentObject = null;
+						if (mapHit.transform != null && mapHit.transform.parent != null)
 						{
-							gameObject = raycastHit1.transform.parent.gameObject;
+							parentObject = mapHit.transform.parent.gameObject;
 						}
-						if (gameObject != null)
+						if (parentObject != null)
 						{
-							component = gameObject.GetComponentInChildren<Hex>();
-							if (component != null)
+							hex = parentObject.GetComponentInChildren<Hex>();
+							if (hex != null)
 							{
-								component.TouchScreenTouched();
+								hex.TouchScreenTouched();
 								return;
 							}
-							if (gameObject.transform.parent != null)
+							if (parentObject.transform.parent != null)
 							{
-								component = gameObject.transform.parent.gameObject.GetComponentInChildren<Hex>();
-								if (component != null)
+								hex = parentObject.transform.parent.gameObject.GetComponentInChildren<Hex>();
+								if (hex != null)
 								{
-									component.TouchScreenTouched();
+									hex.TouchScreenTouched();
 									return;
 								}
 							}

@@ -147,25 +147,25 @@ namespace Database
 		{
 			foreach (gemrecipeDB.gemRecipeObject gemRecipeObject in recipes)
 			{
-				bool flag = false;
-				bool flag2 = false;
-				bool flag3 = false;
+				bool found1 = false;
+				bool found2 = false;
+				bool found3 = false;
 				for (int i = 0; i < gemRecipeObject.reqItemID.Count; i++)
 				{
-					if (!flag && gemRecipeObject.reqItemID[i] == it1)
+					if (!found1 && gemRecipeObject.reqItemID[i] == it1)
 					{
-						flag = true;
+						found1 = true;
 					}
-					else if (!flag2 && gemRecipeObject.reqItemID[i] == it2)
+					else if (!found2 && gemRecipeObject.reqItemID[i] == it2)
 					{
-						flag2 = true;
+						found2 = true;
 					}
-					else if (!flag3 && gemRecipeObject.reqItemID[i] == it3)
+					else if (!found3 && gemRecipeObject.reqItemID[i] == it3)
 					{
-						flag3 = true;
+						found3 = true;
 					}
 				}
-				if (flag && flag2 && flag3)
+				if (found1 && found2 && found3)
 				{
 					return gemRecipeObject.giveID;
 				}

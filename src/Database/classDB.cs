@@ -90,34 +90,34 @@ namespace Database
 			unitRankColors.Add(5, new Color(0.66f, 0.48f, 0.87f, 1f));
 			unitRankColors.Add(6, new Color(0.7f, 0.16f, 0.16f, 1f));
 			DownloadManager.loadResourceFile("jsons/classList.json", "classList");
-			string text = DownloadManager.getTextFromFile("classList");
-			Database.classDB.importClass[] array = JsonReader.Deserialize<importClass[]>(text);
+			string classJson = DownloadManager.getTextFromFile("classList");
+			Database.classDB.importClass[] classes = JsonReader.Deserialize<importClass[]>(classJson);
 			DownloadManager.loadResourceFile("jsons/avatarList.json", "avatarList");
-			string text2 = DownloadManager.getTextFromFile("avatarList");
-			Database.classDB.importAvatar[] array2 = JsonReader.Deserialize<importAvatar[]>(text2);
+			string avatarJson = DownloadManager.getTextFromFile("avatarList");
+			Database.classDB.importAvatar[] avatars = JsonReader.Deserialize<importAvatar[]>(avatarJson);
 			// A duplicate avatar id in the JSON makes Add throw, and that stops initData before
 			// classInfo is built.
-			foreach (Database.classDB.importAvatar importAvatar in array2)
+			foreach (Database.classDB.importAvatar importAvatar in avatars)
 			{
 				unitAvatars.Add(importAvatar.id, importAvatar.avatar);
 				unitAvatarsSmall.Add(importAvatar.id, importAvatar.avatar_small);
 			}
 			// classInfo keeps the JSON order, one entry per class. Lookups scan it in order, so
 			// the first entry with a given id wins.
-			classInfo = new ClassStruct[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			classInfo = new ClassStruct[classes.Length];
+			for (int i = 0; i < classes.Length; i++)
 			{
 				List<int> list = new List<int>();
 				// A class with no item list in the JSON gets an empty list rather than null, so
 				// ItemAlowedForClass can iterate it.
-				if (array[i].allItemArray != null)
+				if (classes[i].allItemArray != null)
 				{
-					foreach (int item in array[i].allItemArray)
+					foreach (int item in classes[i].allItemArray)
 					{
 						list.Add(item);
 					}
 				}
-				ClassStruct classStruct = new ClassStruct(array[i].id, array[i].name, array[i].avatar, array[i].attackSkillID, array[i].critSkillID, array[i].ext, array[i].maxHP, array[i].att, array[i].def, (float)array[i].mag, array[i].jump, array[i].skill, array[i].movement, (float)array[i].crit, (float)array[i].dodge, array[i].range, (float)array[i].wepHit, (float)array[i].speed, array[i].lvlmaxHP, (float)array[i].lvlatt, (float)array[i].lvldef, (float)array[i].lvlmag, (float)array[i].lvljump, (float)array[i].lvlskill, (float)array[i].lvlmovement, (float)array[i].lvlcrit, (float)array[i].lvldodge, array[i].lvlrange, (float)array[i].lvlwepHit, (float)array[i].lvlspeed, array[i].unitType, array[i].race, list, array[i].rank, array[i].desc, array[i].quickDesc);
+				ClassStruct classStruct = new ClassStruct(classes[i].id, classes[i].name, classes[i].avatar, classes[i].attackSkillID, classes[i].critSkillID, classes[i].ext, classes[i].maxHP, classes[i].att, classes[i].def, (float)classes[i].mag, classes[i].jump, classes[i].skill, classes[i].movement, (float)classes[i].crit, (float)classes[i].dodge, classes[i].range, (float)classes[i].wepHit, (float)classes[i].speed, classes[i].lvlmaxHP, (float)classes[i].lvlatt, (float)classes[i].lvldef, (float)classes[i].lvlmag, (float)classes[i].lvljump, (float)classes[i].lvlskill, (float)classes[i].lvlmovement, (float)classes[i].lvlcrit, (float)classes[i].lvldodge, classes[i].lvlrange, (float)classes[i].lvlwepHit, (float)classes[i].lvlspeed, classes[i].unitType, classes[i].race, list, classes[i].rank, classes[i].desc, classes[i].quickDesc);
 				classInfo[i] = classStruct;
 			}
 			// Modifiers and properties are loaded last, so they are still empty if one of the
@@ -460,9 +460,9 @@ namespace Database
 		public static bool ItemAlowedForClass(int classID, int itemType)
 		{
 			ClassStruct classInfoByID = classDB.GetClassInfoByID(classID);
-			foreach (int num in classInfoByID.usableItemIDs)
+			foreach (int usableItemID in classInfoByID.usableItemIDs)
 			{
-				if (itemType == num)
+				if (itemType == usableItemID)
 				{
 					return true;
 				}

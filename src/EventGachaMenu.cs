@@ -89,7 +89,7 @@ public class EventGachaMenu : GameMenu
 		{
 			for (int i = 0; i < this.esi.Length; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.storelistitem_prefab) as GameObject;
+				GameObject row = UnityEngine.Object.Instantiate(this.storelistitem_prefab) as GameObject;
 				storeDB.StoreImport storeItem = storeDB.GetStoreItem(this.esi[i].pID, 3);
 				if (storeItem != null)
 				{
@@ -100,19 +100,19 @@ public class EventGachaMenu : GameMenu
 				this.savedItemIDs.Add(storeItem);
 				if (storeItem != null)
 				{
-					gameObject.GetComponentInChildren<GachaListItem>().Setup(storeItem, this.esi[i].txt, this.esi[i].bIcon, this.esi[i].cur, this.esi[i].big);
+					row.GetComponentInChildren<GachaListItem>().Setup(storeItem, this.esi[i].txt, this.esi[i].bIcon, this.esi[i].cur, this.esi[i].big);
 					if(this.esi[i].big > 0)
 					{
 						if(statHold.RetinaQuality == statHold.Quality.NON_RETINA || statHold.RetinaQuality == statHold.Quality.RETINA)
 						{
-							gameObject.GetComponentInChildren<UIListItem>().gameObject.transform.localScale = new Vector3(1f,1f,1f);
+							row.GetComponentInChildren<UIListItem>().gameObject.transform.localScale = new Vector3(1f,1f,1f);
 						}
 						else if(statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA || statHold.RetinaQuality == statHold.Quality.PHONE)
 						{
-							gameObject.GetComponentInChildren<UIListItem>().gameObject.transform.localScale = new Vector3(0.65f,0.65f,0.65f);
+							row.GetComponentInChildren<UIListItem>().gameObject.transform.localScale = new Vector3(0.65f,0.65f,0.65f);
 						}
 					}
-					this.itemList.AddItem(gameObject);
+					this.itemList.AddItem(row);
 				}
 			}
 		}
@@ -186,18 +186,18 @@ public class EventGachaMenu : GameMenu
 
 	private int GetRandomItemValue()
 	{
-		int num = 1;
+		int nextMin = 1;
 		List<weightClass> list = new List<weightClass>();
 		for (int i = 0; i < this.esi.Length; i++)
 		{
-			weightClass item = new weightClass(num, num + this.esi[i].weight, this.esi[i]);
+			weightClass item = new weightClass(nextMin, nextMin + this.esi[i].weight, this.esi[i]);
 			list.Add(item);
-			num += this.esi[i].weight + 1;
+			nextMin += this.esi[i].weight + 1;
 		}
-		int num2 = UnityEngine.Random.Range(1, num);
+		int roll = UnityEngine.Random.Range(1, nextMin);
 		foreach (weightClass current in list)
 		{
-			if (num2 >= current.min && num2 <= current.max)
+			if (roll >= current.min && roll <= current.max)
 			{
 				return current.holdE.pID;
 			}

@@ -175,15 +175,15 @@ public class FuseMenu : SubMenu
 			}
 			return;
 		}
-		Dictionary<fusePushItem, KeyValuePair<int, int>> dictionary = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
-		Dictionary<fusePushItem, KeyValuePair<int, int>> dictionary2 = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
+		Dictionary<fusePushItem, KeyValuePair<int, int>> usableUnits = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
+		Dictionary<fusePushItem, KeyValuePair<int, int>> unusableUnits = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
 		for (int j = 0; j < statHold.userUnits.Count; j++)
 		{
 			if (statHold.userUnits[j].id != fuID)
 			{
 				continue;
 			}
-			bool flag = true;
+			bool usable = true;
 			if (statHold.userUnits[j].id == u1.id || Database.classDB.GetClassInfoByID(statHold.userUnits[j].classID).name == "Hero" || statHold.userUnits[j].isPromoting || statHold.userUnits[j].isTraining || statHold.userUnits[j].isAlive <= 0)
 			{
 				continue;
@@ -198,32 +198,32 @@ public class FuseMenu : SubMenu
 				ClassStruct classInfoByID = Database.classDB.GetClassInfoByID(statHold.userUnits[j].classID);
 				int rank = classInfoByID.rank;
 				int oVRValue = statHold.userUnits[j].GetOvrValue();
-				int rank2 = Database.classDB.GetClassInfoByID(u1.classID).rank;
+				int selectedRank = Database.classDB.GetClassInfoByID(u1.classID).rank;
 				// Units of higher rank than u1 are still listed but marked unusable, and go after
 				// the usable ones.
-				if (rank > rank2)
+				if (rank > selectedRank)
 				{
-					flag = false;
+					usable = false;
 				}
-				fusePushItem key = new fusePushItem(statHold.userUnits[j], flag);
-				if (flag)
+				fusePushItem key = new fusePushItem(statHold.userUnits[j], usable);
+				if (usable)
 				{
-					dictionary.Add(key, new KeyValuePair<int, int>(rank, oVRValue));
+					usableUnits.Add(key, new KeyValuePair<int, int>(rank, oVRValue));
 				}
 				else
 				{
-					dictionary2.Add(key, new KeyValuePair<int, int>(rank, oVRValue));
+					unusableUnits.Add(key, new KeyValuePair<int, int>(rank, oVRValue));
 				}
 			}
 			// Usable units are queued in descending rank and rating order, unusable ones after
 			// them in ascending order.
-			foreach (fusePushItem item in Sorter.Dictionary(dictionary, direction: false))
+			foreach (fusePushItem item in Sorter.Dictionary(usableUnits, direction: false))
 			{
 				loadItemQue.Add(item);
 			}
-			foreach (fusePushItem item2 in Sorter.Dictionary(dictionary2, direction: true))
+			foreach (fusePushItem unusableItem in Sorter.Dictionary(unusableUnits, direction: true))
 			{
-				loadItemQue.Add(item2);
+				loadItemQue.Add(unusableItem);
 			}
 			if (loadItemQue.Count > 0)
 			{
@@ -279,14 +279,14 @@ public class FuseMenu : SubMenu
 			}
 			holdPar = par;
 			u1 = selected_unit;
-			bool flag = true;
+			bool usable = true;
 			if (myEffect != null)
 			{
 				myEffect.SetParent(this);
 			}
-			int rank = Database.classDB.GetClassInfoByID(selected_unit.classID).rank;
-			Dictionary<fusePushItem, KeyValuePair<int, int>> dictionary = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
-			Dictionary<fusePushItem, KeyValuePair<int, int>> dictionary2 = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
+			int selectedRank = Database.classDB.GetClassInfoByID(selected_unit.classID).rank;
+			Dictionary<fusePushItem, KeyValuePair<int, int>> usableUnits = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
+			Dictionary<fusePushItem, KeyValuePair<int, int>> unusableUnits = new Dictionary<fusePushItem, KeyValuePair<int, int>>();
 			// Event 7 is the boost event; while it runs, its description replaces the warning text
 			// and ShowError keeps showing it.
 			if (EventManager.GetEventID(7) > 0)
@@ -309,7 +309,7 @@ public class FuseMenu : SubMenu
 			}
 			for (int i = 0; i < statHold.userUnits.Count; i++)
 			{
-				flag = true;
+				usable = true;
 				// Skips the selected unit, "Hero" class units, units promoting or training, dead
 				// units, empty entries and fuse-locked units.
 				if (statHold.userUnits[i] == selected_unit || Database.classDB.GetClassInfoByID(statHold.userUnits[i].classID).name == "Hero" || statHold.userUnits[i].isPromoting || statHold.userUnits[i].isTraining || statHold.userUnits[i].isAlive <= 0 || !(statHold.userUnits[i] != default(UnitStruct)) || statHold.userUnits[i].fuseLocked)
@@ -317,29 +317,29 @@ public class FuseMenu : SubMenu
 					continue;
 				}
 				ClassStruct classInfoByID = Database.classDB.GetClassInfoByID(statHold.userUnits[i].classID);
-				int rank2 = classInfoByID.rank;
+				int rank = classInfoByID.rank;
 				int oVRValue = statHold.userUnits[i].GetOvrValue();
-				if (rank2 > rank)
+				if (rank > selectedRank)
 				{
-					flag = false;
+					usable = false;
 				}
-				fusePushItem key = new fusePushItem(statHold.userUnits[i], flag);
-				if (flag)
+				fusePushItem key = new fusePushItem(statHold.userUnits[i], usable);
+				if (usable)
 				{
-					dictionary.Add(key, new KeyValuePair<int, int>(rank2, oVRValue));
+					usableUnits.Add(key, new KeyValuePair<int, int>(rank, oVRValue));
 				}
 				else
 				{
-					dictionary2.Add(key, new KeyValuePair<int, int>(rank2, oVRValue));
+					unusableUnits.Add(key, new KeyValuePair<int, int>(rank, oVRValue));
 				}
 			}
-			foreach (fusePushItem item in Sorter.Dictionary(dictionary, direction: false))
+			foreach (fusePushItem item in Sorter.Dictionary(usableUnits, direction: false))
 			{
 				loadItemQue.Add(item);
 			}
-			foreach (fusePushItem item2 in Sorter.Dictionary(dictionary2, direction: true))
+			foreach (fusePushItem unusableItem in Sorter.Dictionary(unusableUnits, direction: true))
 			{
-				loadItemQue.Add(item2);
+				loadItemQue.Add(unusableItem);
 			}
 			if (loadItemQue.Count > 0)
 			{
@@ -356,18 +356,18 @@ public class FuseMenu : SubMenu
 	{
 		if (loadItemQue.Count > 0)
 		{
-			GameObject gameObject;
+			GameObject row;
 			if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA)
 			{
-				gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/FuseListItem_IPhone"));
-				gameObject.GetComponentInChildren<FuseListItem_IPhone>().Setup(loadItemQue[0].aUnit, loadItemQue[0].usable, this, isEvent);
+				row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("IPhone/FuseListItem_IPhone"));
+				row.GetComponentInChildren<FuseListItem_IPhone>().Setup(loadItemQue[0].aUnit, loadItemQue[0].usable, this, isEvent);
 			}
 			else
 			{
-				gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/ListItems/fuseListItem"));
-				gameObject.GetComponentInChildren<fuseListItem>().Setup(loadItemQue[0].aUnit, loadItemQue[0].usable, this, isEvent);
+				row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/ListItems/fuseListItem"));
+				row.GetComponentInChildren<fuseListItem>().Setup(loadItemQue[0].aUnit, loadItemQue[0].usable, this, isEvent);
 			}
-			fuseList.AddItem(gameObject);
+			fuseList.AddItem(row);
 			loadItemQue.RemoveAt(0);
 		}
 		else
@@ -413,8 +413,8 @@ public class FuseMenu : SubMenu
 			ServerManager.Instance.StartFusion(u1.id, u2.id);
 			return;
 		}
-		int num = fuseCost - statHold.userCurrency.coin;
-		HexworldMenuManager.Instance.OpenErrorPopupWithStore("Cannot Boost!", "You need [#f3aa1e] " + num + "[#] coins to boost. Visit the vaults?,");
+		int coinsShort = fuseCost - statHold.userCurrency.coin;
+		HexworldMenuManager.Instance.OpenErrorPopupWithStore("Cannot Boost!", "You need [#f3aa1e] " + coinsShort + "[#] coins to boost. Visit the vaults?,");
 	}
 
 	/// <summary>

@@ -12,40 +12,40 @@ public class FTUE_tutSendHelper
 	/// </summary>
 	public static void SendCollectData(string desc, int step)
 	{
-		int num = 0;
-		string str = string.Empty;
+		int ftueOrder = 0;
+		string stepLabel = string.Empty;
 		if (BattleOverData.completedQuestID == 1)
 		{
-			str = "1";
-			num = 20;
+			stepLabel = "1";
+			ftueOrder = 20;
 		}
 		else if (BattleOverData.completedQuestID == 2)
 		{
-			str = "2";
-			num = 40;
+			stepLabel = "2";
+			ftueOrder = 40;
 		}
 		else if (BattleOverData.completedQuestID == 3)
 		{
-			str = "3";
-			num = 60;
+			stepLabel = "3";
+			ftueOrder = 60;
 		}
 		else if (BattleOverData.completedQuestID == 4)
 		{
-			str = "4";
-			num = 85;
+			stepLabel = "4";
+			ftueOrder = 85;
 		}
 		else if (BattleOverData.completedQuestID == 5)
 		{
-			str = "5";
-			num = 105;
+			stepLabel = "5";
+			ftueOrder = 105;
 		}
 		// Both checks hold together, since every branch that sets the label also sets a positive
 		// order.
-		if (!string.IsNullOrEmpty(str) && num > 0)
+		if (!string.IsNullOrEmpty(stepLabel) && ftueOrder > 0)
 		{
 			Dictionary<string, object> strs = new Dictionary<string, object>();
-			strs.Add("ftue_order", num);
-			strs.Add("tutorial_type", string.Concat("collect screen ", str));
+			strs.Add("ftue_order", ftueOrder);
+			strs.Add("tutorial_type", string.Concat("collect screen ", stepLabel));
 			strs.Add("description", desc);
 			strs.Add("step_number", step);
 			strs.Add("is_final", false);
@@ -59,55 +59,55 @@ public class FTUE_tutSendHelper
 	/// </summary>
 	public static void SendCutsceneData(string desc, int step, bool fromMap, int qID)
 	{
-		int num;
-		string str = string.Empty;
+		int ftueOrder;
+		string stepLabel = string.Empty;
 		if (UserPrefKeys.GetInt("tutorial_batt_002", 0) == 0)
 		{
-			str = "1";
-			num = 25;
+			stepLabel = "1";
+			ftueOrder = 25;
 		}
 		else if (UserPrefKeys.GetInt("tutorial_batt_003", 0) == 0)
 		{
-			str = "2";
-			num = 45;
+			stepLabel = "2";
+			ftueOrder = 45;
 		}
 		else if (qID == 3 && !fromMap)
 		{
-			str = "3";
-			num = 65;
+			stepLabel = "3";
+			ftueOrder = 65;
 		}
 		else if (qID == 4 && fromMap)
 		{
-			str = "4";
-			num = 75;
+			stepLabel = "4";
+			ftueOrder = 75;
 		}
 		else if (qID == 4 && !fromMap)
 		{
-			str = "5";
-			num = 95;
+			stepLabel = "5";
+			ftueOrder = 95;
 		}
 		else if (qID != 5 || !fromMap)
 		{
 			if (qID != 5 || fromMap)
 			{
-				num = 0;
+				ftueOrder = 0;
 			}
 			else
 			{
-				str = "7";
-				num = 115;
+				stepLabel = "7";
+				ftueOrder = 115;
 			}
 		}
 		else
 		{
-			str = "6";
-			num = 110;
+			stepLabel = "6";
+			ftueOrder = 110;
 		}
-		if (num > 0)
+		if (ftueOrder > 0)
 		{
 			Dictionary<string, object> strs = new Dictionary<string, object>();
-			strs.Add("ftue_order", num);
-			strs.Add("tutorial_type", string.Concat("cutscene ", str));
+			strs.Add("ftue_order", ftueOrder);
+			strs.Add("tutorial_type", string.Concat("cutscene ", stepLabel));
 			strs.Add("description", desc);
 			strs.Add("step_number", step);
 			strs.Add("is_final", false);

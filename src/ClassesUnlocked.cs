@@ -77,9 +77,9 @@ public class ClassesUnlocked : GameMenu
 		{
 			this.units = Unit_ClassDB_Ownable.Data;
 		}
-		List<Unit_Class> list = new List<Unit_Class>();
+		List<Unit_Class> champions = new List<Unit_Class>();
 		this.unitList.ClearList(true);
-		bool flag = false;
+		bool infoShown = false;
 		if (this.units != null && this.units.Count > 0)
 		{
 			for (int i = 0; i < this.units.Count; i++)
@@ -90,58 +90,58 @@ public class ClassesUnlocked : GameMenu
 				{
 					if(rarity_filter == -1 || unitClass.rarity == rarity_filter)
 					{
-						list.Add(this.units[i]);
+						champions.Add(this.units[i]);
 					}
 				}
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < champions.Count; j++)
 			{
 				for (int k = j; k > 0; k--)
 				{
-					if (list[k - 1].rarity > list[k].rarity)
+					if (champions[k - 1].rarity > champions[k].rarity)
 					{
-						Unit_Class value = list[k - 1];
-						list[k - 1] = list[k];
-						list[k] = value;
+						Unit_Class swap = champions[k - 1];
+						champions[k - 1] = champions[k];
+						champions[k] = swap;
 					}
 				}
 			}
-			this.classesTotal.Text = "/" + list.Count;
-			int num = 0;
-			for (int l = 0; l < list.Count; l += 2)
+			this.classesTotal.Text = "/" + champions.Count;
+			int ownedCount = 0;
+			for (int l = 0; l < champions.Count; l += 2)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.unitPrefab) as GameObject;
-				if (gameObject != null)
+				GameObject row = UnityEngine.Object.Instantiate(this.unitPrefab) as GameObject;
+				if (row != null)
 				{
-					ClassesUnlockedListItem componentInChildren = gameObject.GetComponentInChildren<ClassesUnlockedListItem>();
-					if (componentInChildren != null)
+					ClassesUnlockedListItem rowItem = row.GetComponentInChildren<ClassesUnlockedListItem>();
+					if (rowItem != null)
 					{
-						if (l + 1 < list.Count)
+						if (l + 1 < champions.Count)
 						{
-							componentInChildren.Setup(this, list[l], list[l + 1]);
-							if (Unit_ClassDB_Owned.HasPlayerOwnedAnyUnitOfClassWithID(list[l + 1].id))
+							rowItem.Setup(this, champions[l], champions[l + 1]);
+							if (Unit_ClassDB_Owned.HasPlayerOwnedAnyUnitOfClassWithID(champions[l + 1].id))
 							{
-								num++;
+								ownedCount++;
 							}
 						}
 						else
 						{
-							componentInChildren.Setup(this, list[l], null);
+							rowItem.Setup(this, champions[l], null);
 						}
-						if (Unit_ClassDB_Owned.HasPlayerOwnedAnyUnitOfClassWithID(list[l].id))
+						if (Unit_ClassDB_Owned.HasPlayerOwnedAnyUnitOfClassWithID(champions[l].id))
 						{
-							num++;
+							ownedCount++;
 						}
-						EzListSaver.AddToList(this.unitList, gameObject);
-						if (!flag && statHold.RetinaQuality != statHold.Quality.PHONE && statHold.RetinaQuality != statHold.Quality.PHONE_NON_RETINA)
+						EzListSaver.AddToList(this.unitList, row);
+						if (!infoShown && statHold.RetinaQuality != statHold.Quality.PHONE && statHold.RetinaQuality != statHold.Quality.PHONE_NON_RETINA)
 						{
-							this.DisplayUnitInfo(list[l].id);
-							flag = true;
+							this.DisplayUnitInfo(champions[l].id);
+							infoShown = true;
 						}
 					}
 				}
 			}
-			this.classesOwned.Text = string.Empty + num;
+			this.classesOwned.Text = string.Empty + ownedCount;
 		}
 	}
 

@@ -18,29 +18,29 @@ public class FontResJsonHandler
 		if (dict != null && filename.Length > 0)
 		{
 			FontResJsonHandler.JsonFile jsonFile = new FontResJsonHandler.JsonFile();
-			foreach (KeyValuePair<FontHandler.FontResolution, Dictionary<TextAsset, TextAsset>> keyValuePair in dict)
+			foreach (KeyValuePair<FontHandler.FontResolution, Dictionary<TextAsset, TextAsset>> resolutionEntry in dict)
 			{
 				FontResJsonHandler.ResDict resDict = new FontResJsonHandler.ResDict();
-				resDict.resolution = keyValuePair.Key.ToString();
-				foreach (KeyValuePair<TextAsset, TextAsset> value in keyValuePair.Value)
+				resDict.resolution = resolutionEntry.Key.ToString();
+				foreach (KeyValuePair<TextAsset, TextAsset> pair in resolutionEntry.Value)
 				{
-					if (value.Key == null || value.Value == null)
+					if (pair.Key == null || pair.Value == null)
 					{
 						continue;
 					}
 					FontResJsonHandler.AssetPair assetPair = new FontResJsonHandler.AssetPair();
-					assetPair.asset1 = value.Key.name.ToString();
-					assetPair.asset2 = value.Value.name.ToString();
+					assetPair.asset1 = pair.Key.name.ToString();
+					assetPair.asset2 = pair.Value.name.ToString();
 					resDict.list.Add(assetPair);
 				}
 				jsonFile.list.Add(resDict);
 			}
-			string str = JsonFx.Json.JsonWriter.Serialize(jsonFile);
-			if (str.Length > 0)
+			string json = JsonFx.Json.JsonWriter.Serialize(jsonFile);
+			if (json.Length > 0)
 			{
 				// Passing false overwrites any existing file.
 				StreamWriter streamWriter = new StreamWriter(filename, false);
-				streamWriter.Write(str);
+				streamWriter.Write(json);
 				streamWriter.Close();
 			}
 		}
@@ -51,22 +51,22 @@ public class FontResJsonHandler
 	/// </summary>
 	public static Dictionary<FontHandler.FontResolution, Dictionary<TextAsset, TextAsset>> ReadJSON(string filename)
 	{
-		string empty = string.Empty;
+		string json = string.Empty;
 		try
 		{
 			StreamReader streamReader = new StreamReader(filename);
-			empty = streamReader.ReadToEnd();
+			json = streamReader.ReadToEnd();
 			streamReader.Close();
 		}
 		catch (Exception)
 		{
 			return null;
 		}
-		if (empty.Length <= 0)
+		if (json.Length <= 0)
 		{
 			return null;
 		}
-		return FontResJsonHandler.ReadJSONFromString(empty);
+		return FontResJsonHandler.ReadJSONFromString(json);
 	}
 
 	public static Dictionary<FontHandler.FontResolution, Dictionary<TextAsset, TextAsset>> ReadJSONFromString(string data)
@@ -81,7 +81,7 @@ public class FontResJsonHandler
 		Dictionary<FontHandler.FontResolution, Dictionary<TextAsset, TextAsset>> fontResolutions = new Dictionary<FontHandler.FontResolution, Dictionary<TextAsset, TextAsset>>();
 		for (int i = 0; i < jsonFile.list.Count; i++)
 		{
-			bool flag = true;
+			bool known = true;
 			FontHandler.FontResolution fontResolution = FontHandler.FontResolution.ANDROID;
 			try
 			{
@@ -90,30 +90,30 @@ public class FontResJsonHandler
 			}
 			catch (Exception)
 			{
-				flag = false;
+				known = false;
 			}
-			if (flag)
+			if (known)
 			{
 				for (int j = 0; j < jsonFile.list[i].list.Count; j++)
 				{
-					string str = string.Concat("Fonts/", jsonFile.list[i].list[j].asset1);
-					TextAsset textAsset = Resources.Load(str, typeof(TextAsset)) as TextAsset;
-					str = string.Concat("Fonts/", jsonFile.list[i].list[j].asset2);
-					TextAsset textAsset1 = Resources.Load(str, typeof(TextAsset)) as TextAsset;
-					if (textAsset != null && textAsset1 != null)
+					string path = string.Concat("Fonts/", jsonFile.list[i].list[j].asset1);
+					TextAsset origFont = Resources.Load(path, typeof(TextAsset)) as TextAsset;
+					path = string.Concat("Fonts/", jsonFile.list[i].list[j].asset2);
+					TextAsset fontToUse = Resources.Load(path, typeof(TextAsset)) as TextAsset;
+					if (origFont != null && fontToUse != null)
 					{
 						if (!fontResolutions.ContainsKey(fontResolution))
 						{
 							fontResolutions.Add(fontResolution, new Dictionary<TextAsset, TextAsset>());
 						}
-						if (!fontResolutions[fontResolution].ContainsKey(textAsset))
+						if (!fontResolutions[fontResolution].ContainsKey(origFont))
 						{
-							fontResolutions[fontResolution].Add(textAsset, textAsset1);
+							fontResolutions[fontResolution].Add(origFont, fontToUse);
 						}
 						else
 						{
 							// A repeated key inside one resolution keeps the last pair read.
-							fontResolutions[fontResolution][textAsset] = textAsset1;
+							fontResolutions[fontResolution][origFont] = fontToUse;
 						}
 					}
 				}

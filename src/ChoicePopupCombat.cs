@@ -136,14 +136,7 @@ public class ChoicePopupCombat : GameMenu
 
 	void OnDestroy()
 	{
-		foreach(Texture2D tex in generated_textures)
-		{
-			if(tex != null)
-			{
-				Destroy(tex);
-			}
-		}
-		generated_textures.Clear();
+		DestroyTextures(generated_textures);
 	}
 
 	public void ClosePressed()

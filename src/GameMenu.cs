@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class GameMenu : MonoBehaviour
@@ -98,6 +99,21 @@ public class GameMenu : MonoBehaviour
 				Object.Destroy(target_menu.gameObject);
 			}
 		}
+	}
+
+	/// <summary>
+	/// Destroys the textures that a menu made for itself, and empties their list.
+	/// </summary>
+	protected static void DestroyTextures(List<Texture2D> textures)
+	{
+		foreach (Texture2D tex in textures)
+		{
+			if (tex != null)
+			{
+				Object.Destroy(tex);
+			}
+		}
+		textures.Clear();
 	}
 
 	public float getWidth()

@@ -344,14 +344,7 @@ public class ResetDungeonProgress: GameMenu
 
 	void OnDestroy()
 	{
-		foreach(Texture2D tex in generated_textures)
-		{
-			if(tex != null)
-			{
-				Destroy(tex);
-			}
-		}
-		generated_textures.Clear();
+		DestroyTextures(generated_textures);
 	}
 	
 	//load background

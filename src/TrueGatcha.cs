@@ -339,12 +339,7 @@ public class TrueGatcha : GameMenu
 
 	void OnDestroy()
 	{
-		foreach (Texture2D tex in generated_textures)
-		{
-			if (tex != null)
-				Destroy(tex);
-		}
-		generated_textures.Clear();
+		DestroyTextures(generated_textures);
 	}
 	
 	private void GiveItem(int itemID, Sfs2X.Entities.Data.ISFSObject sfsObject) 

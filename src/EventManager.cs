@@ -1033,21 +1033,7 @@ public class EventManager
     /// </summary>
     public static double GetTimeRemaining(int eType)
     {
-        int eID = GetEventID(eType);
-        if (activeEvents != null && eID > 0)
-        {
-            for (int i = 0; i < activeEvents.Count; i++)
-            {
-                if (activeEvents[i].ID == eID)
-                {
-                    DateTime currTime = statHold.ConvertEpochTime(statHold.loginTime);
-                    DateTime now = statHold.ConvertEpochTime(statHold.loginTime + (long)Time.realtimeSinceStartup);
-                    DateTime tTime = currTime.AddSeconds(activeEvents[i].timeRemaining);
-                    return (tTime - now).TotalSeconds;
-                }
-            }
-        }
-        return (double)-10;
+        return GetTimeRemainingByID(GetEventID(eType));
     }
 
     /// <summary>

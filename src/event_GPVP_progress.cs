@@ -41,6 +41,8 @@ public class event_GPVP_progress : MonoBehaviour {
 		flagImg.PlayAnim(statHold.userInfo.guildInfo.iconID);
 		
 		txtPoints.Text = statHold.userInfo.guildInfo.eventPoints.ToString();
+		// The guild's event points count toward each reward's kill requirement.
+		currKills = statHold.userInfo.guildInfo.eventPoints;
 		
 		// setup the list-----------------------
 		if (statHold.RetinaQuality == statHold.Quality.PHONE || statHold.RetinaQuality == statHold.Quality.PHONE_NON_RETINA) {

@@ -525,13 +525,17 @@ public class SocialTests : IDisposable
     }
 
     // While a guild event runs, the guild menu's event button opens the multiplayer menu's guild
-    // event panel; its rewards button lists the event's rewards with the points they need.
-    [Fact]
-    public void GuildEventRewardsOpenFromTheGuildMenu()
+    // event panel; its rewards button lists the event's rewards with the points they need, none for
+    // a reward the guild's points have reached.
+    [Theory]
+    [InlineData(40, "50")]
+    [InlineData(60, "0")]
+    public void GuildEventRewardsOpenFromTheGuildMenu(int guildPoints, string needed)
     {
         LeagueRewardCollected();
         server.World.events.Add(new EventState { ID = 402, type = 12, name = "Guild War", text1 = "{\"pvpRew\":[{\"liID\":68,\"kills\":50,\"topReq\":0}]}", timeRemaining = 604800, timeElapsed = 0 });
         server.World.guilds[0].ranks[1001] = 50;
+        server.World.others[0].eventPoints[402] = guildPoints;
         Me.guildID = 100;
         SeedWorld.ReachHexWorld();
         Do("tap GuildButton");
@@ -539,7 +543,7 @@ public class SocialTests : IDisposable
         Do("tap buttGEventRewards");
         event_GPVP_progress progress = Menu<event_GPVP_progress>("eventProgressMenuGuild");
         Assert.Equal(1, progress.rewardItemList.Count);
-        Assert.Equal("50", progress.rewardItemList.GetItem(0).gameObject.GetComponentInChildren<eventStoreListItem>().txtKillNeeded.Text);
+        Assert.Equal(needed, progress.rewardItemList.GetItem(0).gameObject.GetComponentInChildren<eventStoreListItem>().txtKillNeeded.Text);
     }
 
     // The division leaderboard lists the server's players of the division (served to the start scene)

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Has no onRemove override, so this event never destroys the effect it attaches.
-/// </summary>
 public class AttachPrincessBuff : CharEvent {
 	
 	public AttachPrincessBuff(GameObject go) : base(go)
@@ -26,5 +23,12 @@ public class AttachPrincessBuff : CharEvent {
 				fxGameObject = fx;
 			}			
 		}
+	}
+	
+	public override void onRemove()
+	{
+		if (fxGameObject != null) {
+			Destroy (fxGameObject);	
+		}				
 	}
 }

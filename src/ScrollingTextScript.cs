@@ -16,6 +16,7 @@ using UnityEngine;
 		public SpriteText myTxt;
 		public PackedSprite ps;
 		public GameObject par;
+		private string icon;
 
 		void Awake()
 		{
@@ -29,7 +30,8 @@ using UnityEngine;
 		// Use this for initialization
 		void Start()
 		{
-			ps.Hide(true);
+			if(string.IsNullOrEmpty(icon))
+				ps.Hide(true);
 		}
 		
 		// Update is called once per frame
@@ -85,6 +87,7 @@ using UnityEngine;
 			yDist = yInc;
 			yIncEachFrame = yDist/numberOfUpdates;
 			myTxt.SetCharacterSize(charSize);
+			this.icon = icon;
 			
 			if(!string.IsNullOrEmpty(icon))
 			{

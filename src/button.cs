@@ -140,15 +140,15 @@ public class button : MonoBehaviour
 		// interface.
 		if( (System.Object) obj ==  m_Button )
 		{
-			m_Corner_TopLeft.m_Button.SetColor(m_Button.Color);
-			m_Corner_TopRight.m_Button.SetColor(m_Button.Color);
-			m_Corner_BottomLeft.m_Button.SetColor(m_Button.Color);
-			m_Corner_BottomRight.m_Button.SetColor(m_Button.Color);
-			m_Side_Bottom.m_Button.SetColor(m_Button.Color);
-			m_Side_Left.m_Button.SetColor(m_Button.Color);
-			m_Side_Right.m_Button.SetColor(m_Button.Color);
-			m_Side_Top.m_Button.SetColor(m_Button.Color);
-			m_Backdrop.m_Button.SetColor(m_Button.Color);
+			if( null != m_Corner_TopLeft && null!=m_Corner_TopLeft.m_Button ){ m_Corner_TopLeft.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Corner_TopRight && null!=m_Corner_TopRight.m_Button ){ m_Corner_TopRight.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Corner_BottomLeft && null!=m_Corner_BottomLeft.m_Button ){ m_Corner_BottomLeft.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Corner_BottomRight && null!=m_Corner_BottomRight.m_Button ){ m_Corner_BottomRight.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Side_Bottom && null!=m_Side_Bottom.m_Button ){ m_Side_Bottom.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Side_Left && null!=m_Side_Left.m_Button ){ m_Side_Left.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Side_Right && null!=m_Side_Right.m_Button ){ m_Side_Right.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Side_Top && null!=m_Side_Top.m_Button ){ m_Side_Top.m_Button.SetColor(m_Button.Color); }
+			if( null != m_Backdrop && null!=m_Backdrop.m_Button ){ m_Backdrop.m_Button.SetColor(m_Button.Color); }
 		}
 	}
 	/// <summary>

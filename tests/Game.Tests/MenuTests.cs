@@ -237,6 +237,19 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void FramedButtonWithAPieceMissingPassesItsColourToTheOthers()
+    {
+        Engine.Settle();
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/button"));
+        button framed = go.GetComponent<button>();
+        framed.m_Corner_TopLeft.m_Button = null;
+        Engine.Frame();
+        framed.m_Button.SetColor(Color.red);
+        ((ITappable)framed.m_Button).Tap();
+        Assert.Equal(Color.red, framed.m_Backdrop.m_Button.Color);
+    }
+
+    [Fact]
     public void HelpButtonShowsItsInfoText()
     {
         SeedWorld.ReachHexWorld();

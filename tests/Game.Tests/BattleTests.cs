@@ -235,6 +235,32 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void PrincessBuffsEffectGoesWhenTheBuffEnds()
+	{
+		Character a = fighter(1, 0, 1, 1, 100, 40, 10, 100, 0, 4, STRIKE);
+		Character b = fighter(101, 1, 6, 1, 100, 30, 10, 100, 0, 4, STRIKE);
+		startBattle(a, b);
+		CharStatus buff = new CharStatus();
+		buff.status = (int)Statuses.PrincessBuff;
+		buff.turnsLeft = 1;
+		PassiveManager.addStatusEffect(a, buff);
+		Assert.NotNull(a.cc.transform.Find("PrincessBuff(Clone)"));
+		a.reduceStatuses();
+		Engine.Frame();
+		Assert.Null(a.cc.transform.Find("PrincessBuff(Clone)"));
+	}
+
+	[Fact]
+	public void FloatingTextShowsTheIconItIsGivenOnItsFirstFrame()
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("prefabs/ScrollingTextScript"));
+		ScrollingTextScript text = go.GetComponentInChildren<ScrollingTextScript>();
+		text.SetText("12", 10, Color.red, 2, 20, "crit");
+		Engine.Frame();
+		Assert.False(text.ps.IsHidden());
+	}
+
+	[Fact]
 	public void MovementReachesAsFarAsRangeAndJumpHeightAllow()
 	{
 		// map 1: a ridge 1 high at x 3..4, z 1..3 around a peak 3 high at (4,2); the fighter jumps 1.5
